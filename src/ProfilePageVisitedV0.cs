@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+
+using UnityEngine;
+
+using Soomla.Store;
+
+/// <summary>
+/// Marker action with no payload; its record and byte size are just the base fields.
+/// </summary>
+public class ProfilePageVisitedV0 : ActionV0
+{
+    public ProfilePageVisitedV0() : base()
+    {
+        
+    }
+
+    public override void Write(BinaryWriter writer)
+    {
+        base.Write(writer);
+    }
+
+    public override void Read(BinaryReader reader)
+    {
+        base.Read(reader);
+    }
+
+    public override int GetBytesSize()
+    {
+        int size = base.GetBytesSize();
+         return size;
+    }
+
+    public override void Dump()
+    {
+        Debug.Log("ProfilePageVisitedV0 , Time = " + DateTime.FromOADate(Time) + " ");
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+
+using UnityEngine;
+
+using Soomla.Store;
+
+public class SessionStartedV1 : ActionV0
+{
+	public GameSession.Mode mode;
+	public SessionV0.GameDifficulty difficulty;
+	public string car;
+
+    public SessionStartedV1() : base()
+    {
+        
+    }
+
+    public override void Write(BinaryWriter writer)
+    {
+        base.Write(writer);
+		byte mode = (byte) this.mode;
+		byte difficulty = (byte) this.difficulty;
+        writer.Write(mode);
+		writer.Write(difficulty);
+		// Car follows mode and difficulty as a length-prefixed string. It must not be null, since
+		// BinaryWriter rejects a null string.
+		writer.Write(car);
+}
+
+    public override void Read(BinaryReader reader)
+    {
+        base.Read(reader);
+        
+        // Read must take the bytes in Write's order, or car reads from the wrong offset.
+        mode = (GameSession.Mode) reader.ReadByte();
+		difficulty = (SessionV0.GameDifficulty) reader.ReadByte();
+		car  = reader.ReadString();
+	}
+
+    public override int GetBytesSize()
+    {
+        int size = base.GetBytesSize();
+        return size + 1 + 1;
+    }
+
+    public override void Dump()
+    {
+        Debug.Log("SessinStarted , Time = " + DateTime.FromOADate(Time) + " mode = " + mode + " difficulty = " + difficulty);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and adds no behaviour of its own.
+/// </summary>
+public class SetTextureFromPlayerPref : MonoBehaviour {
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class telvabex_arenaSetter : MonoBehaviour
+{
+    private void Start()
+    {
+        Debug.LogError("prepare to delete. should i keep this ");
+        base.enabled = false;
+    }
+
+    private void OnSelectItem(GameObject level)
+    {
+        LevelInformation component = level.GetComponent<LevelInformation>();
+        // Locked arenas are ignored, so a selection only saves an arena that was unlocked when
+        // chosen.
+        if (component && !component.isLocked)
+        {
+            PlayerPrefsWrapper.SetString("scene", component.name);
+            Debug.Log("you select scene " + component.name);
+        }
+    }
+}
