@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 /// <summary>
 /// Marker action with no payload of its own; its record and byte size are exactly those of the base

@@ -2,7 +2,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 public class BuyCarV0 : ActionV0
 {

@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
     /// <summary>
     /// Marker action with no fields of its own; its record and size are those of the base.

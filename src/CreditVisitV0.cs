@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 /// <summary>
 /// Marker action with no payload; its record holds only the base fields written by ActionV0.

@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 /// <summary>
 /// Marker action carrying no fields of its own; the record and its size are the base ones.

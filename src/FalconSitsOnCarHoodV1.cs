@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 /// <summary>
 /// Same layout as V0: no extra fields, so the record and its byte size match the base.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VoxelBusters.Utility;
 using VoxelBusters.NativePlugins;
 
 public class FreeNosMessage : MonoBehaviour {

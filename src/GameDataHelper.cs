@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-using Soomla;
-using Soomla.Profile;
 
 using Random = UnityEngine.Random;
 

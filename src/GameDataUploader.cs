@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using LitJson;
 using UnityEngine;
-using Soomla;
-using Soomla.Profile;
 
 /// <summary>
 /// Shape of the first line of the PostGameData reply. LitJson maps it by field name, and a

@@ -1,8 +1,6 @@
 using System.IO;
 using UnityEngine;
 
-using Soomla;
-using Soomla.Profile;
 
 /// <summary>
 /// Its StreamWriter and StreamReader methods do nothing; Read returns the same instance.

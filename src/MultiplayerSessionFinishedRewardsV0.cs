@@ -4,7 +4,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
     /// <summary>
     /// Record: maxTeamCount byte, Int32 player count, that many strings, rank byte, winner bool.

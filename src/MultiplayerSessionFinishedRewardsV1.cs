@@ -2,7 +2,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
     public class MultiplayerSessionFinishedRewardsV1 : MultiplayerSessionFinishedRewardsV0
     {		

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using LitJson;
-using Soomla;
 
 /// <summary>
 /// Reply to update_name.jsp; parsed only after a purchase.

@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
     /// <summary>
     /// Marker action with no payload; its record and size are just the base fields.

@@ -3,7 +3,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Soomla.Store;
 
 public class SessionStartedV4 : ActionV0
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using VoxelBusters.Utility;
 using VoxelBusters.NativePlugins;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using VoxelBusters.Utility;
-using VoxelBusters.NativePlugins;
 
 public class ShowEveryplay : MonoBehaviour {
 

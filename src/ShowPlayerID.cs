@@ -1,5 +1,4 @@
 using UnityEngine;
-using VoxelBusters.Utility;
 
 public class ShowPlayerID : MonoBehaviour 
 {

@@ -1,4 +1,3 @@
-using EasyButtons.Example;
 using UnityEngine;
 
 public class SpecialActionGroup : MonoBehaviour {
