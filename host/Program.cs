@@ -1,0 +1,61 @@
+// The start: plays Unity's part for the boot scene. It starts the web-server stand-in on loopback,
+// points ConfigFile at it (GAME_SERVER_URL), creates the boot scene's objects, runs the player loop
+// and reads commands from standard input:
+//   click NAME      sends OnClick to the active GameObject NAME, as NGUI's UICamera would
+//   alert BUTTON    presses a button of the native alert (Prime31 stand-in)
+//   frames N        runs N frames
+//   quit
+using System;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		GameServer.Server server = GameServer.Server.Start();
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		Debug.Log("Game server stand-in on " + server.Url + ", game server URL " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+
+		Application.LoadLevel("SplashScene");
+		new GameObject("QualityManager").AddComponent<QualityManager>();
+		new GameObject("GuiManager").AddComponent<GuiManager>();
+		new GameObject("NetworkChecker").AddComponent<NetworkChecker>();
+
+		// The boot: until the garage is loaded, an alert waits for an answer, or 30 s of play.
+		EngineLoop.RunUntil(() => Application.loadedLevelName != "SplashScene" || Prime31.EtceteraAndroid.CurrentAlert != null, 1500);
+
+		string line;
+		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] cmd = line.Trim().Split(new[] { ' ' }, 2);
+			string arg = cmd.Length > 1 ? cmd[1].Trim() : "";
+			switch (cmd[0])
+			{
+				case "click":
+					GameObject go = GameObject.Find(arg);
+					if (go == null) Console.WriteLine("No active GameObject " + arg);
+					else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					EngineLoop.RunFrames(1);
+					break;
+				case "alert":
+					if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) Console.WriteLine("No alert button " + arg);
+					EngineLoop.RunFrames(1);
+					break;
+				case "frames":
+					EngineLoop.RunFrames(int.Parse(arg));
+					break;
+				case "quit":
+					Application.Quit();
+					break;
+				case "":
+					break;
+				default:
+					Console.WriteLine("Commands: click NAME, alert BUTTON, frames N, quit");
+					break;
+			}
+		}
+		server.Stop();
+		return 0;
+	}
+}

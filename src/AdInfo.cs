@@ -1,0 +1,4 @@
+// A house ad the splash screen can show (AdSplash.Setup).
+public class AdInfo
+{
+}

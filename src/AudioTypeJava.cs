@@ -1,0 +1,6 @@
+// The kind of sound a ControlAudioVolumeJava plays.
+public enum AudioTypeJava
+{
+	Music,
+	SFX
+}

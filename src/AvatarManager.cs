@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+
+// Keeps the player's own avatar. When the signed-in player changes, the picture is taken again:
+// from the platform profile when it has one, else from the avatar the server keeps for the id.
+public class AvatarManager : MonoBehaviour
+{
+	public static AvatarManager Instance;
+
+	public Texture2D defaultAvatar;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+	}
+
+	public void OnLogInChanged()
+	{
+		GoogleAvatar.image = defaultAvatar != null ? defaultAvatar : Resources.Load("theme1/HD/Profile") as Texture2D;
+		StopCoroutine("LoadMyAvatar");
+		StartCoroutine("LoadMyAvatar");
+	}
+
+	IEnumerator LoadMyAvatar()
+	{
+		if (Social.localUser.authenticated && Social.localUser.image != null)
+		{
+			GoogleAvatar.image = Social.localUser.image;
+			yield break;
+		}
+
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId + "_#$_" + GameConfig.bundleIdentifier);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("myID", ConfigFile.UserIDWithBundle);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "get_player_info.jsp", form);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			Debug.LogError(www.error);
+			yield break;
+		}
+
+		PlayerInfoReply reply = LitJson.JsonMapper.ToObject<PlayerInfoReply>(www.text);
+		if (!string.IsNullOrEmpty(reply.error) || string.IsNullOrEmpty(reply.avatar_url))
+			yield break;
+
+		WWW image = RequestManager.Get(reply.avatar_url, null);
+		yield return image;
+		if (string.IsNullOrEmpty(image.error) && image.texture != null)
+			GoogleAvatar.image = image.texture;
+	}
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// A car node of the garage selector. The car is locked until its "<carName>_locked_status" pref
+// says "false"; selecting an unlocked car makes it the player's car ("car_body_model").
+public class CarInformations : MonoBehaviour
+{
+	public static List<CarInformations> all = new List<CarInformations>();
+	public static ToggleUnlockButton UnlockButton;
+	public static GameObject garageCar;
+
+	public string carID;
+	public string carName;
+	public bool defaultHidden;
+	public GameObject carInstance;
+	public GameObject[] HideGuiObjectsIfLocked;
+
+	internal bool isLocked
+	{
+		get { return PlayerPrefsWrapper.GetString(carName + "_locked_status", "true") == "true"; }
+	}
+
+	void Awake()
+	{
+		all.Add(this);
+	}
+
+	void OnDestroy()
+	{
+		all.Remove(this);
+	}
+
+	void OnSelectItem()
+	{
+		garageCar = carInstance;
+		if (!isLocked)
+			PlayerPrefsWrapper.SetString("car_body_model", carName);
+		ShowLockState();
+		if (UnlockButton != null)
+			UnlockButton.SetCar(this);
+	}
+
+	internal void ShowLockState()
+	{
+		if (HideGuiObjectsIfLocked == null)
+			return;
+		bool locked = isLocked;
+		foreach (GameObject go in HideGuiObjectsIfLocked)
+		{
+			if (go != null)
+				go.SetActive(!locked);
+		}
+	}
+
+	public static string GetSelectedCarID()
+	{
+		string name = PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar);
+		CarInformations car = all.Find(x => x.carName == name);
+		return car != null ? car.carID : name;
+	}
+}

@@ -1,0 +1,40 @@
+/// <summary>
+/// One line of a chat channel: who sent it and what it says. Published to the channel as a Photon
+/// Hashtable with the keys "name", "text" and "country".
+/// </summary>
+public class ChatMessage
+{
+	public string SenderId;
+	public string SenderName;
+	public string Message;
+	public string Country;
+
+	public ChatMessage(string senderId, object payload)
+	{
+		SenderId = senderId;
+		SenderName = senderId;
+		ExitGames.Client.Photon.Hashtable table = payload as ExitGames.Client.Photon.Hashtable;
+		if (table != null)
+		{
+			if (table["name"] != null)
+				SenderName = table["name"].ToString();
+			Message = table["text"] as string;
+			Country = table["country"] as string;
+		}
+		else if (payload != null)
+		{
+			Message = payload.ToString();
+		}
+		if (Message == null)
+			Message = string.Empty;
+	}
+
+	public static ExitGames.Client.Photon.Hashtable Payload(string name, string text, string country)
+	{
+		ExitGames.Client.Photon.Hashtable table = new ExitGames.Client.Photon.Hashtable();
+		table["name"] = name;
+		table["text"] = text;
+		table["country"] = country;
+		return table;
+	}
+}

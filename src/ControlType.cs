@@ -1,0 +1,13 @@
+// The driving control schemes CarControls can show; the saved "ControlType" pref holds the name.
+public enum ControlType
+{
+	Keyboard,
+	Accelerometer,
+	Joypad,
+	Joystick,
+	OldJoystick,
+	MotionsStick,
+	Steering,
+	Moga,
+	Thrustmaster
+}

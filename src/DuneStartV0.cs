@@ -1,0 +1,13 @@
+using System;
+
+using UnityEngine;
+
+
+// GameData fills Time with Time.time (seconds since start) for this record, not an OLE date.
+public class DuneStartV0 : ActionV0
+{
+    public override void Dump()
+    {
+        Debug.Log("DuneStartV0 , Time = " + DateTime.FromOADate(Time));
+    }
+}

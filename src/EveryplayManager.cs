@@ -1,0 +1,13 @@
+// The game's switches around Everyplay screen recording.
+public class EveryplayManager
+{
+	public static bool EnableEveryplay;
+	public static bool EnableInSolo;
+	public static bool EnableInMultiplayer;
+
+	public static void StopRecord()
+	{
+		if (Everyplay.IsRecording())
+			Everyplay.StopRecording();
+	}
+}

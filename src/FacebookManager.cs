@@ -1,0 +1,29 @@
+using UnityEngine;
+using System;
+
+// The game's Facebook front. PostScore publishes the player's XP as the Facebook score; that needs
+// a Facebook session, which this build never has (see the FB stand-in), so the callback hears false.
+public class FacebookManager : MonoBehaviour
+{
+	public static FacebookManager Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+	}
+
+	public void PostScore(Action<bool> onDone)
+	{
+		bool posted = false;
+		if (!FB.IsLoggedIn)
+			Debug.Log("FacebookManager: no Facebook session, score " + GameData.Current.MYXP + " not posted");
+		if (onDone != null)
+			onDone(posted);
+	}
+}

@@ -1,0 +1,429 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Screens and dialogs. Open guis form a stack: SetGui replaces it, PushGui adds on top. Each Show*
+// builds a dialog object (labels and buttons as children) and opens it; a button's OnClick closes
+// its dialog and sends the caller's message back to the caller's object. Progress indicators are
+// kept apart and removed by DestroyLastProgress or when their time runs out.
+public class GuiManager : MonoBehaviour
+{
+	public static GuiManager instance;
+
+	static List<GameObject> guis = new List<GameObject>();
+	// The gui to go back to, per entry of guis.
+	static List<string> backs = new List<string>();
+	static List<GameObject> progress = new List<GameObject>();
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+			instance = null;
+	}
+
+	#region Gui stack
+
+	public static void SetGui(GameObject gui, string back)
+	{
+		for (int i = 0; i < guis.Count; i++)
+		{
+			if (guis[i] != null && guis[i] != gui)
+				Destroy(guis[i]);
+		}
+		guis.Clear();
+		backs.Clear();
+		Add(gui, back);
+	}
+
+	public static GameObject SetGui(string prefab, string back)
+	{
+		GameObject gui = Load(prefab);
+		SetGui(gui, back);
+		return gui;
+	}
+
+	public static void PushGui(GameObject gui, string back)
+	{
+		Remove(gui);
+		Add(gui, back);
+	}
+
+	public static void PushGui(string prefab, string back)
+	{
+		PushGui(Load(prefab), back);
+	}
+
+	public static void ClearGui()
+	{
+		for (int i = 0; i < guis.Count; i++)
+		{
+			if (guis[i] != null)
+				Destroy(guis[i]);
+		}
+		guis.Clear();
+		backs.Clear();
+	}
+
+	static void Add(GameObject gui, string back)
+	{
+		guis.Add(gui);
+		backs.Add(back);
+		gui.SetActive(true);
+	}
+
+	static void Remove(GameObject gui)
+	{
+		int i = guis.IndexOf(gui);
+		if (i >= 0)
+		{
+			guis.RemoveAt(i);
+			backs.RemoveAt(i);
+		}
+		progress.Remove(gui);
+	}
+
+	static GameObject Load(string prefab)
+	{
+		GameObject gui = Instantiate(Resources.Load(prefab, typeof(GameObject))) as GameObject;
+		gui.name = prefab;
+		Attach(gui);
+		return gui;
+	}
+
+	// Guis live under the manager's object when there is one.
+	static void Attach(GameObject gui)
+	{
+		if (instance != null)
+			gui.transform.parent = instance.transform;
+	}
+
+	static void Close(GameObject gui)
+	{
+		Remove(gui);
+		Destroy(gui);
+	}
+
+	public static void DestroyLastProgress()
+	{
+		progress.RemoveAll(p => p == null);
+		if (progress.Count > 0)
+			Close(progress[progress.Count - 1]);
+	}
+
+	#endregion
+
+	#region Dialog building
+
+	struct Choice
+	{
+		public string text;
+		public GameObject target;
+		public string method;
+		public Action action;
+	}
+
+	static Choice Button(string text)
+	{
+		return new Choice { text = text };
+	}
+
+	static Choice Button(string text, GameObject target, string method)
+	{
+		return new Choice { text = text, target = target, method = method };
+	}
+
+	static Choice Button(string text, Action action)
+	{
+		return new Choice { text = text, action = action };
+	}
+
+	// Sends its dialog's answer when clicked, after closing the dialog.
+	public class DialogButton : MonoBehaviour
+	{
+		public GameObject dialog;
+		public GameObject target;
+		public string method;
+		public Action action;
+
+		void OnClick()
+		{
+			Close(dialog);
+			if (target != null && !string.IsNullOrEmpty(method))
+				target.SendMessage(method);
+			if (action != null)
+				action();
+		}
+	}
+
+	// Closes its dialog once the given real time has passed, whatever the time scale.
+	public class DialogTimeout : MonoBehaviour
+	{
+		public float closeAt;
+
+		void Update()
+		{
+			if (Time.realtimeSinceStartup >= closeAt)
+				Close(gameObject);
+		}
+	}
+
+	static UILabel Label(GameObject parent, string name, string text)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		UILabel label = go.AddComponent<UILabel>();
+		label.text = text;
+		return label;
+	}
+
+	static GameObject Build(string name, string title, string message, Choice[] buttons)
+	{
+		GameObject dialog = new GameObject(name);
+		Attach(dialog);
+		string log = "Dialog: " + name;
+		if (!string.IsNullOrEmpty(title))
+		{
+			Label(dialog, "Title", title);
+			log += " | " + title;
+		}
+		Label(dialog, "Message", message);
+		log += " | " + message;
+		foreach (Choice c in buttons)
+		{
+			UILabel label = Label(dialog, c.text, c.text);
+			DialogButton button = label.gameObject.AddComponent<DialogButton>();
+			button.dialog = dialog;
+			button.target = c.target;
+			button.method = c.method;
+			button.action = c.action;
+			log += " [" + c.text + "]";
+		}
+		Debug.Log(log);
+		return dialog;
+	}
+
+	// A dialog on top of the open guis.
+	static GameObject Open(string name, string title, string message, params Choice[] buttons)
+	{
+		GameObject dialog = Build(name, title, message, buttons);
+		Add(dialog, string.Empty);
+		return dialog;
+	}
+
+	// A message without buttons that goes away by itself.
+	static GameObject Timed(string name, string message, float seconds)
+	{
+		GameObject dialog = Build(name, null, message, new Choice[0]);
+		dialog.AddComponent<DialogTimeout>().closeAt = Time.realtimeSinceStartup + seconds;
+		return dialog;
+	}
+
+	static GameObject Progress(string name, string message, float timeout)
+	{
+		GameObject dialog = Build(name, null, message, new Choice[0]);
+		if (timeout > 0)
+			dialog.AddComponent<DialogTimeout>().closeAt = Time.realtimeSinceStartup + timeout;
+		progress.Add(dialog);
+		return dialog;
+	}
+
+	#endregion
+
+	#region Progress
+
+	public static GameObject ShowConnecting(float timeout)
+	{
+		return Progress("Connecting", "Connecting...", timeout);
+	}
+
+	public static GameObject ShowConnectingSmallIcon(float timeout)
+	{
+		return Progress("ConnectingSmallIcon", "Connecting...", timeout);
+	}
+
+	public static GameObject ShowConnectingToServer(GameObject target)
+	{
+		return Progress("ConnectingToServer", "Connecting to server...", 0);
+	}
+
+	#endregion
+
+	#region Sign-in and profile
+
+	public static GameObject ShowBetaTestersMessage(GameObject target, string title, string message, string method, string buttonText)
+	{
+		return Open("BetaTestersMessage", title, message, Button(buttonText, target, method));
+	}
+
+	public static GameObject ShowYouMustSignIn(GameObject target)
+	{
+		return Open("YouMustSignIn", null, "You must sign in to continue.", Button("Sign in", target, "SignIn"), Button("Cancel"));
+	}
+
+	public static GameObject ShowConnectThenTryAgain(GameObject target)
+	{
+		return Open("ConnectThenTryAgain", null, "No internet connection. Connect, then try again.", Button("Try again", target, "AskSignIn"), Button("Cancel"));
+	}
+
+	public static GameObject ShowSignOutConfirmation(GameObject target)
+	{
+		return Open("SignOutConfirmation", null, "Are you sure you want to sign out?", Button("OK", target, "DoSignOut"), Button("Cancel"));
+	}
+
+	public static GameObject ShowProfileIsReloaded(GameObject target)
+	{
+		return Open("ProfileIsReloaded", null, "You signed in with another account. Its profile is reloaded.", Button("OK"));
+	}
+
+	public static GameObject ShowNameSuccessfullyUpdated()
+	{
+		return Open("NameSuccessfullyUpdated", null, "Your name was successfully updated.", Button("OK"));
+	}
+
+	public static GameObject ShowBanMessage(GameObject target, string message, string timeLeft)
+	{
+		return Open("BanMessage", "You are banned", message + "\nTime left: " + timeLeft, Button("OK"));
+	}
+
+	public static GameObject ShowCustomLabelMesasge(string message)
+	{
+		return Open("CustomLabelMessage", null, message, Button("OK"));
+	}
+
+	public static GameObject ShowCustomLabelMesasge(string message, Color color)
+	{
+		GameObject dialog = ShowCustomLabelMesasge(message);
+		utiles.findChildByName<UILabel>(dialog, "Message", false).color = color;
+		return dialog;
+	}
+
+	#endregion
+
+	#region Ads and rewards
+
+	public static GameObject ShowNoAdAvailable()
+	{
+		return Open("NoAdAvailable", null, "No video ad is available right now. Please try again later.", Button("OK"));
+	}
+
+	public static GameObject ShowDontSkipVideoAd()
+	{
+		return Open("DontSkipVideoAd", null, "Don't skip the video ad: watch it to the end to get your reward.", Button("OK"));
+	}
+
+	public static GameObject ShowYouGotNosFromVideoAd()
+	{
+		return Open("YouGotNosFromVideoAd", null, "You got NOS from the video ad.", Button("OK"));
+	}
+
+	public static GameObject ShowYouGotFuelFromVideoAd()
+	{
+		return Open("YouGotFuelFromVideoAd", null, "You got fuel from the video ad.", Button("OK"));
+	}
+
+	public static GameObject ShowYouGotCoinsFromVideoAd(int coins)
+	{
+		return Open("YouGotCoinsFromVideoAd", null, "You got " + coins + " coins from the video ad.", Button("OK"));
+	}
+
+	public static GameObject ShowFuelRefill(GameObject target)
+	{
+		return Open("FuelRefill", null, "You are out of fuel. Watch a video ad to refill.", Button("Watch video", AdManager.ShowFuelRewardAd), Button("Cancel"));
+	}
+
+	// Refreshes every balance label (NOS, coins, gems) shown.
+	public static void UpdateNose()
+	{
+		HashSet<GameObject> done = new HashSet<GameObject>();
+		foreach (MonoBehaviour mb in FindObjectsOfType(typeof(MonoBehaviour)))
+		{
+			if (done.Add(mb.gameObject))
+				mb.gameObject.SendMessage("UpdateLabel", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	#endregion
+
+	#region Multiplayer, chat and friends
+
+	public static GameObject ShowMultiplayerNotSupported(GameObject target, string method)
+	{
+		return Open("MultiplayerNotSupported", null, "Multiplayer is not supported on this device. Play anyway?", Button("OK", target, method), Button("Cancel"));
+	}
+
+	public static GameObject ShowFriendsAreNotAvailableInOffline()
+	{
+		return Open("FriendsAreNotAvailableInOffline", null, "Friends are not available offline.", Button("OK"));
+	}
+
+	public static GameObject ShowDriftClubIsNotAvailableInOffline()
+	{
+		return Open("DriftClubIsNotAvailableInOffline", null, "Drift Club is not available offline.", Button("OK"));
+	}
+
+	public static GameObject ShowDriftOnlineIsNotAvailableForOffline(string error)
+	{
+		return Open("DriftOnlineIsNotAvailableForOffline", null, "Online play is not available offline.\n" + error, Button("OK"));
+	}
+
+	public static GameObject ShowYouDontHaveSoccerArena()
+	{
+		return Open("YouDontHaveSoccerArena", null, "You don't have the soccer arena. Unlock it to join soccer games.", Button("OK"));
+	}
+
+	public static GameObject ShowYouAreNotInClubMessage()
+	{
+		return Open("YouAreNotInClubMessage", null, "You are not in a club.", Button("OK"));
+	}
+
+	public static GameObject ShowHowToUseInvite()
+	{
+		return Open("HowToUseInvite", "How to use Invite", "Tap the invite button next to a player to invite them to your game.", Button("OK"));
+	}
+
+	public static GameObject ShowHowToUseChallenge()
+	{
+		return Open("HowToUseChallenge", "How to use Challenge", "Tap the challenge button next to a player to challenge them to a game.", Button("OK"));
+	}
+
+	public static GameObject ShowHowToUseMute()
+	{
+		return Open("HowToUseMute", "How to use Mute", "Tap the mute button next to a player to stop seeing their messages.", Button("OK"));
+	}
+
+	public static GameObject ShowAddFriendMessage(GameObject target, string name)
+	{
+		return Open("AddFriendMessage", null, "Add " + name + " as a friend?", Button("OK", target, "_DoAddFriendOK"), Button("Cancel"));
+	}
+
+	public static GameObject ShowDeleteFriendMessage(GameObject target, string name)
+	{
+		return Open("DeleteFriendMessage", null, "Delete " + name + " from your friends?", Button("OK", target, "_DoDeleteFriendOk"), Button("Cancel"));
+	}
+
+	public static GameObject ShowBlockFriendMessage(GameObject target, string name)
+	{
+		return Open("BlockFriendMessage", null, "Block " + name + "?", Button("OK", target, "_DoBlockFriendOK"), Button("Cancel"));
+	}
+
+	#endregion
+
+	#region In game
+
+	public static GameObject ShowHighDelay()
+	{
+		return Timed("HighDelay", "High delay: your connection is slow.", 3f);
+	}
+
+	public static GameObject ShowInGameAchievement(string achievement)
+	{
+		return Timed("InGameAchievement", "Achievement: " + achievement, 3f);
+	}
+
+	#endregion
+}

@@ -1,0 +1,14 @@
+using System;
+
+using UnityEngine;
+
+
+// Only registered in GameData's type table, as the older version of HatsOffV1; nothing in the game
+// sets fields on it, so its record is the base one.
+public class HatsOffV0 : ActionV0
+{
+    public override void Dump()
+    {
+        Debug.Log("HatsOffV0 , Time = " + DateTime.FromOADate(Time));
+    }
+}

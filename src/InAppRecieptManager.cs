@@ -1,0 +1,84 @@
+using System.Collections;
+using System.Collections.Generic;
+using Prime31;
+using UnityEngine;
+
+// Talks to the in-app verification server: session tokens that vouch for the player and the car
+// in multiplayer (the room host checks each joining player's one), and the purchase receipts.
+public class InAppRecieptManager : MonoBehaviour
+{
+	public static InAppRecieptManager Instance;
+	public static bool IsInAppVerificationEnabled;
+
+	public List<GooglePurchase> reciepts;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	// The requests run on the instance; one is made when the scene has none.
+	static InAppRecieptManager Runner
+	{
+		get
+		{
+			if (Instance == null)
+			{
+				GameObject go = new GameObject("InAppRecieptManager");
+				DontDestroyOnLoad(go);
+				go.AddComponent<InAppRecieptManager>();
+			}
+			return Instance;
+		}
+	}
+
+	// Asks a session token for the selected car on track; target gets method(TokenReply).
+	public static void GiveMeToken(GameObject target, string method, string track)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId);
+		form.AddField("token", ConfigFile.UserToken);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("track", track);
+		form.AddField("car", CarInformations.GetSelectedCarID());
+		Runner.StartCoroutine(_GiveMeToken(form, target, method));
+	}
+
+	static IEnumerator _GiveMeToken(WWWForm form, GameObject target, string method)
+	{
+		WWW www = RequestManager.Get(ConfigFile.InAppVerificationServer + "get_token.jsp", form);
+		yield return www;
+		TokenReply reply;
+		if (string.IsNullOrEmpty(www.error))
+			reply = LitJson.JsonMapper.ToObject<TokenReply>(www.text);
+		else
+			reply = new TokenReply { Error = www.error };
+		if (target != null)
+			target.SendMessage(method, reply);
+	}
+
+	// Checks another player's session token; target gets method(TokenVerifyReply) with param.
+	public static void VerifyThisToken(GameObject target, string method, object param, TokenInput input)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("sessionToken", input.Token);
+		form.AddField("car", input.Car);
+		Runner.StartCoroutine(_VerifyThisToken(form, target, method, param));
+	}
+
+	static IEnumerator _VerifyThisToken(WWWForm form, GameObject target, string method, object param)
+	{
+		WWW www = RequestManager.Get(ConfigFile.InAppVerificationServer + "verify_token.jsp", form);
+		yield return www;
+		TokenVerifyReply reply;
+		if (string.IsNullOrEmpty(www.error))
+			reply = LitJson.JsonMapper.ToObject<TokenVerifyReply>(www.text);
+		else
+			reply = new TokenVerifyReply { Token = new TokenVerifyReply.TokenResult { Error = www.error } };
+		reply.param = param;
+		if (target != null)
+			target.SendMessage(method, reply);
+	}
+}

@@ -1,0 +1,20 @@
+public enum LanguageCode
+{
+	NONE,
+	Automatic,
+	EN,
+	AR,
+	RU,
+	IT,
+	ES,
+	TR,
+	ID,
+	VI,
+	PL,
+	DA,
+	DE,
+	FR,
+	JA,
+	ZH,
+	KO
+}

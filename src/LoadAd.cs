@@ -1,0 +1,19 @@
+using UnityEngine;
+
+// A "watch a video" offer: its button is shown only while a video ad is ready. AdManager asks
+// every LoadAd to check again after an ad was watched.
+public class LoadAd : MonoBehaviour
+{
+	public GameObject adButton;
+
+	void OnEnable()
+	{
+		CheckForAds();
+	}
+
+	public void CheckForAds()
+	{
+		if (adButton != null)
+			adButton.SetActive(AdManager.isVideoAdAvailable());
+	}
+}

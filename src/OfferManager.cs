@@ -1,0 +1,5 @@
+// Offers: the hours between two offers come from the server config ("OfferIntervalInHours").
+public class OfferManager
+{
+	public static int offerIntervalInHours = 24;
+}

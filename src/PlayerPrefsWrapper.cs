@@ -1,0 +1,64 @@
+using UnityEngine;
+
+// PlayerPrefs kept per profile: every key is stored under the selected profile's prefix.
+public class PlayerPrefsWrapper
+{
+	static string profile;
+
+	public static void SelectProfile(string user)
+	{
+		profile = user;
+		Debug.Log("PlayerPrefsWrapper : profile " + user);
+	}
+
+	// Until a profile is selected, the current user's is used.
+	static string Key(string key)
+	{
+		return (profile ?? ConfigFile.UserId) + "_" + key;
+	}
+
+	public static int GetInt(string key)
+	{
+		return PlayerPrefs.GetInt(Key(key));
+	}
+
+	public static int GetInt(string key, int defaultValue)
+	{
+		return PlayerPrefs.GetInt(Key(key), defaultValue);
+	}
+
+	public static float GetFloat(string key, float defaultValue)
+	{
+		return PlayerPrefs.GetFloat(Key(key), defaultValue);
+	}
+
+	public static string GetString(string key)
+	{
+		return PlayerPrefs.GetString(Key(key));
+	}
+
+	public static string GetString(string key, string defaultValue)
+	{
+		return PlayerPrefs.GetString(Key(key), defaultValue);
+	}
+
+	public static void SetInt(string key, int value)
+	{
+		PlayerPrefs.SetInt(Key(key), value);
+	}
+
+	public static void SetFloat(string key, float value)
+	{
+		PlayerPrefs.SetFloat(Key(key), value);
+	}
+
+	public static void SetString(string key, string value)
+	{
+		PlayerPrefs.SetString(Key(key), value);
+	}
+
+	public static void Save()
+	{
+		PlayerPrefs.Save();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RequestManager
+{
+	// A form makes it a POST; without one it is a GET.
+	public static WWW Get(string url, WWWForm form)
+	{
+		if (form == null)
+			return new WWW(url);
+		return new WWW(url, form);
+	}
+}

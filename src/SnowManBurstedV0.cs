@@ -1,0 +1,14 @@
+using System;
+
+using UnityEngine;
+
+
+// Only registered in GameData's type table, as the older version of SnowManBurstedV2; nothing in the game
+// sets fields on it, so its record is the base one.
+public class SnowManBurstedV0 : ActionV0
+{
+    public override void Dump()
+    {
+        Debug.Log("SnowManBurstedV0 , Time = " + DateTime.FromOADate(Time));
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading;
+
+// Runs IThreadTask jobs on worker threads; a job tells the main thread it is done by its own flag.
+public class ThreadTasks
+{
+	public static void ScheduleTask(IThreadTask task)
+	{
+		ThreadPool.QueueUserWorkItem(state => task.DoThreadJob());
+	}
+}

@@ -1,0 +1,6 @@
+// What a session-token check sends: the player's token and the car it was given for.
+public class TokenInput
+{
+	public string Token;
+	public string Car;
+}

@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine's attributes, SystemInfo and the legacy Network types the scripts name; Unity is not available here.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class SerializeField : Attribute { }
+	public sealed class HideInInspector : Attribute { }
+	public sealed class ExecuteInEditMode : Attribute { }
+	public sealed class DisallowMultipleComponent : Attribute { }
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		internal Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+	public abstract class PropertyAttribute : Attribute { }
+	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
+	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+	public sealed class ImageEffectOpaque : Attribute { }
+	public sealed class ImageEffectTransformsToLDR : Attribute { }
+
+	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+
+	public static class SystemInfo
+	{
+		// A stable id for this machine (or GAME_DEVICE_ID when set), shaped like a device's 40-hex-digit id.
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string id = Environment.GetEnvironmentVariable("GAME_DEVICE_ID");
+				if (!string.IsNullOrEmpty(id)) return id;
+				using (System.Security.Cryptography.SHA1 sha = System.Security.Cryptography.SHA1.Create())
+				{
+					byte[] h = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+					return BitConverter.ToString(h).Replace("-", "").ToLowerInvariant();
+				}
+			}
+		}
+		public static string deviceModel { get { return "Stand-in Android Device"; } }
+		public static string deviceName { get { return Environment.MachineName; } }
+		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
+		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
+		public static int systemMemorySize { get { return 2048; } }
+		public static int graphicsMemorySize { get { return 512; } }
+		public static int processorCount { get { return Environment.ProcessorCount; } }
+		public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
+		public static bool supportsGyroscope { get { return true; } }
+		public static bool supportsAccelerometer { get { return true; } }
+		public static bool supportsVibration { get { return true; } }
+		public static bool supportsImageEffects { get { return true; } }
+		public static bool supportsRenderTextures { get { return true; } }
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+	}
+
+	public enum NetworkConnectionError
+	{
+		InternalDirectConnectFailed = -5, EmptyConnectTarget = -4, IncorrectParameters = -3, CreateSocketOrThreadFailure = -2,
+		AlreadyConnectedToAnotherServer = -1, NoError = 0, ConnectionFailed = 15, TooManyConnectedPlayers = 18, RSAPublicKeyMismatch = 21,
+		ConnectionBanned = 22, InvalidPassword = 23, NATTargetNotConnected = 69, NATTargetConnectionLost = 71, NATPunchthroughFailed = 73
+	}
+
+	public sealed class HostData
+	{
+		public bool useNat { get; set; }
+		public string gameType { get; set; }
+		public string gameName { get; set; }
+		public int connectedPlayers { get; set; }
+		public int playerLimit { get; set; }
+		public string[] ip { get; set; }
+		public int port { get; set; }
+		public bool passwordProtected { get; set; }
+		public string comment { get; set; }
+		public string guid { get; set; }
+	}
+
+	// The legacy (pre-Photon) networking: never connected here.
+	public static class Network
+	{
+		public static float sendRate { get; set; }
+		public static bool isClient { get { return false; } }
+		public static bool isServer { get { return false; } }
+	}
+}
