@@ -18,6 +18,7 @@ static class Program
 		Debug.Log("Game server stand-in on " + server.Url + ", game server URL " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
 
 		Application.LoadLevel("SplashScene");
+		EngineLoop.RunFrames(1);
 		new GameObject("QualityManager").AddComponent<QualityManager>();
 		new GameObject("GuiManager").AddComponent<GuiManager>();
 		new GameObject("NetworkChecker").AddComponent<NetworkChecker>();

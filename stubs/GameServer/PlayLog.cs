@@ -40,7 +40,8 @@ namespace GameServer
 			{ 65, "" }, { 66, "v" }, { 67, "f" }, { 68, "" }, { 69, "f" }, { 73, "" }, { 74, "" }, { 75, "" },
 			{ 76, "vvib" }, { 77, "vsiib" }, { 78, "v" }, { 79, "v" }, { 80, "BBss" }, { 82, "i" }, { 84, "s" },
 			{ 85, "s" }, { 86, "S" }, { 89, "S" }, { 93, "" }, { 94, "BBssB" }, { 95, "BSBb" }, { 96, "s" },
-			{ 102, "BSBbi" },
+			{ 102, "BSBbi" }, { 24, "" }, { 33, "sB" }, { 81, "sBs" }, { 92, "sBsBB" }, { 101, "sBsBB" },
+			{ 103, "iYYsssdii" }, { 104, "ssi" },
 		};
 
 		// Reads records until the data ends or a record of unknown layout stops the reading (the

@@ -189,6 +189,7 @@ namespace GameServer
 				case "update_name.jsp": return UpdateName(r);
 				case "post_avatar.jsp": return PostAvatar(r);
 				case "avatar.jsp": return GetAvatar(r);
+				case "replay_thumbnail.jsp": return GetReplayThumbnail(r);
 				case "get_country.jsp": return GetCountry(r);
 				case "get_news.jsp": return GetNews(r);
 				case "PostGameData": return PostGameData(r);
@@ -247,7 +248,9 @@ namespace GameServer
 			User u = Users.Find(id, r["bundle"]);
 			if (u == null || string.IsNullOrEmpty(u.Name)) return Reply.Of(Error("error", "player " + Users.PlainId(id) + " not found"));
 			return Reply.Of(new Dictionary<string, object> {
-				{ "name", u.Name }, { "avatar_url", AvatarUrl(u) }, { "country_code", u.Country ?? string.Empty } });
+				{ "name", u.Name }, { "avatar_url", AvatarUrl(u) }, { "country_code", u.Country ?? string.Empty },
+				{ "replay_thumbnail", u.ReplayThumbnail == null ? string.Empty : Url + "replay_thumbnail.jsp?userID=" + WebUtility.UrlEncode(u.Id) + "&bundle=" + WebUtility.UrlEncode(u.Bundle ?? string.Empty) },
+				{ "replay_hash", u.ReplayCrc }, { "replay_like", u.ReplayLikes } });
 		}
 
 		Reply UpdateName(Request r)
@@ -285,6 +288,13 @@ namespace GameServer
 			User u = Users.Find(r["userID"], r["bundle"]);
 			if (u == null || u.Avatar == null) return new Reply { Status = 404, ContentType = "text/plain", Body = Encoding.UTF8.GetBytes("no avatar") };
 			return new Reply { ContentType = "image/jpeg", Body = u.Avatar };
+		}
+
+		Reply GetReplayThumbnail(Request r)
+		{
+			User u = Users.Find(r["userID"], r["bundle"]);
+			if (u == null || u.ReplayThumbnail == null) return new Reply { Status = 404, ContentType = "text/plain", Body = Encoding.UTF8.GetBytes("no replay") };
+			return new Reply { ContentType = "image/jpeg", Body = u.ReplayThumbnail };
 		}
 
 		Reply GetCountry(Request r)

@@ -52,6 +52,10 @@ namespace GameServer
 		public List<InboxLine> Inbox = new List<InboxLine>();
 		public List<string> NewsRead = new List<string>();
 		public string RoomID;
+		// The last replay the player uploaded: its crc, thumbnail and the likes it got.
+		public int ReplayCrc;
+		public byte[] ReplayThumbnail;
+		public int ReplayLikes;
 
 		public bool IsFriend(string id)
 		{

@@ -28,13 +28,6 @@ namespace UnityEngine
 		static bool s_PendingAdditive;
 		static AsyncOperation s_PendingOp;
 
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		public static event LogCallback logMessageReceived;
-		internal static void RaiseLog(string condition, string stackTrace, LogType type)
-		{
-			LogCallback h = logMessageReceived;
-			if (h != null) h(condition, stackTrace, type);
-		}
 
 		internal static void ResetState()
 		{
@@ -49,15 +42,10 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static string version { get { return "1.0"; } }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string bundleIdentifier { get { return "com.game.app"; } }
 
 		public static string persistentDataPath
 		{
@@ -69,22 +57,17 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string temporaryCachePath { get { string p = Path.Combine(persistentDataPath, "Cache"); Directory.CreateDirectory(p); return p; } }
 		public static string dataPath { get { string p = Path.Combine(persistentDataPath, "Data"); Directory.CreateDirectory(p); return p; } }
 		public static string streamingAssetsPath { get { string p = Path.Combine(persistentDataPath, "StreamingAssets"); Directory.CreateDirectory(p); return p; } }
 
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 		public static int loadedLevel { get { return s_LoadedLevel; } }
 		public static bool isLoadingLevel { get { return s_PendingLevel != null; } }
-		public static int levelCount { get { return EngineLoop.Levels.Count; } }
 
 		public static void LoadLevel(string name) { Request(name, false, null); }
 		public static void LoadLevel(int index) { string n = NameOf(index); if (n != null) Request(n, false, null); }
 		public static void LoadLevelAdditive(string name) { Request(name, true, null); }
-		public static void LoadLevelAdditive(int index) { string n = NameOf(index); if (n != null) Request(n, true, null); }
 		public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Request(name, false, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) { AsyncOperation op = new AsyncOperation(); string n = NameOf(index); if (n != null) Request(n, false, op); return op; }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { AsyncOperation op = new AsyncOperation(); Request(name, true, op); return op; }
 
 		static string NameOf(int index)
 		{
@@ -134,7 +117,6 @@ namespace UnityEngine
 			EngineLoop.RequestQuit();
 		}
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("ExternalCall: " + functionName); }
 	}
 
 	public static class Resources
@@ -202,7 +184,6 @@ namespace UnityEngine
 		static void Write(string text, LogType type)
 		{
 			lock (s_Lock) Console.Out.WriteLine(text);
-			Application.RaiseLog(text, "", type);
 		}
 		static string Str(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Write(Str(message), LogType.Log); }
@@ -213,16 +194,9 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception, LogType.Exception); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 }

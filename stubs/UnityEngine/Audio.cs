@@ -16,16 +16,6 @@ namespace UnityEngine
 		public int channels { get; internal set; }
 		public int frequency { get; internal set; }
 		public bool isReadyToPlay { get { return true; } }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			AudioClip c = new AudioClip();
-			c.name = name;
-			c.samples = lengthSamples;
-			c.channels = channels;
-			c.frequency = frequency;
-			c.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-			return c;
-		}
 	}
 
 	public class AudioListener : Behaviour
@@ -72,10 +62,6 @@ namespace UnityEngine
 		public void Stop() { m_Playing = false; m_Paused = false; }
 		public void Pause() { if (m_Playing) m_Paused = true; }
 		public void UnPause() { m_Paused = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
 	public class AnimationClip : Object
@@ -127,12 +113,6 @@ namespace UnityEngine
 			return st;
 		}
 		public AnimationState this[string name] { get { return State(name, clip != null && clip.name == name); } }
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationState s = State(newName, false);
-			if (s == null) m_States.Add(new AnimationState { name = newName, clip = clip, speed = 1f, weight = 1f, wrapMode = clip.wrapMode });
-			else s.clip = clip;
-		}
 		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
 		public AnimationClip GetClip(string name) { AnimationState s = State(name, false); return s != null ? s.clip : null; }
 		public int GetClipCount() { return m_States.Count; }
@@ -165,13 +145,6 @@ namespace UnityEngine
 			st.enabled = true;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public AnimationState PlayQueued(string animation) { Play(animation); return State(animation, true); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return State(animation, true); }
-		public void Blend(string animation) { Play(animation); }
-		public void Blend(string animation, float targetWeight) { Play(animation); }
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_Playing = false; s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { AnimationState s = State(name, false); if (s != null) { s.m_Playing = false; s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
@@ -180,8 +153,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
 
-	public class RuntimeAnimatorController : Object { }
-
 	// Animator: parameters and the last state asked for are kept; no state machine runs.
 	public class Animator : Behaviour
 	{
@@ -189,7 +160,6 @@ namespace UnityEngine
 		public Animator() { speed = 1f; }
 		public float speed { get; set; }
 		public bool applyRootMotion { get; set; }
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		internal string playingState;
 		public void SetBool(string name, bool value) { m_Params[name] = value; }
 		public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool && (bool)v; }
@@ -202,7 +172,5 @@ namespace UnityEngine
 		public void Play(string stateName) { playingState = stateName; }
 		public void Play(string stateName, int layer) { playingState = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { playingState = stateName; }
-		public void CrossFade(string stateName, float transitionDuration) { playingState = stateName; }
-		public void Rebind() { }
 	}
 }

@@ -169,6 +169,15 @@ namespace UnityEngine
 			return r;
 		}
 
+		// Unity gives GetComponentsInChildren/InParent(Type) an array of the asked type when it is a component type.
+		internal static Component[] Typed(List<Component> r, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type)) return r.ToArray();
+			Array a = Array.CreateInstance(type, r.Count);
+			for (int i = 0; i < r.Count; i++) a.SetValue(r[i], i);
+			return (Component[])a;
+		}
+
 		static Dictionary<string, Type> s_TypeCache = new Dictionary<string, Type>();
 		internal static Type FindType(string name)
 		{

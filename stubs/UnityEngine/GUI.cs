@@ -29,19 +29,9 @@ namespace UnityEngine
 		public Texture2D background { get; set; }
 	}
 
-	public class RectOffset
-	{
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
-	}
-
 	public class GUIStyle
 	{
-		public GUIStyle() { normal = new GUIStyleState(); hover = new GUIStyleState(); active = new GUIStyleState(); focused = new GUIStyleState(); padding = new RectOffset(); margin = new RectOffset(); name = ""; }
+		public GUIStyle() { normal = new GUIStyleState(); active = new GUIStyleState(); name = ""; }
 		public GUIStyle(GUIStyle other) : this()
 		{
 			if (other == null) return;
@@ -53,11 +43,7 @@ namespace UnityEngine
 		public static GUIStyle none { get { return new GUIStyle(); } }
 		public string name { get; set; }
 		public GUIStyleState normal { get; set; }
-		public GUIStyleState hover { get; set; }
 		public GUIStyleState active { get; set; }
-		public GUIStyleState focused { get; set; }
-		public RectOffset padding { get; set; }
-		public RectOffset margin { get; set; }
 		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }
@@ -90,18 +76,6 @@ namespace UnityEngine
 		public string tooltip { get; set; }
 	}
 
-	public class GUISkin : Object
-	{
-		public GUISkin() { button = new GUIStyle(); label = new GUIStyle(); box = new GUIStyle(); textField = new GUIStyle(); window = new GUIStyle(); toggle = new GUIStyle(); }
-		public Font font { get; set; }
-		public GUIStyle button { get; set; }
-		public GUIStyle label { get; set; }
-		public GUIStyle box { get; set; }
-		public GUIStyle textField { get; set; }
-		public GUIStyle window { get; set; }
-		public GUIStyle toggle { get; set; }
-	}
-
 	public sealed class GUILayoutOption
 	{
 		internal GUILayoutOption(string kind, float value) { }
@@ -109,9 +83,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		static GUISkin s_Skin = new GUISkin();
-		public delegate void WindowFunction(int id);
-		public static GUISkin skin { get { return s_Skin; } set { s_Skin = value ?? new GUISkin(); } }
 		public static Color color { get; set; }
 		public static Color backgroundColor { get; set; }
 		public static Color contentColor { get; set; }
@@ -138,59 +109,27 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return false; }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
-		public static bool RepeatButton(Rect position, string text) { return false; }
 		public static string TextField(Rect position, string text) { return text; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
 		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
-		public static void DragWindow() { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-		public static void EndScrollView() { }
-		public static void FocusControl(string name) { }
-		public static void SetNextControlName(string name) { }
 	}
 
 	public static class GUILayout
 	{
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
-		public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption("MinWidth", w); }
-		public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption("MaxWidth", w); }
-		public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption("MinHeight", h); }
-		public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption("MaxHeight", h); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand ? 1f : 0f); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("ExpandHeight", expand ? 1f : 0f); }
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Label(Texture image, params GUILayoutOption[] options) { }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static void Box(string text, params GUILayoutOption[] options) { }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
 		public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
 		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return false; }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
-		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
-		public static void BeginArea(Rect screenRect) { }
-		public static void EndArea() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }

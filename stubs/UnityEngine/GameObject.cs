@@ -128,7 +128,7 @@ namespace UnityEngine
 		{
 			List<Component> r = new List<Component>();
 			if (includeInactive || ActiveInTree) Collect(this, type, includeInactive, r);
-			return r.ToArray();
+			return Scene.Typed(r, type);
 		}
 		static void Collect(GameObject go, Type type, bool includeInactive, List<Component> r)
 		{
@@ -155,7 +155,7 @@ namespace UnityEngine
 			List<Component> r = new List<Component>();
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
 				if (includeInactive || t.gameObject.ActiveInTree) r.AddRange(t.gameObject.GetComponents(type));
-			return r.ToArray();
+			return Scene.Typed(r, type);
 		}
 		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
 		public T[] GetComponentsInParent<T>() { return Scene.Cast<T>(GetComponentsInParent(typeof(T), false)); }

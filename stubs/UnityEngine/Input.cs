@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 	public enum KeyCode
 	{
 		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
@@ -47,13 +46,12 @@ namespace UnityEngine
 		static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		static Touch[] s_Touches = new Touch[0];
 		static Vector3 s_Mouse;
-		static Vector3 s_Acceleration = new Vector3(0f, 0f, -1f);
 		static Gyroscope s_Gyro = new Gyroscope();
 
 		internal static void ResetState()
 		{
 			s_Held.Clear(); s_DownFrame.Clear(); s_UpFrame.Clear(); s_Axes.Clear();
-			s_Touches = new Touch[0]; s_Mouse = Vector3.zero; s_Acceleration = new Vector3(0f, 0f, -1f); s_Gyro = new Gyroscope();
+			s_Touches = new Touch[0]; s_Mouse = Vector3.zero; s_Gyro = new Gyroscope();
 		}
 
 		public static void SetKey(KeyCode key, bool down)
@@ -65,45 +63,19 @@ namespace UnityEngine
 		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = Mathf.Clamp(value, -1f, 1f); }
 		public static void SetMousePosition(Vector3 position) { s_Mouse = position; }
 		public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
-		public static void SetAcceleration(Vector3 acceleration) { s_Acceleration = acceleration; }
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { int f; return s_DownFrame.TryGetValue(key, out f) && f == Time.frameCount; }
 		public static bool GetKeyUp(KeyCode key) { int f; return s_UpFrame.TryGetValue(key, out f) && f == Time.frameCount; }
-		public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyOf(name)); }
-		static KeyCode KeyOf(string name)
-		{
-			switch (name)
-			{
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "space": return KeyCode.Space;
-				case "return": case "enter": return KeyCode.Return;
-				case "escape": return KeyCode.Escape;
-			}
-			if (name.Length == 1 && char.IsLetterOrDigit(name[0])) return (KeyCode)char.ToLowerInvariant(name[0]);
-			return KeyCode.None;
-		}
-		public static bool anyKey { get { return s_Held.Count > 0 || s_Touches.Length > 0; } }
-		public static bool anyKeyDown { get { foreach (int f in s_DownFrame.Values) if (f == Time.frameCount) return true; return false; } }
 
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0f ? 1f : v < 0f ? -1f : 0f; }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static Vector3 mousePosition { get { return s_Mouse; } }
 
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		public static bool multiTouchEnabled { get; set; }
-		public static Vector3 acceleration { get { return s_Acceleration; } }
 		public static Gyroscope gyro { get { return s_Gyro; } }
-		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.LandscapeLeft; } }
 	}
 }

@@ -102,7 +102,10 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) found.Add(c);
 			}
-			return found.ToArray();
+			// As in Unity, the array is of the asked type, so "as Camera[]" works on it.
+			Array typed = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+			return (Object[])typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{

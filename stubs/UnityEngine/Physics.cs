@@ -118,15 +118,6 @@ namespace UnityEngine
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
 		}
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-		{
-			Vector3 d = worldCenterOfMass - explosionPosition;
-			float dist = d.magnitude;
-			if (dist > explosionRadius) return;
-			float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
-			AddForce((dist > 0f ? d / dist : Vector3.up) * explosionForce * scale, ForceMode.Force);
-		}
-		public Vector3 GetPointVelocity(Vector3 worldPoint) { return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass); }
 
 		internal void Step(float dt)
 		{
@@ -176,7 +167,6 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.center; }
 	}
 
 	public class BoxCollider : Collider
@@ -193,26 +183,12 @@ namespace UnityEngine
 		public float radius { get; set; }
 		public override Bounds bounds { get { float r = radius * transform.lossyScale.x * 2f; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r)); } }
 	}
-	public class CapsuleCollider : Collider
-	{
-		public CapsuleCollider() { radius = 0.5f; height = 2f; direction = 1; }
-		public Vector3 center { get; set; }
-		public float radius { get; set; }
-		public float height { get; set; }
-		public int direction { get; set; }
-	}
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
-	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
 		public const int IgnoreRaycastLayer = 4;
 		public const int AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static HashSet<int> s_IgnoredLayerPairs = new HashSet<int>();
 
 		// Moves every awake, non-kinematic rigidbody of an active object by its velocity (no colliders are simulated).
@@ -233,9 +209,6 @@ namespace UnityEngine
 			int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
 			if (ignore) s_IgnoredLayerPairs.Add(key); else s_IgnoredLayerPairs.Remove(key);
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_IgnoredLayerPairs.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2)); }
-		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
@@ -249,15 +222,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask) { return new RaycastHit[0]; }
-		public static bool Linecast(Vector3 start, Vector3 end) { return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { hitInfo = new RaycastHit(); return false; }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
@@ -269,7 +233,5 @@ namespace UnityEngine
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
 		public static bool CheckSphere(Vector3 position, float radius) { return false; }
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return false; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
 	}
 }

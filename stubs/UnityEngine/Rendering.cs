@@ -27,10 +27,6 @@ namespace UnityEngine
 		}
 		public static void SetGlobalFloat(string propertyName, float value) { s_Globals[propertyName] = value; }
 		public static void SetGlobalFloat(int nameID, float value) { s_Globals["#" + nameID] = value; }
-		public static void SetGlobalColor(string propertyName, Color value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalVector(string propertyName, Vector4 value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalTexture(string propertyName, Texture value) { s_Globals[propertyName] = value; }
-		public bool isSupported { get { return true; } }
 	}
 
 	public class Material : Object
@@ -57,18 +53,12 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetInt(string propertyName, int value) { m_Props[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
-		public void SetVector(string propertyName, Vector4 value) { m_Props[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }
 		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
-		public void SetMatrix(string propertyName, Matrix4x4 matrix) { m_Props[propertyName] = matrix; }
-		public void CopyPropertiesFromMaterial(Material mat) { m_Props = new Dictionary<string, object>(mat.m_Props); }
 	}
 
 	public class Texture : Object
@@ -108,7 +98,6 @@ namespace UnityEngine
 			x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1);
 			return m_Pixels[y * m_Width + x];
 		}
-		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * m_Width), (int)(v * m_Height)); }
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
@@ -133,8 +122,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height) { Alloc(width, height); return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; Alloc(width, height); return true; }
 		// Nothing is rendered here: the screen reads back as the blank colour it was cleared to.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -315,42 +302,14 @@ namespace UnityEngine
 		public Material material { get; set; }
 	}
 
-	public class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; }
-		public Vector3[] normals { get; set; }
-		public Vector2[] uv { get; set; }
-		public Color[] colors { get; set; }
-		public int[] triangles { get; set; }
-		public Bounds bounds { get; set; }
-		public Mesh() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
-			bounds = b;
-		}
-		public void RecalculateNormals() { }
-	}
-
-	public class MeshFilter : Component
-	{
-		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
-	}
-
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
 		bool m_Instanced;
 		bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 		public bool castShadows { get; set; }
 		public bool receiveShadows { get; set; }
-		public int sortingOrder { get; set; }
 		public int lightmapIndex { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Material sharedMaterial
@@ -376,10 +335,6 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh { get; set; }
-	}
 	public class TrailRenderer : Renderer
 	{
 		public float time { get; set; }
@@ -387,15 +342,6 @@ namespace UnityEngine
 		public float endWidth { get; set; }
 		public bool autodestruct { get; set; }
 	}
-	public class LineRenderer : Renderer
-	{
-		public bool useWorldSpace { get; set; }
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetVertexCount(int count) { }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
-	}
-
 	public class Camera : Behaviour
 	{
 		public Camera() { fieldOfView = 60f; nearClipPlane = 0.3f; farClipPlane = 1000f; orthographicSize = 5f; rect = new Rect(0f, 0f, 1f, 1f); depth = 0f; cullingMask = -1; clearFlags = CameraClearFlags.Skybox; }
@@ -410,7 +356,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera current { get { return null; } }
 		public static Camera[] allCameras
 		{
 			get
@@ -420,7 +365,6 @@ namespace UnityEngine
 				return r.ToArray();
 			}
 		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public float fieldOfView { get; set; }
 		public float nearClipPlane { get; set; }
@@ -433,7 +377,6 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; }
 		public RenderTexture targetTexture { get; set; }
-		public bool hdr { get; set; }
 		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); } }
 		public float pixelWidth { get { return pixelRect.width; } }
 		public float pixelHeight { get { return pixelRect.height; } }
@@ -464,18 +407,13 @@ namespace UnityEngine
 			return new Ray(near, far - near);
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
-		public void Render() { }
-		public void ResetAspect() { }
 	}
 
 	public class Light : Behaviour
 	{
-		public Light() { color = Color.white; intensity = 1f; range = 10f; spotAngle = 30f; type = LightType.Point; }
+		public Light() { color = Color.white; type = LightType.Point; }
 		public LightType type { get; set; }
 		public Color color { get; set; }
-		public float intensity { get; set; }
-		public float range { get; set; }
-		public float spotAngle { get; set; }
 	}
 
 	public class Projector : Behaviour
@@ -526,7 +464,6 @@ namespace UnityEngine
 		public float startLifetime { get; set; }
 		public Color startColor { get; set; }
 		public float playbackSpeed { get; set; }
-		public float duration { get; set; }
 		public int particleCount { get; private set; }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { m_Playing = true; m_Paused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
@@ -545,20 +482,13 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static int s_Width = 1280, s_Height = 720;
-		public static int width { get { return s_Width; } }
-		public static int height { get { return s_Height; } }
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
 		public static float dpi { get { return 320f; } }
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; }
-		public static bool lockCursor { get; set; }
 		public static ScreenOrientation orientation { get; set; }
 		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
 	}
 
 	public static class SleepTimeout
@@ -570,7 +500,6 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int s_Level = 3;
-		public static string[] names { get { return new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
 		public static QualityLevel currentLevel { get { return (QualityLevel)s_Level; } set { s_Level = (int)value; } }
 		public static int GetQualityLevel() { return s_Level; }
 		public static void SetQualityLevel(int index) { s_Level = Mathf.Clamp(index, 0, 5); }
@@ -585,21 +514,9 @@ namespace UnityEngine
 		public static int masterTextureLimit { get; set; }
 	}
 
-	public static class RenderSettings
-	{
-		public static bool fog { get; set; }
-		public static Color fogColor { get; set; }
-		public static float fogDensity { get; set; }
-		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; }
-		public static Color ambientLight { get; set; }
-		public static Material skybox { get; set; }
-	}
-
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
-		public static Matrix4x4 matrix { get; set; }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawRay(Ray r) { }

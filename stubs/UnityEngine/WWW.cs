@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		class Result { public byte[] body = new byte[0]; public string error; public Dictionary<string, string> headers = new Dictionary<string, string>(); }
 
-		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 		internal static List<WWW> Pending = new List<WWW>();
 
 		readonly string m_Url;
@@ -90,7 +90,6 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public int bytesDownloaded { get { Result r = Done; return r == null ? 0 : r.body.Length; } }
 		public string error { get { Result r = Done; return r == null ? null : r.error; } }
 		public byte[] bytes { get { Result r = Done; return r == null ? new byte[0] : r.body; } }
@@ -105,7 +104,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { Result r = Done; return r == null ? new Dictionary<string, string>() : r.headers; } }
 		public Texture2D texture
 		{
 			get
@@ -117,13 +115,8 @@ namespace UnityEngine
 			}
 		}
 		public AudioClip audioClip { get { AudioClip c = new AudioClip(); c.name = Path.GetFileNameWithoutExtension(m_Url); return c; } }
-		public void LoadImageIntoTexture(Texture2D tex) { Result r = Done; if (r != null) tex.LoadImage(r.body); }
 		public void Dispose() { m_Disposed = true; Pending.Remove(this); }
 
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-		public static string EscapeURL(string s, Encoding e) { return s == null ? null : WWWForm.Escape(s, e); }
-		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
 	}
 
 	public class WWWForm

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test: a fresh data folder, a fresh engine and its own web-server stand-in on a free port.
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServer.Server Server;
+	protected readonly string DataPath;
+
+	protected GameTest()
+	{
+		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+		EngineLoop.Reset();
+		Time.timeScale = 1;
+		Server = GameServer.Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+	}
+
+	public virtual void Dispose()
+	{
+		EngineLoop.Reset();
+		Server.Stop();
+		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+	}
+
+	// The boot scene as the host builds it.
+	protected NetworkChecker Boot()
+	{
+		Application.LoadLevel("SplashScene");
+		EngineLoop.RunFrames(1);
+		new GameObject("QualityManager").AddComponent<QualityManager>();
+		new GameObject("GuiManager").AddComponent<GuiManager>();
+		return new GameObject("NetworkChecker").AddComponent<NetworkChecker>();
+	}
+
+	protected static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active GameObject " + name);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		EngineLoop.RunFrames(1);
+	}
+}
