@@ -21,7 +21,10 @@ static class Program
 		EngineLoop.RunFrames(1);
 		new GameObject("QualityManager").AddComponent<QualityManager>();
 		new GameObject("GuiManager").AddComponent<GuiManager>();
-		new GameObject("NetworkChecker").AddComponent<NetworkChecker>();
+		GameObject boot = new GameObject("NetworkChecker");
+		boot.AddComponent<GetToken>();
+		boot.AddComponent<NetworkChecker>();
+		new GameObject("BetaTesterHandler").AddComponent<BetaTesterHandler>();
 
 		// The boot: until the garage is loaded, an alert waits for an answer, or 30 s of play.
 		EngineLoop.RunUntil(() => Application.loadedLevelName != "SplashScene" || Prime31.EtceteraAndroid.CurrentAlert != null, 1500);

@@ -362,7 +362,7 @@ namespace GameServer
 					case 104:
 						User owner = Users.Find(r.S(0), r.S(1));
 						if (owner != null && owner != u && owner.ReplayCrc == r.I(2))
-							lock (owner) owner.ReplayLikes++;
+							System.Threading.Interlocked.Increment(ref owner.ReplayLikes);
 						break;
 					case 93:
 						ChargeFuel(p, DateTime.FromOADate(r.Time));

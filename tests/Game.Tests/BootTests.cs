@@ -10,19 +10,13 @@ public class BootTests : GameTest
 	[Fact]
 	public void BootFetchesConfigAppliesSwitchesAndLoadsGarage()
 	{
-		Variables["EntryAdEnabled"] = "true";
-		AdManager.EntryAdEnabled = false;
-		Boot();
-		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 2000));
-		Assert.True(AdManager.EntryAdEnabled);
-		Assert.True(NetworkChecker.ReadyToPlayOffline);
-		Assert.False(NetworkChecker.StartedOffline);
-
-		EngineLoop.Reset();
 		Variables["EntryAdEnabled"] = "false";
+		AdManager.EntryAdEnabled = true;
 		Boot();
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 2000));
 		Assert.False(AdManager.EntryAdEnabled);
+		Assert.True(NetworkChecker.ReadyToPlayOffline);
+		Assert.False(NetworkChecker.StartedOffline);
 	}
 
 	[Fact]

@@ -35,7 +35,10 @@ public abstract class GameTest : IDisposable
 		EngineLoop.RunFrames(1);
 		new GameObject("QualityManager").AddComponent<QualityManager>();
 		new GameObject("GuiManager").AddComponent<GuiManager>();
-		return new GameObject("NetworkChecker").AddComponent<NetworkChecker>();
+		new GameObject("BetaTesterHandler").AddComponent<BetaTesterHandler>();
+		GameObject boot = new GameObject("NetworkChecker");
+		boot.AddComponent<GetToken>();
+		return boot.AddComponent<NetworkChecker>();
 	}
 
 	protected static void Click(string name)
