@@ -37,12 +37,14 @@ namespace UnityEngine
 			s_PendingOp = null;
 			s_Quitting = false;
 			runInBackground = false;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			targetFrameRate = -1;
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		// The host or a test may set it to NotReachable to take the game offline.
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }

@@ -22,6 +22,7 @@ public class BootTests : GameTest
 	[Fact]
 	public void BootLoadsTheSavedGarageOnlyWhenUnlocked()
 	{
+		GooglePlayGames.PlayGamesPlatform.FailSignIn = true;
 		Boot();
 		PlayerPrefsWrapper.SelectProfile(ConfigFile.UserId);
 		PlayerPrefsWrapper.SetString("Last_Garage", "MainmenuSoccer");

@@ -17,6 +17,14 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		EngineLoop.Reset();
 		Time.timeScale = 1;
+		GooglePlayGames.PlayGamesPlatform.FailSignIn = false;
+		if (Social.localUser.authenticated) GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+		ConfigFile.HasProperId = false;
+		ConfigFile.UserIDAssigned = false;
+		ConfigFile.UserToken = string.Empty;
+		ConfigFile.BetaTesters = false;
+		BetaTesterHandler.authorized = false;
+		NetworkChecker.StartedOffline = false;
 		Server = GameServer.Server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
 	}
@@ -39,6 +47,11 @@ public abstract class GameTest : IDisposable
 		GameObject boot = new GameObject("NetworkChecker");
 		boot.AddComponent<GetToken>();
 		return boot.AddComponent<NetworkChecker>();
+	}
+
+	protected static bool SignedIn()
+	{
+		return ConfigFile.HasProperId && Application.loadedLevelName == "MainmenuGarage";
 	}
 
 	protected static void Click(string name)
