@@ -60,6 +60,8 @@ static class Program
 			}
 		}
 		server.Stop();
+		// The player's process ends here, whatever threads the scripts left running.
+		Environment.Exit(0);
 		return 0;
 	}
 }

@@ -59,6 +59,11 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	{
 		if (chatClient != null)
 		{
+			// A sign-in that changes the user id connects again as the new user.
+			if (chatClient.UserId != ConfigFile.UserId)
+			{
+				Init();
+			}
 			chatClient.Service();
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,10 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();
+		// Profiles are cached per user with the log file open: close them for the next test.
+		GameData.DestroyAll();
+		((System.Collections.IDictionary)typeof(GameData).GetField("profiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		GameData.Enable = true;
 		Server.Stop();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
 	}
