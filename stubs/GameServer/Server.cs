@@ -194,6 +194,11 @@ namespace GameServer
 				case "get_news.jsp": return GetNews(r);
 				case "PostGameData": return PostGameData(r);
 				case "get_game_list.jsp": return GetGameList(r);
+				case "PostSupport": return PostSupport(r);
+				case "UnreadSupport": return UnreadSupport(r);
+				case "get_player_config.jsp": return GetPlayerConfig(r);
+				case "get_token.jsp": return GetToken(r);
+				case "verify_token.jsp": return VerifyToken(r);
 				case "get_club_info.jsp": return GetClubInfo(r);
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());

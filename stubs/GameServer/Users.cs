@@ -11,6 +11,7 @@ namespace GameServer
 		public string Text;
 		public long Time;
 		public bool IsAdmin;
+		public string AdminName;
 	}
 
 	public class Contact
@@ -43,6 +44,8 @@ namespace GameServer
 		public string Country;
 		public byte[] Avatar;
 		public List<SupportLine> Support = new List<SupportLine>();
+		// Support lines the player has been sent through PostSupport.
+		public int SupportSeen;
 		// Experience gained per week; the key is the Monday (UTC) starting the week, as yyyy-MM-dd.
 		public Dictionary<string, long> WeekScores = new Dictionary<string, long>();
 		public Progress Progress = new Progress();
@@ -56,6 +59,9 @@ namespace GameServer
 		public int ReplayCrc;
 		public byte[] ReplayThumbnail;
 		public int ReplayLikes;
+		// Banned from the inbox and chat until then (UTC).
+		public DateTime BannedUntil;
+		public string BanMessage;
 
 		public bool IsFriend(string id)
 		{
@@ -99,7 +105,7 @@ namespace GameServer
 		public Users(string stateFile)
 		{
 			file = stateFile;
-			if (!string.IsNullOrEmpty(file) && File.Exists(file))
+			if (!string.IsNullOrEmpty(file) && File.Exists(file) && new FileInfo(file).Length > 0)
 			{
 				var state = JsonSerializer.Deserialize<State>(File.ReadAllText(file), options);
 				foreach (User u in state.Users) users[Key(u.Id, u.Bundle)] = u;
