@@ -55,8 +55,8 @@ public class DriftClubManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends the player's new name to the club server, and shows it in the joined club's member
-	/// list once the server took it.
+	/// Sends the player's new name to the club server, then reads the player's club again, so a
+	/// sign-in as another player also brings that player's club.
 	/// </summary>
 	public void ChangeName(string name)
 	{
@@ -81,17 +81,7 @@ public class DriftClubManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(reply.error))
 		{
 			Debug.LogError("update_club_member_name : " + reply.error);
-			yield break;
 		}
-		if (joinedClub != null && joinedClub.members != null)
-		{
-			foreach (DriftClubMember member in joinedClub.members)
-			{
-				if (member.profileID == ConfigFile.UserId)
-				{
-					member.name = name;
-				}
-			}
-		}
+		yield return StartCoroutine(GetClubInfo());
 	}
 }

@@ -25,8 +25,10 @@ public class ProfileTests : GameTest
 	{
 		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		var actions = new List<ActionV0>();
+		// GameData's worker thread writes every 100 ms of real time.
 		Assert.True(EngineLoop.RunUntil(() =>
 		{
+			System.Threading.Thread.Sleep(10);
 			actions.Clear();
 			if (!File.Exists(LogFile)) return false;
 			using (var reader = new BinaryReader(new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
@@ -130,7 +132,7 @@ public class ProfileTests : GameTest
 		PlaySession();
 		GameData.Upload();
 		Assert.Null(GameObject.Find("uploader"));
-		EngineLoop.RunFrames(20);
+		System.Threading.Thread.Sleep(300);
 		Assert.False(File.Exists(LogFile) && new FileInfo(LogFile).Length > 0);
 	}
 }
