@@ -3,6 +3,7 @@
 // and reads commands from standard input:
 //   click NAME      sends OnClick to the active GameObject NAME, as NGUI's UICamera would
 //   alert BUTTON    presses a button of the native alert (Prime31 stand-in)
+//   send NAME MSG   sends message MSG to the active GameObject NAME, as a scene's button wiring would
 //   frames N        runs N frames
 //   quit
 using System;
@@ -42,6 +43,13 @@ static class Program
 					else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					EngineLoop.RunFrames(1);
 					break;
+				case "send":
+					string[] to = arg.Split(new[] { ' ' }, 2);
+					GameObject receiver = GameObject.Find(to[0]);
+					if (receiver == null || to.Length < 2) Console.WriteLine("No active GameObject " + to[0]);
+					else receiver.SendMessage(to[1].Trim());
+					EngineLoop.RunFrames(1);
+					break;
 				case "alert":
 					if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) Console.WriteLine("No alert button " + arg);
 					EngineLoop.RunFrames(1);
@@ -55,7 +63,7 @@ static class Program
 				case "":
 					break;
 				default:
-					Console.WriteLine("Commands: click NAME, alert BUTTON, frames N, quit");
+					Console.WriteLine("Commands: click NAME, send NAME MESSAGE, alert BUTTON, frames N, quit");
 					break;
 			}
 		}

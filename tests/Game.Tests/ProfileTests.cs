@@ -65,13 +65,23 @@ public class ProfileTests : GameTest
 	[Fact]
 	public void FirstDonutGivesXpOnceAndCoinsAddUp()
 	{
+		Social.localUser.Authenticate(ok => { });
+		Assert.True(EngineLoop.RunUntil(() => Social.localUser.authenticated, 10));
 		GameData.SessionStarted(GameSession.GameType.SinglePlayer, GameSession.Mode.SingleFree, SessionV0.GameDifficulty.Easy);
 		int xp = GameData.Current.MYXP;
-		GameData.Donut();
-		Assert.Equal(xp + 500, GameData.Current.MYXP);
-		GameData.Donut();
-		Assert.Equal(xp + 500, GameData.Current.MYXP);
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			GameData.Donut();
+			Assert.Equal(xp + 500, GameData.Current.MYXP);
+			GameData.Donut();
+			Assert.Equal(xp + 500, GameData.Current.MYXP);
+		}
+		finally { Console.SetOut(console); }
 		Assert.True(GameData.Current.done_Doughnut);
+		Assert.Contains("achievement Doughnut progress 100", log.ToString());
 
 		GameData.AddCoin(50);
 		GameData.AddCoin(-80);

@@ -47,20 +47,11 @@ public class SignInTests : GameTest
 	}
 
 	[Fact]
-	public void AskSignInAndSignOutShowTheirDialogs()
+	public void SignOutThenAchievementsButtonAsksToSignIn()
 	{
 		NetworkChecker checker = Boot();
 		Assert.True(EngineLoop.RunUntil(SignedIn, 3000));
 		int before = callbacks;
-
-		checker.AskSignIn();
-		Assert.NotNull(GameObject.Find("YouMustSignIn"));
-		Click("Cancel");
-		Application.internetReachability = NetworkReachability.NotReachable;
-		checker.AskSignIn();
-		Assert.NotNull(GameObject.Find("ConnectThenTryAgain"));
-		Assert.Null(GameObject.Find("YouMustSignIn"));
-		Click("Cancel");
 
 		checker.SignOut();
 		Assert.NotNull(GameObject.Find("SignOutConfirmation"));
@@ -69,6 +60,15 @@ public class SignInTests : GameTest
 		Assert.False(Social.localUser.authenticated);
 		Assert.Equal(before + 1, callbacks);
 		Assert.Equal(0, PlayerPrefs.GetInt("lastTimeLoggedIn", 1));
+
+		new GameObject("Achievements").AddComponent<ShowAchievements>();
+		Click("Achievements");
+		Assert.NotNull(GameObject.Find("YouMustSignIn"));
+		Click("Cancel");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Click("Achievements");
+		Assert.NotNull(GameObject.Find("ConnectThenTryAgain"));
+		Assert.Null(GameObject.Find("YouMustSignIn"));
 	}
 
 	[Fact]
