@@ -9,6 +9,12 @@ public class AvatarManager : MonoBehaviour
 
 	public Texture2D defaultAvatar;
 
+	// The player's own picture as last taken.
+	public static Texture2D myAvatarLarge
+	{
+		get { return GoogleAvatar.image; }
+	}
+
 	void Awake()
 	{
 		Instance = this;
@@ -55,5 +61,40 @@ public class AvatarManager : MonoBehaviour
 		yield return image;
 		if (string.IsNullOrEmpty(image.error) && image.texture != null)
 			GoogleAvatar.image = image.texture;
+	}
+
+	// Fetches another player's avatar (the server's player info for the id, then its picture) and
+	// calls back with the id, the reply and the picture (the default avatar when there is none).
+	public static void GetAvatar(string id, System.Action<string, PlayerInfoReply, Texture2D> callback)
+	{
+		MonoBehaviour host = Instance;
+		if (host == null)
+			host = new GameObject("AvatarManager").AddComponent<AvatarManager>();
+		host.StartCoroutine(LoadAvatar(id, callback));
+	}
+
+	static IEnumerator LoadAvatar(string id, System.Action<string, PlayerInfoReply, Texture2D> callback)
+	{
+		Texture2D fallback = Instance != null ? Instance.defaultAvatar : null;
+		WWWForm form = new WWWForm();
+		form.AddField("userID", id + "_#$_" + GameConfig.bundleIdentifier);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("myID", ConfigFile.UserIDWithBundle);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "get_player_info.jsp", form);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			callback(id, null, fallback);
+			yield break;
+		}
+		PlayerInfoReply reply = LitJson.JsonMapper.ToObject<PlayerInfoReply>(www.text);
+		if (!string.IsNullOrEmpty(reply.error) || string.IsNullOrEmpty(reply.avatar_url))
+		{
+			callback(id, reply, fallback);
+			yield break;
+		}
+		WWW image = RequestManager.Get(reply.avatar_url, null);
+		yield return image;
+		callback(id, reply, string.IsNullOrEmpty(image.error) && image.texture != null ? image.texture : fallback);
 	}
 }

@@ -11,6 +11,22 @@ public class CameraRotate : MonoBehaviour
 	public GameObject[] garageGui;
 
 	public float DisableRotating;
+	// Seconds left before the slow orbit may go on (the player's own turning is not held).
+	public float DisableAutoRotate;
+
+	// The camera under this pivot; its height is what MoveHeightTo and ClampCurrentHeight change.
+	public GameObject cameraObject;
+	public float minHeight = 0.3f;
+	public float maxHeight = 3f;
+	public float dragSpeed = 0.3f;
+
+	// Whether the player may turn the camera, and whether a turn is going on now.
+	public bool inputEnabled = true;
+	public bool rotatingCamera;
+	// When the player lets go after turning, the height is brought back into its range.
+	public bool enableFingerUp = true;
+
+	public string numberPlateGui = "NumberPlateGUI";
 
 	void Awake()
 	{
@@ -23,6 +39,80 @@ public class CameraRotate : MonoBehaviour
 			instance = null;
 	}
 
+	void OnEnable()
+	{
+		FingerGestures.OnFingerMoveBegin += OnFingerMoveBegin;
+		FingerGestures.OnFingerMove += OnFingerMove;
+		FingerGestures.OnFingerMoveEnd += OnFingerMoveEnd;
+	}
+
+	void OnDisable()
+	{
+		FingerGestures.OnFingerMoveBegin -= OnFingerMoveBegin;
+		FingerGestures.OnFingerMove -= OnFingerMove;
+		FingerGestures.OnFingerMoveEnd -= OnFingerMoveEnd;
+	}
+
+	Vector2 lastFingerPos;
+
+	void OnFingerMoveBegin(int fingerIndex, Vector2 fingerPos)
+	{
+		lastFingerPos = fingerPos;
+		rotatingCamera = inputEnabled && DisableRotating <= 0f;
+	}
+
+	// A horizontal drag turns the pivot, a vertical one raises or lowers the camera.
+	void OnFingerMove(int fingerIndex, Vector2 fingerPos)
+	{
+		Vector2 delta = fingerPos - lastFingerPos;
+		lastFingerPos = fingerPos;
+		if (!rotatingCamera || DisableRotating > 0f)
+			return;
+		DisableAutoRotate = 2f;
+		Vector3 pivot = target != null ? target.position : transform.position;
+		transform.RotateAround(pivot, Vector3.up, delta.x * dragSpeed);
+		Transform cam = CameraTransform;
+		if (cam != null)
+			MoveHeightTo(Mathf.Clamp(cam.position.y - delta.y * dragSpeed * 0.01f, minHeight, maxHeight));
+	}
+
+	void OnFingerMoveEnd(int fingerIndex, Vector2 fingerPos)
+	{
+		rotatingCamera = false;
+		if (enableFingerUp)
+			ClampCurrentHeight();
+	}
+
+	Transform CameraTransform
+	{
+		get
+		{
+			if (cameraObject != null)
+				return cameraObject.transform;
+			Camera cam = GetComponentInChildren<Camera>();
+			return cam != null ? cam.transform : null;
+		}
+	}
+
+	// Puts the camera at that world height, still looking at the pivot.
+	public void MoveHeightTo(float height)
+	{
+		Transform cam = CameraTransform;
+		if (cam == null)
+			return;
+		Vector3 p = cam.position;
+		p.y = height;
+		cam.position = p;
+		cam.LookAt(transform.position);
+	}
+
+	public void ClampCurrentHeight()
+	{
+		Transform cam = CameraTransform;
+		if (cam != null)
+			MoveHeightTo(Mathf.Clamp(cam.position.y, minHeight, maxHeight));
+	}
+
 	void Update()
 	{
 		if (DisableRotating > 0f)
@@ -30,8 +120,31 @@ public class CameraRotate : MonoBehaviour
 			DisableRotating -= Time.deltaTime;
 			return;
 		}
+		if (DisableAutoRotate > 0f)
+		{
+			DisableAutoRotate -= Time.deltaTime;
+			return;
+		}
 		if (target != null)
 			transform.RotateAround(target.position, Vector3.up, rotateSpeed * Time.deltaTime);
+	}
+
+	public void EnableGUI()
+	{
+		if (garageGui == null)
+			return;
+		foreach (GameObject go in garageGui)
+		{
+			if (go != null)
+				go.SetActive(true);
+		}
+	}
+
+	// The number plate editor over the garage; the garage's buttons go while it is open.
+	public void ShowNumberPlateGUI()
+	{
+		DisableGUI();
+		GuiManager.PushGui(numberPlateGui, string.Empty);
 	}
 
 	public void DisableGUI()

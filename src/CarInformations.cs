@@ -14,10 +14,17 @@ public class CarInformations : MonoBehaviour
 	public bool defaultHidden;
 	public GameObject carInstance;
 	public GameObject[] HideGuiObjectsIfLocked;
+	// The body paint textures the car offers (the spray button shows only for cars with some).
+	public string[] allBodyTexturesNames = new string[0];
 
 	internal bool isLocked
 	{
 		get { return PlayerPrefsWrapper.GetString(carName + "_locked_status", "true") == "true"; }
+	}
+
+	internal bool unlocked
+	{
+		get { return !isLocked; }
 	}
 
 	void Awake()

@@ -150,7 +150,7 @@ public class DrawFocuseArea : MonoBehaviour
 
     public void DisableFocus()
     {
-        targetCam.enabled = true;
+        targetCam.enabled = false;
     }
 
     public void EnableFocus()

@@ -55,6 +55,11 @@ public class EncryptedPlayerPrefs
 		SetString(key, value.ToString());
 	}
 
+	public static int GetInt(string key)
+	{
+		return GetInt(key, 0);
+	}
+
 	public static int GetInt(string key, int defaultValue)
 	{
 		int value;

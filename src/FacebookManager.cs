@@ -1,11 +1,15 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 // The game's Facebook front. PostScore publishes the player's XP as the Facebook score; that needs
 // a Facebook session, which this build never has (see the FB stand-in), so the callback hears false.
 public class FacebookManager : MonoBehaviour
 {
 	public static FacebookManager Instance;
+
+	// The player's Facebook friends; filled from a Facebook session, so it stays empty here.
+	public List<FacebookFriend> FacebookFriends = new List<FacebookFriend>();
 
 	void Awake()
 	{

@@ -8,5 +8,6 @@ public enum GameActions
     BALL_HIT = 3,
     ADD_PLAYERS = 4,
     CREATE_BALL = 5,
-    ROOM_CHANGED = 6
+    ROOM_CHANGED = 6,
+    CREATE_CAR = 7
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using UnityEngine;
 
 // Helpers for the session's binary records. Each GetMemSize gives the bytes that BinaryWriter
 // writes for the value (a byte[] as its Int32 length then its bytes, a team as its Int32).
@@ -55,5 +56,69 @@ public static class GameSessionUtil
     public static int GetMemSize(long value)
     {
         return 8;
+    }
+
+    public static int GetMemSize(byte value)
+    {
+        return 1;
+    }
+
+    // Three floats.
+    public static int GetMemSize(Vector3 value)
+    {
+        return 12;
+    }
+
+    // A value of a room property, as HashtableExt writes it: a type tag byte, then the value.
+    public static int GetMemSize(object value)
+    {
+        if (value is string)
+            return 1 + GetMemSize((string)value);
+        if (value is int)
+            return 1 + 4;
+        if (value is byte)
+            return 1 + 1;
+        if (value is bool)
+            return 1 + 1;
+        if (value is double)
+            return 1 + 8;
+        return 0;
+    }
+
+    public static void Write(BinaryWriter w, Vector3 v)
+    {
+        w.Write(v.x);
+        w.Write(v.y);
+        w.Write(v.z);
+    }
+
+    public static Vector3 ReadVector(BinaryReader r)
+    {
+        float x = r.ReadSingle();
+        float y = r.ReadSingle();
+        float z = r.ReadSingle();
+        return new Vector3(x, y, z);
+    }
+
+    // "m:ss", e.g. 75.4 gives "1:15"; negative times show as 0:00.
+    public static string SecondsToTimeString(float seconds)
+    {
+        int total = Mathf.Max(0, (int)seconds);
+        return (total / 60) + ":" + (total % 60).ToString("00");
+    }
+
+    // Copies original at the given pose for a session. A copy that is not networked (a replay's
+    // clone of a live object) loses its PhotonViews, so it never sends or takes network state.
+    public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, bool networked)
+    {
+        if (original == null)
+            return null;
+        GameObject go = (GameObject)Object.Instantiate(original, position, rotation);
+        if (!networked)
+        {
+            foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
+                Object.Destroy(view);
+        }
+        return go;
     }
 }

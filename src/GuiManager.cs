@@ -14,6 +14,8 @@ public class GuiManager : MonoBehaviour
 	// The gui to go back to, per entry of guis.
 	static List<string> backs = new List<string>();
 	static List<GameObject> progress = new List<GameObject>();
+	// Short label messages (ShowLabelMesasge), newest last.
+	static List<GameObject> labelMessages = new List<GameObject>();
 
 	void Awake()
 	{
@@ -113,6 +115,48 @@ public class GuiManager : MonoBehaviour
 		progress.RemoveAll(p => p == null);
 		if (progress.Count > 0)
 			Close(progress[progress.Count - 1]);
+	}
+
+	// Closes the top gui. When nothing is left under it, the gui it names as its back is opened.
+	public static void Pop()
+	{
+		if (guis.Count == 0)
+			return;
+		int last = guis.Count - 1;
+		GameObject gui = guis[last];
+		string back = backs[last];
+		Close(gui);
+		if (guis.Count == 0 && !string.IsNullOrEmpty(back))
+			SetGui(back, string.Empty);
+	}
+
+	// The back key: it leaves the top gui.
+	public static void OnEscape()
+	{
+		Debug.Log("GuiManager : escape");
+		Pop();
+	}
+
+	// Closes the top gui when it is a message box (a dialog with answer buttons).
+	public static void DestroyOkMessage()
+	{
+		if (guis.Count == 0)
+			return;
+		GameObject top = guis[guis.Count - 1];
+		if (top == null || top.GetComponentInChildren<DialogButton>() != null)
+			Close(top);
+	}
+
+	// Closes the newest label message still shown.
+	public static void DestroyLastMessage()
+	{
+		labelMessages.RemoveAll(m => m == null);
+		if (labelMessages.Count > 0)
+		{
+			GameObject m = labelMessages[labelMessages.Count - 1];
+			labelMessages.RemoveAt(labelMessages.Count - 1);
+			Close(m);
+		}
 	}
 
 	#endregion
@@ -249,6 +293,12 @@ public class GuiManager : MonoBehaviour
 	public static GameObject ShowConnectingToServer(GameObject target)
 	{
 		return Progress("ConnectingToServer", "Connecting to server...", 0);
+	}
+
+	// A progress with the given text (e.g. "loading replay"), open until DestroyLastProgress.
+	public static GameObject ShowProgress(string message)
+	{
+		return Progress("Progress", message, 0);
 	}
 
 	#endregion
@@ -409,6 +459,132 @@ public class GuiManager : MonoBehaviour
 	public static GameObject ShowBlockFriendMessage(GameObject target, string name)
 	{
 		return Open("BlockFriendMessage", null, "Block " + name + "?", Button("OK", target, "_DoBlockFriendOK"), Button("Cancel"));
+	}
+
+	#endregion
+
+	#region Garage and shop
+
+	public static GameObject ShowYouAreOnSubscription(GameObject target)
+	{
+		return Open("YouAreOnSubscription", null, "You are on subscription: you have unlimited NOS, coins and gems.", Button("OK"));
+	}
+
+	public static GameObject ShowBuySubscription(GameObject target)
+	{
+		return Open("BuySubscription", "Subscription", "Subscribe for 3 months: unlimited NOS, coins and gems and no ads.", Button("Buy", target, "_OnBuy"), Button("Cancel"));
+	}
+
+	public static GameObject ShowSaveConfirmation(GameObject target)
+	{
+		return Open("SaveConfirmation", null, "You have unsaved changes. Save them?", Button("Save", target, "OnMessageSave"), Button("Discard", target, "OnMessageDiscard"));
+	}
+
+	public static GameObject ShowDeleteConfirmation(GameObject target)
+	{
+		return Open("DeleteConfirmation", null, "Delete all decals?", Button("OK", target, "DoClear"), Button("Cancel"));
+	}
+
+	// A short translated message (the key names it, e.g. "SaveDecal") that goes away by itself.
+	public static GameObject ShowLabelMesasge(string key)
+	{
+		GameObject m = Timed("LabelMessage", Translations.Get(key), 2f);
+		labelMessages.Add(m);
+		return m;
+	}
+
+	#endregion
+
+	#region Clubs, stats and leaderboards
+
+	// Loads the gui on a later frame, then replaces the open guis with it and takes down the
+	// progress shown while it loaded.
+	public static System.Collections.IEnumerator AsyncSetGui(string prefab, string back)
+	{
+		yield return null;
+		SetGui(prefab, back);
+		DestroyLastProgress();
+	}
+
+	public static GameObject ShowNoStateToShow(GameObject target)
+	{
+		DestroyLastProgress();
+		return Open("NoStateToShow", null, "There are no statistics to show yet.", Button("OK"));
+	}
+
+	public static GameObject ShowCreateClubError(string error)
+	{
+		return Open("CreateClubError", "Club", error, Button("OK"));
+	}
+
+	public static GameObject ShowCreateClubMessage(GameObject target, string message)
+	{
+		return Open("CreateClubMessage", "Club", message, Button("OK", target, "OnCreateClubOK"));
+	}
+
+	public static GameObject ShowCreateEventMessage(GameObject target, string title)
+	{
+		return Open("CreateEventMessage", "Club event", "Event " + title + " created successfully.", Button("OK", target, "OnCreateClubEventOK"));
+	}
+
+	public static GameObject ShowCreateEventError(string error)
+	{
+		return Open("CreateEventError", "Club event", error, Button("OK"));
+	}
+
+	// The picked picture is shown on the dialog; OK keeps it, Cancel drops it.
+	public static GameObject ShowUploadImageMessage(GameObject target, Texture2D image)
+	{
+		GameObject dialog = Open("UploadImageMessage", "Club image", "Use this picture?", Button("OK", target, "_DoUploadOK"), Button("Cancel", target, "_DoUploadCancel"));
+		GameObject preview = new GameObject("Image");
+		preview.transform.parent = dialog.transform;
+		Material mat = new Material(Shader.Find("Unlit/Transparent Colored"));
+		mat.mainTexture = image;
+		preview.AddComponent<UITexture>().material = mat;
+		return dialog;
+	}
+
+	// The typed PIN goes back with the answer: OnPasswordSubmit(pin) or OnPasswordCancel(pin).
+	public static GameObject ShowEnterPasswordMessage(GameObject target)
+	{
+		UIInput input = null;
+		GameObject dialog = Open("EnterPasswordMessage", "Club", "Enter the club's password",
+			Button("OK", () => target.SendMessage("OnPasswordSubmit", input.text)),
+			Button("Cancel", () => target.SendMessage("OnPasswordCancel", input.text)));
+		GameObject field = new GameObject("Input");
+		field.transform.parent = dialog.transform;
+		input = field.AddComponent<UIInput>();
+		return dialog;
+	}
+
+	public static GameObject ShowReportImageConfirmation(GameObject target)
+	{
+		return Open("ReportImageConfirmation", null, "Report this club's image?", Button("OK", target, "OnReportImageOk"), Button("Cancel"));
+	}
+
+	public static GameObject ShowReportNameConfirmation(GameObject target)
+	{
+		return Open("ReportNameConfirmation", null, "Report this club's name?", Button("OK", target, "OnReportNameOk"), Button("Cancel"));
+	}
+
+	public static GameObject ShowLeaveClubConfirmation(GameObject target)
+	{
+		return Open("LeaveClubConfirmation", null, "Leave the club?", Button("OK", target, "_DoLeaveOK"), Button("Cancel"));
+	}
+
+	public static GameObject ShowReportClubConfirmation(GameObject target)
+	{
+		return Open("ReportClubConfirmation", null, "Report this club?", Button("OK", target, "_DoReportOK"), Button("Cancel"));
+	}
+
+	public static GameObject ShowNoMemberSelected()
+	{
+		return Open("NoMemberSelected", null, "Select the members to kick first.", Button("OK"));
+	}
+
+	public static GameObject ShowKickPlayerFromClubConfirmation(GameObject target, string who)
+	{
+		return Open("KickPlayerFromClubConfirmation", null, "Kick " + who + " from the club?", Button("OK", target, "DoKick"), Button("Cancel"));
 	}
 
 	#endregion

@@ -11,6 +11,8 @@ public class InAppRecieptManager : MonoBehaviour
 	public static bool IsInAppVerificationEnabled;
 
 	public List<GooglePurchase> reciepts;
+	// The coin prices of the virtual-market products, when the server has given them.
+	public List<VMPrice> ProductPriceFromServer;
 
 	void Awake()
 	{

@@ -13,7 +13,7 @@ using LitJson;
 /// lines and the inbox news. Lines are "Type:json". They arrive on a worker thread and are handled
 /// in Update, so every callback runs on the main thread.
 /// </summary>
-public class InboxManager : MonoBehaviour
+public partial class InboxManager : MonoBehaviour
 {
 	public static InboxManager instance;
 
@@ -203,6 +203,27 @@ public class InboxManager : MonoBehaviour
 		}
 	}
 
+	// Sends a ready "Type:json" line. With authenticatedOnly it waits for the login; the time check
+	// only needs the socket open.
+	public bool PostToSocket(string line, bool authenticatedOnly)
+	{
+		if (!IsAlive || (authenticatedOnly && !authenticated))
+		{
+			Debug.LogError("InboxManager : not connected, " + line + " is not sent");
+			return false;
+		}
+		try
+		{
+			Send(socket, line);
+			return true;
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+			return false;
+		}
+	}
+
 	void Handle(string line)
 	{
 		if (line.StartsWith(SocketClosed))
@@ -269,11 +290,17 @@ public class InboxManager : MonoBehaviour
 					OnReceiveIMNews(news);
 				}
 				break;
+			case "IMGetServerTimeReply":
+				OnServerTimeReply(json);
+				break;
 			default:
 				Debug.LogError("Inbox : " + line);
 				break;
 		}
 	}
+
+	// The time check's reply goes to SpeedHackChecker (InboxManager.TimeCheck.cs).
+	partial void OnServerTimeReply(string json);
 
 	class LoginReply
 	{

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // A car of the session, with its session id and owner. The owner's client sends the car's state;
-// the other clients follow it, and snap the car there (teleported) when it is too far off.
+// the other clients follow it, and snap the car there (teleported) when it is too far off. It also
+// keeps the car's match counters (ball hits, jumps, likes) and can hide, pause and resume the car.
 public class NetworkRigidbody : Photon.MonoBehaviour
 {
 	public int sessionId;
@@ -9,6 +10,74 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 	public bool NosUsed;
 	public bool teleported;
 	public float teleportDistance = 5f;
+
+	public bool IsAI;
+	public int hitBallCount;
+	public int aerialHitBallCount;
+	public int likes;
+	public int jumpCount;
+	public float lastJumpTime;
+	public bool IsJumping;
+	public Vector3 JumpVector;
+	public Vector3 JumpTorqueVector;
+	public bool visible = true;
+
+	Vector3 pauseVelocity, pauseAngularVelocity;
+
+	public new Rigidbody rigidbody
+	{
+		get { return GetComponent<Rigidbody>(); }
+	}
+
+	public CarControl carControl
+	{
+		get { return GetComponent<CarControl>(); }
+	}
+
+	public AI4EdyVehiclePhysics ai
+	{
+		get { return GetComponent<AI4EdyVehiclePhysics>(); }
+	}
+
+	// The client that drives the car: its owner's Photon player, null offline.
+	public PhotonPlayer photonOwner
+	{
+		get { return owner != null ? owner.realOwner : null; }
+	}
+
+	// Offline every car is driven here; online the cars whose view is this client's.
+	public bool IsMine
+	{
+		get { return photonView == null || !PhotonNetwork.connected || photonView.isMine; }
+	}
+
+	public void setVisible(bool show)
+	{
+		visible = show;
+		foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
+			r.enabled = show;
+	}
+
+	// Holds the car where it is, keeping its motion for Resume.
+	public void Pause()
+	{
+		Rigidbody body = rigidbody;
+		if (body == null)
+			return;
+		pauseVelocity = body.velocity;
+		pauseAngularVelocity = body.angularVelocity;
+		body.constraints = RigidbodyConstraints.FreezeAll;
+	}
+
+	public void Resume()
+	{
+		Rigidbody body = rigidbody;
+		if (body == null)
+			return;
+		body.constraints = RigidbodyConstraints.None;
+		body.velocity = pauseVelocity;
+		body.angularVelocity = pauseAngularVelocity;
+	}
 
 	Vector3 netPosition, netEuler, netVelocity;
 	bool received;

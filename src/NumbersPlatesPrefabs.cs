@@ -4,6 +4,57 @@ using UnityEngine;
 // country the server found, unless the player already chose a plate area.
 public class NumbersPlatesPrefabs : MonoBehaviour
 {
+	public static NumbersPlatesPrefabs Instance;
+
+	// One plate prefab per area (named after it); the first one stands for areas without their own.
+	public GameObject[] plates = new GameObject[0];
+	// The children of a car that carry its plates.
+	public string plateAnchor = "NumberPlate";
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+	}
+
+	// Puts the area's plate on every plate anchor of the car, with the code and number written on it.
+	public void LinkToCar(GameObject car, string area, string code, string number)
+	{
+		GameObject prefab = null;
+		foreach (GameObject p in plates)
+		{
+			if (p != null && p.name == area)
+				prefab = p;
+		}
+		if (prefab == null && plates.Length > 0)
+			prefab = plates[0];
+		foreach (Transform anchor in car.GetComponentsInChildren<Transform>(true))
+		{
+			if (anchor.name != plateAnchor)
+				continue;
+			foreach (Transform old in anchor)
+				Destroy(old.gameObject);
+			if (prefab == null)
+				continue;
+			GameObject plate = Instantiate(prefab) as GameObject;
+			plate.name = area;
+			plate.transform.parent = anchor;
+			plate.transform.localPosition = Vector3.zero;
+			plate.transform.localRotation = Quaternion.identity;
+			UILabel codeLabel = utiles.findChildByName<UILabel>(plate, "label(code)", false);
+			if (codeLabel != null)
+				codeLabel.text = code;
+			UILabel numberLabel = utiles.findChildByName<UILabel>(plate, "label(number)", false);
+			if (numberLabel != null)
+				numberLabel.text = number;
+		}
+	}
+
 	public static void SetDefaultPlate()
 	{
 		if (EncryptedPlayerPrefs.GetInt("car_areaplate_setted", 0) == 1)

@@ -5,6 +5,15 @@ public class PlayerPrefsWrapper
 {
 	static string profile;
 
+	// The kind of value a key holds (StatsView reads its stats by it).
+	public enum DataType
+	{
+		IntType,
+		FloatType,
+		StringType,
+		NoneType
+	}
+
 	public static void SelectProfile(string user)
 	{
 		profile = user;
@@ -25,6 +34,11 @@ public class PlayerPrefsWrapper
 	public static int GetInt(string key, int defaultValue)
 	{
 		return PlayerPrefs.GetInt(Key(key), defaultValue);
+	}
+
+	public static float GetFloat(string key)
+	{
+		return PlayerPrefs.GetFloat(Key(key));
 	}
 
 	public static float GetFloat(string key, float defaultValue)

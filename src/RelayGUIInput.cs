@@ -151,6 +151,33 @@ public class RelayGUIInput : MonoBehaviour
 		smoke = Mathf.Min(smokeMax, smoke + amount);
 	}
 
+	// Gamepad rumble while boosting; the controller plugin reads rumbling.
+	internal bool rumbling;
+
+	public void FFB_StartRumble()
+	{
+		rumbling = true;
+	}
+
+	public void FFB_StopRumble()
+	{
+		rumbling = false;
+	}
+
+	// The director (spectator camera) object of the scene: ToggleDirectorMode opens it or closes it.
+	public GameObject directorObject;
+
+	public void ToggleDirectorMode()
+	{
+		if (directorObject == null)
+			return;
+		bool open = !directorObject.activeSelf;
+		directorObject.SetActive(true);
+		directorObject.SendMessage(open ? "Open" : "Close", SendMessageOptions.DontRequireReceiver);
+		if (!open)
+			directorObject.SetActive(false);
+	}
+
 	public void EnableStability(bool enable)
 	{
 		stability = enable;

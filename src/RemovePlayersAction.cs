@@ -52,10 +52,11 @@ public class RemovePlayersAction:GameAction
     {
         base.Read(r);
         int incomingPlayersCount = r.ReadInt32();
+        players = incomingPlayersCount > 0 ? new int[incomingPlayersCount] : null;
         for (int n = 0; n < incomingPlayersCount; n++)
         {
             int pid = r.ReadInt32();
-
+            players[n] = pid;
         }
     }
 

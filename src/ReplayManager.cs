@@ -252,8 +252,8 @@ public class ReplayManager : MonoBehaviour
 		}
 
 		BallStateAction last = replaySession.GetLastAction<BallStateAction>();
-		float startTime = first.Time;
-		float endTime = last.Time;
+		float startTime = first.TimeStart;
+		float endTime = last.TimeStart;
 		// The hit time is the midpoint of the ball states. For example, a first state at 10 and a
 		// last at 16 give 13.
 		float hitTime = (startTime + endTime) * 0.5f;

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class RequestManager
 {
+	public static WWW Get(string url)
+	{
+		return Get(url, null);
+	}
+
 	// A form makes it a POST; without one it is a GET.
 	public static WWW Get(string url, WWWForm form)
 	{

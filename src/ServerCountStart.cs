@@ -20,6 +20,14 @@ public class ServerCountStart : MonoBehaviour
 			instance = null;
 	}
 
+	// Takes the count off the screen (the game is starting).
+	public void Hide()
+	{
+		if (label != null)
+			label.text = string.Empty;
+		gameObject.SetActive(false);
+	}
+
 	public void Count(int count)
 	{
 		if (label != null)

@@ -4,4 +4,7 @@ public class Settings
 	public static float MusicVolume = 0.5f;
 	public static float SFXVolume = 0.5f;
 	public static float VoiceVolume = 0.5f;
+	// The game speed the director (spectator camera) runs the match at: 1, 0.5, 0.25 or 0.125,
+	// 0 while it holds the match.
+	public static float DirectorTimeScale = 1f;
 }

@@ -15,6 +15,11 @@ public class SoccerCamera : MonoBehaviour
 	public float minHeight = 1.5f, maxHeight = 5f;
 	public float minDistance = 4f, maxDistance = 10f;
 
+	// The director's free camera; made beside this camera when the scene has none.
+	public Transform DirectorObj;
+	public float shakeAmount = 0.15f;
+	bool shaking;
+
 	internal List<CamType> camList = new List<CamType>();
 	int current;
 	float height, distance;
@@ -27,6 +32,12 @@ public class SoccerCamera : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		if (DirectorObj == null)
+		{
+			DirectorObj = new GameObject("DirectorObj").transform;
+			DirectorObj.position = transform.position;
+			DirectorObj.rotation = transform.rotation;
+		}
 		OldCameraSystem = !MobileSettings.isNewCameraSystem;
 		BuildCamList();
 		SetCamHeight();
@@ -62,6 +73,12 @@ public class SoccerCamera : MonoBehaviour
 		distance = Mathf.Lerp(minDistance, maxDistance, PlayerPrefs.GetFloat("CameraDistance", 0.5f));
 	}
 
+	// Shakes the view (a jump's landing) until called with false.
+	public void ShakeCam(bool on)
+	{
+		shaking = on;
+	}
+
 	void LateUpdate()
 	{
 		if (target == null)
@@ -81,5 +98,7 @@ public class SoccerCamera : MonoBehaviour
 				transform.LookAt(target);
 				break;
 		}
+		if (shaking)
+			transform.position += Random.insideUnitSphere * shakeAmount;
 	}
 }

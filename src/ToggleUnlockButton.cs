@@ -1,3 +1,4 @@
+using Prime31;
 using UnityEngine;
 
 // The garage's buy/unlock button for the shown car, and the purchase state the shop and the
@@ -10,6 +11,16 @@ public class ToggleUnlockButton : MonoBehaviour
 	public static bool ChangeName;
 	public static int ChangeNameBought;
 	public static string PurchaseRemoveAdsValue = string.Empty;
+
+	// Raised once a purchase is granted (coins spent or the store's payment accepted); the balance
+	// labels and the screens that wait for a purchase listen to it.
+	public static event System.Action OnInAppVerificationComplete;
+
+	// A bought subscription is kept in the encrypted prefs.
+	public static bool Subscribed
+	{
+		get { return EncryptedPlayerPrefs.GetInt("Subscribed", 0) == 1; }
+	}
 
 	public GameObject lockedGui;
 	public GameObject unlockedGui;
@@ -25,6 +36,104 @@ public class ToggleUnlockButton : MonoBehaviour
 	{
 		if (Instance == this)
 			Instance = null;
+	}
+
+	void OnEnable()
+	{
+		GoogleIABManager.purchaseSucceededEvent += purchaseSucceeded;
+		GoogleIABManager.purchaseFailedEvent += purchaseFailed;
+	}
+
+	void OnDisable()
+	{
+		GoogleIABManager.purchaseSucceededEvent -= purchaseSucceeded;
+		GoogleIABManager.purchaseFailedEvent -= purchaseFailed;
+	}
+
+	static void VerificationComplete()
+	{
+		GuiManager.UpdateNose();
+		if (OnInAppVerificationComplete != null)
+			OnInAppVerificationComplete();
+	}
+
+	static int NosAmount(string id)
+	{
+		switch (id)
+		{
+			case InAppProducts.NosInApp25: return 25;
+			case InAppProducts.NosInApp75: return 75;
+			case InAppProducts.NosInApp150: return 150;
+			case InAppProducts.NosInApp500: return 500;
+		}
+		return 0;
+	}
+
+	// A NOS pack paid with coins costs the server's coin price; paid otherwise it goes through the
+	// store.
+	public void OnNosBuy(string id, string currency)
+	{
+		int amount = NosAmount(id);
+		if (amount == 0)
+		{
+			Debug.LogError("Unknown NOS product " + id);
+			return;
+		}
+		if (currency != "coins")
+		{
+			GoogleIAB.purchaseProduct(id);
+			return;
+		}
+		VMPrice price = null;
+		if (InAppRecieptManager.Instance != null && InAppRecieptManager.Instance.ProductPriceFromServer != null)
+			price = InAppRecieptManager.Instance.ProductPriceFromServer.Find(x => x.productId.Equals(id, System.StringComparison.InvariantCultureIgnoreCase));
+		if (price == null || price.coins <= 0)
+		{
+			GuiManager.ShowCustomLabelMesasge("This pack can not be bought with coins right now.");
+			return;
+		}
+		int coins = PlayerPrefsWrapper.GetInt("Coins", 0) - PlayerPrefsWrapper.GetInt("ConsumedCoins");
+		if (coins < price.coins)
+		{
+			GuiManager.ShowCustomLabelMesasge("You don't have enough coins.");
+			return;
+		}
+		PlayerPrefsWrapper.SetInt("ConsumedCoins", PlayerPrefsWrapper.GetInt("ConsumedCoins") + price.coins);
+		PlayerPrefsWrapper.SetInt("NOS", PlayerPrefsWrapper.GetInt("NOS") + amount);
+		PlayerPrefsWrapper.Save();
+		GameData.BuyFromVM(id);
+		Debug.Log("Bought " + amount + " NOS for " + price.coins + " coins");
+		VerificationComplete();
+	}
+
+	public void OnSubscription(string id)
+	{
+		GoogleIAB.purchaseProduct(id);
+	}
+
+	void purchaseSucceeded(GooglePurchase purchase)
+	{
+		if (purchase.productId == InAppProducts.Subscription3Months)
+		{
+			EncryptedPlayerPrefs.SetInt("Subscribed", 1);
+			EncryptedPlayerPrefs.Save();
+		}
+		else
+		{
+			int amount = NosAmount(purchase.productId);
+			if (amount == 0)
+				return;
+			PlayerPrefsWrapper.SetInt("NOS", PlayerPrefsWrapper.GetInt("NOS") + amount);
+			PlayerPrefsWrapper.Save();
+		}
+		Debug.Log("Purchase granted: " + purchase.productId);
+		VerificationComplete();
+	}
+
+	void purchaseFailed(string error, int response)
+	{
+		Debug.Log("Purchase failed: " + error);
+		GuiManager.ShowCustomLabelMesasge("Purchase failed: " + error);
 	}
 
 	internal void SetCar(CarInformations car)

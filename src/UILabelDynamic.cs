@@ -27,6 +27,21 @@ public class UILabelDynamic : MonoBehaviour
 		}
 	}
 
+	// The label's colour.
+	public Color color
+	{
+		get
+		{
+			Set();
+			return label.color;
+		}
+		set
+		{
+			Set();
+			label.color = value;
+		}
+	}
+
 	void Awake()
 	{
 		Set();

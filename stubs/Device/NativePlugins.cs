@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters Native Plugins' sharing (share sheet; device service, not rebuilt here): the share is logged and the sheet reports CLOSED on a later frame.
+// Stand-in for VoxelBusters Native Plugins' sharing (share sheet; device service, not rebuilt here) and its Base64 string helper: the share is logged and the sheet reports CLOSED on a later frame.
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -29,5 +29,14 @@ namespace VoxelBusters.NativePlugins
 	public static class NPBinding
 	{
 		public static readonly Sharing Sharing = new Sharing();
+	}
+
+	public static class StringExtensions
+	{
+		// The plugin's string helper: the UTF-8 bytes as Base64.
+		public static string ToBase64(this string s)
+		{
+			return System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(s ?? string.Empty));
+		}
 	}
 }

@@ -201,6 +201,7 @@ namespace GameServer
 				case "verify_token.jsp": return VerifyToken(r);
 				case "get_club_info.jsp": return GetClubInfo(r);
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
+				case "set_server_pref.jsp": return SetServerPref(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());
 				case "GameCreate":
 				case "GameJoin":

@@ -25,4 +25,17 @@ public class UILabel : UIWidget
 		get { return mText; }
 		set { mText = value ?? ""; }
 	}
+
+	// The printed size in the label's local units (one unit a line high, a character half a unit wide, as no glyphs are kept); colour codes such as [FFF000] and [-] take no room.
+	public Vector2 relativeSize
+	{
+		get
+		{
+			string plain = System.Text.RegularExpressions.Regex.Replace(mText, @"\[([0-9A-Fa-f]{6}|-)\]", "");
+			string[] lines = plain.Split('\n');
+			int longest = 0;
+			foreach (string l in lines) longest = Mathf.Max(longest, l.Length);
+			return new Vector2(longest * 0.5f, lines.Length);
+		}
+	}
 }

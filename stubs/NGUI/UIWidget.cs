@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget (NGUI is not available here): the widget base keeps colour and pivot; nothing is drawn.
+// Stand-in for NGUI's UIWidget as modified in this project (alpha2); NGUI is not available here: the widget base keeps colour (with alpha) and pivot; nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -29,6 +29,19 @@ public class UIWidget : MonoBehaviour
 	{
 		get { return mPivot; }
 		set { mPivot = value; }
+	}
+
+	public float alpha
+	{
+		get { return mColor.a; }
+		set { mColor.a = Mathf.Clamp01(value); }
+	}
+
+	// As modified in this project: a second alpha accessor; it is kept in the colour as well.
+	public float alpha2
+	{
+		get { return mColor.a; }
+		set { mColor.a = Mathf.Clamp01(value); }
 	}
 
 	public virtual Material material { get; set; }

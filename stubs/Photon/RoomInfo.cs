@@ -31,9 +31,10 @@ public class RoomInfo
 		get { return playerCountField; }
 	}
 
-	public int maxPlayers
+	// A byte, as in PUN (RoomOptions.maxPlayers is one too).
+	public byte maxPlayers
 	{
-		get { return maxPlayersField; }
+		get { return (byte)maxPlayersField; }
 	}
 
 	public bool open

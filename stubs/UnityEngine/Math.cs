@@ -656,5 +656,17 @@ namespace UnityEngine
 		public static int seed { get { return s_seed; } set { s_seed = value; rng = new System.Random(value); } }
 		public static float Range(float min, float max) { return min + (float)(rng.Next(0, 0x1000001) / (double)0x1000000 * (max - min)); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+		// A random point inside the sphere of radius 1 (drawn from the cube until one falls inside).
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (p.sqrMagnitude <= 1f) return p;
+				}
+			}
+		}
 	}
 }

@@ -25,6 +25,11 @@ namespace UnityEngine
 			if (!s_Ids.TryGetValue(name, out id)) s_Ids[name] = id = s_Ids.Count + 1;
 			return id;
 		}
+		internal static string IDToName(int id)
+		{
+			foreach (KeyValuePair<string, int> kv in s_Ids) if (kv.Value == id) return kv.Key;
+			return "#" + id;
+		}
 		public static void SetGlobalFloat(string propertyName, float value) { s_Globals[propertyName] = value; }
 		public static void SetGlobalFloat(int nameID, float value) { s_Globals["#" + nameID] = value; }
 	}
@@ -55,6 +60,7 @@ namespace UnityEngine
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
+		public void SetTexture(int nameID, Texture texture) { SetTexture(Shader.IDToName(nameID), texture); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }

@@ -17,6 +17,9 @@ public class CarControl : MonoBehaviour
 	public bool wheelFrOnGround = true;
 	public bool wheelRlOnGround = true;
 	public bool wheelRrOnGround = true;
+	// Wheels touching a wall and whether the car drives on one; the ground here is flat with no walls.
+	public int wheelWallCount;
+	public bool wallWalk;
 
 	const float Acceleration = 10f;      // m/s^2 at full throttle
 	const float BrakeDeceleration = 15f; // m/s^2 at full brake
@@ -40,6 +43,8 @@ public class CarControl : MonoBehaviour
 
 		grounded = position.y <= groundY + 0.01f && velocity.y <= 0f;
 		wheelFlOnGround = wheelFrOnGround = wheelRlOnGround = wheelRrOnGround = grounded;
+		wheelWallCount = 0;
+		wallWalk = wheelWallCount > 0;
 
 		if (grounded)
 		{

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+// An effect fitted to a car (animated textures, lights). It starts when the car's object enables
+// it; subclasses put their work in StartEffect.
+public class CarEffect : MonoBehaviour
+{
+    public bool startOnEnable = true;
+
+    protected virtual void Start()
+    {
+        if (startOnEnable)
+            StartEffect();
+    }
+
+    public virtual void StartEffect()
+    {
+    }
+}

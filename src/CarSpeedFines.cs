@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The speeding fines a car got from the speed cameras it passed (km/h each), and when it was last
+// checked (0: never).
+public class CarSpeedFines : MonoBehaviour
+{
+    public class SpeedFine
+    {
+        public float speed;
+        public float time = Time.time;
+    }
+
+    public float lastFineTime;
+    public List<SpeedFine> fines = new List<SpeedFine>();
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// The profile menu's language button; it shows the flag of the chosen language.
+public class ChangeLanguageButton : MonoBehaviour
+{
+	public UITextureDynamic flag;
+
+	public void ChangeTexture(string file)
+	{
+		if(flag == null)
+			flag = GetComponentInChildren<UITextureDynamic>();
+		if(flag != null)
+			flag.File = file;
+	}
+}

@@ -1,0 +1,6 @@
+public enum DownloadTaskState
+{
+	None,
+	Downloading,
+	Done
+}

@@ -1,0 +1,10 @@
+// A Google+ profile picture reply: { "image": { "url": ... } }, filled by LitJson.
+public class GoogleImage
+{
+	public class Image
+	{
+		public string url;
+	}
+
+	public Image image;
+}

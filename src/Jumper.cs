@@ -1,0 +1,26 @@
+using UnityEngine;
+
+// The jump effect under a car (thruster flames, sound): on while the car is in the air after a
+// jump.
+public class Jumper : MonoBehaviour
+{
+    public GameObject effect;
+    public AudioSource sound;
+    public bool jumping;
+
+    public void JumpOn()
+    {
+        jumping = true;
+        if (effect != null)
+            effect.SetActive(true);
+        if (sound != null)
+            sound.Play();
+    }
+
+    public void JumpOff()
+    {
+        jumping = false;
+        if (effect != null)
+            effect.SetActive(false);
+    }
+}

@@ -1,0 +1,7 @@
+// One game mode: the name GameManager.SetMode takes and the name shown to the player.
+[System.Serializable]
+public class ModeData
+{
+	public string name = string.Empty;
+	public string readableName = string.Empty;
+}

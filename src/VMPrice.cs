@@ -1,0 +1,6 @@
+// The price the server gives a product in the virtual market: what it costs in coins.
+public class VMPrice
+{
+	public string productId;
+	public int coins;
+}
