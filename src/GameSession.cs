@@ -1,11 +1,17 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
-// The match being played (or replayed): its players, cars and balls and the session clock. So far
-// only the members the built game uses are written; the recording and replay of actions come with
-// the replay system. gameType, mode, CenterSpawn and the lists are filled by whoever sets the
-// session up (the scene, the lobby, the actions).
-public class GameSession : MonoBehaviour
+// The match being played (or replayed): its players, cars and balls and the session clock.
+// Everything that changes the match goes through AddAction: the action is kept in history (in time
+// order) and applied. A live session also records the cars' and the ball's states every
+// stateInterval, so a goal replay or a full replay can play the match back. A replay session
+// (IsReplay, or the main session of a full replay) gets its actions from a GameSessionData and
+// runs them when their time comes (ExecuteAction / Seek), forward or backward: pending actions wait
+// in actions, the ones already run go to history. gameType, mode, CenterSpawn and the lists are
+// filled by whoever sets the session up (the scene, the lobby, the actions).
+public class GameSession : Photon.MonoBehaviour
 {
     public enum GameType { None, SinglePlayer, Multiplayer }
 
@@ -43,6 +49,77 @@ public class GameSession : MonoBehaviour
     // Whether this session's events count for the profile and leaderboards.
     public bool shouldAddToLeaderboard = true;
 
+    // A goal replay's session, played by ReplayManager beside the live one.
+    public bool IsReplay;
+    public bool isGameOver;
+    public bool gamePaused;
+    public bool isSlowMo;
+    // Set while a goal replay is about to start, so pausing cannot stop it half way.
+    public bool preventPauseBeforeReplay;
+
+    // Playback speed of a full replay: 1 normal, negative plays backward, 0 holds.
+    public float speed = 1f;
+    // The full replay's owner (for likes): user id, game bundle and the replay's checksum.
+    public string userId;
+    public string bundleId;
+    public int crc;
+
+    public GameSessionRoom room = new GameSessionRoom();
+    public List<GameSessionPlayer> playerList = new List<GameSessionPlayer>();
+    public List<GameSessionPlayer> blueTeam = new List<GameSessionPlayer>();
+    public List<GameSessionPlayer> redTeam = new List<GameSessionPlayer>();
+    public List<GameSessionPlayer> watchers = new List<GameSessionPlayer>();
+    public int maxTeamCount = 3;
+
+    // Capture the field: the goals each team holds.
+    public List<FootballGoal> blueGoalsCaptured = new List<FootballGoal>();
+    public List<FootballGoal> redGoalsCaptured = new List<FootballGoal>();
+    public GameSessionPlayer lastGoaler;
+    public string lastRedGoalerName;
+    public string lastBlueGoalerName;
+
+    // Actions waiting for their time (replays), and the ones recorded or run, in time order.
+    public LinkedList<GameAction> actions = new LinkedList<GameAction>();
+    public LinkedList<GameAction> history = new LinkedList<GameAction>();
+    public float stateInterval = 0.1f;
+    float lastStateTime = float.MinValue;
+    GameSessionData snapshot;
+
+    // Ids given to cars created on this client count down from 0, so they never meet the
+    // positive ids of networked cars.
+    public int LastCreatedCarId;
+
+    public GameObject playerCar;
+    public NetworkRigidbody rigidPlayer;
+    public Camera mainCamera;
+    public ReplayCamera replayCamera;
+    public GameObject openReplayButton;
+    public GameObject warningObject;
+    public GameObject tutorialObject;
+    public float replayTimeBeforeGoal = 4f;
+    public float replayTimeAfterGoal = 3f;
+
+    // Car physics tuning read by GravityPull: gravity and angular drag in the air, drag and the
+    // push that holds a car on a wall; jumpvalue, when set, gives the wall push instead.
+    public float airGravity = 4f;
+    public float angularDrag = 0.5f;
+    public float drag = 0.1f;
+    public Vector3 rocketForce = new Vector3(0f, -20000f, 0f);
+    public GameSession jumpvalue;
+
+    RankBoard redBoard, blueBoard;
+
+    // The car the cameras and the director follow; setting it also picks its NetworkRigidbody.
+    public GameObject PlayerCar
+    {
+        get { return playerCar; }
+        set
+        {
+            playerCar = value;
+            rigidPlayer = value != null ? value.GetComponent<NetworkRigidbody>() : null;
+        }
+    }
+
     void Awake()
     {
         if (Instance == null)
@@ -57,20 +134,384 @@ public class GameSession : MonoBehaviour
 
     void Update()
     {
+        // A goal replay's clock is run by ReplayManager.
+        if (IsReplay)
+            return;
+        if (GameManager.IsFullReplay && Instance == this)
+        {
+            if (!GameManager.PauseReplay && !gamePaused)
+                Seek(CurrentTime + Time.deltaTime * speed);
+            return;
+        }
         CurrentTime += Time.deltaTime;
+        if (CurrentTime - lastStateTime >= stateInterval)
+        {
+            lastStateTime = CurrentTime;
+            RecordStates();
+        }
     }
 
-    // A car (by its session id) hit the ball, which left with vel: the hit time is kept for the
-    // session and for the car's owner.
+    // The poses and inputs of every car and of the own ball, for replays.
+    void RecordStates()
+    {
+        for (int i = 0; i < cars.Count; i++)
+        {
+            NetworkRigidbody car = cars[i];
+            if (car == null)
+                continue;
+            CarStateAction state = new CarStateAction();
+            state.CarId = car.sessionId;
+            state.Position = car.transform.position;
+            state.Rotation = car.transform.rotation;
+            CarControl cc = car.carControl;
+            if (cc != null)
+            {
+                state.MotorInput = cc.motorMax != 0f ? Mathf.Abs(cc.motorInput / cc.motorMax) : 0f;
+                state.SteerInput = cc.steerInput;
+                state.BrakeInput = cc.brakeInput;
+                state.HandbrakeInput = cc.handbrakeInput;
+            }
+            AddAction(state, false);
+        }
+        if (myBall != null)
+        {
+            BallStateAction ball = new BallStateAction();
+            ball.Position = myBall.transform.position;
+            ball.Rotation = myBall.transform.rotation;
+            ball.WindActive = myBall.Wind != null && myBall.Wind.activeSelf;
+            AddAction(ball, false);
+        }
+    }
+
+    // Records the action at the current session time (unless it carries its own) and, when apply
+    // is set, runs it.
+    public void AddAction(GameAction action, bool apply = true, bool invokedByUser = false)
+    {
+        if (action.TimeStart == 0f && action.TimeEnd == 0f)
+        {
+            action.TimeStart = CurrentTime;
+            action.TimeEnd = CurrentTime;
+        }
+        LinkToPrevious(action, history);
+        history.AddLast(action);
+        if (apply)
+            StartCoroutine(action.Apply(this, invokedByUser));
+    }
+
+    // Actions that carry Prev/Next links (car and ball states, boosts) are chained to the latest
+    // earlier action of the same chain: same declaring type and, when they have one, same CarId.
+    internal static void LinkToPrevious(GameAction action, IEnumerable<GameAction> earlier)
+    {
+        FieldInfo prevField = action.GetType().GetField("Prev", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        if (prevField == null)
+            return;
+        FieldInfo nextField = prevField.DeclaringType.GetField("Next", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        FieldInfo carField = prevField.DeclaringType.GetField("CarId", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        if (nextField != null)
+            nextField.SetValue(action, null);
+        GameAction prev = null;
+        foreach (GameAction a in earlier)
+        {
+            if (!prevField.DeclaringType.IsInstanceOfType(a))
+                continue;
+            if (carField != null && !Equals(carField.GetValue(a), carField.GetValue(action)))
+                continue;
+            prev = a;
+        }
+        if (prev == null)
+            return;
+        prevField.SetValue(action, prev);
+        if (nextField != null)
+            nextField.SetValue(prev, action);
+    }
+
+    // Runs, as coroutines, the waiting actions whose time has come.
+    public void ExecuteAction(float time)
+    {
+        while (actions.First != null && actions.First.Value.TimeStart <= time)
+        {
+            GameAction action = actions.First.Value;
+            actions.RemoveFirst();
+            history.AddLast(action);
+            StartCoroutine(action.Apply(this));
+        }
+    }
+
+    // Moves the session clock of a replay to time. Going forward runs the actions passed over (at
+    // once when the jump is long); going backward undoes the run actions newer than time and puts
+    // them back in the queue.
+    public void Seek(float time)
+    {
+        if (time >= CurrentTime)
+        {
+            bool jump = time - CurrentTime > 1f;
+            CurrentTime = time;
+            if (!jump)
+            {
+                ExecuteAction(time);
+                return;
+            }
+            while (actions.First != null && actions.First.Value.TimeStart <= time)
+            {
+                GameAction action = actions.First.Value;
+                actions.RemoveFirst();
+                history.AddLast(action);
+                action.Start(this, true);
+            }
+            return;
+        }
+        CurrentTime = Mathf.Max(0f, time);
+        while (history.Last != null && history.Last.Value.TimeStart > CurrentTime)
+        {
+            GameAction action = history.Last.Value;
+            history.RemoveLast();
+            action.Start(this, false);
+            actions.AddFirst(action);
+        }
+    }
+
+    public T GetLastAction<T>() where T : GameAction
+    {
+        for (LinkedListNode<GameAction> n = actions.Last; n != null; n = n.Previous)
+            if (n.Value is T)
+                return (T)n.Value;
+        for (LinkedListNode<GameAction> n = history.Last; n != null; n = n.Previous)
+            if (n.Value is T)
+                return (T)n.Value;
+        return null;
+    }
+
+    public T GetFirstAction<T>() where T : GameAction
+    {
+        foreach (GameAction a in history)
+            if (a is T)
+                return (T)a;
+        foreach (GameAction a in actions)
+            if (a is T)
+                return (T)a;
+        return null;
+    }
+
+    // The data a replay plays: for a replay session the data it was set from; for a live one its
+    // recent play (the goal replay's window, replayTimeBeforeGoal + replayTimeAfterGoal).
+    public GameSessionData Snapshot
+    {
+        get
+        {
+            if (snapshot != null)
+                return snapshot;
+            return new GameSessionData(this, CurrentTime - replayTimeBeforeGoal - replayTimeAfterGoal);
+        }
+        set { snapshot = value; }
+    }
+
+    // Finds the scene objects a session created from a prefab needs.
+    public void FillSceneInfo()
+    {
+        if (CenterSpawn == null)
+        {
+            GameObject center = GameObject.Find("CenterSpawn");
+            if (center != null)
+                CenterSpawn = center.transform;
+        }
+        if (CenterSpawn == null && Instance != null && Instance != this)
+            CenterSpawn = Instance.CenterSpawn;
+        if (replayCamera == null)
+            replayCamera = GetComponentInChildren<ReplayCamera>();
+        if (replayCamera == null)
+            replayCamera = (ReplayCamera)FindObjectOfType(typeof(ReplayCamera));
+        if (mainCamera == null)
+            mainCamera = Camera.main;
+    }
+
+    public GameSessionPlayer GetPlayer(int id)
+    {
+        return playerList.Find(x => x.id == id);
+    }
+
+    public void AddPlayers(params GameSessionPlayer[] players)
+    {
+        AddAction(new AddPlayersAction() { players = players });
+    }
+
+    public void SetMyPlayer(int id)
+    {
+        player = GetPlayer(id);
+        if (player == null)
+            Debug.LogError("Can not find my player " + id);
+    }
+
+    public void CreateBall(int playerId, int ballId, bool mine)
+    {
+        AddAction(new CreateBallAction() { PlayerId = playerId, BallId = ballId, Mine = mine });
+    }
+
+    public void CreateCar(int playerId, int carId, bool mine, string model, Vector3 position, Quaternion rotation, bool isAI, string texture)
+    {
+        AddAction(new CreateCarAction() { PlayerId = playerId, CarId = carId, Mine = mine, Model = model, Position = position, Rotation = rotation, IsAI = isAI, Texture = texture });
+    }
+
+    // Kick-off place of a player's car: the red team on CenterSpawn's back side, the blue team on
+    // its front side facing back, each player of a team spaced sideways; other players (free
+    // mode) behind the centre. False when the scene has no CenterSpawn.
+    public bool GetFootballCarPos(GameSessionPlayer p, out Vector3 position, out Quaternion rotation)
+    {
+        position = Vector3.zero;
+        rotation = Quaternion.identity;
+        if (CenterSpawn == null || p == null)
+            return false;
+        Vector3 forward = CenterSpawn.forward;
+        Vector3 right = CenterSpawn.right;
+        int index = 0;
+        float side = -1f;
+        if (p.team == FootballTeam.Red)
+            index = Mathf.Max(0, redTeam.IndexOf(p));
+        else if (p.team == FootballTeam.Blue)
+        {
+            index = Mathf.Max(0, blueTeam.IndexOf(p));
+            side = 1f;
+        }
+        float lateral = (index % 2 == 0 ? 1f : -1f) * ((index + 1) / 2) * 6f;
+        position = CenterSpawn.position + forward * (side * 25f) + right * lateral;
+        rotation = Quaternion.LookRotation(-forward * side, Vector3.up);
+        return true;
+    }
+
+    // Orders each team by score, best first, and shows the boards last given.
+    public void updateTeamRank()
+    {
+        redTeam.Sort((a, b) => b.GetStateScore().CompareTo(a.GetStateScore()));
+        blueTeam.Sort((a, b) => b.GetStateScore().CompareTo(a.GetStateScore()));
+        if (redBoard != null || blueBoard != null)
+            RefreshRankBoards(redBoard, blueBoard);
+    }
+
+    public void RefreshRankBoards(RankBoard red, RankBoard blue)
+    {
+        redBoard = red;
+        blueBoard = blue;
+        if (red != null)
+            red.ShowPlayers(redTeam);
+        if (blue != null)
+            blue.ShowPlayers(blueTeam);
+    }
+
+    // Capture the field: each team's score is the number of goals it holds.
+    public void updateCTF_TopGoalsScore()
+    {
+        room.BlueTeamScore = blueGoalsCaptured.Count;
+        room.RedTeamScore = redGoalsCaptured.Count;
+    }
+
+    // The team holding the goal, as the Int32 the room properties keep.
+    public int GetGoalTeam(FootballGoal goal)
+    {
+        if (blueGoalsCaptured.Contains(goal))
+            return (int)FootballTeam.Blue;
+        if (redGoalsCaptured.Contains(goal))
+            return (int)FootballTeam.Red;
+        return (int)FootballTeam.None;
+    }
+
+    // Players of a team that play (not AI, not watching).
+    public int GetRealBlueCount()
+    {
+        return blueTeam.FindAll(x => !x.isAI && !x.watcher).Count;
+    }
+
+    public int GetRealRedCount()
+    {
+        return redTeam.FindAll(x => !x.isAI && !x.watcher).Count;
+    }
+
+    // Puts the object on the layer the blur effects leave out.
+    public static void ExecludeFromBlur(GameObject go)
+    {
+        int layer = LayerMask.NameToLayer("NoBlur");
+        if (go == null || layer < 0)
+            return;
+        foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+            t.gameObject.layer = layer;
+    }
+
+    // Silences the on-screen warning (time running out, wrong way).
+    public void StopWarning()
+    {
+        if (warningObject == null)
+            return;
+        AudioSource source = warningObject.GetComponent<AudioSource>();
+        if (source != null)
+            source.Stop();
+        warningObject.SetActive(false);
+    }
+
+    // The camera fly-by over the pitch, then the chase camera and the tutorial, if one was picked.
+    public void StartFlyBy()
+    {
+        StartCoroutine(FlyBy());
+    }
+
+    IEnumerator FlyBy()
+    {
+        if (IntroductionCamera.Instance != null && !GameManager.IsFullReplay)
+        {
+            float length = IntroductionCamera.Instance.Play();
+            yield return new WaitForSeconds(length);
+            IntroductionCamera.Instance.Close();
+            IntroductionCamera.Instance.Disable();
+        }
+        if (tutorialObject != null)
+            tutorialObject.SetActive(true);
+    }
+
+    // Closes the shutter over the pitch before a goal replay and opens it again on the replay.
+    public IEnumerator loadShutter(FootballGoal goal, FootballTeam myTeam, FootballTeam byTeam)
+    {
+        preventPauseBeforeReplay = true;
+        ShutterClass shutter = (ShutterClass)FindObjectOfType(typeof(ShutterClass));
+        if (shutter == null)
+            yield break;
+        shutter.isPaused = false;
+        shutter.back_Anim = true;
+        while (!shutter.animFinished)
+            yield return null;
+        shutter.back_Anim = false;
+    }
+
+    // Plays a goal replay from start to end (ReplayManager runs its clock), following the scorer
+    // and then the ball, until it ends or is skipped; then removes it and gives back the live
+    // cameras and normal time.
+    public IEnumerator PlayReplay(GameSession replay, float start, float end, float hitTime, int byCarId)
+    {
+        preventPauseBeforeReplay = false;
+        replay.lastBallHitTime = hitTime;
+        if (replay.replayCamera != null)
+        {
+            NetworkRigidbody scorer = replay.cars.Find(x => x.sessionId == byCarId);
+            replay.replayCamera.target = scorer != null ? scorer.transform : (replay.myBall != null ? replay.myBall.transform : null);
+            replay.replayCamera.gameObject.SetActive(true);
+        }
+        int skipAtStart = ReplayGUI.instance != null ? ReplayGUI.instance.skipReplayTime : int.MaxValue;
+        while (replay != null && replay.CurrentTime < end)
+        {
+            if (ReplayGUI.instance != null && ReplayGUI.instance.skipReplayTime != skipAtStart)
+                break;
+            yield return null;
+        }
+        // Once destroyed, the replay compares equal to null, so ReplayManager takes new replays.
+        if (replay != null)
+            Destroy(replay.gameObject);
+        Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.02f;
+    }
+
+    // A car (by its session id) hit the ball, which left with vel: the hit is recorded and applied
+    // (the ball takes the hitter's team colour, the car's hit counters and its owner's last hit
+    // time and place are kept).
     public void BallHit(int carId, Vector3 vel)
     {
         lastBallHitTime = CurrentTime;
-        NetworkRigidbody car = cars.Find(x => x.sessionId == carId);
-        if (car == null || car.owner == null)
-            return;
-        car.owner.lastBallHitTime = CurrentTime;
-        if (myBall != null)
-            car.owner.lastBallHitPos = myBall.transform.position;
+        AddAction(new BallHitAction() { CarId = carId, Vel = vel });
     }
 
     // Turns the car's boost on or off.

@@ -1,0 +1,43 @@
+// (File name differs from the class name: MSBuild treats GUIManager.cs and GuiManager.cs as one file.)
+using UnityEngine;
+
+// The in-game HUD (not GuiManager, the dialog manager): the pause button and pause menu, the
+// button that changes the followed car, the driving controls. ShowHidePauseMenu swaps the driving
+// controls for the pause menu; Resume leaves the pause.
+public class GUIManager : MonoBehaviour
+{
+    public static GUIManager instance;
+
+    public GameObject pausebutton;
+    public GameObject pauseMenu;
+    public GameObject ChangeTargetButton;
+    public GameObject controls;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+            instance = null;
+    }
+
+    public void ShowHidePauseMenu(bool paused)
+    {
+        if (pauseMenu != null)
+            pauseMenu.SetActive(paused);
+        if (controls != null)
+            controls.SetActive(!paused);
+    }
+
+    // Unpauses the session (as the pause button does) and closes the pause menu.
+    public void Resume()
+    {
+        GameSession session = GameSession.Instance;
+        if (session != null && session.gamePaused)
+            session.AddAction(new PauseGameAction(), true, true);
+        ShowHidePauseMenu(false);
+    }
+}
