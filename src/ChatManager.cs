@@ -26,6 +26,9 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	/// </summary>
 	public static string MyCountry;
 
+	// A chat friend's id and new status (2 online, 6 playing, 0 offline).
+	public static event Action<string, int> OnUserStatusChanged;
+
 	public ChatClient chatClient;
 	public Dictionary<string, List<ChatMessage>> chatMsgs = new Dictionary<string, List<ChatMessage>>();
 	public List<string> JoinedChannels = new List<string>();
@@ -39,6 +42,8 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	List<string> wantedChannels = new List<string>();
 	float lastSendTime = -1000;
 	string joinNoticeRoom;
+	// The chat friends' statuses by user id.
+	Dictionary<string, MemberStatus> memberStatus = new Dictionary<string, MemberStatus>();
 
 	void Awake()
 	{
@@ -94,6 +99,24 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 		JoinedChannels.Clear();
 		chatClient = new ChatClient(this);
 		chatClient.Connect(ConfigFile.PhotonAppId, GameConfig.bundleVersion, new AuthenticationValues(ConfigFile.UserId));
+	}
+
+	// The chat friend's last status; 0 (offline) until the chat server has told one.
+	public int GetUserStatus(string userId)
+	{
+		MemberStatus m = GetMemberStatus(userId);
+		return m == null ? ChatUserStatus.Offline : m.status;
+	}
+
+	// The chat friend's last status with its message, or null when none came yet.
+	public MemberStatus GetMemberStatus(string userId)
+	{
+		MemberStatus m;
+		if (userId != null && memberStatus.TryGetValue(userId, out m))
+		{
+			return m;
+		}
+		return null;
 	}
 
 	public void JoinChannel(string channel)
@@ -292,6 +315,22 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 
 	public void OnStatusUpdate(string user, int status, bool gotMessage, object message)
 	{
+		MemberStatus m;
+		if (!memberStatus.TryGetValue(user, out m))
+		{
+			m = new MemberStatus();
+			memberStatus[user] = m;
+		}
+		m.status = status;
+		// Without a message the last one stays.
+		if (gotMessage)
+		{
+			m.message = message;
+		}
+		if (OnUserStatusChanged != null)
+		{
+			OnUserStatusChanged(user, status);
+		}
 	}
 
 	#endregion

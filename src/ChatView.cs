@@ -29,6 +29,18 @@ public class ChatView : MonoBehaviour
 	public List<ListRow> rows = new List<ListRow>();
 	public static List<string> muted = new List<string>();
 
+	// The web rooms as the room lists show them (sorted, other games' rooms left out), read anew
+	// on each use.
+	public List<WebRoomInfo> webRooms
+	{
+		get
+		{
+			List<WebRoomInfo> list = new List<WebRoomInfo>();
+			NetworkLobby.getSortedRoomsList(ref list, null);
+			return list;
+		}
+	}
+
 	float dragged;
 
 	void Awake()

@@ -1,5 +1,7 @@
 using UnityEngine;
+using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Holds the club this player belongs to, as the server reports it, and keeps the player's name in
@@ -13,6 +15,48 @@ public class DriftClubManager : MonoBehaviour
 	/// Null until the server reports a club with this player among its members.
 	/// </summary>
 	public DriftClubInfo joinedClub;
+	// The club this player owns, null when none.
+	public DriftClubInfo ownedClub;
+	// The clubs of the club list, in list order (ClubItem finds its club by clubIndex).
+	public List<DriftClub> availableDriftClubs = new List<DriftClub>();
+	// The scores of the joined club's last event, null until GetEventResult has an answer.
+	public List<GetScorePlayer3> eventResults;
+
+	// The error of a create request, empty when it succeeded (ownedClub / the event is set then).
+	public static event Action<string> OnCreateClub;
+	public static event Action<string> OnCreateEvent;
+	// After each reading of the player's club from the server.
+	public static event Action OnClubInfoChanged;
+	// When eventResults has been read again.
+	public static event Action OnEventResults;
+
+	// Bought and not yet used purchases; kept in the encrypted prefs so they survive a restart.
+	public static bool boughtClub
+	{
+		get { return EncryptedPlayerPrefs.GetInt("BoughtClub", 0) == 1; }
+		set { SetBought("BoughtClub", value); }
+	}
+	public static bool boughtEventPremium
+	{
+		get { return EncryptedPlayerPrefs.GetInt("BoughtEventPremium", 0) == 1; }
+		set { SetBought("BoughtEventPremium", value); }
+	}
+	public static bool boughtEventGold
+	{
+		get { return EncryptedPlayerPrefs.GetInt("BoughtEventGold", 0) == 1; }
+		set { SetBought("BoughtEventGold", value); }
+	}
+	public static bool boughtEventPlatinum
+	{
+		get { return EncryptedPlayerPrefs.GetInt("BoughtEventPlatinum", 0) == 1; }
+		set { SetBought("BoughtEventPlatinum", value); }
+	}
+
+	static void SetBought(string key, bool bought)
+	{
+		EncryptedPlayerPrefs.SetInt(key, bought ? 1 : 0);
+		EncryptedPlayerPrefs.Save();
+	}
 
 	void Awake()
 	{
@@ -47,10 +91,298 @@ public class DriftClubManager : MonoBehaviour
 		if (string.IsNullOrEmpty(reply.error))
 		{
 			joinedClub = reply.club_join;
+			ownedClub = reply.club_own;
+			if (OnClubInfoChanged != null)
+			{
+				OnClubInfoChanged();
+			}
 		}
 		else
 		{
 			Debug.LogError("get_club_info : " + reply.error);
+		}
+	}
+
+	WWWForm ClubForm()
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId);
+		form.AddField("token", ConfigFile.UserToken);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		return form;
+	}
+
+	// The error of a request: the connection's, else the reply's; empty when it went through.
+	static string ErrorOf(WWW www, string replyError)
+	{
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			return www.error;
+		}
+		return replyError ?? string.Empty;
+	}
+
+	// Errors nobody takes are shown to the player.
+	static void Fail(string request, string error, Action<string> onError)
+	{
+		Debug.LogError(request + " : " + error);
+		if (onError != null)
+		{
+			onError(error);
+		}
+		else
+		{
+			GuiManager.ShowCreateClubError(error);
+		}
+	}
+
+	// Creates the club with this player as owner and first member; a private club without a
+	// password gets a PIN from the server. callback and OnCreateClub get the error (empty: done).
+	public void CreateClub(DriftClub club, Action<string> callback)
+	{
+		StartCoroutine(_CreateClub(club, callback));
+	}
+
+	IEnumerator _CreateClub(DriftClub club, Action<string> callback)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("name", club.name);
+		form.AddField("title", club.title);
+		form.AddField("description", club.description);
+		form.AddField("password", club.password);
+		form.AddField("country", club.country);
+		form.AddField("isPublic", club.isPublic ? "true" : "false");
+		if (club.image != null)
+		{
+			form.AddBinaryData("image", club.image.EncodeToPNG(), "club.png", "image/png");
+		}
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "create_club.jsp", form);
+		yield return www;
+		CreateClubReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<CreateClubReply>(www.text) : new CreateClubReply();
+		string error = ErrorOf(www, reply.error);
+		if (string.IsNullOrEmpty(error))
+		{
+			ownedClub = reply.club;
+			joinedClub = reply.club.Copy();
+		}
+		else
+		{
+			Debug.LogError("create_club : " + error);
+		}
+		if (OnCreateClub != null)
+		{
+			OnCreateClub(error);
+		}
+		if (callback != null)
+		{
+			callback(error);
+		}
+		if (string.IsNullOrEmpty(error))
+		{
+			yield return StartCoroutine(GetClubInfo());
+		}
+	}
+
+	// Joins the club named clubName (a private one wants its password), leaving the club the
+	// player was in. onJoined gets the server's message, onError the error.
+	public void JoinClub(string clubName, string password, Action<string> onJoined, Action<string> onError)
+	{
+		StartCoroutine(_JoinClub(clubName, password, onJoined, onError));
+	}
+
+	IEnumerator _JoinClub(string clubName, string password, Action<string> onJoined, Action<string> onError)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("name", clubName);
+		form.AddField("password", password);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "join_club.jsp", form);
+		yield return www;
+		JoinClubReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<JoinClubReply>(www.text) : new JoinClubReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Fail("join_club", error, onError);
+			yield break;
+		}
+		Debug.Log("join_club : " + reply.message);
+		yield return StartCoroutine(GetClubInfo());
+		if (onJoined != null)
+		{
+			onJoined(reply.message);
+		}
+	}
+
+	public void LeaveClub(Action<string> onLeft, Action<string> onError)
+	{
+		StartCoroutine(_LeaveClub(onLeft, onError));
+	}
+
+	IEnumerator _LeaveClub(Action<string> onLeft, Action<string> onError)
+	{
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "leave_club.jsp", ClubForm());
+		yield return www;
+		LeaveClubReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<LeaveClubReply>(www.text) : new LeaveClubReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Fail("leave_club", error, onError);
+			yield break;
+		}
+		Debug.Log("leave_club : " + reply.message);
+		joinedClub = null;
+		yield return StartCoroutine(GetClubInfo());
+		if (onLeft != null)
+		{
+			onLeft(reply.message);
+		}
+	}
+
+	// The owner removes the members with these ids from the club.
+	public void ClubKick(string ownerId, string[] profileIds)
+	{
+		StartCoroutine(_ClubKick(ownerId, profileIds));
+	}
+
+	IEnumerator _ClubKick(string ownerId, string[] profileIds)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("ownerID", ownerId);
+		form.AddField("members", string.Join(",", profileIds));
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "kick_club.jsp", form);
+		yield return www;
+		KickClubReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<KickClubReply>(www.text) : new KickClubReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Fail("kick_club", error, null);
+			yield break;
+		}
+		Debug.Log("kick_club : " + reply.message);
+		yield return StartCoroutine(GetClubInfo());
+	}
+
+	// Locks the owner's open club (members then join with its PIN) or opens a locked one.
+	public void ToggleLockClub()
+	{
+		if (joinedClub == null || joinedClub.club_info == null)
+		{
+			return;
+		}
+		StartCoroutine(_ToggleLockClub(joinedClub.club_info));
+	}
+
+	IEnumerator _ToggleLockClub(DriftClub club)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("clubID", club.ID);
+		form.AddField("lock", club.isPublic ? "true" : "false");
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "lock_club.jsp", form);
+		yield return www;
+		DriftClubLockReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<DriftClubLockReply>(www.text) : new DriftClubLockReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Fail("lock_club", error, null);
+			yield break;
+		}
+		yield return StartCoroutine(GetClubInfo());
+	}
+
+	// Reports a club (its owner reportedId, the event if any, an image or a name) to the server.
+	public void Report(string userId, ReportType type, string reportedId, string clubId, string eventId, string imageUrl, string name)
+	{
+		StartCoroutine(_Report(userId, type, reportedId, clubId, eventId, imageUrl, name));
+	}
+
+	IEnumerator _Report(string userId, ReportType type, string reportedId, string clubId, string eventId, string imageUrl, string name)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", userId);
+		form.AddField("token", ConfigFile.UserToken);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("type", (int)type);
+		form.AddField("reportedID", reportedId);
+		form.AddField("clubID", clubId);
+		form.AddField("eventID", eventId);
+		form.AddField("imageUrl", imageUrl);
+		form.AddField("name", name);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "report_club.jsp", form);
+		yield return www;
+		UserReportReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<UserReportReply>(www.text) : new UserReportReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Fail("report_club", error, null);
+			yield break;
+		}
+		GuiManager.ShowCustomLabelMesasge(reply.message);
+	}
+
+	// Starts an event of this tier for the owned club; a bought tier is used up by it. OnCreateEvent
+	// gets the error, empty once joinedClub.club_event holds the new event.
+	public void CreateEvent(DriftClubEventType type, string title, string description)
+	{
+		StartCoroutine(_CreateEvent(type, title, description));
+	}
+
+	IEnumerator _CreateEvent(DriftClubEventType type, string title, string description)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("type", (int)type);
+		form.AddField("title", title);
+		form.AddField("description", description);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "create_club_event.jsp", form);
+		yield return www;
+		EventCreateReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<EventCreateReply>(www.text) : new EventCreateReply();
+		string error = ErrorOf(www, reply.error);
+		if (string.IsNullOrEmpty(error))
+		{
+			if (type == DriftClubEventType.Premium)
+				boughtEventPremium = false;
+			else if (type == DriftClubEventType.Gold)
+				boughtEventGold = false;
+			else if (type == DriftClubEventType.Platinum)
+				boughtEventPlatinum = false;
+			if (joinedClub != null)
+			{
+				joinedClub.club_event = reply.club_event;
+			}
+			if (ownedClub != null)
+			{
+				ownedClub.club_event = reply.club_event;
+			}
+		}
+		else
+		{
+			Debug.LogError("create_club_event : " + error);
+		}
+		if (OnCreateEvent != null)
+		{
+			OnCreateEvent(error);
+		}
+	}
+
+	// Reads the scores of the joined club's last event into eventResults.
+	public void GetEventResult()
+	{
+		StartCoroutine(_GetEventResult());
+	}
+
+	IEnumerator _GetEventResult()
+	{
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "get_club_event_result.jsp", ClubForm());
+		yield return www;
+		GetScoreResult reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<GetScoreResult>(www.text) : new GetScoreResult();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Debug.LogError("get_club_event_result : " + error);
+			yield break;
+		}
+		eventResults = reply.scores ?? new List<GetScorePlayer3>();
+		if (OnEventResults != null)
+		{
+			OnEventResults();
 		}
 	}
 

@@ -59,6 +59,14 @@ public class InAppRecieptManager : MonoBehaviour
 			target.SendMessage(method, reply);
 	}
 
+	// The club purchase is used up by the club made with it; another club has to be bought again.
+	public static void GetConsumable()
+	{
+		DriftClubManager.boughtClub = false;
+		if (Instance != null && Instance.reciepts != null)
+			Instance.reciepts.RemoveAll(p => p.productId == InAppProducts.clubInApp);
+	}
+
 	// Checks another player's session token; target gets method(TokenVerifyReply) with param.
 	public static void VerifyThisToken(GameObject target, string method, object param, TokenInput input)
 	{

@@ -65,6 +65,100 @@ public class RoomJoiner
 		PhotonNetwork.JoinRoom(roomName);
 	}
 
+	// A listed room takes this player when it is open, not private (a password room is joined
+	// through its invitation), of this game version, has a free place, still lets players in and
+	// has a side for the player's team. Race rooms count their places in "PlayersCount" and
+	// "MaxPlayers"; hangout and soccer rooms by the players in the room.
+	public static bool RoomIsJoinable(RoomInfo room, string playerTeamName)
+	{
+		if (room == null || !room.open)
+			return false;
+		var props = room.customProperties;
+		int players = room.playerCount;
+		int max = room.maxPlayers;
+		if (!NetworkLobby.IsRoomSoccer(room, null) && !IsHangout(props.ContainsKey("RoomType") ? props["RoomType"] as string : null))
+		{
+			if (props.ContainsKey("PlayersCount"))
+				players = System.Convert.ToInt32(props["PlayersCount"]);
+			if (props.ContainsKey("MaxPlayers"))
+				max = System.Convert.ToInt32(props["MaxPlayers"]);
+		}
+		return players < max
+			&& SameVersion(props.ContainsKey("version") ? props["version"] : null)
+			&& !IsRoomBlocked(room)
+			&& !NetworkLobby.IsRoomPasswordProtected(room, null)
+			&& IsRoomJoinableForTeam(room, null, playerTeamName);
+	}
+
+	public static bool WebRoomIsJoinable(WebRoomInfo web, string playerTeamName)
+	{
+		if (web == null || web.CreateOptions == null)
+			return false;
+		var props = web.CreateOptions.CustomProperties;
+		int players = web.ActorNr;
+		int max = web.CreateOptions.MaxPlayers;
+		if (!NetworkLobby.IsRoomSoccer(null, web) && !IsHangout(props.ContainsKey("RoomType") ? props["RoomType"] as string : null))
+		{
+			if (props.ContainsKey("PlayersCount"))
+				players = System.Convert.ToInt32(props["PlayersCount"]);
+			if (props.ContainsKey("MaxPlayers"))
+				max = System.Convert.ToInt32(props["MaxPlayers"]);
+		}
+		return players < max
+			&& SameVersion(props.ContainsKey("version") ? props["version"] : null)
+			&& !IsWebRoomBlocked(web)
+			&& !NetworkLobby.IsRoomPasswordProtected(null, web)
+			&& IsRoomJoinableForTeam(null, web, playerTeamName);
+	}
+
+	static bool IsHangout(string roomType)
+	{
+		return roomType == "Free";
+	}
+
+	static bool SameVersion(object roomVersion)
+	{
+		return roomVersion != null && System.Convert.ToDouble(roomVersion) == NetworkLobby.version;
+	}
+
+	// The master blocks the session ("sessionIsBlocked") once it is too late to join.
+	public static bool IsRoomBlocked(RoomInfo room)
+	{
+		return room != null && room.customProperties.ContainsKey("sessionIsBlocked") && (bool)room.customProperties["sessionIsBlocked"];
+	}
+
+	public static bool IsWebRoomBlocked(WebRoomInfo web)
+	{
+		if (web == null || web.CreateOptions == null)
+			return false;
+		var props = web.CreateOptions.CustomProperties;
+		return props.ContainsKey("sessionIsBlocked") && (bool)props["sessionIsBlocked"];
+	}
+
+	// A club match room takes the player if either side would, by the rule of IsTeamJoinable.
+	public static bool IsRoomJoinableForTeam(RoomInfo room, WebRoomInfo web, string playerTeamName)
+	{
+		string red = null, blue = null;
+		if (web != null && web.CreateOptions != null)
+		{
+			red = web.CreateOptions.CustomProperties.ContainsKey("RedTeamName") ? web.CreateOptions.CustomProperties["RedTeamName"] as string : null;
+			blue = web.CreateOptions.CustomProperties.ContainsKey("BlueTeamName") ? web.CreateOptions.CustomProperties["BlueTeamName"] as string : null;
+		}
+		else if (room != null)
+		{
+			red = room.customProperties["RedTeamName"] as string;
+			blue = room.customProperties["BlueTeamName"] as string;
+		}
+		return SideTakes(red, blue, playerTeamName) || SideTakes(blue, red, playerTeamName);
+	}
+
+	static bool SideTakes(string side, string other, string playerTeamName)
+	{
+		if (!string.IsNullOrEmpty(side))
+			return side == playerTeamName;
+		return string.IsNullOrEmpty(playerTeamName) || playerTeamName != other;
+	}
+
 	public static bool IsTeamJoinable(string playerTeamName, FootballTeam team)
 	{
 		Room room = PhotonNetwork.room;

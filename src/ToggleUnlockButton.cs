@@ -111,12 +111,52 @@ public class ToggleUnlockButton : MonoBehaviour
 		GoogleIAB.purchaseProduct(id);
 	}
 
+	// The soccer arena is bought through the store only; it opens soccer rooms once paid.
+	public void OnArenaBuy(string id)
+	{
+		if (SoccerArena)
+			return;
+		GoogleIAB.purchaseProduct(id);
+	}
+
+	// A club is sold by the store only; the purchase lets the player create one club.
+	public void OnClubBuy(string id, string currency)
+	{
+		GoogleIAB.purchaseProduct(string.IsNullOrEmpty(id) ? InAppProducts.clubInApp : id);
+	}
+
+	// id is the event tier's product (InAppProducts.premiumEventInApp, gold..., platinum...).
+	public void OnClubEventBuy(string id)
+	{
+		GoogleIAB.purchaseProduct(id);
+	}
+
 	void purchaseSucceeded(GooglePurchase purchase)
 	{
 		if (purchase.productId == InAppProducts.Subscription3Months)
 		{
 			EncryptedPlayerPrefs.SetInt("Subscribed", 1);
 			EncryptedPlayerPrefs.Save();
+		}
+		else if (purchase.productId == InAppProducts.SoccerArenaInApp)
+		{
+			SoccerArena = true;
+		}
+		else if (purchase.productId == InAppProducts.clubInApp)
+		{
+			DriftClubManager.boughtClub = true;
+		}
+		else if (purchase.productId == InAppProducts.premiumEventInApp)
+		{
+			DriftClubManager.boughtEventPremium = true;
+		}
+		else if (purchase.productId == InAppProducts.goldEventInApp)
+		{
+			DriftClubManager.boughtEventGold = true;
+		}
+		else if (purchase.productId == InAppProducts.platinumEventInApp)
+		{
+			DriftClubManager.boughtEventPlatinum = true;
 		}
 		else
 		{

@@ -2,13 +2,38 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A room as the web server lists it (get_game_list.jsp), filled by LitJson: the room's id, its
-/// player count and the options it was created with.
+/// player count, the Photon region it lives in and the options it was created with.
 /// </summary>
 public class WebRoomInfo
 {
 	public string GameId;
 	public int ActorNr;
+	public string Region;
 	public WebRoomCreateOptions CreateOptions;
+
+	// Team sizes as the room's master keeps them in its properties.
+	public int RedTeamCount
+	{
+		get { return TeamCount("RedPlayersCount"); }
+	}
+
+	public int BlueTeamCount
+	{
+		get { return TeamCount("BluePlayersCount"); }
+	}
+
+	int TeamCount(string key)
+	{
+		if (CreateOptions == null || !CreateOptions.CustomProperties.ContainsKey(key))
+			return 0;
+		return System.Convert.ToInt32(CreateOptions.CustomProperties[key]);
+	}
+
+	// The region's code as the region list has it (e.g. "EU" gives "eu"); empty when not known.
+	public string GetRegionCodeStr()
+	{
+		return string.IsNullOrEmpty(Region) ? string.Empty : Region.ToLower();
+	}
 }
 
 public class WebRoomCreateOptions

@@ -13,6 +13,7 @@ namespace GameServer
 			public string GameId;
 			public int Actors;
 			public int MaxPlayers;
+			public string Region;
 			public Dictionary<string, object> Properties = new Dictionary<string, object>();
 		}
 
@@ -32,6 +33,7 @@ namespace GameServer
 					case "GameCreate":
 						if (room == null) rooms.Add(room = new WebRoom { GameId = id });
 						room.Actors = 1;
+						if (body.ContainsKey("Region")) room.Region = body["Region"] as string;
 						SetRoom(user, id);
 						var options = body.ContainsKey("CreateOptions") ? body["CreateOptions"] as Dictionary<string, object> : null;
 						if (options != null)
@@ -75,6 +77,7 @@ namespace GameServer
 					list.Add(new Dictionary<string, object> {
 						{ "GameId", room.GameId },
 						{ "ActorNr", room.Actors },
+						{ "Region", room.Region },
 						{ "CreateOptions", new Dictionary<string, object> {
 							{ "MaxPlayers", room.MaxPlayers },
 							{ "CustomProperties", new Dictionary<string, object>(room.Properties) } } } });

@@ -201,6 +201,15 @@ namespace GameServer
 				case "verify_token.jsp": return VerifyToken(r);
 				case "get_club_info.jsp": return GetClubInfo(r);
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
+				case "create_club.jsp": return CreateClub(r);
+				case "club_image.jsp": return GetClubImage(r);
+				case "join_club.jsp": return JoinClub(r);
+				case "leave_club.jsp": return LeaveClub(r);
+				case "kick_club.jsp": return KickClub(r);
+				case "lock_club.jsp": return LockClub(r);
+				case "report_club.jsp": return ReportClub(r);
+				case "create_club_event.jsp": return CreateClubEvent(r);
+				case "get_club_event_result.jsp": return GetClubEventResult(r);
 				case "set_server_pref.jsp": return SetServerPref(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());
 				case "GameCreate":

@@ -77,6 +77,31 @@ namespace GameServer
 	{
 		public string ProfileID;
 		public string Name;
+		// The member's total experience when joining: the club's points count what was gained since.
+		public long JoinScore;
+	}
+
+	public class ClubEvent
+	{
+		public int ID;
+		public int Type;
+		public string Title;
+		public string Description;
+		// Unix seconds (UTC).
+		public long Start, End;
+		// Each member's total experience when the event started (or when joining later).
+		public Dictionary<string, long> StartScores = new Dictionary<string, long>();
+	}
+
+	public class ClubReport
+	{
+		public string From;
+		public int Type;
+		public string Reported;
+		public string EventId;
+		public string ImageUrl;
+		public string Name;
+		public long Time;
 	}
 
 	public class Club
@@ -86,7 +111,14 @@ namespace GameServer
 		public string Name;
 		public string OwnerId;
 		public bool IsPublic = true;
+		public string Password = string.Empty;
+		public string Title, Description, Country;
+		public long CreationTime;
+		public byte[] Image;
 		public List<ClubMember> Members = new List<ClubMember>();
+		// The last event made for the club; it runs until End.
+		public ClubEvent Event;
+		public List<ClubReport> Reports = new List<ClubReport>();
 	}
 
 	public class Users

@@ -1,0 +1,7 @@
+// A chat friend's last status, as the chat server sent it: 2 online, 6 playing (message holds the
+// room name), 0 offline.
+public class MemberStatus
+{
+	public int status;
+	public object message;
+}

@@ -1,0 +1,5 @@
+// What a club report is about; sent to the server as its number.
+public enum ReportType
+{
+	REPORT_OTHERS = 0
+}
