@@ -1,13 +1,10 @@
 using UnityEngine;
 
-// The house-ad splash panel: Setup gives it the ad to show and shows the panel.
+// The house-ad splash panel: Setup shows it (AdInfo holds nothing more to show).
 public class AdSplash : MonoBehaviour
 {
-	AdInfo adInfo;
-
 	public void Setup(AdInfo info)
 	{
-		adInfo = info;
 		gameObject.SetActive(true);
 	}
 }

@@ -41,26 +41,13 @@ public class AvatarManager : MonoBehaviour
 			yield break;
 		}
 
-		WWWForm form = new WWWForm();
-		form.AddField("userID", ConfigFile.UserId + "_#$_" + GameConfig.bundleIdentifier);
-		form.AddField("bundle", GameConfig.bundleIdentifier);
-		form.AddField("myID", ConfigFile.UserIDWithBundle);
-		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "get_player_info.jsp", form);
-		yield return www;
-		if (!string.IsNullOrEmpty(www.error))
-		{
-			Debug.LogError(www.error);
-			yield break;
-		}
-
-		PlayerInfoReply reply = LitJson.JsonMapper.ToObject<PlayerInfoReply>(www.text);
-		if (!string.IsNullOrEmpty(reply.error) || string.IsNullOrEmpty(reply.avatar_url))
-			yield break;
-
-		WWW image = RequestManager.Get(reply.avatar_url, null);
-		yield return image;
-		if (string.IsNullOrEmpty(image.error) && image.texture != null)
-			GoogleAvatar.image = image.texture;
+		// Run within this coroutine, so stopping it stops the download too.
+		IEnumerator load = LoadAvatar(ConfigFile.UserId, (id, reply, texture) => {
+			if (texture != null)
+				GoogleAvatar.image = texture;
+		});
+		while (load.MoveNext())
+			yield return load.Current;
 	}
 
 	// Fetches another player's avatar (the server's player info for the id, then its picture) and

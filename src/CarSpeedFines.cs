@@ -8,7 +8,6 @@ public class CarSpeedFines : MonoBehaviour
     public class SpeedFine
     {
         public float speed;
-        public float time = Time.time;
     }
 
     public float lastFineTime;

@@ -160,7 +160,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 			return false;
 		}
 		string name = PlayerPrefsWrapper.GetString("playerName", ConfigFile.UserId);
-		return chatClient.PublishMessage(channel, ChatMessage.Payload(name, text, MyCountry));
+		return chatClient.PublishMessage(channel, ChatMessage.Payload(name, text));
 	}
 
 	/// <summary>

@@ -1,13 +1,12 @@
 /// <summary>
 /// One line of a chat channel: who sent it and what it says. Published to the channel as a Photon
-/// Hashtable with the keys "name", "text" and "country".
+/// Hashtable with the keys "name" and "text".
 /// </summary>
 public class ChatMessage
 {
 	public string SenderId;
 	public string SenderName;
 	public string Message;
-	public string Country;
 
 	public ChatMessage(string senderId, object payload)
 	{
@@ -19,7 +18,6 @@ public class ChatMessage
 			if (table["name"] != null)
 				SenderName = table["name"].ToString();
 			Message = table["text"] as string;
-			Country = table["country"] as string;
 		}
 		else if (payload != null)
 		{
@@ -29,12 +27,11 @@ public class ChatMessage
 			Message = string.Empty;
 	}
 
-	public static ExitGames.Client.Photon.Hashtable Payload(string name, string text, string country)
+	public static ExitGames.Client.Photon.Hashtable Payload(string name, string text)
 	{
 		ExitGames.Client.Photon.Hashtable table = new ExitGames.Client.Photon.Hashtable();
 		table["name"] = name;
 		table["text"] = text;
-		table["country"] = country;
 		return table;
 	}
 }

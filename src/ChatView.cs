@@ -23,7 +23,6 @@ public class ChatView : MonoBehaviour
 	/// Index of the first shown line.
 	/// </summary>
 	public int index;
-	public string channel;
 
 	public List<ChatMessage> lines = new List<ChatMessage>();
 	public List<ListRow> rows = new List<ListRow>();
@@ -68,7 +67,6 @@ public class ChatView : MonoBehaviour
 	public void ClearView()
 	{
 		lines.Clear();
-		channel = null;
 		ResetView();
 	}
 
@@ -77,7 +75,6 @@ public class ChatView : MonoBehaviour
 	/// </summary>
 	public void LoadChat(string channelName, string[] senders, object[] messages, LanguageCode language)
 	{
-		channel = channelName;
 		lines.Clear();
 		if (messages != null)
 		{

@@ -21,7 +21,6 @@ public class CreateCarAction : GameAction
     public string Texture = string.Empty;
     public Vector3 Position;
     public Quaternion Rotation = Quaternion.identity;
-    public NetworkRigidbody CreatedCar;
 
     public CreateCarAction()
     {
@@ -112,7 +111,6 @@ public class CreateCarAction : GameAction
         if (car.owner == null)
             Debug.LogError("Can not find Player " + PlayerId + " when creating car " + CarId);
         session.cars.Add(car);
-        CreatedCar = car;
         if (session.IsReplay)
         {
             // Replay cars follow the recorded states only.

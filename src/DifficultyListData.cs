@@ -1,12 +1,9 @@
 using UnityEngine;
 
-// The difficulty levels offered for games, kept on one object of the scene (made empty when the
-// scene has none).
+// The scene's difficulty-list object (one is made when the scene has none).
 public class DifficultyListData : MonoBehaviour
 {
 	static DifficultyListData instance;
-
-	public string[] difficulties = new string[0];
 
 	void Awake()
 	{

@@ -318,50 +318,6 @@ public class DriftClubManager : MonoBehaviour
 		GuiManager.ShowCustomLabelMesasge(reply.message);
 	}
 
-	// Starts an event of this tier for the owned club; a bought tier is used up by it. OnCreateEvent
-	// gets the error, empty once joinedClub.club_event holds the new event.
-	public void CreateEvent(DriftClubEventType type, string title, string description)
-	{
-		StartCoroutine(_CreateEvent(type, title, description));
-	}
-
-	IEnumerator _CreateEvent(DriftClubEventType type, string title, string description)
-	{
-		WWWForm form = ClubForm();
-		form.AddField("type", (int)type);
-		form.AddField("title", title);
-		form.AddField("description", description);
-		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "create_club_event.jsp", form);
-		yield return www;
-		EventCreateReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<EventCreateReply>(www.text) : new EventCreateReply();
-		string error = ErrorOf(www, reply.error);
-		if (string.IsNullOrEmpty(error))
-		{
-			if (type == DriftClubEventType.Premium)
-				boughtEventPremium = false;
-			else if (type == DriftClubEventType.Gold)
-				boughtEventGold = false;
-			else if (type == DriftClubEventType.Platinum)
-				boughtEventPlatinum = false;
-			if (joinedClub != null)
-			{
-				joinedClub.club_event = reply.club_event;
-			}
-			if (ownedClub != null)
-			{
-				ownedClub.club_event = reply.club_event;
-			}
-		}
-		else
-		{
-			Debug.LogError("create_club_event : " + error);
-		}
-		if (OnCreateEvent != null)
-		{
-			OnCreateEvent(error);
-		}
-	}
-
 	// Reads the scores of the joined club's last event into eventResults.
 	public void GetEventResult()
 	{

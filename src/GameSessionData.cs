@@ -87,18 +87,6 @@ public class GameSessionData
         session.Snapshot = this;
     }
 
-    public int GetMemSize()
-    {
-        int size = GameSessionUtil.GetMemSize(serializeVersion);
-        size += GameSessionUtil.GetMemSize(scene);
-        size += 4 + 4;
-        size += room.GetMemSize();
-        size += 4;
-        foreach (GameAction a in actions)
-            size += 4 + a.GetMemSize();
-        return size;
-    }
-
     public void Write(BinaryWriter w)
     {
         w.Write(serializeVersion);
@@ -111,17 +99,6 @@ public class GameSessionData
         {
             w.Write(a.TypeId);
             a.Write(w);
-        }
-    }
-
-    public byte[] ToBytes()
-    {
-        using (MemoryStream ms = new MemoryStream())
-        {
-            BinaryWriter w = new BinaryWriter(ms);
-            Write(w);
-            w.Flush();
-            return ms.ToArray();
         }
     }
 

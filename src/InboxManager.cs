@@ -35,7 +35,6 @@ public partial class InboxManager : MonoBehaviour
 	public bool authenticated;
 
 	public GameObject notificationIcon;
-	public static bool showNotification;
 
 	/// <summary>
 	/// Seconds between connection attempts while the socket is down.
@@ -304,7 +303,6 @@ public partial class InboxManager : MonoBehaviour
 
 	class LoginReply
 	{
-		public string userID;
 		public string error;
 	}
 
@@ -513,7 +511,6 @@ public partial class InboxManager : MonoBehaviour
 
 	public void SetInboxNotification(bool show)
 	{
-		showNotification = show;
 		if (notificationIcon != null)
 		{
 			notificationIcon.SetActive(show);

@@ -6,11 +6,9 @@ public class Jumper : MonoBehaviour
 {
     public GameObject effect;
     public AudioSource sound;
-    public bool jumping;
 
     public void JumpOn()
     {
-        jumping = true;
         if (effect != null)
             effect.SetActive(true);
         if (sound != null)
@@ -19,7 +17,6 @@ public class Jumper : MonoBehaviour
 
     public void JumpOff()
     {
-        jumping = false;
         if (effect != null)
             effect.SetActive(false);
     }

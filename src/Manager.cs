@@ -8,7 +8,6 @@ public class Manager : MonoBehaviour
 	class Entry
 	{
 		public string scene;
-		public object command;
 	}
 
 	readonly List<Entry> commands = new List<Entry>();

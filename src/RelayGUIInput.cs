@@ -151,17 +151,13 @@ public class RelayGUIInput : MonoBehaviour
 		smoke = Mathf.Min(smokeMax, smoke + amount);
 	}
 
-	// Gamepad rumble while boosting; the controller plugin reads rumbling.
-	internal bool rumbling;
-
+	// Gamepad rumble while boosting. No force-feedback controller is driven in this build.
 	public void FFB_StartRumble()
 	{
-		rumbling = true;
 	}
 
 	public void FFB_StopRumble()
 	{
-		rumbling = false;
 	}
 
 	// The director (spectator camera) object of the scene: ToggleDirectorMode opens it or closes it.

@@ -15,7 +15,6 @@ public class SupportChatIcon : MonoBehaviour
 	public int charsPerLine = 40;
 
 	public int linesCount;
-	public int messageIndex;
 
 	void Awake()
 	{
@@ -28,7 +27,6 @@ public class SupportChatIcon : MonoBehaviour
 	public void setSupportMessage(SupportChatView.SupportMessage message, int index, bool selected)
 	{
 		if (messageLabel == null) Awake();
-		messageIndex = index;
 		if (selectedObject) selectedObject.SetActive(selected && message != null);
 		if (message == null)
 		{

@@ -42,7 +42,6 @@ public class TextureProjector : MonoBehaviour
 	public List<DecalableTexture> decalableTextures = new List<DecalableTexture>();
 
 	public TextureProjectorSnapshot lastSaved;
-	public bool editMode;
 
 	private TextureDecal active;
 
@@ -114,13 +113,11 @@ public class TextureProjector : MonoBehaviour
 
 	public void StartEditMode()
 	{
-		editMode = true;
 		Repaint();
 	}
 
 	public void EndEditMode()
 	{
-		editMode = false;
 		Active = null;
 		Repaint();
 	}

@@ -1,6 +1,5 @@
-// Stand-in for Prime31's Google Play in-app billing plugin (GoogleIAB / GoogleIABManager; billing service, not rebuilt here): every purchase fails as unpaid unless a test marked the product paid.
+// Stand-in for Prime31's Google Play in-app billing plugin (GoogleIAB / GoogleIABManager; billing service, not rebuilt here): every purchase fails as unpaid.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Prime31
@@ -15,12 +14,6 @@ namespace Prime31
 		public static event Action<GooglePurchase> purchaseSucceededEvent;
 		public static event Action<string, int> purchaseFailedEvent;
 
-		internal static void Purchased(GooglePurchase purchase)
-		{
-			if (purchaseSucceededEvent != null)
-				purchaseSucceededEvent(purchase);
-		}
-
 		internal static void PurchaseFailed(string error, int response)
 		{
 			if (purchaseFailedEvent != null)
@@ -32,23 +25,13 @@ namespace Prime31
 	{
 		// Google Play billing response code USER_CANCELED.
 		const int ResponseUserCanceled = 1;
-		static readonly HashSet<string> paid = new HashSet<string>();
-
-		// For tests only: the next purchase of productId is paid.
-		public static void SetPaidForTest(string productId)
-		{
-			paid.Add(productId);
-		}
 
 		public static void purchaseProduct(string sku, string developerPayload = "")
 		{
 			Debug.Log("Billing: purchase of " + sku);
 			ServiceQueue.Later(1, () =>
 			{
-				if (paid.Remove(sku))
-					GoogleIABManager.Purchased(new GooglePurchase { productId = sku });
-				else
-					GoogleIABManager.PurchaseFailed("Purchase of " + sku + " not paid: no billing service here", ResponseUserCanceled);
+				GoogleIABManager.PurchaseFailed("Purchase of " + sku + " not paid: no billing service here", ResponseUserCanceled);
 			});
 		}
 	}

@@ -212,12 +212,6 @@ namespace GameServer
 				case "get_club_event_result.jsp": return GetClubEventResult(r);
 				case "set_server_pref.jsp": return SetServerPref(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());
-				case "GameCreate":
-				case "GameJoin":
-				case "GameLeave":
-				case "GameProperties":
-				case "GameClose":
-					return RoomHook(r);
 			}
 			return new Reply { Status = 404, Body = Encoding.UTF8.GetBytes(Json.Write(new Dictionary<string, object> { { "Error", "unknown endpoint " + r.Endpoint } })) };
 		}

@@ -230,7 +230,7 @@ namespace GameServer
 			lock (owner) foreach (InboxLine l in owner.Inbox) if ((l.From == otherId || l.To == otherId) && l.Time > last) last = l.Time;
 			return new Dictionary<string, object> {
 				{ "friendID", otherId }, { "name", other != null && other.Name != null ? other.Name : otherId },
-				{ "roomID", other != null && IsOnline(other) ? other.RoomID ?? string.Empty : string.Empty },
+				{ "roomID", string.Empty },
 				{ "isOnline", IsOnline(other) }, { "isBlocked", c.Blocked }, { "isMute", c.Mute },
 				{ "status", c.Status }, { "lastNewMsgTime", last } };
 		}
@@ -258,21 +258,6 @@ namespace GameServer
 				bool knows;
 				lock (o) knows = o.Contacts.ContainsKey(u.Id);
 				if (knows && o != u) PushContact(o, u);
-			}
-		}
-
-		// A player's room comes from the room webhooks (UserId of GameCreate/GameJoin/GameLeave).
-		void SetRoom(string userId, string roomId)
-		{
-			if (string.IsNullOrEmpty(userId)) return;
-			foreach (User u in Users.WithId(userId))
-				lock (u) u.RoomID = roomId;
-			foreach (Session s in SessionsSnapshot())
-			{
-				if (s.User == null || s.User.Id == userId) continue;
-				bool knows;
-				lock (s.User) knows = s.User.Contacts.ContainsKey(userId);
-				if (knows) Send(s, "IMFriendRoomStatus", new Dictionary<string, object> { { "friendID", userId }, { "roomID", roomId ?? string.Empty } });
 			}
 		}
 

@@ -9,14 +9,6 @@ namespace GameServer
 	{
 		const int SupportPollSeconds = 5;
 
-		// The support team answers a player; the game shows it on its next poll.
-		public void SupportReply(string userId, string bundle, string adminName, string text)
-		{
-			User u = Users.Get(userId, bundle);
-			lock (u) u.Support.Add(new SupportLine { Text = text, Time = UnixMs(DateTime.UtcNow), IsAdmin = true, AdminName = adminName });
-			Users.Save();
-		}
-
 		// Adds the posted line, then answers the lines after the "from" the game already holds.
 		Reply PostSupport(Request r)
 		{

@@ -54,7 +54,6 @@ namespace GameServer
 		// This player's copy of each conversation line, sent or received.
 		public List<InboxLine> Inbox = new List<InboxLine>();
 		public List<string> NewsRead = new List<string>();
-		public string RoomID;
 		// The last replay the player uploaded: its crc, thumbnail and the likes it got.
 		public int ReplayCrc;
 		public byte[] ReplayThumbnail;
@@ -189,17 +188,6 @@ namespace GameServer
 				var list = new List<User>();
 				foreach (User u in users.Values)
 					if (u.Bundle == bundle) list.Add(u);
-				return list;
-			}
-		}
-
-		public List<User> WithId(string id)
-		{
-			lock (users)
-			{
-				var list = new List<User>();
-				foreach (User u in users.Values)
-					if (u.Id == id) list.Add(u);
 				return list;
 			}
 		}

@@ -1,11 +1,9 @@
-// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked; a change shows or hides the check mark and sends functionName(bool) to eventReceiver.
+// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked; a change shows or hides the check mark.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
 	public UIWidget checkSprite;
-	public GameObject eventReceiver;
-	public string functionName = "OnActivate";
 
 	[SerializeField] bool startsChecked = true;
 	bool mChecked = true;
@@ -20,8 +18,6 @@ public class UICheckbox : MonoBehaviour
 			if (mChecked == value) return;
 			mChecked = value;
 			if (checkSprite != null) checkSprite.enabled = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

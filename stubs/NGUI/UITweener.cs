@@ -4,13 +4,9 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
 	float mFactor = 0f;
 	float mAmountPerDelta = 1f;
-
-	public float factor { get { return mFactor; } }
 
 	public void Play(bool forward)
 	{
@@ -24,11 +20,7 @@ public abstract class UITweener : MonoBehaviour
 		mFactor = Mathf.Clamp01(mFactor + mAmountPerDelta * Time.deltaTime);
 		OnUpdate(mFactor);
 		if ((mAmountPerDelta > 0f && mFactor >= 1f) || (mAmountPerDelta < 0f && mFactor <= 0f))
-		{
 			enabled = false;
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 
 	protected abstract void OnUpdate(float factor);

@@ -1,6 +1,6 @@
 // Stand-in for the Photon server (name server, region masters, game servers), which is not rebuilt:
 // rooms and lobbies live in this process. PUN is one client per process, so the one client is
-// PhotonNetwork's; the public methods marked "remote" let a test or the host act as other players.
+// PhotonNetwork's.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -16,16 +16,6 @@ public static class InProcessPhotonServer
 		public bool IsLocalClient;
 	}
 
-	public class RoomEvent
-	{
-		public int SenderId;
-		public string Code;
-		public int ViewId;
-		public string Name;
-		public object[] Data;
-		public PhotonTargets Target;
-	}
-
 	public class ServerRoom
 	{
 		public string Name;
@@ -38,8 +28,6 @@ public static class InProcessPhotonServer
 		public readonly List<Actor> Actors = new List<Actor>();
 		public int MasterClientId;
 		internal int lastActorNr;
-		public readonly List<RoomEvent> Events = new List<RoomEvent>();
-		public readonly Dictionary<int, object[]> LastSerialized = new Dictionary<int, object[]>();
 
 		public Actor FindActor(int id)
 		{
@@ -54,10 +42,6 @@ public static class InProcessPhotonServer
 	public const short ErrorGameDoesNotExist = 32758;
 
 	public static readonly List<string> Regions = new List<string> { "eu", "us", "asia" };
-	// Extra time a region takes to answer a ping, in milliseconds (none by default).
-	public static readonly Dictionary<string, int> RegionPingDelayMs = new Dictionary<string, int>();
-	// False: the servers cannot be reached (connecting fails).
-	public static bool Online = true;
 	public static readonly List<ServerRoom> Rooms = new List<ServerRoom>();
 
 	public static string DefaultRegion
@@ -76,29 +60,9 @@ public static class InProcessPhotonServer
 		get { return PhotonNetwork.networkingPeer; }
 	}
 
-	// Empties the servers and gives PhotonNetwork a fresh client.
-	public static void Reset()
-	{
-		Rooms.Clear();
-		Online = true;
-		RegionPingDelayMs.Clear();
-		PhotonNetwork.ResetClient();
-	}
-
-	public static ServerRoom FindRoom(string name)
-	{
-		return Rooms.Find(r => r.Name == name);
-	}
-
 	internal static string LobbyKey(string gameVersion, string region)
 	{
 		return gameVersion + "|" + region;
-	}
-
-	internal static int PingDelayOf(string region)
-	{
-		int delay;
-		return RegionPingDelayMs.TryGetValue(region, out delay) ? delay : 0;
 	}
 
 	internal static List<Region> GetRegions()
@@ -272,74 +236,5 @@ public static class InProcessPhotonServer
 		if (actor == null) return;
 		actor.Name = name;
 		if (!actor.IsLocalClient && ClientIsIn(room)) Client.ServerPlayerNameChanged(room, actorId, name);
-	}
-
-	internal static void ReceiveRpc(ServerRoom room, int senderId, int viewId, string method, object[] args, PhotonTargets target)
-	{
-		room.Events.Add(new RoomEvent { SenderId = senderId, Code = "RPC", ViewId = viewId, Name = method, Data = args, Target = target });
-	}
-
-	internal static void ReceiveInstantiation(ServerRoom room, int senderId, int viewId, string prefabName, object[] data)
-	{
-		room.Events.Add(new RoomEvent { SenderId = senderId, Code = "Instantiate", ViewId = viewId, Name = prefabName, Data = data, Target = PhotonTargets.OthersBuffered });
-	}
-
-	internal static void ReceiveSerialize(ServerRoom room, int senderId, int viewId, object[] data)
-	{
-		room.LastSerialized[viewId] = data;
-	}
-
-	// --- other (simulated) players, for tests and the host ---
-
-	// A room made by another player, who stays in it as its master client.
-	public static ServerRoom CreateRemoteRoom(string roomName, string masterName, RoomOptions options, string gameVersion = null, string region = null)
-	{
-		var room = NewRoom(roomName, options ?? new RoomOptions(), LobbyKey(gameVersion ?? Client.AppVersion, region ?? Client.CloudRegion ?? DefaultRegion));
-		AddActor(room, masterName, null, false);
-		return room;
-	}
-
-	// Another player joins the room: the local client (if inside) gets OnPhotonPlayerConnected.
-	public static int AddRemotePlayer(string roomName, string name, Hashtable properties = null)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room == null) throw new ArgumentException("No room " + roomName);
-		return AddActor(room, name, properties, false).ID;
-	}
-
-	public static void RemoveRemotePlayer(string roomName, int actorId)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room != null) RemoveActor(room, actorId);
-	}
-
-	public static void SetRemotePlayerProperties(string roomName, int actorId, Hashtable properties)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room != null) SetActorProperties(room, actorId, actorId, NetworkingPeer.StripToStringKeys(properties), null);
-	}
-
-	public static void SetRoomPropertiesFromRemote(string roomName, int actorId, Hashtable properties)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room != null) SetRoomProperties(room, actorId, NetworkingPeer.StripToStringKeys(properties), null);
-	}
-
-	// A remote player's PhotonView.RPC reaching the local client (executed there if it is in the room).
-	public static void SendRpcFromRemote(string roomName, int actorId, int viewId, string method, params object[] args)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room == null) return;
-		room.Events.Add(new RoomEvent { SenderId = actorId, Code = "RPC", ViewId = viewId, Name = method, Data = args, Target = PhotonTargets.Others });
-		if (ClientIsIn(room)) Client.ServerRpc(room, actorId, viewId, method, args);
-	}
-
-	// A remote player's OnPhotonSerializeView data for one of its views, read by the local copy.
-	public static void SendSerializeFromRemote(string roomName, int actorId, int viewId, params object[] data)
-	{
-		ServerRoom room = FindRoom(roomName);
-		if (room == null) return;
-		room.LastSerialized[viewId] = data;
-		if (ClientIsIn(room)) Client.ServerSerialize(room, actorId, viewId, data);
 	}
 }

@@ -40,7 +40,6 @@ public class NetworkingPeer
 	readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
 	readonly List<GameObject> instantiated = new List<GameObject>();
 	readonly HashSet<int> blockSendingGroups = new HashSet<int>();
-	readonly HashSet<int> allowedReceivingGroups = new HashSet<int>();
 	int lastUsedViewSubId;
 
 	List<Pending> pending = new List<Pending>();
@@ -153,11 +152,6 @@ public class NetworkingPeer
 		State = ClientState.ConnectingToNameServer;
 		Schedule(() =>
 		{
-			if (!InProcessPhotonServer.Online)
-			{
-				FailConnect(DisconnectCause.ExceptionOnConnect);
-				return;
-			}
 			State = ClientState.ConnectedToNameServer;
 			SendMonoMessage(PhotonNetworkingMessage.OnConnectedToPhoton);
 			if (region == null) Schedule(() => AvailableRegions = InProcessPhotonServer.GetRegions());
@@ -556,33 +550,6 @@ public class NetworkingPeer
 		});
 	}
 
-	internal void ServerRpc(InProcessPhotonServer.ServerRoom room, int senderId, int viewId, string method, object[] args)
-	{
-		Schedule(() =>
-		{
-			if (serverRoom != room) return;
-			PhotonView view;
-			if (!views.TryGetValue(viewId, out view) || view == null)
-			{
-				Debug.LogWarning("Received RPC \"" + method + "\" for viewID " + viewId + " but this PhotonView does not exist!");
-				return;
-			}
-			if (view.group != 0 && !allowedReceivingGroups.Contains(view.group)) return;
-			ExecuteRpc(view, method, args, FindPlayer(senderId));
-		});
-	}
-
-	internal void ServerSerialize(InProcessPhotonServer.ServerRoom room, int senderId, int viewId, object[] data)
-	{
-		Schedule(() =>
-		{
-			PhotonView view;
-			if (serverRoom != room || !views.TryGetValue(viewId, out view) || view == null) return;
-			if (view.group != 0 && !allowedReceivingGroups.Contains(view.group)) return;
-			CallSerialize(view, new PhotonStream(false, data), new PhotonMessageInfo(FindPlayer(senderId), InProcessPhotonServer.ServerTimestamp, view));
-		});
-	}
-
 	// --- views, RPCs, instantiation, serialization ---
 
 	internal void RegisterView(PhotonView view)
@@ -607,10 +574,9 @@ public class NetworkingPeer
 		throw new Exception("AllocateViewID() failed. User " + ownerId + " is out of subIds, as all viewIDs are used.");
 	}
 
-	internal void Instantiated(GameObject go, string prefabName, int viewId, object[] data)
+	internal void Instantiated(GameObject go)
 	{
 		instantiated.Add(go);
-		if (serverRoom != null) InProcessPhotonServer.ReceiveInstantiation(serverRoom, LocalPlayer.ID, viewId, prefabName, data);
 	}
 
 	internal void SetSendingEnabled(int group, bool enabled)
@@ -624,10 +590,7 @@ public class NetworkingPeer
 		if (group <= 0)
 		{
 			Debug.LogError("Error: PhotonNetwork.SetReceivingEnabled was called with an illegal group number: " + group + ". The group number should be at least 1.");
-			return;
 		}
-		if (enabled) allowedReceivingGroups.Add(group);
-		else allowedReceivingGroups.Remove(group);
 	}
 
 	// All and AllBuffered run here at once; everything but a MasterClient call the master makes itself goes to the room.
@@ -637,7 +600,6 @@ public class NetworkingPeer
 		if (view.viewID < 1) Debug.LogError("Illegal view ID:" + view.viewID + " method: " + methodName + " GO:" + view.gameObject.name);
 		if (parameters == null) parameters = new object[0];
 		bool toMasterItself = target == PhotonTargets.MasterClient && IsMasterClientId(LocalPlayer.ID);
-		if (serverRoom != null && !toMasterItself) InProcessPhotonServer.ReceiveRpc(serverRoom, LocalPlayer.ID, view.viewID, methodName, parameters, target);
 		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || toMasterItself) ExecuteRpc(view, methodName, parameters, LocalPlayer);
 	}
 
@@ -775,7 +737,6 @@ public class NetworkingPeer
 			if (!view.isMine || !view.gameObject.activeInHierarchy || blockSendingGroups.Contains(view.group)) continue;
 			var stream = new PhotonStream(true, null);
 			CallSerialize(view, stream, new PhotonMessageInfo(LocalPlayer, InProcessPhotonServer.ServerTimestamp, view));
-			if (stream.Count > 0 && serverRoom != null) InProcessPhotonServer.ReceiveSerialize(serverRoom, LocalPlayer.ID, view.viewID, stream.ToArray());
 		}
 		foreach (int id in dead) views.Remove(id);
 	}

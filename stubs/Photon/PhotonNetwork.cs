@@ -19,15 +19,6 @@ public static class PhotonNetwork
 		networkingPeer = new NetworkingPeer();
 	}
 
-	internal static void ResetClient()
-	{
-		networkingPeer = new NetworkingPeer();
-		isOfflineMode = false;
-		isMessageQueueRunning = true;
-		sendRateValue = 20;
-		sendRateOnSerialize = 10;
-	}
-
 	public static int sendRate
 	{
 		get { return sendRateValue; }
@@ -281,7 +272,7 @@ public static class PhotonNetwork
 			view.instantiationData = data;
 			view.viewID = networkingPeer.AllocateViewID(player.ID);
 		}
-		networkingPeer.Instantiated(go, prefabName, views[0].viewID, data);
+		networkingPeer.Instantiated(go);
 		go.SendMessage(PhotonNetworkingMessage.OnPhotonInstantiate.ToString(), new PhotonMessageInfo(player, TimeInMilliSeconds, views[0]), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}

@@ -37,12 +37,7 @@ public class PhotonPingManager
 	{
 		pingsRunning++;
 		float sentAt = Time.realtimeSinceStartup;
-		float answerAfter = InProcessPhotonServer.PingDelayOf(region.CodeStr) / 1000f;
-		do
-		{
-			yield return null;
-		}
-		while (Time.realtimeSinceStartup - sentAt < answerAfter);
+		yield return null;
 		region.Ping = Mathf.Max(1, Mathf.RoundToInt((Time.realtimeSinceStartup - sentAt) * 1000f));
 		pingsRunning--;
 	}

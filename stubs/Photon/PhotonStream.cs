@@ -19,43 +19,6 @@ public class PhotonStream
 		get { return write; }
 	}
 
-	public bool isReading
-	{
-		get { return !write; }
-	}
-
-	public int Count
-	{
-		get { return data.Count; }
-	}
-
-	public object ReceiveNext()
-	{
-		if (write)
-		{
-			Debug.LogError("Error: you cannot read this stream that you are writing!");
-			return null;
-		}
-		object obj = data[currentItem];
-		currentItem++;
-		return obj;
-	}
-
-	public void SendNext(object obj)
-	{
-		if (!write)
-		{
-			Debug.LogError("Error: you cannot write/send to this stream that you are reading!");
-			return;
-		}
-		data.Add(obj);
-	}
-
-	public object[] ToArray()
-	{
-		return data.ToArray();
-	}
-
 	public void Serialize(ref int value)
 	{
 		if (write) data.Add(value);

@@ -38,7 +38,6 @@ namespace UnityEngine
 			s_Quitting = false;
 			runInBackground = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			targetFrameRate = -1;
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
@@ -46,7 +45,6 @@ namespace UnityEngine
 		// The host or a test may set it to NotReachable to take the game offline.
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		public static string persistentDataPath
@@ -64,7 +62,6 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 		public static int loadedLevel { get { return s_LoadedLevel; } }
-		public static bool isLoadingLevel { get { return s_PendingLevel != null; } }
 
 		public static void LoadLevel(string name) { Request(name, false, null); }
 		public static void LoadLevel(int index) { string n = NameOf(index); if (n != null) Request(n, false, null); }
@@ -118,7 +115,6 @@ namespace UnityEngine
 			Scene.SendToAll("OnApplicationQuit", null);
 			EngineLoop.RequestQuit();
 		}
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
 
 	public static class Resources
@@ -148,7 +144,6 @@ namespace UnityEngine
 			return o;
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
@@ -157,8 +152,6 @@ namespace UnityEngine
 			r.m_Done = true;
 			return r;
 		}
-		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.m_Done = true; return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		static Object Placeholder(string name, Type type)
 		{
@@ -189,16 +182,9 @@ namespace UnityEngine
 		}
 		static string Str(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Write(Str(message), LogType.Log); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning: " + Str(message), LogType.Warning); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write("Error: " + Str(message), LogType.Error); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception, LogType.Exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

@@ -34,9 +34,6 @@ namespace UnityEngine
 		internal bool m_Done;
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; }
-		public AsyncOperation() { allowSceneActivation = true; }
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -167,10 +164,6 @@ namespace UnityEngine
 		internal static void Cancel(MonoBehaviour owner, string method)
 		{
 			s_All.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_All.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
 		}
 		internal static void Run()
 		{

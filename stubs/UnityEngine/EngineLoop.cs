@@ -34,21 +34,6 @@ namespace UnityEngine
 		}
 
 		// Sends OnApplicationPause(paused) to every script, as a device does when the app goes to the background and back.
-		public static void SetPaused(bool paused) { Scene.SendToAll("OnApplicationPause", paused); }
-
-		// A blank prefab that Resources.Load(path) returns; build adds its components and children (not in the scene, no messages).
-		public static GameObject AddPrefab(string path, Action<GameObject> build)
-		{
-			Scene.CreatingAssets++;
-			try
-			{
-				GameObject go = new GameObject(Resources.LastPart(path), true);
-				if (build != null) build(go);
-				Resources.Add(path, go);
-				return go;
-			}
-			finally { Scene.CreatingAssets--; }
-		}
 
 		public static void Reset()
 		{
@@ -132,10 +117,7 @@ namespace UnityEngine
 		public static float time { get { return (float)Now; } }
 		public static float deltaTime { get { return s_InFixed ? s_FixedDelta : s_Delta; } }
 		public static float smoothDeltaTime { get { return s_Delta; } }
-		public static float unscaledTime { get { return (float)s_Real; } }
-		public static float unscaledDeltaTime { get { return EngineLoop.FrameStep; } }
 		public static float realtimeSinceStartup { get { return (float)s_Real; } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static float fixedDeltaTime { get { return s_FixedDelta; } set { s_FixedDelta = Mathf.Max(value, 0.0001f); } }
 		public static float timeScale
 		{
@@ -147,7 +129,6 @@ namespace UnityEngine
 			}
 		}
 		public static int frameCount { get { return s_FrameCount; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 	}
 
 	// The live scene: its GameObjects and scripts, life-cycle calls, pending Starts and Destroys.
@@ -157,7 +138,6 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 		internal static List<MonoBehaviour> PendingStart = new List<MonoBehaviour>();
 		internal static List<KeyValuePair<Object, double>> Destroys = new List<KeyValuePair<Object, double>>();
-		internal static int CreatingAssets;
 
 		internal static void Register(GameObject go) { Objects.Add(go); }
 		internal static void RegisterBehaviour(MonoBehaviour mb) { Behaviours.Add(mb); }
@@ -176,23 +156,6 @@ namespace UnityEngine
 			Array a = Array.CreateInstance(type, r.Count);
 			for (int i = 0; i < r.Count; i++) a.SetValue(r[i], i);
 			return (Component[])a;
-		}
-
-		static Dictionary<string, Type> s_TypeCache = new Dictionary<string, Type>();
-		internal static Type FindType(string name)
-		{
-			Type t;
-			if (s_TypeCache.TryGetValue(name, out t)) return t;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
-				foreach (Type c in types)
-					if (c != null && (c.Name == name || c.FullName == name) && (typeof(Component).IsAssignableFrom(c) || typeof(ScriptableObject).IsAssignableFrom(c))) { t = c; break; }
-				if (t != null) break;
-			}
-			if (t != null) s_TypeCache[name] = t;
-			return t;
 		}
 
 		internal static void AwakeComponent(Component c)

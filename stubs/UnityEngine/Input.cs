@@ -20,22 +20,14 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public class Gyroscope
 	{
 		public bool enabled { get; set; }
-		public Quaternion attitude { get; set; }
-		public Vector3 rotationRate { get; set; }
-		public Vector3 rotationRateUnbiased { get; set; }
 		public Vector3 gravity { get; set; }
-		public Vector3 userAcceleration { get; set; }
-		public float updateInterval { get; set; }
-		internal Gyroscope() { attitude = Quaternion.identity; gravity = new Vector3(0f, -1f, 0f); }
+		internal Gyroscope() { gravity = new Vector3(0f, -1f, 0f); }
 	}
 
 	public static class Input
@@ -64,14 +56,10 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) { s_Mouse = position; }
 		public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 
-		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { int f; return s_DownFrame.TryGetValue(key, out f) && f == Time.frameCount; }
 		public static bool GetKeyUp(KeyCode key) { int f; return s_UpFrame.TryGetValue(key, out f) && f == Time.frameCount; }
 
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static Vector3 mousePosition { get { return s_Mouse; } }
 
 		public static int touchCount { get { return s_Touches.Length; } }

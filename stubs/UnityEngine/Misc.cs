@@ -10,14 +10,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type m_Type0, m_Type1, m_Type2;
+		internal Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
-	public abstract class PropertyAttribute : Attribute { }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-
 
 	public static class SystemInfo
 	{
@@ -48,16 +43,9 @@ namespace UnityEngine
 
 	public sealed class HostData
 	{
-		public bool useNat { get; set; }
-		public string gameType { get; set; }
-		public string gameName { get; set; }
-		public int connectedPlayers { get; set; }
-		public int playerLimit { get; set; }
 		public string[] ip { get; set; }
 		public int port { get; set; }
-		public bool passwordProtected { get; set; }
 		public string comment { get; set; }
-		public string guid { get; set; }
 	}
 
 	// The legacy (pre-Photon) networking: never connected here.
@@ -65,6 +53,5 @@ namespace UnityEngine
 	{
 		public static float sendRate { get; set; }
 		public static bool isClient { get { return false; } }
-		public static bool isServer { get { return false; } }
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value; }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_InstanceID; }
 		internal bool IsAlive { get { return !m_Destroyed; } }
 
 		public override int GetHashCode() { return m_InstanceID; }
@@ -63,7 +62,6 @@ namespace UnityEngine
 			Scene.DestroyNow(obj);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -158,7 +156,6 @@ namespace UnityEngine
 			go.tag = src.tag;
 			go.layer = src.layer;
 			go.hideFlags = src.hideFlags;
-			go.isStatic = src.isStatic;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			Transform st = src.transform, t = go.transform;

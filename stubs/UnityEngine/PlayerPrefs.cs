@@ -91,7 +91,5 @@ namespace UnityEngine
 			return defaultValue;
 		}
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 }

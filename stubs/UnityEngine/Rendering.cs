@@ -7,12 +7,7 @@ using System.IO.Compression;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 	public enum QualityLevel { Fastest = 0, Fast = 1, Simple = 2, Good = 3, Beautiful = 4, Fantastic = 5 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
 
 	public class Shader : Object
 	{
@@ -31,7 +26,6 @@ namespace UnityEngine
 			return "#" + id;
 		}
 		public static void SetGlobalFloat(string propertyName, float value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalFloat(int nameID, float value) { s_Globals["#" + nameID] = value; }
 	}
 
 	public class Material : Object
@@ -42,29 +36,21 @@ namespace UnityEngine
 		{
 			shader = source.shader;
 			name = source.name;
-			renderQueue = source.renderQueue;
 			m_Props = new Dictionary<string, object>(source.m_Props);
 		}
-		public Material(string contents) { shader = Shader.Find(contents); }
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
 		T Get<T>(string key, T def) { object v; return m_Props.TryGetValue(key, out v) && v is T ? (T)v : def; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public bool HasProperty(string propertyName) { return m_Props.ContainsKey(propertyName) || propertyName == "_Color" || propertyName == "_MainTex"; }
 		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTexture(int nameID, Texture texture) { SetTexture(Shader.IDToName(nameID), texture); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
 	}
 
 	public class Texture : Object
@@ -72,10 +58,6 @@ namespace UnityEngine
 		internal int m_Width, m_Height;
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; }
-		public int anisoLevel { get; set; }
-		public float mipMapBias { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -109,32 +91,15 @@ namespace UnityEngine
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
 			m_Pixels[y * m_Width + x] = color;
 		}
-		public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = m_Pixels[(y + j) * m_Width + x + i];
-			return r;
-		}
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) m_Pixels[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
-		}
 		public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		// Nothing is rendered here: the screen reads back as the blank colour it was cleared to.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int j = 0; j < (int)source.height; j++)
 				for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.black);
 		}
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
 		// PNG of the pixels (8-bit RGBA, top row first as PNG stores it).
 		public byte[] EncodeToPNG()
@@ -163,7 +128,6 @@ namespace UnityEngine
 		}
 		// No JPEG codec here: the pixels are given in the PNG format instead.
 		public byte[] EncodeToJPG() { return EncodeToPNG(); }
-		public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
 
 		// Reads PNG (8-bit grey, RGB, grey+alpha, RGBA, not interlaced) fully; other PNG or JPEG data give the image size with blank pixels.
 		public bool LoadImage(byte[] data)
@@ -282,18 +246,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-		public int depth { get; set; }
-		public static RenderTexture active { get; set; }
-		public bool Create() { return true; }
-		public void Release() { }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
-	}
-
 	public class TextAsset : Object
 	{
 		byte[] m_Bytes;
@@ -303,34 +255,25 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Bytes; } }
 	}
 
-	public class Font : Object
-	{
-		public Material material { get; set; }
-	}
-
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
 		bool m_Instanced;
 		bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public int lightmapIndex { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; m_Instanced = false; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])(value ?? new Material[0]).Clone(); m_Instanced = false; } }
 		// Reading material gives this renderer its own copies, as in Unity.
 		public Material material
 		{
 			get { Instance(); return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { sharedMaterial = value; m_Instanced = true; }
 		}
-		public Material[] materials { get { Instance(); return (Material[])m_Materials.Clone(); } set { sharedMaterials = value; m_Instanced = true; } }
+		public Material[] materials { get { Instance(); return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])(value ?? new Material[0]).Clone(); m_Instanced = true; } }
 		void Instance()
 		{
 			if (m_Instanced) return;
@@ -343,14 +286,10 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer
 	{
-		public float time { get; set; }
-		public float startWidth { get; set; }
-		public float endWidth { get; set; }
-		public bool autodestruct { get; set; }
 	}
 	public class Camera : Behaviour
 	{
-		public Camera() { fieldOfView = 60f; nearClipPlane = 0.3f; farClipPlane = 1000f; orthographicSize = 5f; rect = new Rect(0f, 0f, 1f, 1f); depth = 0f; cullingMask = -1; clearFlags = CameraClearFlags.Skybox; }
+		public Camera() { fieldOfView = 60f; nearClipPlane = 0.3f; farClipPlane = 1000f; orthographicSize = 5f; rect = new Rect(0f, 0f, 1f, 1f); }
 		public static Camera main
 		{
 			get
@@ -362,27 +301,13 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> r = new List<Camera>();
-				foreach (Object o in FindObjectsOfType(typeof(Camera))) if (((Camera)o).enabled) r.Add((Camera)o);
-				return r.ToArray();
-			}
-		}
 
 		public float fieldOfView { get; set; }
 		public float nearClipPlane { get; set; }
 		public float farClipPlane { get; set; }
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; }
-		public float depth { get; set; }
-		public int cullingMask { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; }
-		public RenderTexture targetTexture { get; set; }
 		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); } }
 		public float pixelWidth { get { return pixelRect.width; } }
 		public float pixelHeight { get { return pixelRect.height; } }
@@ -417,107 +342,28 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public Light() { color = Color.white; type = LightType.Point; }
-		public LightType type { get; set; }
-		public Color color { get; set; }
 	}
 
 	public class Projector : Behaviour
 	{
-		public Projector() { fieldOfView = 60f; nearClipPlane = 0.1f; farClipPlane = 100f; aspectRatio = 1f; orthographicSize = 10f; }
 		public Material material { get; set; }
-		public float fieldOfView { get; set; }
-		public float nearClipPlane { get; set; }
-		public float farClipPlane { get; set; }
-		public float aspectRatio { get; set; }
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; }
-		public int ignoreLayers { get; set; }
 	}
 
 	public class ParticleEmitter : Component
 	{
-		bool m_Enabled = true;
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool emit { get; set; }
-		public float minSize { get; set; }
-		public float maxSize { get; set; }
-		public float minEnergy { get; set; }
-		public float maxEnergy { get; set; }
-		public float minEmission { get; set; }
-		public float maxEmission { get; set; }
-		public Vector3 worldVelocity { get; set; }
-		public Vector3 localVelocity { get; set; }
-		public int particleCount { get; private set; }
-		public void Emit() { particleCount += Mathf.Max(1, Mathf.RoundToInt(minEmission)); }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
-	}
-
-	public class ParticleSystem : Component
-	{
-		bool m_Playing, m_Paused;
-		public ParticleSystem() { loop = true; enableEmission = true; playbackSpeed = 1f; }
-		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
-		public bool loop { get; set; }
-		public bool playOnAwake { get; set; }
-		public bool enableEmission { get; set; }
-		public float emissionRate { get; set; }
-		public float startSpeed { get; set; }
-		public float startSize { get; set; }
-		public float startLifetime { get; set; }
-		public Color startColor { get; set; }
-		public float playbackSpeed { get; set; }
-		public int particleCount { get; private set; }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { m_Playing = true; m_Paused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { m_Playing = false; m_Paused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false); }
-		public void Pause() { m_Paused = true; }
-		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
-		ParticleSystem[] Children()
-		{
-			List<ParticleSystem> r = new List<ParticleSystem>(GetComponentsInChildren<ParticleSystem>(true));
-			r.Remove(this);
-			return r.ToArray();
-		}
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static float dpi { get { return 320f; } }
-		public static bool fullScreen { get; set; }
-		public static bool showCursor { get; set; }
-		public static ScreenOrientation orientation { get; set; }
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class QualitySettings
 	{
 		static int s_Level = 3;
 		public static QualityLevel currentLevel { get { return (QualityLevel)s_Level; } set { s_Level = (int)value; } }
-		public static int GetQualityLevel() { return s_Level; }
-		public static void SetQualityLevel(int index) { s_Level = Mathf.Clamp(index, 0, 5); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
-		public static void IncreaseLevel() { SetQualityLevel(s_Level + 1); }
-		public static void DecreaseLevel() { SetQualityLevel(s_Level - 1); }
-		public static int antiAliasing { get; set; }
-		public static int vSyncCount { get; set; }
-		public static int pixelLightCount { get; set; }
-		public static float shadowDistance { get; set; }
-		public static float lodBias { get; set; }
-		public static int masterTextureLimit { get; set; }
 	}
 
 	public static class Gizmos
@@ -525,11 +371,6 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -87,12 +86,9 @@ namespace UnityEngine
 
 		Result Done { get { return m_Task.IsCompleted ? m_Task.Result : null; } }
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public int bytesDownloaded { get { Result r = Done; return r == null ? 0 : r.body.Length; } }
 		public string error { get { Result r = Done; return r == null ? null : r.error; } }
-		public byte[] bytes { get { Result r = Done; return r == null ? new byte[0] : r.body; } }
 		public string text
 		{
 			get
@@ -130,7 +126,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value, Encoding e) { m_Fields.Add(new Field { name = fieldName, value = e.GetBytes(value ?? "") }); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
 			m_Multipart = true;

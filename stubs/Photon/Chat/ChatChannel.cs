@@ -26,11 +26,5 @@ namespace ExitGames.Client.Photon.Chat
 			Senders.Add(sender);
 			Messages.Add(message);
 		}
-
-		public void ClearMessages()
-		{
-			Senders.Clear();
-			Messages.Clear();
-		}
 	}
 }

@@ -61,11 +61,6 @@ namespace ExitGames.Client.Photon.Chat
 			State = ChatState.ConnectingToNameServer;
 			Deliver(() =>
 			{
-				if (!InProcessChatServer.Online)
-				{
-					ConnectionLost();
-					return;
-				}
 				ChangeState(ChatState.ConnectedToNameServer);
 				ChangeState(ChatState.Authenticating);
 				Deliver(() =>
@@ -82,13 +77,6 @@ namespace ExitGames.Client.Photon.Chat
 				});
 			});
 			return true;
-		}
-
-		void ConnectionLost()
-		{
-			generation++;
-			ChangeState(ChatState.Disconnected);
-			listener.OnDisconnected();
 		}
 
 		// Handles what arrived since the last call; what the handling causes arrives on a later call.
@@ -216,11 +204,6 @@ namespace ExitGames.Client.Photon.Chat
 		public string GetPrivateChannelNameByUser(string userName)
 		{
 			return UserId + ":" + userName;
-		}
-
-		public bool TryGetChannel(string channelName, bool isPrivate, out ChatChannel channel)
-		{
-			return (isPrivate ? PrivateChannels : PublicChannels).TryGetValue(channelName, out channel);
 		}
 
 		// --- what the server delivers ---

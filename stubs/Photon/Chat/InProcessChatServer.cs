@@ -13,29 +13,11 @@ public static class InProcessChatServer
 		public bool HasMessage;
 	}
 
-	// False: the chat server cannot be reached (connecting fails).
-	public static bool Online = true;
 	// Every message published to each channel, in order.
 	public static readonly Dictionary<string, ChatChannel> Channels = new Dictionary<string, ChatChannel>();
 	static readonly List<ChatClient> clients = new List<ChatClient>();
 	static readonly Dictionary<string, List<ChatClient>> subscribers = new Dictionary<string, List<ChatClient>>();
 	static readonly Dictionary<string, UserStatus> statuses = new Dictionary<string, UserStatus>();
-
-	public static void Reset()
-	{
-		Online = true;
-		Channels.Clear();
-		clients.Clear();
-		subscribers.Clear();
-		statuses.Clear();
-	}
-
-	public static string[] SubscribersOf(string channelName)
-	{
-		List<ChatClient> list;
-		if (!subscribers.TryGetValue(channelName, out list)) return new string[0];
-		return list.ConvertAll(c => c.UserId).ToArray();
-	}
 
 	public static bool IsUserOnline(string userId)
 	{
