@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Etcetera Android plugin (native alerts and photo album; device service, not rebuilt here): an alert is logged and kept as the current alert until the host or a test answers it with ClickAlertButton or CancelAlert; an album prompt waits for ChooseAlbumImage.
+// Stand-in for Prime31's Etcetera Android plugin (native alerts and photo album; device service, not rebuilt here): an alert is logged and kept as the current alert until the host or a test answers it with ClickAlertButton; an album prompt is only logged (no picture is ever chosen).
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,18 +15,6 @@ namespace Prime31
 		{
 			if (alertButtonClickedEvent != null)
 				alertButtonClickedEvent(button);
-		}
-
-		internal static void AlertCancelled()
-		{
-			if (alertCancelledEvent != null)
-				alertCancelledEvent();
-		}
-
-		internal static void AlbumChooserSucceeded(string imagePath)
-		{
-			if (albumChooserSucceededEvent != null)
-				albumChooserSucceededEvent(imagePath);
 		}
 	}
 
@@ -57,35 +45,9 @@ namespace Prime31
 			return true;
 		}
 
-		// The player dismisses the alert (back key).
-		public static bool CancelAlert()
-		{
-			if (CurrentAlert == null)
-				return false;
-			CurrentAlert = null;
-			EtceteraAndroidManager.AlertCancelled();
-			return true;
-		}
-
-		// File name the open album prompt saves the chosen picture under, or null.
-		public static string PendingAlbumImage { get; private set; }
-
 		public static void promptForPictureFromAlbum(string name)
 		{
-			PendingAlbumImage = name;
 			Debug.Log("Album: choose a picture (saved as " + name + ")");
-		}
-
-		// The player picks the picture at sourcePath in the open album prompt; false when no prompt is open.
-		public static bool ChooseAlbumImage(string sourcePath)
-		{
-			if (PendingAlbumImage == null)
-				return false;
-			string path = Path.Combine(Application.persistentDataPath, PendingAlbumImage);
-			PendingAlbumImage = null;
-			File.Copy(sourcePath, path, true);
-			EtceteraAndroidManager.AlbumChooserSucceeded(path);
-			return true;
 		}
 
 		public static Vector2 getImageSizeAtPath(string filePath)

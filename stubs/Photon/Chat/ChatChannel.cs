@@ -1,4 +1,4 @@
-// Stand-in for Photon Chat's ChatChannel (the messages of a public or private channel, in order).
+// Stand-in for Photon Chat's ChatChannel (the messages of a public channel, in order).
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon.Chat
@@ -13,8 +13,6 @@ namespace ExitGames.Client.Photon.Chat
 		{
 			Name = name;
 		}
-
-		public bool IsPrivate { get; internal set; }
 
 		public int MessageCount
 		{

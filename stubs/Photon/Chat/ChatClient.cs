@@ -12,7 +12,6 @@ namespace ExitGames.Client.Photon.Chat
 		int generation;
 
 		public readonly Dictionary<string, ChatChannel> PublicChannels = new Dictionary<string, ChatChannel>();
-		public readonly Dictionary<string, ChatChannel> PrivateChannels = new Dictionary<string, ChatChannel>();
 		internal readonly HashSet<string> Friends = new HashSet<string>();
 
 		public ChatClient(IChatClientListener listener, ConnectionProtocol protocol = ConnectionProtocol.Udp)
@@ -55,7 +54,6 @@ namespace ExitGames.Client.Photon.Chat
 			AppVersion = appVersion;
 			UserId = authValues != null && !string.IsNullOrEmpty(authValues.UserId) ? authValues.UserId : Guid.NewGuid().ToString();
 			PublicChannels.Clear();
-			PrivateChannels.Clear();
 			Friends.Clear();
 			generation++;
 			State = ChatState.ConnectingToNameServer;
@@ -150,18 +148,6 @@ namespace ExitGames.Client.Photon.Chat
 			return true;
 		}
 
-		public bool SendPrivateMessage(string target, object message)
-		{
-			if (!CheckCanChat("SendPrivateMessage")) return false;
-			if (string.IsNullOrEmpty(target) || message == null)
-			{
-				listener.DebugReturn(DebugLevel.WARNING, "SendPrivateMessage parameters must be non-null and not empty.");
-				return false;
-			}
-			InProcessChatServer.SendPrivate(this, target, message);
-			return true;
-		}
-
 		public bool SetOnlineStatus(int status)
 		{
 			if (!CheckCanChat("SetOnlineStatus")) return false;
@@ -187,23 +173,6 @@ namespace ExitGames.Client.Photon.Chat
 			}
 			InProcessChatServer.AddFriends(this, friends);
 			return true;
-		}
-
-		public bool RemoveFriends(string[] friends)
-		{
-			if (!CheckCanChat("RemoveFriends")) return false;
-			if (friends == null || friends.Length == 0)
-			{
-				listener.DebugReturn(DebugLevel.WARNING, "RemoveFriends can't be called for empty or null list.");
-				return false;
-			}
-			foreach (string friend in friends) Friends.Remove(friend);
-			return true;
-		}
-
-		public string GetPrivateChannelNameByUser(string userName)
-		{
-			return UserId + ":" + userName;
 		}
 
 		// --- what the server delivers ---
@@ -246,22 +215,6 @@ namespace ExitGames.Client.Photon.Chat
 			if (!PublicChannels.TryGetValue(channelName, out channel)) return;
 			for (int i = 0; i < senders.Length; i++) channel.Add(senders[i], messages[i]);
 			listener.OnGetMessages(channelName, senders, messages);
-		}
-
-		internal void DeliverPrivateMessage(string sender, string target, object message)
-		{
-			Deliver(() =>
-			{
-				string channelName = GetPrivateChannelNameByUser(sender == UserId ? target : sender);
-				ChatChannel channel;
-				if (!PrivateChannels.TryGetValue(channelName, out channel))
-				{
-					channel = new ChatChannel(channelName) { IsPrivate = true };
-					PrivateChannels[channelName] = channel;
-				}
-				channel.Add(sender, message);
-				listener.OnPrivateMessage(sender, message, channelName);
-			});
 		}
 
 		internal void DeliverStatus(string user, int status, bool gotMessage, object message)

@@ -1,4 +1,4 @@
-// Stand-in for the Photon Chat server, which is not rebuilt: channels, private messages and online
+// Stand-in for the Photon Chat server, which is not rebuilt: channels and online
 // statuses of the ChatClients of this process. A message published to a channel reaches every
 // subscribed client, the sender included.
 using System.Collections.Generic;
@@ -88,16 +88,6 @@ public static class InProcessChatServer
 		{
 			client.DeliverMessages(channelName, new[] { sender.UserId }, new[] { message });
 		}
-	}
-
-	// Reaches every client of the target user, and comes back to the sender.
-	internal static void SendPrivate(ChatClient sender, string target, object message)
-	{
-		foreach (ChatClient client in clients.ToArray())
-		{
-			if (client.UserId == target && client != sender) client.DeliverPrivateMessage(sender.UserId, target, message);
-		}
-		sender.DeliverPrivateMessage(sender.UserId, target, message);
 	}
 
 	internal static void SetStatus(ChatClient client, int status, object message, bool withMessage)
