@@ -56,7 +56,9 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
-			WWW.WaitForAny(3);
+			// While a request is pending a frame lasts at most its own step of real time, so the
+			// game's time limits on requests hold in real time too.
+			WWW.WaitForAny((int)(FrameStep * 1000));
 			Time.BeginFrame();
 			Scene.RunStarts();
 			float step = Time.fixedDeltaTime;
