@@ -73,18 +73,7 @@ public class RoomJoiner
 	{
 		if (room == null || !room.open)
 			return false;
-		var props = room.customProperties;
-		int players = room.playerCount;
-		int max = room.maxPlayers;
-		if (!NetworkLobby.IsRoomSoccer(room, null) && !IsHangout(props.ContainsKey("RoomType") ? props["RoomType"] as string : null))
-		{
-			if (props.ContainsKey("PlayersCount"))
-				players = System.Convert.ToInt32(props["PlayersCount"]);
-			if (props.ContainsKey("MaxPlayers"))
-				max = System.Convert.ToInt32(props["MaxPlayers"]);
-		}
-		return players < max
-			&& SameVersion(props.ContainsKey("version") ? props["version"] : null)
+		return HasPlace(room.customProperties, NetworkLobby.IsRoomSoccer(room, null), room.playerCount, room.maxPlayers)
 			&& !IsRoomBlocked(room)
 			&& !NetworkLobby.IsRoomPasswordProtected(room, null)
 			&& IsRoomJoinableForTeam(room, null, playerTeamName);
@@ -94,21 +83,23 @@ public class RoomJoiner
 	{
 		if (web == null || web.CreateOptions == null)
 			return false;
-		var props = web.CreateOptions.CustomProperties;
-		int players = web.ActorNr;
-		int max = web.CreateOptions.MaxPlayers;
-		if (!NetworkLobby.IsRoomSoccer(null, web) && !IsHangout(props.ContainsKey("RoomType") ? props["RoomType"] as string : null))
-		{
-			if (props.ContainsKey("PlayersCount"))
-				players = System.Convert.ToInt32(props["PlayersCount"]);
-			if (props.ContainsKey("MaxPlayers"))
-				max = System.Convert.ToInt32(props["MaxPlayers"]);
-		}
-		return players < max
-			&& SameVersion(props.ContainsKey("version") ? props["version"] : null)
+		return HasPlace(web.CreateOptions.CustomProperties, NetworkLobby.IsRoomSoccer(null, web), web.ActorNr, web.CreateOptions.MaxPlayers)
 			&& !IsWebRoomBlocked(web)
 			&& !NetworkLobby.IsRoomPasswordProtected(null, web)
 			&& IsRoomJoinableForTeam(null, web, playerTeamName);
+	}
+
+	// Of this game version with a free place; race rooms count their places in their properties.
+	static bool HasPlace(System.Collections.IDictionary props, bool soccer, int players, int max)
+	{
+		if (!soccer && !IsHangout(props.Contains("RoomType") ? props["RoomType"] as string : null))
+		{
+			if (props.Contains("PlayersCount"))
+				players = System.Convert.ToInt32(props["PlayersCount"]);
+			if (props.Contains("MaxPlayers"))
+				max = System.Convert.ToInt32(props["MaxPlayers"]);
+		}
+		return players < max && SameVersion(props.Contains("version") ? props["version"] : null);
 	}
 
 	static bool IsHangout(string roomType)
