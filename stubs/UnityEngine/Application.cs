@@ -123,6 +123,13 @@ namespace UnityEngine
 
 		internal static void Clear() { s_Assets.Clear(); }
 		internal static void Add(string path, Object asset) { s_Assets[path + "|" + asset.GetType().FullName] = asset; s_Assets[path] = asset; }
+		// The start's level builder registers a prefab or screen under its path: the tree it built (inactive) becomes an asset that Load and Instantiate hand out.
+		public static void Register(string path, Object asset)
+		{
+			GameObject go = asset as GameObject;
+			if (go != null) { Scene.MakeAsset(go); go.m_ActiveSelf = true; }
+			Add(path, asset);
+		}
 		internal static string LastPart(string path) { int i = path.LastIndexOf('/'); return i < 0 ? path : path.Substring(i + 1); }
 
 		// Scenes and art are engine assets that are not here: each path gives a blank placeholder of the asked type, kept for later loads.

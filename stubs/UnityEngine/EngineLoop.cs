@@ -335,6 +335,14 @@ namespace UnityEngine
 			c.m_Destroyed = true;
 		}
 
+		internal static void MakeAsset(GameObject go)
+		{
+			go.m_IsAsset = true;
+			Objects.Remove(go);
+			foreach (Component c in go.m_Components) { MonoBehaviour mb = c as MonoBehaviour; if (mb != null) Forget(mb); }
+			foreach (Transform t in go.transform.m_Children) MakeAsset(t.gameObject);
+		}
+
 		// Level load: everything not kept by DontDestroyOnLoad goes.
 		internal static void DestroyForLoad()
 		{

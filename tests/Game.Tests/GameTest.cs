@@ -41,17 +41,11 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
 	}
 
-	// The boot scene as the host builds it.
+	// The boot scene as the start builds it.
 	protected NetworkChecker Boot()
 	{
-		Application.LoadLevel("SplashScene");
-		EngineLoop.RunFrames(1);
-		new GameObject("QualityManager").AddComponent<QualityManager>();
-		new GameObject("GuiManager").AddComponent<GuiManager>();
-		new GameObject("BetaTesterHandler").AddComponent<BetaTesterHandler>();
-		GameObject boot = new GameObject("NetworkChecker");
-		boot.AddComponent<GetToken>();
-		return boot.AddComponent<NetworkChecker>();
+		Levels.StartGame();
+		return UnityEngine.Object.FindObjectOfType<NetworkChecker>();
 	}
 
 	protected static bool SignedIn()

@@ -1,0 +1,117 @@
+// The start's commands: what a player does on the screen, given as lines of text (see README).
+// A name may hold spaces ("Pause Button"): the longest run of words that names an active object is taken.
+// "peer ..." lines go to the [Peer("word")] methods of the parts that drive a second player.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Commands
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	public class PeerAttribute : Attribute
+	{
+		public readonly string Word;
+		public PeerAttribute(string word) { Word = word; }
+	}
+
+	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, slide NAME VALUE, label NAME, alert BUTTON, peer ..., frames N, quit";
+
+	// Runs one line; false when it names nothing that is there.
+	public static bool Run(string line)
+	{
+		string[] cmd = line.Trim().Split(new[] { ' ' }, 2);
+		string arg = cmd.Length > 1 ? cmd[1].Trim() : "";
+		string rest;
+		GameObject go;
+		switch (cmd[0])
+		{
+			case "click":
+			case "press":
+			case "release":
+				go = Target(arg, out rest);
+				if (go == null) return Missing(arg);
+				if (cmd[0] == "click") go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				else go.SendMessage("OnPress", cmd[0] == "press", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "send":
+				go = Target(arg, out rest);
+				if (go == null || rest == "") return Missing(arg);
+				string[] msg = rest.Split(new[] { ' ' }, 2);
+				if (msg.Length > 1) go.SendMessage(msg[0], Value(msg[1].Trim()));
+				else go.SendMessage(msg[0]);
+				break;
+			case "type":
+				go = Target(arg, out rest);
+				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+				if (input == null) return Missing(arg);
+				input.text = rest;
+				break;
+			case "slide":
+				go = Target(arg, out rest);
+				UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+				if (slider == null) return Missing(arg);
+				slider.sliderValue = float.Parse(rest, CultureInfo.InvariantCulture);
+				break;
+			case "label":
+				go = Target(arg, out rest);
+				UILabel label = go != null ? go.GetComponentInChildren<UILabel>() : null;
+				if (label == null) return Missing(arg);
+				Console.WriteLine("Label " + arg + ": " + label.text);
+				break;
+			case "alert":
+				if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) { Console.WriteLine("No alert button " + arg); return false; }
+				break;
+			case "peer":
+				string[] p = arg.Split(new[] { ' ' }, 2);
+				MethodInfo m = typeof(Commands).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					.FirstOrDefault(k => k.GetCustomAttribute<PeerAttribute>() != null && k.GetCustomAttribute<PeerAttribute>().Word == p[0]);
+				if (m == null) { Console.WriteLine("No peer command " + p[0]); return false; }
+				m.Invoke(null, new object[] { p.Length > 1 ? p[1].Trim() : "" });
+				break;
+			case "frames":
+				EngineLoop.RunFrames(int.Parse(arg));
+				return true;
+			case "quit":
+				Application.Quit();
+				return true;
+			case "":
+				return true;
+			default:
+				Console.WriteLine(Help);
+				return false;
+		}
+		EngineLoop.RunFrames(1);
+		return true;
+	}
+
+	// The active object named by the longest leading run of words; rest is what follows the name.
+	static GameObject Target(string arg, out string rest)
+	{
+		string[] words = arg.Split(' ');
+		for (int n = words.Length; n > 0; n--)
+		{
+			GameObject go = GameObject.Find(string.Join(" ", words, 0, n));
+			if (go != null) { rest = string.Join(" ", words, n, words.Length - n); return go; }
+		}
+		rest = "";
+		return null;
+	}
+
+	static object Value(string s)
+	{
+		float f;
+		bool b;
+		if (bool.TryParse(s, out b)) return b;
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+		return s;
+	}
+
+	static bool Missing(string arg)
+	{
+		Console.WriteLine("No active GameObject " + arg);
+		return false;
+	}
+}
