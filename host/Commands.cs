@@ -17,7 +17,7 @@ public static class Commands
 		public PeerAttribute(string word) { Word = word; }
 	}
 
-	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, slide NAME VALUE, label NAME, alert BUTTON, peer ..., frames N, quit";
+	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, alert BUTTON, peer ..., frames N, quit";
 
 	// Runs one line; false when it names nothing that is there.
 	public static bool Run(string line)
@@ -48,6 +48,11 @@ public static class Commands
 				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 				if (input == null) return Missing(arg);
 				input.text = rest;
+				break;
+			case "submit":
+				go = Target(arg, out rest);
+				if (go == null || go.GetComponent<UIInput>() == null) return Missing(arg);
+				go.GetComponent<UIInput>().Submit();
 				break;
 			case "slide":
 				go = Target(arg, out rest);

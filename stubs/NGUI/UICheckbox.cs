@@ -1,9 +1,12 @@
-// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked; a change shows or hides the check mark.
+// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked (a radio group's root keeps one checked); a change shows or hides the check mark and tells eventReceiver's functionName.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
 	public UIWidget checkSprite;
+	public Transform radioButtonRoot;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
 
 	[SerializeField] bool startsChecked = true;
 	bool mChecked = true;
@@ -16,8 +19,13 @@ public class UICheckbox : MonoBehaviour
 		{
 			if (!mStarted) { startsChecked = value; return; }
 			if (mChecked == value) return;
+			if (value && radioButtonRoot != null)
+				foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+					if (cb != this) cb.isChecked = false;
 			mChecked = value;
 			if (checkSprite != null) checkSprite.enabled = value;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -30,6 +38,6 @@ public class UICheckbox : MonoBehaviour
 
 	void OnClick()
 	{
-		if (enabled) isChecked = !isChecked;
+		if (enabled && !(radioButtonRoot != null && mChecked)) isChecked = !isChecked;
 	}
 }

@@ -1,9 +1,12 @@
-// Stand-in for NGUI's UISlider (NGUI is not available here): keeps sliderValue (0..1); no receiver is wired to it here.
+// Stand-in for NGUI's UISlider (NGUI is not available here): keeps sliderValue (0..1) and tells its eventReceiver's functionName of a change.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
 	[SerializeField] float rawValue = 1f;
+
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
 
 	public float sliderValue
 	{
@@ -11,9 +14,13 @@ public class UISlider : MonoBehaviour
 		set { Set(value, false, true); }
 	}
 
-	// As modified in this project: force and notify choose whether the receiver is told; none is wired here.
+	// As modified in this project: force tells the receiver even when the value is unchanged, notify chooses whether it is told.
 	public void Set(float value, bool force, bool notify)
 	{
-		rawValue = Mathf.Clamp01(value);
+		value = Mathf.Clamp01(value);
+		bool changed = value != rawValue;
+		rawValue = value;
+		if (notify && (changed || force) && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, rawValue, SendMessageOptions.DontRequireReceiver);
 	}
 }
