@@ -434,7 +434,11 @@ namespace GameServer
 				reply["silver_medals"] = silver;
 				reply["bronze_medals"] = bronze;
 				reply["ad_video_watched_max"] = ConfigInt("AdVideoWatchedMax", 50);
-				reply["rank"] = (int)p.Score;
+				// The player's place among the players of the game, by experience.
+				int rank = 1;
+				foreach (User o in Users.All(u.Bundle))
+					if (o != u && o.Progress.Score > p.Score) rank++;
+				reply["rank"] = rank;
 				reply["fuel"] = (int)(p.Fuel * 1000);
 				reply["level"] = (int)(1000 + p.Score);
 				reply["level_xp"] = (int)(p.Score % 1000);

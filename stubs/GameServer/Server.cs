@@ -240,6 +240,7 @@ namespace GameServer
 			string id = r["userID"];
 			if (string.IsNullOrEmpty(id)) return Reply.Of(Error("error", "no userID"));
 			if (string.IsNullOrEmpty(r["token"])) return Reply.Of(Error("error", "no token"));
+			if (!GooglePlayGames.PlayGamesPlatform.IsIssued(r["token"], Users.PlainId(id))) return Reply.Of(Error("error", "invalid token"));
 			Users.Get(id, r["bundle"]);
 			return Reply.Of(new Dictionary<string, object> { { "userID", Users.PlainId(id) } });
 		}

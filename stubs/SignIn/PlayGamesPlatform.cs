@@ -14,6 +14,14 @@ namespace GooglePlayGames
 		// While true, every sign-in attempt fails (for tests).
 		public static bool FailSignIn;
 
+		// The id tokens handed out, with the user each names: the game's server checks a token against them, as it would ask Google.
+		internal static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> s_Issued = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+		public static bool IsIssued(string token, string userId)
+		{
+			string owner;
+			return s_Issued.TryGetValue(token, out owner) && owner == userId;
+		}
+
 		public static PlayGamesPlatform Instance
 		{
 			get
@@ -102,6 +110,7 @@ namespace GooglePlayGames
 						id = Setting("SIGNIN_USER_ID", "g0000000001");
 						userName = Setting("SIGNIN_USER_NAME", "Player");
 						idToken = Guid.NewGuid().ToString("N");
+						PlayGamesPlatform.s_Issued[idToken] = id;
 						authenticated = true;
 						Debug.Log("Play Games: signed in as " + userName + " (" + id + ")");
 					}

@@ -114,6 +114,8 @@ public class ProfileTests : GameTest
 	public void UploadSendsTheLogAndAppliesTheReply()
 	{
 		ConfigFile.HasProperId = true;
+		Server.Users.Get("rival", GameConfig.bundleIdentifier).Progress.Score = 100000;
+		Server.Users.Get("novice", GameConfig.bundleIdentifier).Progress.Score = 10;
 		PlaySession();
 		ReadLog(6);
 		bool done = false;
@@ -122,6 +124,7 @@ public class ProfileTests : GameTest
 		Assert.False(File.Exists(LogFile) && new FileInfo(LogFile).Length > 0);
 		Assert.Equal(50, GameData.Current.Coins);
 		Assert.True(GameData.Current.MYXP >= 500);
+		Assert.Equal(2, GameData.Current.rank);
 
 		GameData.AddCoin(5);
 		ReadLog(1);

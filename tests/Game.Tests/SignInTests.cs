@@ -34,6 +34,16 @@ public class SignInTests : GameTest
 	}
 
 	[Fact]
+	public void ForgedTokenIsRefusedAndTheIdStaysUnproven()
+	{
+		NetworkChecker checker = Boot();
+		UnityEngine.Object.Destroy(checker.GetComponent<GetToken>());
+		ConfigFile.UserToken = "forged";
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 3000));
+		Assert.False(ConfigFile.HasProperId);
+	}
+
+	[Fact]
 	public void FailedSignInKeepsProfileAndStillCallsBack()
 	{
 		GooglePlayGames.PlayGamesPlatform.FailSignIn = true;
