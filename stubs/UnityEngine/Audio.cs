@@ -8,7 +8,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; internal set; }
+		// The clip's length in seconds (the sound itself is not here: the builder sets it).
+		public float length { get; set; }
 	}
 
 	public class AudioListener : Behaviour

@@ -47,6 +47,7 @@ namespace UnityEngine
 			Invokes.Clear();
 			WWW.Pending.Clear();
 			Resources.Clear();
+			Physics.Reset();
 			Time.Reset();
 			Application.ResetState();
 			Input.ResetState();

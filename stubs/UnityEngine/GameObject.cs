@@ -66,6 +66,7 @@ namespace UnityEngine
 			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
 			finally { Component.s_Constructing = prev; }
 			c.m_GameObject = this;
+			Cloner.FillSerialized(c, 0);
 			m_Components.Add(c);
 			if (c is MonoBehaviour && !m_IsAsset) Scene.RegisterBehaviour((MonoBehaviour)c);
 			return c;

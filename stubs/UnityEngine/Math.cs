@@ -530,11 +530,20 @@ namespace UnityEngine
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.m_Mask = intVal; return m; }
-		internal static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		// Unity's built-in layers, then the project's own (its layer settings) from 8 on.
+		internal static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"carbody", "goal", "ghost", "soccerball", "BallCollider", "wall", "ground", "NoBlur" };
 		public static int NameToLayer(string layerName)
 		{
 			for (int i = 0; i < layerNames.Length; i++) if (layerNames[i] == layerName && layerName != "") return i;
 			return -1;
+		}
+		public static string LayerToName(int layer) { return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : ""; }
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
+			return mask;
 		}
 	}
 

@@ -200,6 +200,25 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity's serializer does: a serialized field of a [Serializable] class type holds an instance (never null), in
+		// a script and in the instances it creates, to the serializer's depth limit.
+		internal static void FillSerialized(object o, int depth)
+		{
+			if (depth > 7) return;
+			for (Type t = o.GetType(); t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (ft.IsValueType || ft.Assembly == typeof(object).Assembly || ft.IsArray || ft.IsGenericType || typeof(Object).IsAssignableFrom(ft) || f.GetValue(o) != null) continue;
+					if (!IsSerialized(f) || !IsSerializableType(ft)) continue;
+					object v;
+					try { v = Activator.CreateInstance(ft, true); }
+					catch (MissingMethodException) { v = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); }
+					f.SetValue(o, v);
+					FillSerialized(v, depth + 1);
+				}
+		}
+
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			Object o = v as Object;

@@ -344,6 +344,9 @@ namespace UnityEngine
 	{
 	}
 
+	// The camera's lens-flare layer (scripts find it by name, GetComponent("FlareLayer")).
+	public sealed class FlareLayer : Behaviour { }
+
 	public class Projector : Behaviour
 	{
 		public Material material { get; set; }
