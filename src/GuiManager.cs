@@ -60,6 +60,13 @@ public class GuiManager : MonoBehaviour
 		PushGui(Load(prefab), back);
 	}
 
+	// A button's message (UIButtonMessageParam with the gui's name as param, this object as target):
+	// opens that gui over the others.
+	void OpenGui(string prefab)
+	{
+		PushGui(prefab, string.Empty);
+	}
+
 	public static void ClearGui()
 	{
 		for (int i = 0; i < guis.Count; i++)

@@ -33,7 +33,6 @@ public class LevelInformation : MonoBehaviour {
 	void Awake()
 	{
 		Debug.LogError("prepare to delete. should i keep this ");
-		enabled = false;
 	}
 	
 	void Start () 

@@ -18,6 +18,7 @@ public class PlayerPrefsWrapper
 	{
 		profile = user;
 		Debug.Log("PlayerPrefsWrapper : profile " + user);
+		Settings.Load();
 	}
 
 	// Until a profile is selected, the current user's is used.

@@ -18,13 +18,48 @@ public class QualityManager : MonoBehaviour
 		if (PlayerPrefs.GetInt("QualityManager", 0) == 1)
 		{
 			DeviceQuality = PlayerPrefs.GetInt("DeviceQuality", 0);
+			QualitySettings.currentLevel = Level(DeviceQuality);
 			return;
 		}
 		int shortSide = Mathf.Min(Screen.width, Screen.height);
-		DeviceQuality = Mathf.Clamp(shortSide * 150 / 720, 0, 200);
-		PlayerPrefs.SetInt("DeviceQuality", DeviceQuality);
+		Keep(Mathf.Clamp(shortSide * 150 / 720, 0, 200));
 		PlayerPrefs.SetInt("QualityManager", 1);
 		PlayerPrefs.Save();
+	}
+
+	// The engine's quality level for a rating: 50 is Fast, 100 Good, 150 and above Fantastic.
+	static QualityLevel Level(int quality)
+	{
+		return (QualityLevel)Mathf.Min(quality / 30, (int)QualityLevel.Fantastic);
+	}
+
+	static void Keep(int quality)
+	{
+		DeviceQuality = quality;
+		QualitySettings.currentLevel = Level(quality);
+		PlayerPrefs.SetInt("DeviceQuality", DeviceQuality);
 		Debug.Log("QualityManager : device quality " + DeviceQuality);
+	}
+
+	// The settings' quality buttons (UIRadioButton2 under this object, with it as their Group): the
+	// button of the current rating shows selected; the n-th button (from 0) rates the device
+	// 50 * (n + 1) when clicked.
+	void Start()
+	{
+		UIRadioButton2[] buttons = GetComponentsInChildren<UIRadioButton2>();
+		for (int i = 0; i < buttons.Length; i++)
+			buttons[i].Select(50 * (i + 1) == DeviceQuality);
+	}
+
+	void ChangeQualityTo(UIRadioButton2 button)
+	{
+		UIRadioButton2[] buttons = GetComponentsInChildren<UIRadioButton2>();
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i].Select(buttons[i] == button);
+			if (buttons[i] == button)
+				Keep(50 * (i + 1));
+		}
+		PlayerPrefs.Save();
 	}
 }

@@ -7,4 +7,13 @@ public class Settings
 	// The game speed the director (spectator camera) runs the match at: 1, 0.5, 0.25 or 0.125,
 	// 0 while it holds the match.
 	public static float DirectorTimeScale = 1f;
+
+	// Reads the saved volumes of the current profile, so they hold from the start (the settings
+	// panel writes them under the same names).
+	public static void Load()
+	{
+		MusicVolume = PlayerPrefsWrapper.GetFloat("MusicVolume", 0.5f);
+		SFXVolume = PlayerPrefsWrapper.GetFloat("SFXVolume", 0.5f);
+		VoiceVolume = PlayerPrefsWrapper.GetFloat("VoiceVolume", 0.5f);
+	}
 }

@@ -13,6 +13,9 @@ public class Translations
 	{
 		PlayerPrefs.SetString("Language", code.ToString());
 		PlayerPrefs.Save();
+		// Localized labels take the new language at once.
+		foreach (UILocalize2 label in UnityEngine.Object.FindObjectsOfType(typeof(UILocalize2)))
+			label.SendMessage("OnLocalize");
 	}
 
 	// The keys are the English texts. The translation tables were assets that are not part of

@@ -8,7 +8,7 @@ public class difficultyInfo : MonoBehaviour
 {
 public string diffValue;
 
-public string diffkey = "difficulty";
+public string diffkey = "gameDifficulty";
 public string lapKey = "LapNumber";
 public int lapValue = 1;
 public UILabelDynamic lapsLabel;
@@ -42,7 +42,7 @@ public UILabelDynamic starLabel;
 	void Activate()
 	{
 		// The game type defaults to "lap", and comparisons with "practice" ignore case.
-		string gt = PlayerPrefsWrapper.GetString("selected_gameType","lap");
+		string gt = PlayerPrefsWrapper.GetString("gameLogicType","lap");
 
 		Debug.Log("OnClick");
 		PlayerPrefsWrapper.SetString(diffkey, diffValue);

@@ -378,6 +378,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		
 		// The stability slider is visible only while stability is on.
 		stableSlider.gameObject.SetActive(c);
+		if(loadedfromPref) PlayerPrefsWrapper.SetString("CarStability", c ? "true":"false");
 		
 		RelayGUIInput steering = GameObject.FindObjectOfType(typeof(RelayGUIInput)) as RelayGUIInput;
 		if(steering != null)
