@@ -22,8 +22,8 @@ public static partial class Levels
 
 		GameObject gui = GameObject.Find("GuiManager");
 		if (gui == null) { gui = new GameObject("GuiManager"); gui.AddComponent<GuiManager>(); }
-		GuiButton("SettingsButton", gui, "Settings");
-		GameObject lang = GuiButton("ChangeLanguage", gui, "SelectLanguage");
+		GuiButton("SettingsButton", gui, "Settings", "Settings");
+		GameObject lang = GuiButton("ChangeLanguage", gui, "SelectLanguage", "Language");
 		lang.SetActive(false);
 		GameObject flag = Child(lang.transform, "flag");
 		lang.AddComponent<ChangeLanguageButton>().flag = flag.AddComponent<UITextureDynamic>();
@@ -43,14 +43,14 @@ public static partial class Levels
 	}
 
 	// A garage button that opens a gui by name through GuiManager, with its label.
-	static GameObject GuiButton(string name, GameObject guiManager, string gui)
+	static GameObject GuiButton(string name, GameObject guiManager, string gui, string text)
 	{
 		GameObject b = new GameObject(name);
 		UIButtonMessageParam m = b.AddComponent<UIButtonMessageParam>();
 		m.target = guiManager;
 		m.functionName = "OpenGui";
 		m.param = gui;
-		Label(b.transform, "label", gui).AddComponent<UILocalize2>();
+		Label(b.transform, "label", text).AddComponent<UILocalize2>();
 		return b;
 	}
 

@@ -1,0 +1,107 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J10 settings and J11 menu pickers, from the garage's buttons.
+public class SettingsTests : GameTest
+{
+	void ToGarage()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(SignedIn, 2000));
+		EngineLoop.RunFrames(2);
+	}
+
+	static T Find<T>(string name) where T : Component
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active GameObject " + name);
+		return go.GetComponent<T>();
+	}
+
+	[Fact]
+	public void SettingsAreSavedAndUsedAfterTheGarageReloads()
+	{
+		ToGarage();
+		Click("SettingsButton");
+		Click("Keyboard");
+		Find<UISlider>("joypadSensitivity").sliderValue = 0.8f;
+		Click("stableControl");
+		Click("QualityLow");
+		Click("SettingsBack");
+		Assert.Null(GameObject.Find("Settings"));
+		string prefs = File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.txt"));
+		Assert.Contains("g0000000001_ControlType\tKeyboard", prefs);
+		Assert.Contains("g0000000001_JoypadSensitivity\t0.8", prefs);
+
+		Application.LoadLevel(Levels.Garage);
+		EngineLoop.RunFrames(2);
+		Assert.Equal("Keyboard", CarControls.GetControllerType());
+		Assert.Equal(50, QualityManager.DeviceQuality);
+		Assert.Equal(QualityLevel.Fast, QualitySettings.currentLevel);
+		RelayGUIInput relay = new GameObject("relay").AddComponent<RelayGUIInput>();
+		Assert.True((bool)typeof(RelayGUIInput).GetField("stability", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(relay));
+
+		Click("SettingsButton");
+		Assert.NotNull(GameObject.Find("KeyboardPreview"));
+		Assert.Null(GameObject.Find("JoypadPreview"));
+		Assert.True(Find<UICheckboxDynamic>("stableControl").isChecked);
+		Assert.Equal(0.8f, Find<UISlider>("joypadSensitivity").sliderValue);
+	}
+
+	[Fact]
+	public void SavedVolumesHoldFromTheStart()
+	{
+		ToGarage();
+		PlayerPrefsWrapper.SetFloat("MusicVolume", 0.2f);
+		PlayerPrefsWrapper.SelectProfile(ConfigFile.UserId);
+		Assert.Equal(0.2f, Settings.MusicVolume);
+	}
+
+	[Fact]
+	public void LanguagePickSwitchesLanguageAndFlag()
+	{
+		ToGarage();
+		Click("ChangeLanguage");
+		Click("DE");
+		Assert.Equal(LanguageCode.DE, Translations.CurrentLanguage);
+		Assert.Equal("flag_de", Find<ChangeLanguageButton>("ChangeLanguage").flag.File);
+		Assert.Null(GameObject.Find("SelectLanguage"));
+	}
+
+	[Fact]
+	public void PickedArenaTimeAndDifficultyReachWhatTheSessionReads()
+	{
+		ToGarage();
+		PlayerPrefsWrapper.SetInt("gameTime", 420);
+		Click("Button(single)");
+		Assert.Equal("single player", PlayerPrefsWrapper.GetString("gameType"));
+		Assert.Equal("5", Find<UILabel>("Time/label").text);
+		Assert.Equal(300, PlayerPrefsWrapper.GetInt("gameTime"));
+		Click("Time");
+		Click("Time");
+		Click("Time");
+		Assert.Equal("5", Find<UILabel>("Time/label").text);
+
+		Click("ArenaNext");
+		Assert.Equal("Desert", PlayerPrefsWrapper.GetString("scene"));
+		Click("ArenaNext");
+		Click("ArenaNext");
+		Assert.Equal("City", Find<UIGridSelected>("arenaGrid").Selected.name);
+		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("scene"));
+		Click("Desert");
+		Assert.Equal("Desert", PlayerPrefsWrapper.GetString("gameTrack"));
+
+		Click("Hard");
+		GameObject ai = Levels.Inactive("AI");
+		DifficultyDetector detector = ai.AddComponent<DifficultyDetector>();
+		detector.Levels = new DifficultyDetector.CarsInluded[3];
+		for (int i = 0; i < 3; i++)
+			detector.Levels[i] = new DifficultyDetector.CarsInluded { cars = new[] { Levels.Child(ai.transform, "car" + i).transform } };
+		ai.SetActive(true);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(1, ai.transform.childCount);
+		Assert.Equal("car2", ai.transform.GetChild(0).name);
+	}
+}
