@@ -8,8 +8,8 @@ using UnityEngine;
 public static partial class Levels
 {
 	// The tracks (arenas) of the game: name, players, and whether it is open from the start.
-	public static readonly string[] Arenas = { "SoccerDrift", "Desert", "SoccerDrift_Night", "City" };
-	static readonly bool[] ArenaOpen = { true, true, true, false };
+	public static readonly string[] Arenas = { "SoccerDrift", "SoccerDrift_Night", "City" };
+	static readonly bool[] ArenaOpen = { true, true, false };
 	static readonly string[] Languages = { "EN", "DE", "AR", "RU", "ES", "FR" };
 
 	[Builds(Garage, Order = 40)]

@@ -77,6 +77,8 @@ public class LevelInformation : MonoBehaviour {
 	
 	void OnClick()
 	{
+	    // A locked track is not picked.
+	    if (isLocked) return;
 	    // Track data is loaded only when its name is empty.
 	    if (data.name == string.Empty)
 	        loadLevelInfoData();

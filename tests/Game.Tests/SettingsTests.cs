@@ -85,13 +85,13 @@ public class SettingsTests : GameTest
 		Assert.Equal("5", Find<UILabel>("Time/label").text);
 
 		Click("ArenaNext");
-		Assert.Equal("Desert", PlayerPrefsWrapper.GetString("scene"));
-		Click("ArenaNext");
+		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("scene"));
 		Click("ArenaNext");
 		Assert.Equal("City", Find<UIGridSelected>("arenaGrid").Selected.name);
 		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("scene"));
-		Click("Desert");
-		Assert.Equal("Desert", PlayerPrefsWrapper.GetString("gameTrack"));
+		Click("SoccerDrift_Night");
+		Click("City");
+		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("gameTrack"));
 
 		Click("Hard");
 		GameObject ai = Levels.Inactive("AI");
