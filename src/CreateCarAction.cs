@@ -4,9 +4,9 @@ using UnityEngine;
 
 // The recorded action that creates a player's car in a session: the car prefab of the chosen body
 // model (Resources), at the given pose, with its session id and owner. The own car of a live
-// session becomes the session's player car and the input relay's car; replay cars are plain
-// copies driven by the recorded states. Going backward removes the car again. The "car_body_model"
-// preference falls back to defaultCar until the player picks a car.
+// session becomes the session's player car and the input relay's car, followed by the cameras;
+// replay cars are plain copies driven by the recorded states. Going backward removes the car
+// again. The "car_body_model" preference falls back to defaultCar until the player picks a car.
 public class CreateCarAction : GameAction
 {
     // The game's code does not name its cars (they are scene and asset data, matched by
@@ -123,6 +123,14 @@ public class CreateCarAction : GameAction
             session.carControl = car.carControl;
             if (RelayGUIInput.instance != null)
                 RelayGUIInput.instance.CarObject = go;
+            // The chase camera and the camera switcher follow the own car.
+            if (SoccerCamera.Instance != null)
+            {
+                SoccerCamera.Instance.target = go.transform;
+                CameraControl cameraControl = SoccerCamera.Instance.GetComponent<CameraControl>();
+                if (cameraControl != null)
+                    cameraControl.Target = go.transform;
+            }
         }
     }
 }

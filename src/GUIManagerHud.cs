@@ -3,7 +3,7 @@ using UnityEngine;
 
 // The in-game HUD (not GuiManager, the dialog manager): the pause button and pause menu, the
 // button that changes the followed car, the driving controls. ShowHidePauseMenu swaps the driving
-// controls for the pause menu; Resume leaves the pause.
+// controls for the pause menu; Pause toggles the pause, Resume leaves it, Exit leaves the match.
 public class GUIManager : MonoBehaviour
 {
     public static GUIManager instance;
@@ -30,6 +30,22 @@ public class GUIManager : MonoBehaviour
             pauseMenu.SetActive(paused);
         if (controls != null)
             controls.SetActive(!paused);
+    }
+
+    // The pause button: pauses the session, or unpauses it when paused.
+    public void Pause()
+    {
+        GameSession session = GameSession.Instance;
+        if (session != null)
+            session.AddAction(new PauseGameAction(), true, true);
+    }
+
+    // Exit in the pause menu: the player leaves the match for the garage.
+    public void Exit()
+    {
+        GameSession session = GameSession.Instance;
+        if (session != null && !session.isGameOver)
+            session.CloseByUser();
     }
 
     // Unpauses the session (as the pause button does) and closes the pause menu.

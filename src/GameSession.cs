@@ -120,10 +120,81 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
+    // Seconds a single-player match lasts (the picked "time" preference when set); 0 plays until
+    // the player leaves.
+    public float matchTime;
+
     void Awake()
     {
         if (Instance == null)
             Instance = this;
+    }
+
+    // A single-player match starts with its scene: the on-screen controls, the player's car and
+    // ball (InitializeFreeMode), the session's log record, then the camera fly-by.
+    void Start()
+    {
+        if (IsReplay || Instance != this || gameType != GameType.SinglePlayer)
+            return;
+        foreach (CarControls controls in FindObjectsOfType(typeof(CarControls)))
+        {
+            controls.Init();
+            if (!controls.IsLayout)
+                controls.UpdateControlSettings();
+        }
+        int picked = PlayerPrefsWrapper.GetInt("time", 0);
+        if (picked > 0)
+            matchTime = picked;
+        InitializeFreeMode free = InitializeFreeMode.instance;
+        free.InitCar();
+        if (!GameManager.IsFullReplay)
+        {
+            GameData.SessionStarted(gameType, mode, Difficulty);
+            Debug.Log("Session started: " + gameType + " " + mode + " on " + Application.loadedLevelName + " with " + PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar));
+        }
+        free.InitCameraFlyBy();
+    }
+
+    // The difficulty picked in the menu ("gameDifficulty": Easy, Medium or Hard).
+    public static SessionV0.GameDifficulty Difficulty
+    {
+        get
+        {
+            string picked = PlayerPrefsWrapper.GetString("gameDifficulty", string.Empty);
+            if (picked == "Easy") return SessionV0.GameDifficulty.Easy;
+            if (picked == "Medium") return SessionV0.GameDifficulty.Medium;
+            if (picked == "Hard") return SessionV0.GameDifficulty.Hard;
+            return SessionV0.GameDifficulty.None;
+        }
+    }
+
+    // The match time ran out: a completed game, the quick-race coins of the picked difficulty, the
+    // session's record closed; then back to the garage.
+    public void FinishSession()
+    {
+        isGameOver = true;
+        GameData.CompleteGame();
+        int coins = PlayerPrefsWrapper.GetInt("quickMoney", 0);
+        if (coins > 0)
+            GameData.AddCoin(coins);
+        GameData.SessionFinished();
+        Debug.Log("Session finished after " + CurrentTime.ToString("0.0") + " s");
+        LoadGarage();
+    }
+
+    // The player left the match (Exit in the pause menu).
+    public void CloseByUser()
+    {
+        isGameOver = true;
+        GameData.SessionClosedByUser();
+        Debug.Log("Session closed by the player after " + CurrentTime.ToString("0.0") + " s");
+        LoadGarage();
+    }
+
+    void LoadGarage()
+    {
+        timeScale = 1f;
+        ProgressLoadingLevel.loadLevel(NetworkChecker.sceneToLoad, false);
     }
 
     void OnDestroy()
@@ -149,6 +220,8 @@ public class GameSession : Photon.MonoBehaviour
             lastStateTime = CurrentTime;
             RecordStates();
         }
+        if (gameType == GameType.SinglePlayer && matchTime > 0f && !isGameOver && CurrentTime >= matchTime)
+            FinishSession();
     }
 
     // The poses and inputs of every car and of the own ball, for replays.
@@ -514,9 +587,15 @@ public class GameSession : Photon.MonoBehaviour
         AddAction(new BallHitAction() { CarId = carId, Vel = vel });
     }
 
-    // Turns the car's boost on or off.
+    // Turns the car's boost on or off; the player's own live car also widens the chase camera.
     public void switchNos(NetworkRigidbody car, bool on)
     {
         car.NosUsed = on;
+        if (!IsReplay && car.gameObject == playerCar && mainCamera != null)
+        {
+            BoostCamera boost = mainCamera.GetComponent<BoostCamera>();
+            if (boost != null)
+                boost._BoostCamera(on);
+        }
     }
 }

@@ -115,7 +115,7 @@ public class PauseGameAction : GameAction
                 return false;
             }
         }
-        if (Director.instance != null && RelayGUIInput.instance != null)
+        if (Director.instance != null && Director.instance.gameObject.activeInHierarchy && RelayGUIInput.instance != null)
         {
             RelayGUIInput.instance.ToggleDirectorMode();    // turn off director mode
         }
@@ -138,6 +138,10 @@ public class PauseGameAction : GameAction
             paused = true;
             session.gamePaused = true;
             session.isSlowMo = false;
+            if (session.gameType != GameSession.GameType.Multiplayer || GameManager.IsFullReplay)
+            {
+                GameSession.timeScale = 0;
+            }
             for (int c = 0; c < session.cars.Count; c++)
             {
                 NetworkRigidbody car = session.cars[c];
@@ -197,6 +201,7 @@ public class PauseGameAction : GameAction
                 }
             }
         }
+        session.GetComponent<CarMain>().gamePaused = session.gamePaused;
         if (GUIManager.instance != null)
         {
             GUIManager.instance.ShowHidePauseMenu(session.gamePaused);

@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// On-screen hold button of the driving controls (NOS, drift, jump). A press sends pressFunction
-/// to target and a release sends releaseFunction; an empty name sends nothing.
+/// to target and a release sends releaseFunction; an empty name sends nothing. With passState the
+/// function gets the press state (true pressed, false let go), for receivers such as doAccelerate(bool).
 /// </summary>
 public class ProgressButton : MonoBehaviour
 {
 	public GameObject target;
 	public string pressFunction = string.Empty;
 	public string releaseFunction = string.Empty;
+	public bool passState;
 
 	void OnPress(bool isPressed)
 	{
@@ -17,7 +19,11 @@ public class ProgressButton : MonoBehaviour
 			return;
 		
 		string function = isPressed ? pressFunction : releaseFunction;
-		if(target != null && !string.IsNullOrEmpty(function))
+		if(target == null || string.IsNullOrEmpty(function))
+			return;
+		if(passState)
+			target.SendMessage(function, isPressed, SendMessageOptions.DontRequireReceiver);
+		else
 			target.SendMessage(function, SendMessageOptions.DontRequireReceiver);
 	}
 }

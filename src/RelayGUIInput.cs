@@ -74,10 +74,24 @@ public class RelayGUIInput : MonoBehaviour
 	{
 		if (!FindCar() || body == null || !carControl.grounded || jumping)
 			return;
-		body.velocity += CarObject.transform.up * jumpSpeed;
 		jumping = true;
 		jumpTime = Time.time;
-		GameData.JumpOn(CarObject.transform.position);
+		// The session's jump action gives the impulse, the jump effect and the log records, and
+		// replays show it.
+		Session(new JumpAction() { JumpVector = Vector3.up * jumpSpeed * body.mass });
+	}
+
+	// Records the action for the relay's car in the live session and applies it.
+	void Session(GameAction action)
+	{
+		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
+		if (car == null || GameSession.Instance == null)
+			return;
+		if (action is JumpAction)
+			((JumpAction)action).CarId = car.sessionId;
+		else
+			((NosAction)action).CarId = car.sessionId;
+		GameSession.Instance.AddAction(action);
 	}
 
 	// Puts the car back on its wheels where it stands, facing the way it faced.
@@ -102,7 +116,7 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
-		SwitchSessionNos(true);
+		Session(new NosOnAction());
 	}
 
 	// The NOS button was let go.
@@ -117,14 +131,7 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = false;
 		GameData.NosOff();
-		SwitchSessionNos(false);
-	}
-
-	void SwitchSessionNos(bool on)
-	{
-		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
-		if (car != null && GameSession.Instance != null)
-			GameSession.Instance.switchNos(car, on);
+		Session(new NosOffAction());
 	}
 
 	public void DriftOn()
@@ -257,9 +264,6 @@ public class RelayGUIInput : MonoBehaviour
 			}
 		}
 		else if (jumping && Time.time - jumpTime > 0.2f)
-		{
 			jumping = false;
-			GameData.JumpOff(t.position);
-		}
 	}
 }

@@ -344,6 +344,11 @@ namespace UnityEngine
 	{
 	}
 
+	// The camera's lens-flare layer (found by name, "FlareLayer"): nothing is drawn here.
+	public class FlareLayer : Behaviour
+	{
+	}
+
 	public class Projector : Behaviour
 	{
 		public Material material { get; set; }
