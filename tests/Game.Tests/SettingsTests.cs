@@ -94,14 +94,10 @@ public class SettingsTests : GameTest
 		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("gameTrack"));
 
 		Click("Hard");
-		GameObject ai = Levels.Inactive("AI");
-		DifficultyDetector detector = ai.AddComponent<DifficultyDetector>();
-		detector.Levels = new DifficultyDetector.CarsInluded[3];
-		for (int i = 0; i < 3; i++)
-			detector.Levels[i] = new DifficultyDetector.CarsInluded { cars = new[] { Levels.Child(ai.transform, "car" + i).transform } };
-		ai.SetActive(true);
+		Click("Play");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift_Night", 500));
 		EngineLoop.RunFrames(2);
-		Assert.Equal(1, ai.transform.childCount);
-		Assert.Equal("car2", ai.transform.GetChild(0).name);
+		Assert.Equal(SessionV0.GameDifficulty.Hard, GameSession.Difficulty);
+		Assert.Equal(3, GameObject.Find("DifficultyDetector").transform.childCount);
 	}
 }
