@@ -42,7 +42,7 @@ public class UIRadioButton3 : MonoBehaviour
 	/// <summary>
 	/// Removes this button and drops the group entry once it was the last member.
 	/// </summary>
-	void Destroy()
+	void OnDestroy()
 	{
 		groups[Group].Remove(this);
 		if(groups[Group].Count == 0)
