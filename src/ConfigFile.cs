@@ -24,6 +24,15 @@ public class ConfigFile
 	public static string PHOTON_DOMAIN { get { return new Uri(ServerBase).Authority; } }
 
 	public static string PhotonAppId = "photon-app-id";
+	// The host whose address the LAN rooms broadcast to (the GAME_LAN_HOST setting); this machine by default.
+	public static string LanHostName
+	{
+		get
+		{
+			string host = Environment.GetEnvironmentVariable("GAME_LAN_HOST");
+			return string.IsNullOrEmpty(host) ? "localhost" : host;
+		}
+	}
 	public static string UnityAdsGameId = "unity-ads-game-id";
 	public static string UnityZoneID = "unity-ads-zone-id";
 	public static string AdColonyAppId = "adcolony-app-id";

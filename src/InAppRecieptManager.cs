@@ -46,7 +46,19 @@ public class InAppRecieptManager : MonoBehaviour
 		Runner.StartCoroutine(_GiveMeToken(form, target, method));
 	}
 
-	static IEnumerator _GiveMeToken(WWWForm form, GameObject target, string method)
+	// The same request; done gets the reply.
+	public static void GiveMeToken(System.Action<TokenReply> done, string track)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId);
+		form.AddField("token", ConfigFile.UserToken);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		form.AddField("track", track);
+		form.AddField("car", CarInformations.GetSelectedCarID());
+		Runner.StartCoroutine(_GiveMeToken(form, null, null, done));
+	}
+
+	static IEnumerator _GiveMeToken(WWWForm form, GameObject target, string method, System.Action<TokenReply> done = null)
 	{
 		WWW www = RequestManager.Get(ConfigFile.InAppVerificationServer + "get_token.jsp", form);
 		yield return www;
@@ -57,6 +69,8 @@ public class InAppRecieptManager : MonoBehaviour
 			reply = new TokenReply { Error = www.error };
 		if (target != null)
 			target.SendMessage(method, reply);
+		if (done != null)
+			done(reply);
 	}
 
 	// The club purchase is used up by the club made with it; another club has to be bought again.

@@ -255,7 +255,7 @@ public class NetworkLobby : Photon.MonoBehaviour
 	{
 		IPHostEntry host;
 		string localIP = string.Empty;
-		string host_name = Dns.GetHostName();
+		string host_name = ConfigFile.LanHostName;
 		Debug.Log("Host name: "+host_name);
 		host = Dns.GetHostEntry(host_name);
 		foreach (IPAddress ip in host.AddressList)
@@ -676,7 +676,7 @@ public class NetworkLobby : Photon.MonoBehaviour
         {
             if(PhotonNetwork.playerList[i].customProperties.ContainsKey("rank"))
             {
-                float r = (float)PhotonNetwork.playerList[i].customProperties["rank"];
+                float r = (int)PhotonNetwork.playerList[i].customProperties["rank"];
                 if( r < minPlayerRank)
                 {
                     minPlayerRank = r;

@@ -61,7 +61,20 @@ public class RoomJoiner
 			while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
 				yield return new WaitForSeconds(0.2f);
 		}
+		// The room's master checks the session token of each player who joins.
+		TokenReply token = null;
+		InAppRecieptManager.GiveMeToken(reply => token = reply, string.Empty);
+		while (token == null)
+			yield return null;
 		GuiManager.DestroyLastProgress();
+		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+		props["SessionToken"] = token.Tokens;
+		props["CarID"] = CarInformations.GetSelectedCarID();
+		props["ID"] = ConfigFile.UserId;
+		props["rank"] = GameData.Current.rank;
+		props["bundle"] = GameConfig.bundleIdentifier;
+		props["version"] = NetworkLobby.version;
+		PhotonNetwork.SetPlayerCustomProperties(props);
 		PhotonNetwork.JoinRoom(roomName);
 	}
 

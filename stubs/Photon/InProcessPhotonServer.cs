@@ -1,6 +1,6 @@
 // Stand-in for the Photon server (name server, region masters, game servers), which is not rebuilt:
-// rooms and lobbies live in this process. PUN is one client per process, so the one client is
-// PhotonNetwork's.
+// rooms and lobbies live in this process. Each player is a connection: PhotonNetwork's client, and
+// the scripted second players of a run or test (PhotonTestPeer), which stand for other devices.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -13,7 +13,29 @@ public static class InProcessPhotonServer
 		public int ID;
 		public string Name;
 		public Hashtable Properties = new Hashtable();
-		public bool IsLocalClient;
+		public IPhotonConnection Connection;
+	}
+
+	// What the room sends on: an RPC, a serialized view, or a networked instantiation.
+	public class RoomEvent
+	{
+		public int SenderId;
+		public int ViewId;
+		public string Method;
+		public object[] Args;
+		public object[] Values;
+		public string Prefab;
+		public Vector3 Position;
+		public Quaternion Rotation;
+		public int Group;
+		public int[] ViewIds;
+	}
+
+	// A player's reference in event arguments (Photon sends players by actor number).
+	public class PlayerRef
+	{
+		public int ID;
+		public PlayerRef(int id) { ID = id; }
 	}
 
 	public class ServerRoom
@@ -26,6 +48,7 @@ public static class InProcessPhotonServer
 		public bool IsOpen = true;
 		public bool IsVisible = true;
 		public readonly List<Actor> Actors = new List<Actor>();
+		public readonly List<RoomEvent> Buffered = new List<RoomEvent>();
 		public int MasterClientId;
 		internal int lastActorNr;
 
@@ -43,6 +66,15 @@ public static class InProcessPhotonServer
 
 	public static readonly List<string> Regions = new List<string> { "eu", "us", "asia" };
 	public static readonly List<ServerRoom> Rooms = new List<ServerRoom>();
+	// Everyone connected, for lobby updates.
+	public static readonly List<IPhotonConnection> Connections = new List<IPhotonConnection>();
+
+	// A fresh server: no rooms, no connections (between tests).
+	public static void Reset()
+	{
+		Rooms.Clear();
+		Connections.Clear();
+	}
 
 	public static string DefaultRegion
 	{
@@ -53,11 +85,6 @@ public static class InProcessPhotonServer
 	public static int ServerTimestamp
 	{
 		get { return (int)(Time.realtimeSinceStartup * 1000f); }
-	}
-
-	static NetworkingPeer Client
-	{
-		get { return PhotonNetwork.networkingPeer; }
 	}
 
 	internal static string LobbyKey(string gameVersion, string region)
@@ -88,17 +115,23 @@ public static class InProcessPhotonServer
 
 	static void LobbyChanged(ServerRoom room)
 	{
-		Client.LobbyChanged(room.LobbyKey);
+		foreach (IPhotonConnection c in Connections.ToArray()) c.LobbyChanged(room.LobbyKey);
 	}
 
-	static bool ClientIsIn(ServerRoom room)
+	public static void Connect(IPhotonConnection connection)
 	{
-		return Client.IsInServerRoom(room);
+		if (!Connections.Contains(connection)) Connections.Add(connection);
 	}
 
-	// --- operations of the local client ---
+	// The other players of the room (all but one actor).
+	static List<Actor> Others(ServerRoom room, int actorId)
+	{
+		return room.Actors.FindAll(a => a.ID != actorId);
+	}
 
-	internal static ServerRoom CreateRoom(string name, RoomOptions options, string lobbyKey, PhotonPlayer creator, out int actorId, out short errorCode, out string message)
+	// --- operations of a client ---
+
+	internal static ServerRoom CreateRoom(string name, RoomOptions options, string lobbyKey, IPhotonConnection connection, PhotonPlayer creator, out int actorId, out short errorCode, out string message)
 	{
 		actorId = 0;
 		if (Rooms.Exists(r => r.Name == name && r.LobbyKey == lobbyKey))
@@ -108,13 +141,13 @@ public static class InProcessPhotonServer
 			return null;
 		}
 		var room = NewRoom(name, options, lobbyKey);
-		actorId = AddActor(room, creator.name, creator.customProperties, true).ID;
+		actorId = AddActor(room, creator.name, creator.customProperties, connection).ID;
 		errorCode = 0;
 		message = null;
 		return room;
 	}
 
-	internal static ServerRoom JoinRoom(string name, string lobbyKey, PhotonPlayer joiner, out int actorId, out short errorCode, out string message)
+	internal static ServerRoom JoinRoom(string name, string lobbyKey, IPhotonConnection connection, PhotonPlayer joiner, out int actorId, out short errorCode, out string message)
 	{
 		actorId = 0;
 		ServerRoom room = Rooms.Find(r => r.Name == name && r.LobbyKey == lobbyKey && r.Actors.Count > 0);
@@ -136,17 +169,17 @@ public static class InProcessPhotonServer
 			message = "Game full";
 		}
 		if (errorCode != 0) return null;
-		actorId = AddActor(room, joiner.name, joiner.customProperties, true).ID;
+		actorId = AddActor(room, joiner.name, joiner.customProperties, connection).ID;
 		return room;
 	}
 
-	internal static ServerRoom JoinRandomRoom(string lobbyKey, PhotonPlayer joiner, out int actorId)
+	internal static ServerRoom JoinRandomRoom(string lobbyKey, IPhotonConnection connection, PhotonPlayer joiner, out int actorId)
 	{
 		actorId = 0;
 		ServerRoom room = Rooms.Find(r => r.LobbyKey == lobbyKey && r.IsOpen && r.IsVisible && r.Actors.Count > 0
 			&& (r.MaxPlayers == 0 || r.Actors.Count < r.MaxPlayers));
 		if (room == null) return null;
-		actorId = AddActor(room, joiner.name, joiner.customProperties, true).ID;
+		actorId = AddActor(room, joiner.name, joiner.customProperties, connection).ID;
 		return room;
 	}
 
@@ -166,20 +199,20 @@ public static class InProcessPhotonServer
 		return room;
 	}
 
-	static Actor AddActor(ServerRoom room, string name, Hashtable properties, bool isLocalClient)
+	static Actor AddActor(ServerRoom room, string name, Hashtable properties, IPhotonConnection connection)
 	{
-		var actor = new Actor { ID = ++room.lastActorNr, Name = name, IsLocalClient = isLocalClient };
+		var actor = new Actor { ID = ++room.lastActorNr, Name = name, Connection = connection };
 		if (properties != null) NetworkingPeer.MergeProperties(actor.Properties, NetworkingPeer.StripToStringKeys(properties));
 		room.Actors.Add(actor);
 		if (room.MasterClientId == 0) room.MasterClientId = actor.ID;
-		if (!isLocalClient && ClientIsIn(room)) Client.ServerPlayerJoined(room, actor);
+		foreach (Actor other in Others(room, actor.ID)) other.Connection.PlayerJoined(room, actor);
 		LobbyChanged(room);
 		return actor;
 	}
 
 	// Removes a player; the lowest remaining actor number becomes master if the master left, and an
-	// empty room closes.
-	internal static void RemoveActor(ServerRoom room, int actorId)
+	// empty room closes. A player removed by another (kicked) is told so. What the player buffered goes.
+	internal static void RemoveActor(ServerRoom room, int actorId, bool kicked = false)
 	{
 		Actor actor = room.FindActor(actorId);
 		if (actor == null) return;
@@ -192,8 +225,10 @@ public static class InProcessPhotonServer
 				if (room.MasterClientId == 0 || a.ID < room.MasterClientId) room.MasterClientId = a.ID;
 			}
 		}
+		room.Buffered.RemoveAll(e => e.SenderId == actorId);
 		if (room.Actors.Count == 0) Rooms.Remove(room);
-		if (!actor.IsLocalClient && ClientIsIn(room)) Client.ServerPlayerLeft(room, actorId, room.MasterClientId);
+		foreach (Actor other in room.Actors.ToArray()) other.Connection.PlayerLeft(room, actorId, room.MasterClientId);
+		if (kicked) actor.Connection.Removed(room);
 		LobbyChanged(room);
 	}
 
@@ -213,9 +248,8 @@ public static class InProcessPhotonServer
 		Actor actor = room.FindActor(actorId);
 		if (actor == null || !Matches(actor.Properties, expected)) return false;
 		NetworkingPeer.MergeProperties(actor.Properties, props);
-		Actor sender = room.FindActor(senderId);
-		bool fromClient = sender != null && sender.IsLocalClient;
-		if (ClientIsIn(room) && (!fromClient || expected != null)) Client.ServerPlayerPropertiesChanged(room, actorId, props);
+		foreach (Actor a in room.Actors.ToArray())
+			if (a.ID != senderId || expected != null) a.Connection.PlayerPropertiesChanged(room, actorId, props);
 		return true;
 	}
 
@@ -223,9 +257,8 @@ public static class InProcessPhotonServer
 	{
 		if (!Matches(room.Properties, expected)) return false;
 		NetworkingPeer.MergeProperties(room.Properties, props);
-		Actor sender = room.FindActor(senderId);
-		bool fromClient = sender != null && sender.IsLocalClient;
-		if (ClientIsIn(room) && (!fromClient || expected != null)) Client.ServerRoomPropertiesChanged(room, props);
+		foreach (Actor a in room.Actors.ToArray())
+			if (a.ID != senderId || expected != null) a.Connection.RoomPropertiesChanged(room, props);
 		LobbyChanged(room);
 		return true;
 	}
@@ -235,6 +268,20 @@ public static class InProcessPhotonServer
 		Actor actor = room.FindActor(actorId);
 		if (actor == null) return;
 		actor.Name = name;
-		if (!actor.IsLocalClient && ClientIsIn(room)) Client.ServerPlayerNameChanged(room, actorId, name);
+		foreach (Actor other in Others(room, actorId)) other.Connection.PlayerNameChanged(room, actorId, name);
+	}
+
+	// Sends an event to the targets: All and Others reach every other player (the sender runs its
+	// own RPC at once), MasterClient the master; buffered events are kept for players who join later.
+	internal static void RaiseEvent(ServerRoom room, int senderId, PhotonTargets target, RoomEvent ev)
+	{
+		ev.SenderId = senderId;
+		if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered) room.Buffered.Add(ev);
+		foreach (Actor a in room.Actors.ToArray())
+		{
+			if (a.ID == senderId) continue;
+			if (target == PhotonTargets.MasterClient && a.ID != room.MasterClientId) continue;
+			a.Connection.Event(room, ev);
+		}
 	}
 }

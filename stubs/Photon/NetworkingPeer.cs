@@ -9,7 +9,7 @@ using ExitGames.Client.Photon;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using UnityEngine;
 
-public class NetworkingPeer
+public class NetworkingPeer : IPhotonConnection
 {
 	struct Pending
 	{
@@ -52,6 +52,7 @@ public class NetworkingPeer
 		State = ClientState.PeerCreated;
 		players.Add(LocalPlayer);
 		RebuildPlayerList();
+		InProcessPhotonServer.Connect(this);
 	}
 
 	// --- frame pump ---
@@ -206,7 +207,7 @@ public class NetworkingPeer
 		RoomList = new RoomInfo[0];
 	}
 
-	internal void LobbyChanged(string key)
+	public void LobbyChanged(string key)
 	{
 		if (!inLobby || key != lobbyKey || roomListUpdatePending) return;
 		roomListUpdatePending = true;
@@ -276,7 +277,7 @@ public class NetworkingPeer
 			int actorId;
 			short code;
 			string message;
-			var room = InProcessPhotonServer.CreateRoom(roomName, options, lobbyKey, LocalPlayer, out actorId, out code, out message);
+			var room = InProcessPhotonServer.CreateRoom(roomName, options, lobbyKey, this, LocalPlayer, out actorId, out code, out message);
 			if (room == null)
 			{
 				State = StateOnMaster;
@@ -297,7 +298,7 @@ public class NetworkingPeer
 			int actorId;
 			short code;
 			string message;
-			var room = InProcessPhotonServer.JoinRoom(roomName, lobbyKey, LocalPlayer, out actorId, out code, out message);
+			var room = InProcessPhotonServer.JoinRoom(roomName, lobbyKey, this, LocalPlayer, out actorId, out code, out message);
 			if (room == null)
 			{
 				State = StateOnMaster;
@@ -316,7 +317,7 @@ public class NetworkingPeer
 		Schedule(() =>
 		{
 			int actorId;
-			var room = InProcessPhotonServer.JoinRandomRoom(lobbyKey, LocalPlayer, out actorId);
+			var room = InProcessPhotonServer.JoinRandomRoom(lobbyKey, this, LocalPlayer, out actorId);
 			if (room == null)
 			{
 				State = StateOnMaster;
@@ -347,6 +348,7 @@ public class NetworkingPeer
 			State = ClientState.Joined;
 			if (created) SendMonoMessage(PhotonNetworkingMessage.OnCreatedRoom);
 			SendMonoMessage(PhotonNetworkingMessage.OnJoinedRoom);
+			foreach (var ev in room.Buffered.ToArray()) Event(room, ev);
 		});
 	}
 
@@ -484,12 +486,12 @@ public class NetworkingPeer
 			OpLeave();
 			return;
 		}
-		if (serverRoom != null) InProcessPhotonServer.RemoveActor(serverRoom, kickPlayer.ID);
+		if (serverRoom != null) InProcessPhotonServer.RemoveActor(serverRoom, kickPlayer.ID, true);
 	}
 
 	// --- what the server sends to this client (handled on the next frame) ---
 
-	internal void ServerPlayerJoined(InProcessPhotonServer.ServerRoom room, InProcessPhotonServer.Actor actor)
+	public void PlayerJoined(InProcessPhotonServer.ServerRoom room, InProcessPhotonServer.Actor actor)
 	{
 		Schedule(() =>
 		{
@@ -501,7 +503,7 @@ public class NetworkingPeer
 		});
 	}
 
-	internal void ServerPlayerLeft(InProcessPhotonServer.ServerRoom room, int actorId, int newMasterId)
+	public void PlayerLeft(InProcessPhotonServer.ServerRoom room, int actorId, int newMasterId)
 	{
 		Schedule(() =>
 		{
@@ -515,11 +517,116 @@ public class NetworkingPeer
 			}
 			players.Remove(player);
 			RebuildPlayerList();
+			DestroyObjectsOf(actorId);
 			SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerDisconnected, player);
 		});
 	}
 
-	internal void ServerPlayerPropertiesChanged(InProcessPhotonServer.ServerRoom room, int actorId, Hashtable props)
+	// Kicked by the master: this client leaves the room, as PUN does on CloseConnection.
+	public void Removed(InProcessPhotonServer.ServerRoom room)
+	{
+		Schedule(() =>
+		{
+			if (serverRoom != room) return;
+			serverRoom = null;
+			LeftRoomCleanup();
+			SendMonoMessage(PhotonNetworkingMessage.OnLeftRoom);
+			State = ClientState.ConnectingToMasterserver;
+			Schedule(JoinLobbyOnMaster);
+		});
+	}
+
+	// An RPC, serialized view or instantiation from another player, handled while the message queue runs.
+	public void Event(InProcessPhotonServer.ServerRoom room, InProcessPhotonServer.RoomEvent ev)
+	{
+		Schedule(() =>
+		{
+			if (serverRoom != room) return;
+			PhotonPlayer sender = FindPlayer(ev.SenderId);
+			if (ev.Prefab != null)
+			{
+				InstantiateRemote(ev, sender);
+				return;
+			}
+			PhotonView view;
+			if (!views.TryGetValue(ev.ViewId, out view) || view == null)
+			{
+				Debug.LogWarning("Received " + (ev.Method ?? "OnSerialization") + " for view ID " + ev.ViewId + ". The view does not exist.");
+				return;
+			}
+			if (ev.Method != null) ExecuteRpc(view, ev.Method, Decode(ev.Args), sender);
+			else CallSerialize(view, new PhotonStream(false, ev.Values), new PhotonMessageInfo(sender, InProcessPhotonServer.ServerTimestamp, view));
+		});
+	}
+
+	// Players travel as actor numbers and enums as numbers; the receiver gets its own player objects.
+	internal static object[] Encode(object[] args)
+	{
+		var result = new object[args.Length];
+		for (int i = 0; i < args.Length; i++)
+		{
+			object a = args[i];
+			if (a is PhotonPlayer) a = new InProcessPhotonServer.PlayerRef(((PhotonPlayer)a).ID);
+			else if (a != null && a.GetType().IsEnum) a = Convert.ChangeType(a, Enum.GetUnderlyingType(a.GetType()));
+			result[i] = a;
+		}
+		return result;
+	}
+
+	object[] Decode(object[] args)
+	{
+		var result = new object[args.Length];
+		for (int i = 0; i < args.Length; i++)
+		{
+			var reference = args[i] as InProcessPhotonServer.PlayerRef;
+			result[i] = reference != null ? FindPlayer(reference.ID) : args[i];
+		}
+		return result;
+	}
+
+	void InstantiateRemote(InProcessPhotonServer.RoomEvent ev, PhotonPlayer sender)
+	{
+		GameObject prefab = Resources.Load<GameObject>(ev.Prefab);
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, ev.Position, ev.Rotation);
+		PhotonView[] found = go.GetComponentsInChildren<PhotonView>(true);
+		if (found.Length == 0) found = new[] { go.AddComponent<PhotonView>() };
+		for (int i = 0; i < found.Length && i < ev.ViewIds.Length; i++)
+		{
+			found[i].group = ev.Group;
+			found[i].instantiationData = ev.Values;
+			found[i].viewID = ev.ViewIds[i];
+		}
+		instantiated.Add(go);
+		go.SendMessage(PhotonNetworkingMessage.OnPhotonInstantiate.ToString(), new PhotonMessageInfo(sender, InProcessPhotonServer.ServerTimestamp, found[0]), SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A player who leaves takes the objects it instantiated with it.
+	void DestroyObjectsOf(int actorId)
+	{
+		foreach (GameObject go in instantiated.ToArray())
+		{
+			if (go == null) continue;
+			PhotonView view = go.GetComponent<PhotonView>();
+			if (view != null && view.ownerId == actorId)
+			{
+				instantiated.Remove(go);
+				UnityEngine.Object.Destroy(go);
+			}
+		}
+	}
+
+	// Sends this client's instantiation to the room, buffered for players who join later.
+	internal void SendInstantiate(string prefab, GameObject go, int group, object[] data, PhotonView[] list)
+	{
+		if (serverRoom == null) return;
+		InProcessPhotonServer.RaiseEvent(serverRoom, LocalPlayer.ID, PhotonTargets.OthersBuffered, new InProcessPhotonServer.RoomEvent
+		{
+			Prefab = prefab, Position = go.transform.position, Rotation = go.transform.rotation, Group = group, Values = data,
+			ViewIds = Array.ConvertAll(list, v => v.viewID)
+		});
+	}
+
+	public void PlayerPropertiesChanged(InProcessPhotonServer.ServerRoom room, int actorId, Hashtable props)
 	{
 		Schedule(() =>
 		{
@@ -531,7 +638,7 @@ public class NetworkingPeer
 		});
 	}
 
-	internal void ServerRoomPropertiesChanged(InProcessPhotonServer.ServerRoom room, Hashtable props)
+	public void RoomPropertiesChanged(InProcessPhotonServer.ServerRoom room, Hashtable props)
 	{
 		Schedule(() =>
 		{
@@ -541,7 +648,7 @@ public class NetworkingPeer
 		});
 	}
 
-	internal void ServerPlayerNameChanged(InProcessPhotonServer.ServerRoom room, int actorId, string name)
+	public void PlayerNameChanged(InProcessPhotonServer.ServerRoom room, int actorId, string name)
 	{
 		Schedule(() =>
 		{
@@ -600,6 +707,8 @@ public class NetworkingPeer
 		if (view.viewID < 1) Debug.LogError("Illegal view ID:" + view.viewID + " method: " + methodName + " GO:" + view.gameObject.name);
 		if (parameters == null) parameters = new object[0];
 		bool toMasterItself = target == PhotonTargets.MasterClient && IsMasterClientId(LocalPlayer.ID);
+		if (!toMasterItself && serverRoom != null)
+			InProcessPhotonServer.RaiseEvent(serverRoom, LocalPlayer.ID, target, new InProcessPhotonServer.RoomEvent { ViewId = view.viewID, Method = methodName, Args = Encode(parameters) });
 		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || toMasterItself) ExecuteRpc(view, methodName, parameters, LocalPlayer);
 	}
 
@@ -737,6 +846,9 @@ public class NetworkingPeer
 			if (!view.isMine || !view.gameObject.activeInHierarchy || blockSendingGroups.Contains(view.group)) continue;
 			var stream = new PhotonStream(true, null);
 			CallSerialize(view, stream, new PhotonMessageInfo(LocalPlayer, InProcessPhotonServer.ServerTimestamp, view));
+			object[] values = stream.ToArray();
+			if (values.Length > 0 && serverRoom != null)
+				InProcessPhotonServer.RaiseEvent(serverRoom, LocalPlayer.ID, PhotonTargets.Others, new InProcessPhotonServer.RoomEvent { ViewId = view.viewID, Values = values });
 		}
 		foreach (int id in dead) views.Remove(id);
 	}

@@ -19,6 +19,17 @@ public static class PhotonNetwork
 		networkingPeer = new NetworkingPeer();
 	}
 
+	// A fresh client and server, as at the start of the process (between tests).
+	public static void Reset()
+	{
+		InProcessPhotonServer.Reset();
+		isOfflineMode = false;
+		isMessageQueueRunning = true;
+		sendRateValue = 20;
+		sendRateOnSerialize = 10;
+		networkingPeer = new NetworkingPeer();
+	}
+
 	public static int sendRate
 	{
 		get { return sendRateValue; }
@@ -273,6 +284,7 @@ public static class PhotonNetwork
 			view.viewID = networkingPeer.AllocateViewID(player.ID);
 		}
 		networkingPeer.Instantiated(go);
+		networkingPeer.SendInstantiate(prefabName, go, group, data, views);
 		go.SendMessage(PhotonNetworkingMessage.OnPhotonInstantiate.ToString(), new PhotonMessageInfo(player, TimeInMilliSeconds, views[0]), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}

@@ -14,6 +14,11 @@ public class PhotonStream
 		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
 	}
 
+	public object[] ToArray()
+	{
+		return data.ToArray();
+	}
+
 	public bool isWriting
 	{
 		get { return write; }

@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
 		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		EngineLoop.Reset();
+		PhotonNetwork.Reset();
+		NetworkLobby.FindingBestRegion = false;
 		Time.timeScale = 1;
 		GooglePlayGames.PlayGamesPlatform.FailSignIn = false;
 		if (Social.localUser.authenticated) GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
