@@ -34,9 +34,9 @@ public static partial class Levels
 		{
 			GameObject t = Inactive("TrackListData");
 			TrackListData list = t.AddComponent<TrackListData>();
-			list.tracks = new TrackData[Arenas.Length];
-			for (int i = 0; i < Arenas.Length; i++)
-				list.tracks[i] = new TrackData { name = Arenas[i], maxPlayers = 6, icon = "track_" + Arenas[i] };
+			// The arenas first (LevelInformation.trackIndex counts in them), then the multiplayer tracks.
+			string[] names = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(Arenas, MultiplayerTracks));
+			list.tracks = System.Array.ConvertAll(names, t => new TrackData { name = t, maxPlayers = 6, icon = "tracks/" + t });
 			t.SetActive(true);
 		}
 		SinglePlayerPickers();
