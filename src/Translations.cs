@@ -1,9 +1,18 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The game's texts in each language, from the "Translations" table in Resources: a key gives the
+/// text of the current language, else the English text, else the key itself.
+/// </summary>
 public class Translations
 {
-	// The chosen language is kept in the "Language" pref; English until one is chosen.
+	static Dictionary<string, Dictionary<string, string>> table;
+
+	/// <summary>
+	/// The chosen language is kept in the "Language" pref; English until one is chosen.
+	/// </summary>
 	public static LanguageCode CurrentLanguage
 	{
 		get { return (LanguageCode)Enum.Parse(typeof(LanguageCode), PlayerPrefs.GetString("Language", "EN")); }
@@ -18,10 +27,16 @@ public class Translations
 			label.SendMessage("OnLocalize");
 	}
 
-	// The keys are the English texts. The translation tables were assets that are not part of
-	// this project, so every key reads as itself.
 	public static string Get(string key)
 	{
+		if (table == null)
+			table = LitJson.JsonMapper.ToObject<Dictionary<string, Dictionary<string, string>>>(((TextAsset)Resources.Load("Translations", typeof(TextAsset))).text);
+		Dictionary<string, string> texts;
+		string text;
+		if (table.TryGetValue(CurrentLanguage.ToString(), out texts) && texts.TryGetValue(key, out text))
+			return text;
+		if (table.TryGetValue("EN", out texts) && texts.TryGetValue(key, out text))
+			return text;
 		return key;
 	}
 }

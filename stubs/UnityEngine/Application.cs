@@ -145,7 +145,8 @@ namespace UnityEngine
 			string key = path + "|" + systemTypeInstance.FullName;
 			if (s_Assets.TryGetValue(key, out o) && o) return o;
 			if (s_Assets.TryGetValue(path, out o) && o && systemTypeInstance.IsInstanceOfType(o)) return o;
-			o = Placeholder(LastPart(path), systemTypeInstance);
+			o = systemTypeInstance == typeof(TextAsset) ? FromFile(path) : null;
+			if (o == null) o = Placeholder(LastPart(path), systemTypeInstance);
 			if (o == null) return null;
 			Add(path, o);
 			return o;
@@ -158,6 +159,16 @@ namespace UnityEngine
 			r.m_Asset = Load(path, type == typeof(Object) ? null : type);
 			r.m_Done = true;
 			return r;
+		}
+
+		// A text asset the game ships: the file of that path (any extension) in the Resources folder beside the program.
+		static Object FromFile(string path)
+		{
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir)) return null;
+			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
+				return new TextAsset(File.ReadAllText(f)) { name = LastPart(path) };
+			return null;
 		}
 
 		static Object Placeholder(string name, Type type)

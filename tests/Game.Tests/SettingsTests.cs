@@ -60,12 +60,16 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void LanguagePickSwitchesLanguageAndFlag()
+	public void LanguagePickSwitchesLanguageTextsAndFlag()
 	{
 		ToGarage();
+		Assert.Equal("Settings", Find<UILabel>("SettingsButton/label").text);
 		Click("ChangeLanguage");
 		Click("DE");
 		Assert.Equal(LanguageCode.DE, Translations.CurrentLanguage);
+		Assert.Equal("Einstellungen", Find<UILabel>("SettingsButton/label").text);
+		// A text the German table lacks falls back to English.
+		Assert.Equal("Flipped horizontally", GuiManager.ShowLabelMesasge("FlipX").transform.Find("Message").GetComponent<UILabel>().text);
 		Assert.Equal("flag_de", Find<ChangeLanguageButton>("ChangeLanguage").flag.File);
 		Assert.Null(GameObject.Find("SelectLanguage"));
 	}
