@@ -8,15 +8,16 @@ public static partial class Levels
 {
 	public const string SoccerDrift = "SoccerDrift", SoccerDriftNight = "SoccerDrift_Night";
 
-	// Play (single player): shows the loader, whose shutter closes and then loads the picked arena
-	// (LevelName left empty: the "gameTrack" preference the arena items write).
+	// Play (single player, on the arena panel): shows the loader, whose shutter closes and then loads
+	// the picked arena (LevelName left empty: the "gameTrack" preference the arena items write).
 	[Builds(Garage, Order = 50)]
 	static void SinglePlayerStart()
 	{
 		GameObject loader = Inactive("SinglePlayerLoader");
 		loader.AddComponent<LoadSceneOnAnimTime>();
 		Child(loader.transform, "Shutter").AddComponent<ShutterClass>();
-		GameObject play = Inactive("Play");
+		SinglePlayerGUI panels = SinglePlayerGUI.Instance;
+		GameObject play = Inactive("Play", panels != null && panels.arenaSelection != null ? panels.arenaSelection.transform : null);
 		play.AddComponent<UIButtonActivate>().target = loader;
 		play.SetActive(true);
 	}

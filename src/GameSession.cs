@@ -120,7 +120,7 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
-    // Seconds a single-player match lasts (the picked "time" preference when set); 0 plays until
+    // Seconds a single-player match lasts (the picked "gameTime" preference when set); 0 plays until
     // the player leaves.
     public float matchTime;
 
@@ -142,7 +142,7 @@ public class GameSession : Photon.MonoBehaviour
             if (!controls.IsLayout)
                 controls.UpdateControlSettings();
         }
-        int picked = PlayerPrefsWrapper.GetInt("time", 0);
+        int picked = PlayerPrefsWrapper.GetInt("gameTime", 0);
         if (picked > 0)
             matchTime = picked;
         InitializeFreeMode free = InitializeFreeMode.instance;

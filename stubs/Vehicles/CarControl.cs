@@ -1,4 +1,4 @@
-// Stand-in for the vehicle package's CarControl (the vehicle physics package is not available here): holds the driver inputs and moves the car's Rigidbody plainly on a flat ground.
+// Stand-in for the vehicle package's CarControl (the vehicle physics package is not available here): holds the driver inputs and moves the car's Rigidbody plainly on a flat ground (sliding sideways while the handbrake is pulled).
 using UnityEngine;
 
 public class CarControl : MonoBehaviour
@@ -23,9 +23,11 @@ public class CarControl : MonoBehaviour
 
 	const float Acceleration = 10f;      // m/s^2 at full throttle
 	const float BrakeDeceleration = 15f; // m/s^2 at full brake
-	const float HandbrakeDeceleration = 10f;
+	const float HandbrakeDeceleration = 5f;  // the handbrake holds the rear wheels only
 	const float SteerRate = 60f;         // degrees per second at full lock
 	const float Gravity = 9.81f;
+	const float Grip = 50f;              // per second: how fast sideways motion dies out
+	const float SlideGrip = 1f;          // the same with the handbrake pulled
 
 	float groundY;
 
@@ -50,6 +52,10 @@ public class CarControl : MonoBehaviour
 		{
 			Vector3 forward = transform.forward;
 			float speed = Vector3.Dot(velocity, forward);
+			// Sideways motion fades as the tyres grip; the handbrake lets the rear slide.
+			Vector3 lateral = velocity - forward * speed;
+			lateral.y = 0f;
+			lateral *= Mathf.Clamp01(1f - (handbrakeInput > 0.5f ? SlideGrip : Grip) * dt);
 			float throttle = motorMax != 0f ? Mathf.Clamp(motorInput / motorMax, -1f, 1f) : 0f;
 			float gear = gearInput > 0 ? 1f : (gearInput < 0 ? -1f : 0f);
 			speed += throttle * gear * Acceleration * dt;
@@ -57,12 +63,9 @@ public class CarControl : MonoBehaviour
 			speed = Mathf.MoveTowards(speed, 0f, slow);
 
 			float turn = Mathf.Clamp(steerInput, -1f, 1f) * SteerRate * dt * Mathf.Clamp(speed / 5f, -1f, 1f);
+			velocity = forward * speed + lateral;
 			if (turn != 0f)
-			{
 				transform.rotation = Quaternion.AngleAxis(turn, Vector3.up) * transform.rotation;
-				forward = transform.forward;
-			}
-			velocity = forward * speed;
 			if (position.y < groundY)
 				transform.position = new Vector3(position.x, groundY, position.z);
 		}
