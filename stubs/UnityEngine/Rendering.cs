@@ -344,10 +344,8 @@ namespace UnityEngine
 	{
 	}
 
-	// The camera's lens-flare layer (found by name, "FlareLayer"): nothing is drawn here.
-	public class FlareLayer : Behaviour
-	{
-	}
+	// The camera's lens-flare layer (scripts find it by name, GetComponent("FlareLayer")).
+	public sealed class FlareLayer : Behaviour { }
 
 	public class Projector : Behaviour
 	{
