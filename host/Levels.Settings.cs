@@ -8,8 +8,8 @@ using UnityEngine;
 public static partial class Levels
 {
 	// The tracks (arenas) of the game: name, players, and whether it is open from the start.
-	public static readonly string[] Arenas = { "SoccerDrift", "Desert", "SoccerDrift_Night", "City" };
-	static readonly bool[] ArenaOpen = { true, true, true, false };
+	public static readonly string[] Arenas = { "SoccerDrift", "SoccerDrift_Night", "City" };
+	static readonly bool[] ArenaOpen = { true, true, false };
 	static readonly string[] Languages = { "EN", "DE", "AR", "RU", "ES", "FR" };
 
 	[Builds(Garage, Order = 40)]
@@ -22,8 +22,8 @@ public static partial class Levels
 
 		GameObject gui = GameObject.Find("GuiManager");
 		if (gui == null) { gui = new GameObject("GuiManager"); gui.AddComponent<GuiManager>(); }
-		GuiButton("SettingsButton", gui, "Settings");
-		GameObject lang = GuiButton("ChangeLanguage", gui, "SelectLanguage");
+		GuiButton("SettingsButton", gui, "Settings", "Settings");
+		GameObject lang = GuiButton("ChangeLanguage", gui, "SelectLanguage", "Language");
 		lang.SetActive(false);
 		GameObject flag = Child(lang.transform, "flag");
 		lang.AddComponent<ChangeLanguageButton>().flag = flag.AddComponent<UITextureDynamic>();
@@ -34,23 +34,23 @@ public static partial class Levels
 		{
 			GameObject t = Inactive("TrackListData");
 			TrackListData list = t.AddComponent<TrackListData>();
-			list.tracks = new TrackData[Arenas.Length];
-			for (int i = 0; i < Arenas.Length; i++)
-				list.tracks[i] = new TrackData { name = Arenas[i], maxPlayers = 6, icon = "track_" + Arenas[i] };
+			// The arenas first (LevelInformation.trackIndex counts in them), then the multiplayer tracks.
+			string[] names = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(Arenas, MultiplayerTracks));
+			list.tracks = System.Array.ConvertAll(names, t => new TrackData { name = t, maxPlayers = 6, icon = "tracks/" + t });
 			t.SetActive(true);
 		}
 		SinglePlayerPickers();
 	}
 
 	// A garage button that opens a gui by name through GuiManager, with its label.
-	static GameObject GuiButton(string name, GameObject guiManager, string gui)
+	static GameObject GuiButton(string name, GameObject guiManager, string gui, string text)
 	{
 		GameObject b = new GameObject(name);
 		UIButtonMessageParam m = b.AddComponent<UIButtonMessageParam>();
 		m.target = guiManager;
 		m.functionName = "OpenGui";
 		m.param = gui;
-		Label(b.transform, "label", gui).AddComponent<UILocalize2>();
+		Label(b.transform, "label", text).AddComponent<UILocalize2>();
 		return b;
 	}
 
