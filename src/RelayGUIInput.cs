@@ -78,20 +78,16 @@ public class RelayGUIInput : MonoBehaviour
 		jumpTime = Time.time;
 		// The session's jump action gives the impulse, the jump effect and the log records, and
 		// replays show it.
-		Session(new JumpAction() { JumpVector = Vector3.up * jumpSpeed * body.mass });
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new JumpAction() { CarId = car.sessionId, JumpVector = Vector3.up * jumpSpeed * body.mass });
 	}
 
-	// Records the action for the relay's car in the live session and applies it.
-	void Session(GameAction action)
+	// The relay's car when a live session records it, else null.
+	NetworkRigidbody SessionCar()
 	{
 		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
-		if (car == null || GameSession.Instance == null)
-			return;
-		if (action is JumpAction)
-			((JumpAction)action).CarId = car.sessionId;
-		else
-			((NosAction)action).CarId = car.sessionId;
-		GameSession.Instance.AddAction(action);
+		return GameSession.Instance != null ? car : null;
 	}
 
 	// Puts the car back on its wheels where it stands, facing the way it faced.
@@ -116,7 +112,9 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
-		Session(new NosOnAction());
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new NosOnAction() { CarId = car.sessionId });
 	}
 
 	// The NOS button was let go.
@@ -131,7 +129,9 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = false;
 		GameData.NosOff();
-		Session(new NosOffAction());
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new NosOffAction() { CarId = car.sessionId });
 	}
 
 	public void DriftOn()

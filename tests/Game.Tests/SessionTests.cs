@@ -45,27 +45,32 @@ public class SessionTests : GameTest
 		return session.history.Count(a => a is T);
 	}
 
-	// The play log's records (by type name) once the writer has flushed at least count of them.
-	List<string> Log(int count)
+	// The play log's records once the writer has flushed at least count of them.
+	List<ActionV0> Records(int count)
 	{
 		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		string file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
-		var names = new List<string>();
+		var records = new List<ActionV0>();
 		EngineLoop.RunUntil(() =>
 		{
 			System.Threading.Thread.Sleep(10);
-			names.Clear();
+			records.Clear();
 			if (!File.Exists(file)) return false;
 			using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
 				while (reader.BaseStream.Position < reader.BaseStream.Length)
 				{
 					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
 					action.Read(reader);
-					names.Add(action.GetType().Name);
+					records.Add(action);
 				}
-			return names.Count >= count;
+			return records.Count >= count;
 		}, 500);
-		return names;
+		return records;
+	}
+
+	List<string> Log(int count)
+	{
+		return Records(count).ConvertAll(r => r.GetType().Name);
 	}
 
 	[Fact]
@@ -120,7 +125,7 @@ public class SessionTests : GameTest
 	}
 
 	[Fact]
-	public void SessionStartedRecordsTheModeArenaCarAndDifficulty()
+	public void TimedSessionRecordsItsStartEndAndRewardWithThePickedDifficulty()
 	{
 		Boot();
 		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
@@ -138,24 +143,14 @@ public class SessionTests : GameTest
 
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 300));
 		Assert.Equal(coins + 40, GameData.Current.Coins);
-		var file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
-		Log(4);
-		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		var records = new List<ActionV0>();
-		using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-			while (reader.BaseStream.Position < reader.BaseStream.Length)
-			{
-				var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
-				action.Read(reader);
-				records.Add(action);
-			}
+		List<ActionV0> records = Records(4);
 		var started = records.OfType<SessionStartedV4>().Single();
 		Assert.Equal(GameSession.GameType.SinglePlayer, started.gameType);
 		Assert.Equal(GameSession.Mode.SingleFree, started.mode);
 		Assert.Equal(SessionV0.GameDifficulty.Medium, started.difficulty);
 		Assert.Equal("SoccerDrift_Night", started.track);
 		Assert.Equal("DefaultCar", started.car);
-		Assert.Equal(new[] { "CompleteGameV0", "AddCoinV0", "SessionFinishedV0" }, records.Skip(records.IndexOf(started) + 1).Select(r => r.GetType().Name).Where(n => n != "NosOnV0"));
+		Assert.Equal(new[] { "CompleteGameV0", "AddCoinV0", "SessionFinishedV0" }, records.Skip(records.IndexOf(started) + 1).Select(r => r.GetType().Name));
 	}
 
 	[Fact]
