@@ -39,6 +39,8 @@ public abstract class GameTest : IDisposable
 		GameData.DestroyAll();
 		((System.Collections.IDictionary)typeof(GameData).GetField("profiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		GameData.Enable = true;
+		// Achievements unlocked in one test would stay unlocked for the rest of the process.
+		((System.Collections.Generic.HashSet<string>)typeof(AchievementsHandler).GetField("unlocked", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Server.Stop();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
 	}
