@@ -17,6 +17,7 @@ public class BFG : MonoBehaviour
         Transform from = muzzle != null ? muzzle : transform;
         NetworkBall ball = session.myBall;
         ball.SetVisible(true);
+        ball.Freez(false);
         ball.transform.position = from.position;
         if (ball.rigidbody != null)
         {

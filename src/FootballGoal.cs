@@ -4,7 +4,8 @@ using UnityEngine;
 // A goal on the pitch. Team is the team that defends it (set on the scene's goal object). Each
 // goal adds itself to all while it exists. A scored goal parks the ball at freezBallPos, plays its
 // effect and the crowd's cheer, and (capture the field) shows its holder's colour and name on its
-// Board; LastCarId is the car that scored in it last (-1: none).
+// Board; LastCarId is the car that scored in it last (-1: none). Its trigger collider catches the
+// session's ball.
 public class FootballGoal : MonoBehaviour
 {
     public static List<FootballGoal> all = new List<FootballGoal>();
@@ -80,5 +81,13 @@ public class FootballGoal : MonoBehaviour
     void OnDestroy()
     {
         all.Remove(this);
+    }
+
+    // The live session's own ball entering the goal's trigger scores in this goal.
+    void OnTriggerEnter(Collider other)
+    {
+        GameSession session = GameSession.Instance;
+        if (session != null && session.myBall != null && other.gameObject == session.myBall.gameObject)
+            session.GotGoal(this);
     }
 }

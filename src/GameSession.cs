@@ -147,6 +147,9 @@ public class GameSession : Photon.MonoBehaviour
             matchTime = picked;
         InitializeFreeMode free = InitializeFreeMode.instance;
         free.InitCar();
+        ShowScore();
+        if (mode == Mode.SingleBFG)
+            BFGManager.Instance.FireGuns();
         if (!GameManager.IsFullReplay)
         {
             GameData.SessionStarted(gameType, mode, Difficulty);
@@ -173,6 +176,15 @@ public class GameSession : Photon.MonoBehaviour
     public void FinishSession()
     {
         isGameOver = true;
+        int mine = player != null && Side(player) == FootballTeam.Blue ? room.BlueTeamScore : room.RedTeamScore;
+        int theirs = room.RedTeamScore + room.BlueTeamScore - mine;
+        if (mine > theirs)
+            GameData.FootballWin();
+        else if (mine < theirs)
+            GameData.FootballLose();
+        else
+            GameData.FootballDraw();
+        Debug.Log("Match over " + mine + ":" + theirs + ", " + (mine > theirs ? "won" : mine < theirs ? "lost" : "draw"));
         GameData.CompleteGame();
         int coins = PlayerPrefsWrapper.GetInt("quickMoney", 0);
         if (coins > 0)
@@ -457,6 +469,15 @@ public class GameSession : Photon.MonoBehaviour
         blueTeam.Sort((a, b) => b.GetStateScore().CompareTo(a.GetStateScore()));
         if (redBoard != null || blueBoard != null)
             RefreshRankBoards(redBoard, blueBoard);
+        ShowScore();
+    }
+
+    // The score board of the game level: red then blue ("1:0").
+    public void ShowScore()
+    {
+        InitializeFreeMode free = InitializeFreeMode.instance;
+        if (free != null && free.ScoreLabel != null)
+            free.ScoreLabel.text = room.RedTeamScore + ":" + room.BlueTeamScore;
     }
 
     public void RefreshRankBoards(RankBoard red, RankBoard blue)
@@ -558,6 +579,10 @@ public class GameSession : Photon.MonoBehaviour
     {
         preventPauseBeforeReplay = false;
         replay.lastBallHitTime = hitTime;
+        if (ReplayGUI.instance != null)
+            ReplayGUI.instance.skipButton.SetActive(gameType != GameType.Multiplayer || PhotonNetwork.isMasterClient);
+        if (mainCamera != null)
+            mainCamera.enabled = false;
         if (replay.replayCamera != null)
         {
             NetworkRigidbody scorer = replay.cars.Find(x => x.sessionId == byCarId);
@@ -574,8 +599,96 @@ public class GameSession : Photon.MonoBehaviour
         // Once destroyed, the replay compares equal to null, so ReplayManager takes new replays.
         if (replay != null)
             Destroy(replay.gameObject);
+        if (mainCamera != null)
+            mainCamera.enabled = true;
         Time.timeScale = 1f;
         Time.fixedDeltaTime = 0.02f;
+    }
+
+    // Set from a goal until the ball is back in play, so the parked ball scores no second goal.
+    bool kickOffPending;
+
+    // The own ball entered a goal (FootballGoal's trigger): a goal for the car that hit it last.
+    public void GotGoal(FootballGoal goal)
+    {
+        if (IsReplay || GameManager.IsFullReplay || isGameOver || kickOffPending)
+            return;
+        kickOffPending = true;
+        AddAction(new GotGoalAction() { CarId = NetworkBall.myLastHitter, GoalId = goal.Id >= 0 ? goal.Id : FootballGoal.all.IndexOf(goal) });
+    }
+
+    // The side a player plays for: blue for the blue team, red otherwise (a free-mode player
+    // starts on the red side, see GetFootballCarPos).
+    public static FootballTeam Side(GameSessionPlayer p)
+    {
+        return p.team == FootballTeam.Blue ? FootballTeam.Blue : FootballTeam.Red;
+    }
+
+    // A goal of the live match has been counted (GotGoalAction): the scorer's goal, or own goal
+    // when the goal is their side's, with its record when the player scored it; then the goal
+    // replay and the kick-off.
+    public void GoalScored(GotGoalAction action, FootballGoal goal, NetworkRigidbody car)
+    {
+        if (IsReplay || GameManager.IsFullReplay)
+            return;
+        kickOffPending = true;
+        GameSessionPlayer by = car != null ? car.owner : null;
+        bool own = by != null && goal.Team == Side(by);
+        if (by != null && own)
+            by.ShameGoalCount++;
+        else if (by != null)
+            by.GoalCount++;
+        if (by != null && by == player && shouldAddToLeaderboard)
+        {
+            if (own)
+                GameData.ShameGoal();
+            else
+                GameData.GoalAt(myBall.transform.position, by.profileId, (int)by.team, action.GoalId, carControl == null || carControl.grounded);
+        }
+        Debug.Log((own ? "Own goal" : "Goal") + " in the " + goal.Team + " goal by " + (by != null ? by.name : "car " + action.CarId) + ", score " + room.RedTeamScore + ":" + room.BlueTeamScore);
+        StartCoroutine(GoalReplay());
+    }
+
+    // replayTimeAfterGoal after the goal, the goal replay (the last seconds before and after it);
+    // once it has ended or was skipped, the kick-off.
+    IEnumerator GoalReplay()
+    {
+        yield return new WaitForSeconds(replayTimeAfterGoal);
+        if (isGameOver)
+            yield break;
+        ReplayManager.ViewReplay(Snapshot);
+        while (ReplayManager.Instance.CurrentReplaySession != null)
+            yield return null;
+        if (!isGameOver)
+            KickOff();
+    }
+
+    // Height of the ball above CenterSpawn at the kick-off.
+    public float kickOffHeight = 1f;
+
+    // The ball back in play: still and free at CenterSpawn, shown; in BFG mode the guns shoot it in.
+    public void KickOff()
+    {
+        kickOffPending = false;
+        myBall.transform.position = CenterSpawn.position + Vector3.up * kickOffHeight;
+        myBall.rigidbody.velocity = Vector3.zero;
+        myBall.rigidbody.angularVelocity = Vector3.zero;
+        myBall.Freez(false);
+        if (GoalMarker.instance != null)
+            GoalMarker.instance.gameObject.SetActive(true);
+        if (mode == Mode.SingleBFG)
+            BFGManager.Instance.FireGuns();
+        else
+            myBall.SetVisible(true);
+        Debug.Log("Kick-off");
+    }
+
+    // Skip pressed on a goal replay in a room (ReplayGUI): every client ends the replay.
+    [PunRPC]
+    void skipReplayRPC(int time)
+    {
+        if (ReplayGUI.instance != null)
+            ReplayGUI.instance.skipReplayTime = time;
     }
 
     // A car (by its session id) hit the ball, which left with vel: the hit is recorded and applied

@@ -334,6 +334,7 @@ public class GotGoalAction:GameAction
             if (!session.IsReplay)
             {
                 session.updateTeamRank();
+                session.GoalScored(this, goal, car);
             }
         }
     }

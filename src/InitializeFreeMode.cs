@@ -53,6 +53,7 @@ public class InitializeFreeMode : MonoBehaviour
 
         GameSessionPlayer player = new GameSessionPlayer(true, 0, name);
         player.team = FootballTeam.Green;
+        player.profileId = ConfigFile.UserId;
         player.realOwner = PhotonNetwork.player;
 
         session.AddPlayers(player);

@@ -94,6 +94,17 @@ public class ReplayGUI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Keeps the replay being shown with the saved replays ("replies" preference).
+    /// </summary>
+    void onSaveReplayClicked()
+    {
+        System.Collections.Generic.List<GameSessionData> saved = ReplayManager.GetReplaies();
+        saved.Add(ReplayManager.Instance.CurrentReplaySnap);
+        ReplayManager.SetReplaies(saved);
+        saveButton.SetActive(false);
+    }
+
     void onSkipReplayClicked()
     {
         Debug.LogError(" -------- Skip replay clicked ---------- ");

@@ -240,7 +240,11 @@ public class ReplayManager : MonoBehaviour
 		{
 			goal = FootballGoal.Get(goalAct.GoalId);
 			byCarId = goalAct.CarId;
-			Debug.LogError("Fix team");
+			NetworkRigidbody byCar = GameSession.Instance.cars.Find(x => x.sessionId == byCarId);
+			if (byCar != null && byCar.owner != null)
+				byTeam = byCar.owner.team;
+			if (GameSession.Instance.player != null)
+				myTeam = GameSession.Instance.player.team;
 		}
 		
 		BallStateAction first = replaySession.GetFirstAction<BallStateAction>();

@@ -289,8 +289,21 @@ namespace UnityEngine
 				return;
 			}
 			Collision ab = Hit(a, b), ba = Hit(b, a);
+			if (phase == "Enter") Bounce(a.attachedRigidbody, b.attachedRigidbody, ab.contacts[0].normal);
 			Tell(a, "OnCollision" + phase, ab);
 			Tell(b, "OnCollision" + phase, ba);
+		}
+
+		// Two moving bodies meeting exchange momentum along the contact normal n (pointing from b to a), as an elastic hit,
+		// when they approach each other; with a kinematic or missing body nothing changes.
+		static void Bounce(Rigidbody a, Rigidbody b, Vector3 n)
+		{
+			if (a == null || b == null || a.isKinematic || b.isKinematic) return;
+			float closing = Vector3.Dot(b.velocity - a.velocity, n);
+			if (closing <= 0f) return;
+			float wa = 1f / a.mass, wb = 1f / b.mass, j = 2f * closing / (wa + wb);
+			a.velocity += n * (j * wa);
+			b.velocity -= n * (j * wb);
 		}
 
 		// As Unity does, a collider's messages go to its object's scripts and to those of its Rigidbody's object.

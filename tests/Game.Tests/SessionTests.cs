@@ -143,14 +143,14 @@ public class SessionTests : GameTest
 
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 300));
 		Assert.Equal(coins + 40, GameData.Current.Coins);
-		List<ActionV0> records = Records(4);
+		List<ActionV0> records = Records(5);
 		var started = records.OfType<SessionStartedV4>().Single();
 		Assert.Equal(GameSession.GameType.SinglePlayer, started.gameType);
 		Assert.Equal(GameSession.Mode.SingleFree, started.mode);
 		Assert.Equal(SessionV0.GameDifficulty.Medium, started.difficulty);
 		Assert.Equal("SoccerDrift_Night", started.track);
 		Assert.Equal("DefaultCar", started.car);
-		Assert.Equal(new[] { "CompleteGameV0", "AddCoinV0", "SessionFinishedV0" }, records.Skip(records.IndexOf(started) + 1).Select(r => r.GetType().Name));
+		Assert.Equal(new[] { "FootballDrawV0", "CompleteGameV0", "AddCoinV0", "SessionFinishedV0" }, records.Skip(records.IndexOf(started) + 1).Select(r => r.GetType().Name));
 	}
 
 	[Fact]

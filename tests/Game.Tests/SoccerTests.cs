@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J13, J15: goals through the ball and the goals' triggers, the score and its records, the goal
+// replay with Skip and Save, the match result at time-out, BFG guns, the director.
+public class SoccerTests : GameTest
+{
+	GameSession StartSession(int gameTime = 0)
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
+		Click("Button(single)");
+		if (gameTime > 0) PlayerPrefsWrapper.SetInt("gameTime", gameTime);
+		Click("SoccerDrift");
+		Click("Play");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
+		EngineLoop.RunFrames(2);
+		return GameSession.Instance;
+	}
+
+	static GameObject Find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active GameObject " + name);
+		return go;
+	}
+
+	static string Label(string name)
+	{
+		return Find(name).GetComponent<UILabel>().text;
+	}
+
+	static void Press(string name, bool down)
+	{
+		Find(name).SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static bool Replaying()
+	{
+		return ReplayManager.Instance.CurrentReplaySession != null;
+	}
+
+	// The play log once the writer has flushed a record of type T.
+	List<ActionV0> Records<T>()
+	{
+		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		string file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
+		var records = new List<ActionV0>();
+		EngineLoop.RunUntil(() =>
+		{
+			System.Threading.Thread.Sleep(10);
+			records.Clear();
+			if (!File.Exists(file)) return false;
+			using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				while (reader.BaseStream.Position < reader.BaseStream.Length)
+				{
+					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
+					action.Read(reader);
+					records.Add(action);
+				}
+			return records.OfType<T>().Any();
+		}, 500);
+		return records;
+	}
+
+	[Fact]
+	public void CarDrivesTheBallIntoTheBlueGoalScoresReplaysAndKicksOff()
+	{
+		GameSession session = StartSession();
+		Assert.Equal("0:0", Label("ScoreLabel"));
+		Press("Accelerate", true);
+		Assert.True(EngineLoop.RunUntil(() => session.room.RedTeamScore > 0, 400), "no goal");
+		Press("Accelerate", false);
+		// The player starts on the red side: the blue goal counts for red.
+		Assert.Equal("1:0", Label("ScoreLabel"));
+		Assert.Equal(0, session.room.BlueTeamScore);
+		Assert.Equal(1, session.player.GetScore());
+		Assert.Equal(1, session.history.OfType<GotGoalAction>().Single().GoalId);
+		Assert.False(session.myBall.glow.gameObject.activeSelf);
+
+		Assert.True(EngineLoop.RunUntil(Replaying, 300));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Skip") != null, 100));
+		Assert.InRange(int.Parse(Label("ReplayTimer")), 6, 8);
+		EngineLoop.RunFrames(60);
+		Assert.True(Replaying());
+		Click("Skip");
+		EngineLoop.RunFrames(2);
+		Assert.False(Replaying());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(new Vector3(0f, 1f, 0f), session.myBall.transform.position);
+		Assert.True(session.myBall.glow.gameObject.activeSelf);
+		Assert.Equal(RigidbodyConstraints.None, session.myBall.rigidbody.constraints);
+		Assert.True(Find("MainCamera").GetComponent<Camera>().enabled);
+
+		// The log is written once the session ends.
+		Click("Pause Button");
+		Click("Exit");
+		GoalV2 goal = Records<GoalV2>().OfType<GoalV2>().Single();
+		Assert.Equal(ConfigFile.UserId, goal.byPlayer);
+		Assert.Equal(1, goal.goal);
+	}
+
+	[Fact]
+	public void TimeOutGivesTheResultOfTheScoreAndAGoalOfNoGoalScoresNothing()
+	{
+		GameSession session = StartSession(3);
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			session.AddAction(new GotGoalAction { CarId = session.cars[0].sessionId, GoalId = 9 });
+			EngineLoop.RunFrames(1);
+		}
+		finally { Console.SetOut(console); }
+		Assert.Contains("Unable to find goal of Id 9", log.ToString());
+		Assert.Equal("0:0", Label("ScoreLabel"));
+
+		// An own goal (the red goal) counts for blue: the match is lost.
+		session.AddAction(new GotGoalAction { CarId = session.cars[0].sessionId, GoalId = 0 });
+		EngineLoop.RunFrames(1);
+		Assert.Equal("0:1", Label("ScoreLabel"));
+		Assert.Equal(-1, session.player.GetScore());
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 400));
+		List<ActionV0> records = Records<FootballLoseV0>();
+		Assert.Single(records.OfType<FootballLoseV0>());
+		Assert.Single(records.OfType<ShameGoalV0>());
+		Assert.Empty(records.OfType<GoalV2>());
+
+		bool done = false;
+		GameData.Upload(() => done = true, null);
+		Assert.True(EngineLoop.RunUntil(() => done, 1000));
+		GameServer.Progress progress = Server.Users.Get(ConfigFile.UserId, GameConfig.bundleIdentifier).Progress;
+		Assert.Equal(1, progress.Get("football_lose"));
+		Assert.Equal(1, progress.Get("football_shame_goal"));
+	}
+
+	[Fact]
+	public void SavedGoalReplayIsKeptAfterARestartAndPlaysAgain()
+	{
+		ReplayManager.replaies = null;
+		GameSession session = StartSession();
+		session.AddAction(new GotGoalAction { CarId = session.cars[0].sessionId, GoalId = 1 });
+		Assert.True(EngineLoop.RunUntil(Replaying, 300));
+		Click("Save");
+		Assert.False(GameObject.Find("Save") != null);
+		Assert.True(EngineLoop.RunUntil(() => !Replaying(), 1500));
+
+		// A restart: the cache is gone, the saved replay is read back from the profile's preferences.
+		ReplayManager.replaies = null;
+		GameSessionData saved = ReplayManager.GetReplaies().Single();
+		Assert.Equal("SoccerDrift", saved.scene);
+		Assert.Single(saved.actions.OfType<GotGoalAction>());
+		ReplayManager.ViewReplay(saved);
+		Assert.True(Replaying());
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ReplayCamera") != null, 100));
+		Assert.NotNull(GameObject.Find("ReplayCamera").GetComponent<ReplayCamera>().target);
+		Assert.True(EngineLoop.RunUntil(() => !Replaying(), 1500));
+		Assert.Equal(1f, Time.timeScale);
+	}
+}
