@@ -25,6 +25,8 @@ public static partial class Levels
 		Message(session.openReplayButton, relay, "ToggleDirectorMode");
 		relay.GetComponent<RelayGUIInput>().directorObject = DirectorGui(hud.transform);
 		BFGGuns(hud.transform);
+		if (GameManager.IsFullReplay)
+			FullReplayControls(hud.transform);
 
 		int carBody = LayerMask.NameToLayer("carbody");
 		GameObject car = Resources.Load<GameObject>(PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar));
@@ -92,14 +94,37 @@ public static partial class Levels
 		for (int i = 0; i < manager.guns.Length; i++)
 		{
 			GameObject gun = Child(go.transform, "BFG" + (i + 1));
-			gun.transform.position = new Vector3(i == 0 ? -40f : 40f, 2f, 0f);
-			gun.transform.rotation = Quaternion.LookRotation(new Vector3(i == 0 ? 1f : -1f, 0f, 0f));
 			BFG bfg = gun.AddComponent<BFG>();
 			bfg.muzzle = Child(gun.transform, "Muzzle").transform;
+			bfg.muzzle.localPosition = Vector3.forward * 2f;
+			gun.transform.position = new Vector3(i == 0 ? -40f : 40f, 2f, 0f);
+			gun.transform.rotation = Quaternion.LookRotation(new Vector3(i == 0 ? 1f : -1f, 0f, 0f));
 			bfg.trigger = Child(manager.camObject.transform, "Trigger" + (i + 1)).AddComponent<BFGTrigger>();
 			Child(bfg.trigger.transform, "icon").SetActive(false);
 			manager.guns[i] = bfg;
 		}
+		go.SetActive(true);
+	}
+
+	// A full replay's controls: play and pause, three speeds each way, the seek slider and Like.
+	static void FullReplayControls(Transform hud)
+	{
+		GameObject go = Inactive("FullReplayGUI", hud);
+		FullReplayGUI gui = go.AddComponent<FullReplayGUI>();
+		gui.controls = Child(go.transform, "ReplayControls");
+		gui.playButton = DirectorButton(gui.controls, "Play", "Play", go);
+		gui.playButton.SetActive(false);
+		gui.pauseButton = DirectorButton(gui.controls, "Pause", "Pause", go);
+		gui.forward1 = DirectorButton(gui.controls, "ForwardPlay", "ForwardPlay", go);
+		gui.forward2 = DirectorButton(gui.controls, "ForwardPlay2", "ForwardPlay2", go);
+		gui.forward3 = DirectorButton(gui.controls, "ForwardPlay3", "ForwardPlay3", go);
+		gui.backward1 = DirectorButton(gui.controls, "BackPlay", "BackPlay", go);
+		gui.backward2 = DirectorButton(gui.controls, "BackPlay2", "BackPlay2", go);
+		gui.backward3 = DirectorButton(gui.controls, "BackPlay3", "BackPlay3", go);
+		gui.slider = Child(gui.controls.transform, "ReplaySlider").AddComponent<UISlider>();
+		gui.slider.eventReceiver = go;
+		gui.slider.functionName = "OnSliderChange";
+		gui.likeButton = DirectorButton(go, "Like", "Like");
 		go.SetActive(true);
 	}
 

@@ -90,6 +90,9 @@ public class FullReplayGUI : MonoBehaviour
 
     void Pause()
     {
+        session.speed = 0f;
+        pauseButton.SetActive(false);
+        playButton.SetActive(true);
     }
 
     void ForwardPlay()
@@ -111,7 +114,7 @@ public class FullReplayGUI : MonoBehaviour
             pauseButton.SetActive(true);
             playButton.SetActive(false);
         }
-        selectedButton = backward2;
+        selectedButton = forward2;
         selectedSpeed = 1f;
         session.speed = selectedSpeed;
     }
@@ -123,7 +126,7 @@ public class FullReplayGUI : MonoBehaviour
             pauseButton.SetActive(true);
             playButton.SetActive(false);
         }
-        selectedButton = backward3;
+        selectedButton = forward3;
         selectedSpeed = 2f;
         session.speed = selectedSpeed;
     }
@@ -150,18 +153,13 @@ public class FullReplayGUI : MonoBehaviour
         {
             return;
         }
-        if (session.actions == null || session.actions.Count == 0)
+        if (GameManager.lastTime <= 0f)
         {
             return;
         }
-        if (session.actions.Last == null)
-        {
-            Debug.LogError("last action is null");
-            return;
-        }
-        // The slider value from 0 to 1 is scaled by the last action's end time. Example: 0.5 with
-        // TimeEnd 120 seeks to 60.
-        float ff = val * session.actions.Last.Value.TimeEnd;
+        // The slider value from 0 to 1 is scaled by the replay's end time. Example: 0.5 with an
+        // end at 120 seeks to 60.
+        float ff = val * GameManager.lastTime;
 
         GameManager.Seek(ff);
     }
@@ -184,17 +182,12 @@ public class FullReplayGUI : MonoBehaviour
         {
             return;
         }
-        if (session.actions == null)
+        if (GameManager.lastTime <= 0f)
         {
             return;
         }
-
-        if (session.actions.Last == null)
-        {
-            return;
-        }
-        // The slider tracks CurrentTime as a fraction of the last action's TimeEnd.
-        slider.Set(session.CurrentTime / session.actions.Last.Value.TimeEnd, false, false);
+        // The slider tracks CurrentTime as a fraction of the replay's end time.
+        slider.Set(session.CurrentTime / GameManager.lastTime, false, false);
     }
 
 

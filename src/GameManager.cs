@@ -13,6 +13,48 @@ public class GameManager : MonoBehaviour
 
     static GameManager instance;
 
+    // The match a full replay plays and its owner (user id, game bundle, replay checksum).
+    static GameSessionData fullReplay;
+    static string fullReplayUser, fullReplayBundle;
+    static int fullReplayCrc;
+
+    // Plays a recorded match from its start on its own level: the level's session takes the match
+    // (SetFullReplayTo) and plays it forward; FullReplayGUI changes its speed and seeks.
+    public static void PlayFullReplay(GameSessionData data, string userId, string bundleId, int crc)
+    {
+        fullReplay = data;
+        fullReplayUser = userId;
+        fullReplayBundle = bundleId;
+        fullReplayCrc = crc;
+        IsFullReplay = true;
+        PauseReplay = false;
+        lastTime = 0f;
+        foreach (GameAction a in data.actions)
+            lastTime = Mathf.Max(lastTime, a.TimeEnd);
+        ProgressLoadingLevel.loadLevel(data.scene, false);
+    }
+
+    // Gives the level's session the full replay's match and owner, its clock at the start.
+    public static void SetFullReplayTo(GameSession session)
+    {
+        fullReplay.SetTo(session);
+        session.room.RedTeamScore = 0;
+        session.room.BlueTeamScore = 0;
+        session.CurrentTime = 0f;
+        session.userId = fullReplayUser;
+        session.bundleId = fullReplayBundle;
+        session.crc = fullReplayCrc;
+    }
+
+    // The full replay is over (the player left it).
+    public static void EndFullReplay()
+    {
+        IsFullReplay = false;
+        PauseReplay = false;
+        lastTime = 0f;
+        fullReplay = null;
+    }
+
     // The scene's manager; one is made when the scene has none.
     public static GameManager Instance
     {

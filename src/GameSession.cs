@@ -128,6 +128,8 @@ public class GameSession : Photon.MonoBehaviour
     {
         if (Instance == null)
             Instance = this;
+        if (GameManager.IsFullReplay && Instance == this && !IsReplay)
+            GameManager.SetFullReplayTo(this);
     }
 
     // A single-player match starts with its scene: the on-screen controls, the player's car and
@@ -171,11 +173,15 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
+    // The whole of the last match played (its history), for a full replay.
+    public static GameSessionData LastMatch;
+
     // The match time ran out: a completed game, the quick-race coins of the picked difficulty, the
     // session's record closed; then back to the garage.
     public void FinishSession()
     {
         isGameOver = true;
+        LastMatch = new GameSessionData(this, 0f);
         int mine = player != null && Side(player) == FootballTeam.Blue ? room.BlueTeamScore : room.RedTeamScore;
         int theirs = room.RedTeamScore + room.BlueTeamScore - mine;
         if (mine > theirs)
@@ -198,6 +204,13 @@ public class GameSession : Photon.MonoBehaviour
     public void CloseByUser()
     {
         isGameOver = true;
+        if (GameManager.IsFullReplay)
+        {
+            GameManager.EndFullReplay();
+            LoadGarage();
+            return;
+        }
+        LastMatch = new GameSessionData(this, 0f);
         GameData.SessionClosedByUser();
         Debug.Log("Session closed by the player after " + CurrentTime.ToString("0.0") + " s");
         LoadGarage();

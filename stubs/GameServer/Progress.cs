@@ -355,6 +355,7 @@ namespace GameServer
 						break;
 					case 103:
 						u.ReplayCrc = r.I(0);
+						u.ReplayFile = (byte[])r.Fields[1];
 						byte[] thumbnail = (byte[])r.Fields[2];
 						u.ReplayThumbnail = thumbnail.Length > 0 ? thumbnail : null;
 						u.ReplayLikes = 0;

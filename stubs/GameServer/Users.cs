@@ -54,8 +54,9 @@ namespace GameServer
 		// This player's copy of each conversation line, sent or received.
 		public List<InboxLine> Inbox = new List<InboxLine>();
 		public List<string> NewsRead = new List<string>();
-		// The last replay the player uploaded: its crc, thumbnail and the likes it got.
+		// The last replay the player uploaded: its crc, file, thumbnail and the likes it got.
 		public int ReplayCrc;
+		public byte[] ReplayFile;
 		public byte[] ReplayThumbnail;
 		public int ReplayLikes;
 		// Banned from the inbox and chat until then (UTC).

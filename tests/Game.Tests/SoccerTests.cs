@@ -10,6 +10,13 @@ using Xunit;
 // replay with Skip and Save, the match result at time-out, BFG guns, the director.
 public class SoccerTests : GameTest
 {
+	public override void Dispose()
+	{
+		GameManager.EndFullReplay();
+		Settings.DirectorTimeScale = 1f;
+		base.Dispose();
+	}
+
 	GameSession StartSession(int gameTime = 0)
 	{
 		Boot();
@@ -162,5 +169,102 @@ public class SoccerTests : GameTest
 		Assert.NotNull(GameObject.Find("ReplayCamera").GetComponent<ReplayCamera>().target);
 		Assert.True(EngineLoop.RunUntil(() => !Replaying(), 1500));
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void BFGKickOffFiresTheBallFromTheGunItsCueShows()
+	{
+		GameSession session = StartSession();
+		session.mode = GameSession.Mode.SingleBFG;
+		session.myBall.SetVisible(false);
+		session.KickOff();
+		Assert.NotNull(GameObject.Find("BFGGui"));
+		Assert.False(session.myBall.glow.gameObject.activeSelf);
+		Func<BFGTrigger> cued = () => UnityEngine.Object.FindObjectsOfType<BFGTrigger>().SingleOrDefault(t => t.transform.Find("icon").gameObject.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => cued() != null, 60));
+		BFGTrigger cue = cued();
+		BFG gun = UnityEngine.Object.FindObjectsOfType<BFG>().Single(g => g.trigger == cue);
+		Assert.True(EngineLoop.RunUntil(() => session.myBall.glow.gameObject.activeSelf, 60));
+		Assert.Equal(30f, session.myBall.rigidbody.velocity.magnitude, 1);
+		Assert.True(Vector3.Dot(session.myBall.rigidbody.velocity, gun.transform.forward) > 29f);
+	}
+
+	[Fact]
+	public void DirectorPausesChangesSpeedRemembersFollowAndClosesBackToPlay()
+	{
+		StartSession();
+		EngineLoop.RunFrames(200);
+		Click("DirectorButton");
+		Assert.NotNull(GameObject.Find("Director"));
+		Assert.Null(GameObject.Find("DirectorButton"));
+		Assert.Equal(0f, Time.timeScale);
+		Click("Follow");
+		Assert.Equal(1, PlayerPrefsWrapper.GetInt("DirectorShouldFollow", 0));
+		Click("TimeX");
+		Assert.Equal("0.5x", Label("label"));
+		Click("PlayPause");
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Null(GameObject.Find("Follow"));
+
+		// Pausing the game closes the director; resuming plays at the director's speed.
+		Click("Pause Button");
+		Assert.Null(GameObject.Find("Director"));
+		Click("Resume");
+		Assert.NotNull(GameObject.Find("DirectorButton"));
+		Assert.Equal(0.5f, Time.timeScale);
+
+		Click("DirectorButton");
+		Assert.True(Find("Follow").transform.Find("icon_d").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FullReplayOfTheLastMatchSeeksChangesSpeedAndLikesAnotherPlayersReplayOnce()
+	{
+		typeof(FullReplayGUI).GetField("allowLike", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		GameSession session = StartSession(4);
+		session.AddAction(new GotGoalAction { CarId = session.cars[0].sessionId, GoalId = 1 });
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 400));
+		GameSessionData match = GameSession.LastMatch;
+		GameServer.User other = Server.Users.Get("g0000000002", GameConfig.bundleIdentifier);
+		other.ReplayCrc = 77;
+
+		// The player's own replay offers no like.
+		GameManager.PlayFullReplay(match, ConfigFile.UserId, GameConfig.bundleIdentifier, 5);
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
+		EngineLoop.RunFrames(2);
+		Assert.Null(GameObject.Find("Like"));
+		Click("Pause Button");
+		Click("Exit");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 200));
+		Assert.False(GameManager.IsFullReplay);
+
+		GameManager.PlayFullReplay(match, other.Id, GameConfig.bundleIdentifier, 77);
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
+		session = GameSession.Instance;
+		EngineLoop.RunFrames(50);
+		Assert.InRange(session.CurrentTime, 0.9f, 1.1f);
+		Assert.NotNull(session.PlayerCar);
+		Click("ForwardPlay3");
+		EngineLoop.RunFrames(50);
+		Assert.InRange(session.CurrentTime, 2.9f, 3.1f);
+		Assert.Equal(1, session.room.RedTeamScore);
+
+		// Back to the start through the slider: the goal is undone.
+		Find("ReplaySlider").GetComponent<UISlider>().Set(0f, true, true);
+		Assert.Equal(0, session.room.RedTeamScore);
+		Click("Pause");
+		float at = session.CurrentTime;
+		EngineLoop.RunFrames(20);
+		Assert.Equal(at, session.CurrentTime);
+
+		Click("Like");
+		Assert.Null(GameObject.Find("Like"));
+		// The like's own upload may leave before the record is written; the next upload carries it.
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("uploader") == null, 1000));
+		System.Threading.Thread.Sleep(300);
+		bool done = false;
+		GameData.Upload(() => done = true, null);
+		Assert.True(EngineLoop.RunUntil(() => done, 1000));
+		Assert.Equal(1, other.ReplayLikes);
 	}
 }
