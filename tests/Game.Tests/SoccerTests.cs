@@ -75,6 +75,15 @@ public class SoccerTests : GameTest
 		return records;
 	}
 
+	// The play log uploaded once its writer has written a record of type T.
+	void Upload<T>()
+	{
+		Records<T>();
+		bool done = false;
+		GameData.Upload(() => done = true, null);
+		Assert.True(EngineLoop.RunUntil(() => done, 1000));
+	}
+
 	[Fact]
 	public void CarDrivesTheBallIntoTheBlueGoalScoresReplaysAndKicksOff()
 	{
@@ -138,10 +147,7 @@ public class SoccerTests : GameTest
 		Assert.Single(records.OfType<FootballLoseV0>());
 		Assert.Single(records.OfType<ShameGoalV0>());
 		Assert.Empty(records.OfType<GoalV2>());
-
-		bool done = false;
-		GameData.Upload(() => done = true, null);
-		Assert.True(EngineLoop.RunUntil(() => done, 1000));
+		Upload<FootballLoseV0>();
 		GameServer.Progress progress = Server.Users.Get(ConfigFile.UserId, GameConfig.bundleIdentifier).Progress;
 		Assert.Equal(1, progress.Get("football_lose"));
 		Assert.Equal(1, progress.Get("football_shame_goal"));
@@ -228,6 +234,15 @@ public class SoccerTests : GameTest
 		GameServer.User other = Server.Users.Get("g0000000002", GameConfig.bundleIdentifier);
 		other.ReplayCrc = 77;
 
+		// The player's upload of the match: the server keeps its file and checksum.
+		var bytes = new MemoryStream();
+		match.Write(new BinaryWriter(bytes));
+		GameData.UploadReplay(5, bytes.ToArray(), new byte[] { 1 }, "Goal", "SoccerDrift", "SingleFree", DateTime.UtcNow.ToOADate(), 4, (int)bytes.Length);
+		Upload<UploadReplayV0>();
+		GameServer.User me = Server.Users.Get(ConfigFile.UserId, GameConfig.bundleIdentifier);
+		Assert.Equal(5, me.ReplayCrc);
+		Assert.Equal(bytes.ToArray(), me.ReplayFile);
+
 		// The player's own replay offers no like.
 		GameManager.PlayFullReplay(match, ConfigFile.UserId, GameConfig.bundleIdentifier, 5);
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
@@ -261,10 +276,8 @@ public class SoccerTests : GameTest
 		Assert.Null(GameObject.Find("Like"));
 		// The like's own upload may leave before the record is written; the next upload carries it.
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("uploader") == null, 1000));
-		System.Threading.Thread.Sleep(300);
-		bool done = false;
-		GameData.Upload(() => done = true, null);
-		Assert.True(EngineLoop.RunUntil(() => done, 1000));
+		if (other.ReplayLikes == 0)
+			Upload<LikeReplayV0>();
 		Assert.Equal(1, other.ReplayLikes);
 	}
 }
