@@ -37,11 +37,15 @@ public class CarInformations : MonoBehaviour
 		all.Remove(this);
 	}
 
+	// The selected car becomes the garage car, with the player's plate on it.
 	void OnSelectItem()
 	{
 		garageCar = carInstance;
+		Debug.Log("Car selected: " + carName + (isLocked ? " (locked)" : ""));
 		if (!isLocked)
 			PlayerPrefsWrapper.SetString("car_body_model", carName);
+		if (NumbersPlatesPrefabs.Instance != null && carInstance != null)
+			NumbersPlatesPrefabs.Instance.ShowPlayerPlate(carInstance);
 		ShowLockState();
 		if (UnlockButton != null)
 			UnlockButton.SetCar(this);

@@ -114,7 +114,7 @@ public class EndLessList : MonoBehaviour
 
 
         Vector3 lengthPos = maxPos - minPos;
-        Vector3 lengthPer = (lengthPos) / (allChildren.Count - 1);
+        Vector3 lengthPer = (lengthPos) / Mathf.Max(allChildren.Count - 1, 1);
 
         maxBorder = lengthPer * (allChildren.Count - visibleItem);
         maxRadius = lengthPer * allChildren.Count;

@@ -37,8 +37,6 @@ public class InstantiateCars : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-        // Car IDs flagged defaultHidden are added to this base with a comma after each.
-        defaultHiddenCars = defaultHiddenCarsAndroid;
 		// simply instantiate our prefab
 		theCars = Instantiate(Prefab) as GameObject;
 		
@@ -50,12 +48,15 @@ public class InstantiateCars : MonoBehaviour
 		// finally, attach the object to its selector
 		camera.nodesParent = theCars;
 		CheckHiddenCars();
+        SelectNewCarAvailable();
         camera.gameObject.SetActive(true);
 	}
 	
 	public void CheckHiddenCars() 
 	{	
 		CarInformations.UnlockButton = unlockButton;
+        // Car IDs flagged defaultHidden are added to this base with a comma after each.
+        defaultHiddenCars = defaultHiddenCarsAndroid;
 		
 		for (int i = 0; i < CarInformations.all.Count; i++)
 		{
@@ -92,12 +93,12 @@ public class InstantiateCars : MonoBehaviour
 
                 if (tempCars.Contains(c.carID))
                 {
-                    // Removes the car's instance and hides its entry so it cannot be chosen.
-                    Destroy(c.carInstance);
+                    // Hides its entry (and the car under it) so it cannot be chosen.
                     c.gameObject.SetActive(false);
                 }
             }
         }
+        camera.CalculatedSorted();
 	}
 
     public void SelectNewCarAvailable()

@@ -16,8 +16,8 @@ public class NumberPlateSelect : MonoBehaviour
 	}
 
     /// <summary>
-    /// Stores the chosen item's text key as the area plate. It is applied to the first car that has
-    /// a carInstance, together with the player's current code and number.
+    /// Stores the chosen item's text key as the area plate. It is applied to the selected garage
+    /// car, together with the player's current code and number.
     /// </summary>
     void OnSelectItem()
     {
@@ -27,7 +27,7 @@ public class NumberPlateSelect : MonoBehaviour
             CarInformations[] cars = FindObjectsOfType(typeof(CarInformations)) as CarInformations[];
             foreach (var car in cars)
             {
-                if (car.carInstance)
+                if (car.carInstance && car.carInstance == CarInformations.garageCar)
                 {
                     NumbersPlatesPrefabs numberPlatePrefabs = NumbersPlatesPrefabs.Instance;
 
@@ -39,8 +39,8 @@ public class NumberPlateSelect : MonoBehaviour
                             );
                         EncryptedPlayerPrefs.SetInt("car_areaplate_setted", 1);
                     }
-                    // Stops at the first car with an instance, even when no plate prefabs instance
-                    // exists and nothing was applied.
+                    // Stops at the selected car, even when no plate prefabs instance exists and
+                    // nothing was applied.
                     break;
                 }
             }

@@ -53,6 +53,15 @@ public class NumbersPlatesPrefabs : MonoBehaviour
 			if (numberLabel != null)
 				numberLabel.text = number;
 		}
+		Debug.Log("Number plate " + area + " on " + car.name);
+	}
+
+	// Puts the player's chosen plate area ("car_areaplate"), if any, on the car.
+	public void ShowPlayerPlate(GameObject car)
+	{
+		string area = PlayerPrefsWrapper.GetString("car_areaplate", string.Empty);
+		if (!string.IsNullOrEmpty(area))
+			LinkToCar(car, area, NumberPlateSetter.player_code_plate, NumberPlateSetter.player_number_plate);
 	}
 
 	public static void SetDefaultPlate()

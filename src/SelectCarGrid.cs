@@ -13,6 +13,15 @@ public class SelectCarGrid : MonoBehaviour
 		instance = this;
 	}
 
+	// The icons follow the cars the garage shows: hidden cars' icons go, locked ones show the lock.
+	void Start()
+	{
+		foreach (CarButton b in utiles.getAllComponents<CarButton>(carsList))
+			b.setInfo();
+		carsList.repositionNow = true;
+		gridCarButton.CalculatedSorted();
+	}
+
 	void OnDestroy()
 	{
 		if (instance == this)

@@ -118,7 +118,7 @@ public class ShowTutorial : MonoBehaviour {
 				grid.Selected = elem.right.gameObject;
 			}
 		} else if (Input.GetKeyDown(KeyCode.Return)) {
-			continueButton.SendMessage("OnClick");
+			continueButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

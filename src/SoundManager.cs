@@ -62,7 +62,7 @@ public class SoundManager : MonoBehaviour {
 		} else if (NetworkChecker.IsGameScene(Application.loadedLevelName)) {
 			if(!Instance.IsAudioPlaying (Instance.GameStart)) {
 				Play(Instance.GameStart);
-				AddToQueue(Instance.GameStart);
+				AddToQueue(Instance.GameLoop);
 			}
 		}
 	}

@@ -36,7 +36,14 @@ namespace UnityEngine
 				return Time.realtimeSinceStartup - m_StartedAt <= len;
 			}
 		}
-		public void Play() { m_Playing = true; m_Paused = false; m_StartedAt = Time.realtimeSinceStartup; }
+		AudioClip m_LastLogged;
+		// The log tells when a source starts another clip than the one it played last (as a listener would hear).
+		public void Play()
+		{
+			if (clip != null && clip != m_LastLogged) Debug.Log("Audio: " + gameObject.name + " plays " + clip.name);
+			m_LastLogged = clip;
+			m_Playing = true; m_Paused = false; m_StartedAt = Time.realtimeSinceStartup;
+		}
 		public void Stop() { m_Playing = false; m_Paused = false; }
 		public void Pause() { if (m_Playing) m_Paused = true; }
 	}

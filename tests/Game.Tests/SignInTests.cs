@@ -29,8 +29,8 @@ public class SignInTests : GameTest
 		EngineLoop.Reset();
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		Boot();
-		Assert.True(EngineLoop.RunUntil(() => PlayerPrefsWrapper.GetString("playerName", "") != "", 3000));
-		Assert.Equal("Drifter", PlayerPrefsWrapper.GetString("playerName", ""));
+		// The garage's menu start names an unnamed player "player" until the server's name arrives.
+		Assert.True(EngineLoop.RunUntil(() => PlayerPrefsWrapper.GetString("playerName", "") == "Drifter", 3000));
 	}
 
 	[Fact]
