@@ -101,7 +101,8 @@ public static partial class Levels
 	}
 
 	// "NumberPlateGUI", pushed by CameraRotate.ShowNumberPlateGUI: a plate-area item a plate
-	// (NumberPlateSelect, its area as the label's key) on a selector, and a back button.
+	// (NumberPlateSelect, its area as the label's key; the list's centring sends it OnSelectItem),
+	// and a back button.
 	static void NumberPlateGuiPrefab()
 	{
 		GameObject root = Inactive("NumberPlateGUI");
@@ -115,8 +116,6 @@ public static partial class Levels
 			text.AddComponent<UILabel>();
 			text.AddComponent<UILabelDynamic>().TextKey = PlateAreas[i];
 		}
-		UIGridSelected grid = root.AddComponent<UIGridSelected>();
-		grid.nodesParent = list;
 		Child(root.transform, "NumberPlateBack").AddComponent<BackWhenClicked>();
 		Prefab("NumberPlateGUI", root);
 	}
@@ -234,7 +233,7 @@ public static partial class Levels
 		focus.prefabCorner = Prefab("FocusCorner", corner);
 		focus.maxDistance = 10f;
 		GameObject hint = Child(hintCamera.transform, "HintWheels");
-		hint.AddComponent<UILabel>();
+		hint.AddComponent<UILabel>().text = "Wheels";
 		UILabelAnimated hintLabel = hint.AddComponent<UILabelAnimated>();
 		hint.SetActive(false);
 		focus.textHint = new UILabelAnimated[] { hintLabel };

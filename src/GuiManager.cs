@@ -117,7 +117,8 @@ public class GuiManager : MonoBehaviour
 			Close(progress[progress.Count - 1]);
 	}
 
-	// Closes the top gui. When nothing is left under it, the gui it names as its back is opened.
+	// Closes the top gui. When nothing is left under it, the gui it names as its back is opened,
+	// or, with no back, the garage's own buttons come back.
 	public static void Pop()
 	{
 		if (guis.Count == 0)
@@ -128,6 +129,8 @@ public class GuiManager : MonoBehaviour
 		Close(gui);
 		if (guis.Count == 0 && !string.IsNullOrEmpty(back))
 			SetGui(back, string.Empty);
+		else if (guis.Count == 0 && CameraRotate.instance != null)
+			CameraRotate.instance.EnableGUI();
 	}
 
 	// The back key: it leaves the top gui.

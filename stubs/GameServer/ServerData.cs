@@ -21,9 +21,19 @@ namespace GameServer
 			}
 		}
 
+		// GAME_SERVER_VARIABLES ("Key=Value;Key2=Value2") sets config variables over the data file's.
 		public static ServerData Load(string path)
 		{
-			return new ServerData { Root = (Dictionary<string, object>)Json.Parse(File.ReadAllText(path)) };
+			var data = new ServerData { Root = (Dictionary<string, object>)Json.Parse(File.ReadAllText(path)) };
+			var vars = data["Variables"] as Dictionary<string, object>;
+			string set = Environment.GetEnvironmentVariable("GAME_SERVER_VARIABLES");
+			if (vars != null && !string.IsNullOrEmpty(set))
+				foreach (string kv in set.Split(';'))
+				{
+					int eq = kv.IndexOf('=');
+					if (eq > 0) vars[kv.Substring(0, eq).Trim()] = kv.Substring(eq + 1);
+				}
+			return data;
 		}
 
 		public object this[string key]
