@@ -17,7 +17,7 @@ public static class Commands
 		public PeerAttribute(string word) { Word = word; }
 	}
 
-	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, alert BUTTON, peer ..., frames N, quit";
+	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, pos NAME, alert BUTTON, peer ..., frames N, quit";
 
 	// Runs one line; false when it names nothing that is there.
 	public static bool Run(string line)
@@ -65,6 +65,11 @@ public static class Commands
 				UILabel label = go != null ? go.GetComponentInChildren<UILabel>() : null;
 				if (label == null) return Missing(arg);
 				Console.WriteLine("Label " + arg + ": " + label.text);
+				break;
+			case "pos":
+				go = Target(arg, out rest);
+				if (go == null) return Missing(arg);
+				Console.WriteLine("Position " + arg + ": " + go.transform.localPosition + " (world " + go.transform.position + ")");
 				break;
 			case "alert":
 				if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) { Console.WriteLine("No alert button " + arg); return false; }

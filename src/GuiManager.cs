@@ -189,19 +189,25 @@ public class GuiManager : MonoBehaviour
 		return new Choice { text = text, action = action };
 	}
 
-	// Sends its dialog's answer when clicked, after closing the dialog.
+	// Sends its dialog's answer when clicked, after closing the dialog: the button's
+	// message_button_element holds the caller (sender) and the message it answers with (command).
+	// The first answer also keeps the dialog's "don't ask again" boxes.
 	public class DialogButton : MonoBehaviour
 	{
 		public GameObject dialog;
-		public GameObject target;
-		public string method;
 		public Action action;
 
 		void OnClick()
 		{
 			Close(dialog);
-			if (target != null && !string.IsNullOrEmpty(method))
-				target.SendMessage(method);
+			message_button_element element = GetComponent<message_button_element>();
+			if (element.type == message_button_element.ElementType.Button1)
+			{
+				foreach (DontAskAgain box in dialog.GetComponentsInChildren<DontAskAgain>(true))
+					box.Save();
+			}
+			if (element.sender != null && !string.IsNullOrEmpty(element.command))
+				element.sender.SendMessage(element.command);
 			if (action != null)
 				action();
 		}
@@ -240,13 +246,17 @@ public class GuiManager : MonoBehaviour
 		}
 		Label(dialog, "Message", message);
 		log += " | " + message;
-		foreach (Choice c in buttons)
+		for (int i = 0; i < buttons.Length; i++)
 		{
+			Choice c = buttons[i];
 			UILabel label = Label(dialog, c.text, c.text);
+			message_button_element element = label.gameObject.AddComponent<message_button_element>();
+			element.type = i == 0 ? message_button_element.ElementType.Button1 : message_button_element.ElementType.Button2;
+			element.Text = c.text;
+			element.sender = c.target;
+			element.command = c.method ?? string.Empty;
 			DialogButton button = label.gameObject.AddComponent<DialogButton>();
 			button.dialog = dialog;
-			button.target = c.target;
-			button.method = c.method;
 			button.action = c.action;
 			log += " [" + c.text + "]";
 		}
@@ -404,9 +414,32 @@ public class GuiManager : MonoBehaviour
 
 	#region Multiplayer, chat and friends
 
+	// Asked until the player answers OK with "don't ask again" checked; then OK is the answer.
 	public static GameObject ShowMultiplayerNotSupported(GameObject target, string method)
 	{
-		return Open("MultiplayerNotSupported", null, "Multiplayer is not supported on this device. Play anyway?", Button("OK", target, method), Button("Cancel"));
+		bool dontAsk;
+		if (DontAskAgain.DontAskAgainList.TryGetValue("MultiplayerNotSupported", out dontAsk) && dontAsk)
+		{
+			target.SendMessage(method);
+			return null;
+		}
+		GameObject dialog = Open("MultiplayerNotSupported", null, "Multiplayer is not supported on this device. Play anyway?", Button("OK", target, method), Button("Cancel"));
+		DontAskBox(dialog, "MultiplayerNotSupported");
+		return dialog;
+	}
+
+	// A "don't ask again" box (unchecked) on the dialog, kept under key when the dialog is answered.
+	static void DontAskBox(GameObject dialog, string key)
+	{
+		GameObject go = new GameObject("DontAskAgain");
+		go.SetActive(false);
+		go.transform.parent = dialog.transform;
+		UICheckbox box = go.AddComponent<UICheckbox>();
+		box.isChecked = false;
+		box.eventReceiver = go;
+		box.functionName = "OnCheckBoxClicked";
+		go.AddComponent<DontAskAgain>().key = key;
+		go.SetActive(true);
 	}
 
 	public static GameObject ShowFriendsAreNotAvailableInOffline()
