@@ -5,7 +5,6 @@
 // under "_Inst_GarageScene/Cars" and the selector "_Inst_GarageScene/carView/camera" walks its nodes.
 // Cars: DefaultCar (unlocked by the menu start), Beast (the one the server's HideCars names),
 // Tiger (locked).
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Levels
@@ -27,7 +26,7 @@ public static partial class Levels
 	{
 		AudioClip c = new AudioClip();
 		c.name = name;
-		typeof(AudioClip).GetProperty("length").SetValue(c, length);
+		c.length = length;
 		return c;
 	}
 
@@ -59,12 +58,12 @@ public static partial class Levels
 			node.transform.localPosition = new Vector3(10f * i, 0f, 0f);
 			GameObject body = Child(node.transform, car + " Body");
 			body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-			body.AddComponent<Collider>();
+			body.AddComponent<BoxCollider>().size = new Vector3(2f, 1.4f, 4.4f);
 			Child(body.transform, "center").transform.localPosition = new Vector3(0f, 0.3f, 0f);
 			Child(body.transform, "Startupobjects");
 			GameObject plate = Child(body.transform, "NumberPlate");
 			plate.transform.localPosition = new Vector3(0f, 0.4f, -2f);
-			plate.AddComponent<Collider>();
+			plate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.15f, 0.05f);
 			plate.AddComponent<NumberPlateClass>();
 			GameObject shown = Child(plate.transform, "Plate");
 			Label(shown.transform, "label(code)", "");
@@ -243,7 +242,7 @@ public static partial class Levels
 
 		// The shutter, opened once the tutorial is done or skipped.
 		GameObject shutterGo = Child(scene.transform, "SilderShutter");
-		shutterGo.AddComponent<Collider>();
+		shutterGo.AddComponent<BoxCollider>().size = new Vector3(20f, 10f, 0.1f);
 		shutterGo.AddComponent<Animation>();
 		shutterGo.AddComponent<SilderShutter>();
 

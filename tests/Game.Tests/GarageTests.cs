@@ -49,6 +49,7 @@ public class GarageTests : GameTest
 		Click("NextRight");
 		Assert.Equal("Tiger", Selected());
 		Assert.True(GameObject.Find("LockedGui") != null);
+		Assert.False(GameObject.Find("FocusCamera").GetComponent<Camera>().enabled);
 		Click("NextRight");
 		Click("NextRight");
 		Assert.Equal("Tiger", Selected());
@@ -93,6 +94,7 @@ public class GarageTests : GameTest
 	public void PlateGoesOnTheSelectedCarAndPhotoModeRestoresTheCamera()
 	{
 		OpenGarage();
+		Assert.NotNull(GameObject.Find("HintWheels"));
 		Click("NextRight");
 		Click("NextRight");
 		Click("NumberPlate");
