@@ -63,8 +63,10 @@ public class GarageTests : GameTest
 		EngineLoop.RunFrames(300);
 		Assert.Equal("GarageLoop", SoundManager.Instance.audio.clip.name);
 
-		// The server shows Beast again: the next garage opens on it, with its car.
+		// The server shows Beast again: the next garage opens on it, with its car (the config,
+		// fetched again before the garage loads, leaves it in NewCars).
 		HideCars("");
+		PlayerPrefs.SetInt("GetConfigVariables", 0);
 		Restart();
 		Assert.True(EngineLoop.RunUntil(() => Selected() == "Beast", 500));
 		Assert.True(CarInformations.garageCar != null);
