@@ -74,10 +74,20 @@ public class RelayGUIInput : MonoBehaviour
 	{
 		if (!FindCar() || body == null || !carControl.grounded || jumping)
 			return;
-		body.velocity += CarObject.transform.up * jumpSpeed;
 		jumping = true;
 		jumpTime = Time.time;
-		GameData.JumpOn(CarObject.transform.position);
+		// The session's jump action gives the impulse, the jump effect and the log records, and
+		// replays show it.
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new JumpAction() { CarId = car.sessionId, JumpVector = Vector3.up * jumpSpeed * body.mass });
+	}
+
+	// The relay's car when a live session records it, else null.
+	NetworkRigidbody SessionCar()
+	{
+		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
+		return GameSession.Instance != null ? car : null;
 	}
 
 	// Puts the car back on its wheels where it stands, facing the way it faced.
@@ -102,7 +112,9 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
-		SwitchSessionNos(true);
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new NosOnAction() { CarId = car.sessionId });
 	}
 
 	// The NOS button was let go.
@@ -117,14 +129,9 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = false;
 		GameData.NosOff();
-		SwitchSessionNos(false);
-	}
-
-	void SwitchSessionNos(bool on)
-	{
-		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
-		if (car != null && GameSession.Instance != null)
-			GameSession.Instance.switchNos(car, on);
+		NetworkRigidbody car = SessionCar();
+		if (car != null)
+			GameSession.Instance.AddAction(new NosOffAction() { CarId = car.sessionId });
 	}
 
 	public void DriftOn()
@@ -257,9 +264,6 @@ public class RelayGUIInput : MonoBehaviour
 			}
 		}
 		else if (jumping && Time.time - jumpTime > 0.2f)
-		{
 			jumping = false;
-			GameData.JumpOff(t.position);
-		}
 	}
 }

@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
 		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		EngineLoop.Reset();
+		PhotonNetwork.Reset();
+		NetworkLobby.FindingBestRegion = false;
 		Time.timeScale = 1;
 		GooglePlayGames.PlayGamesPlatform.FailSignIn = false;
 		if (Social.localUser.authenticated) GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
@@ -37,6 +39,8 @@ public abstract class GameTest : IDisposable
 		GameData.DestroyAll();
 		((System.Collections.IDictionary)typeof(GameData).GetField("profiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		GameData.Enable = true;
+		// Achievements unlocked in one test would stay unlocked for the rest of the process.
+		((System.Collections.Generic.HashSet<string>)typeof(AchievementsHandler).GetField("unlocked", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Server.Stop();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
 	}
