@@ -12,9 +12,7 @@ public static partial class Levels
 	public static readonly string[] GarageCarNames = { "DefaultCar", "Beast", "Tiger" };
 	public static readonly string[] PlateAreas = { "Default", "Dubai", "AbuDhabi" };
 
-	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
-	static UILabel Label(Transform parent, string name, string text)
+	static UILabel GarageLabel(Transform parent, string name, string text)
 	{
 		UILabel l = Child(parent, name).AddComponent<UILabel>();
 		l.text = text;
@@ -66,8 +64,8 @@ public static partial class Levels
 			plate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.15f, 0.05f);
 			plate.AddComponent<NumberPlateClass>();
 			GameObject shown = Child(plate.transform, "Plate");
-			Label(shown.transform, "label(code)", "");
-			Label(shown.transform, "label(number)", "");
+			GarageLabel(shown.transform, "label(code)", "");
+			GarageLabel(shown.transform, "label(number)", "");
 			Child(body.transform, "DeliveryMan");
 			Child(body.transform, "DeliveryStand");
 			GameObject wheel = Child(body.transform, "Focus(Wheels)");
@@ -92,8 +90,8 @@ public static partial class Levels
 		for (int i = 0; i < PlateAreas.Length; i++)
 		{
 			GameObject p = Inactive(PlateAreas[i]);
-			Label(p.transform, "label(code)", "");
-			Label(p.transform, "label(number)", "");
+			GarageLabel(p.transform, "label(code)", "");
+			GarageLabel(p.transform, "label(number)", "");
 			plates[i] = Prefab("NumberPlates/" + PlateAreas[i], p);
 		}
 		return plates;
@@ -126,11 +124,7 @@ public static partial class Levels
 		GameObject[] plates = PlatePrefabs();
 		NumberPlateGuiPrefab();
 
-		// The menu start and the mode button it activates.
-		GameObject modes = Inactive("ModeButtons");
-		UIRadioButton single = Child(modes.transform, "Button(single)").AddComponent<UIRadioButton>();
-		single.Group = modes;
-		modes.SetActive(true);
+		// The menu start (it activates "Button(single)", which the pickers' part builds).
 		new GameObject("MainMenuInit").AddComponent<telvabex_mainMenu_init>();
 
 		GameObject scene = Inactive("_Inst_GarageScene");
@@ -170,8 +164,8 @@ public static partial class Levels
 		ToggleUnlockButton toggle = unlock.AddComponent<ToggleUnlockButton>();
 		toggle.lockedGui = Child(unlock.transform, "LockedGui");
 		toggle.unlockedGui = Child(unlock.transform, "UnlockedGui");
-		Label(toggle.lockedGui.transform, "LockedLabel", "Locked");
-		Label(toggle.unlockedGui.transform, "UnlockedLabel", "Unlocked");
+		GarageLabel(toggle.lockedGui.transform, "LockedLabel", "Locked");
+		GarageLabel(toggle.unlockedGui.transform, "UnlockedLabel", "Unlocked");
 
 		CameraRotate rotate = pivot.AddComponent<CameraRotate>();
 		rotate.target = selector.transform;

@@ -125,7 +125,7 @@ public class GuiManager : MonoBehaviour
 	}
 
 	// Closes the top gui. When nothing is left under it, the gui it names as its back is opened,
-	// or, with no back, the garage's own buttons come back.
+	// or, with no back and no gui still shown, the garage's own buttons come back.
 	public static void Pop()
 	{
 		if (guis.Count == 0)
@@ -136,7 +136,7 @@ public class GuiManager : MonoBehaviour
 		Close(gui);
 		if (guis.Count == 0 && !string.IsNullOrEmpty(back))
 			SetGui(back, string.Empty);
-		else if (guis.Count == 0 && CameraRotate.instance != null)
+		else if (!guis.Exists(g => g != null) && CameraRotate.instance != null)
 			CameraRotate.instance.EnableGUI();
 	}
 
