@@ -17,7 +17,7 @@ public static class Commands
 		public PeerAttribute(string word) { Word = word; }
 	}
 
-	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, alert BUTTON, peer ..., frames N, quit";
+	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, alert BUTTON, album FILE, peer ..., frames N, quit";
 
 	// Runs one line; false when it names nothing that is there.
 	public static bool Run(string line)
@@ -46,8 +46,10 @@ public static class Commands
 			case "type":
 				go = Target(arg, out rest);
 				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
-				if (input == null) return Missing(arg);
-				input.text = rest;
+				UIInputDynamic field = go != null ? go.GetComponent<UIInputDynamic>() : null;
+				if (input == null && field == null) return Missing(arg);
+				if (input != null) input.text = rest;
+				else field.text = rest;
 				break;
 			case "submit":
 				go = Target(arg, out rest);
@@ -68,6 +70,9 @@ public static class Commands
 				break;
 			case "alert":
 				if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) { Console.WriteLine("No alert button " + arg); return false; }
+				break;
+			case "album":
+				if (!Prime31.EtceteraAndroid.ChoosePicture(arg)) { Console.WriteLine("No album prompt or no picture " + arg); return false; }
 				break;
 			case "peer":
 				string[] p = arg.Split(new[] { ' ' }, 2);

@@ -125,6 +125,22 @@ public class BuyEventPage : MonoBehaviour
         go.GetComponentInChildren<UITextureDynamic>().File = "buycar";
     }
 
+    /// <summary>
+    /// The buy button: a paid tier is bought through the store (CreateEvent opens the set-up once
+    /// it is paid); Free goes straight to the set-up.
+    /// </summary>
+    void OnBuy()
+    {
+        if (string.IsNullOrEmpty(id))
+        {
+            CreateEvent.instance.SendMessage("OnBuyEventSucceed");
+        }
+        else
+        {
+            CreateEvent.instance.buyEvent(id);
+        }
+    }
+
     void Disable(GameObject go)
     {
         go.GetComponentInChildren<UITextureDynamic>().File = "buycar_d";

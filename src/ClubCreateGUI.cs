@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Form for creating a club: name, title, description, password, country and an optional image from
-/// the album.
+/// Form for creating a club: name, title, description, password (a club with one is private),
+/// country and an optional image from the album.
 /// </summary>
 public class ClubCreateGUI : MonoBehaviour
 {
@@ -34,6 +34,12 @@ public class ClubCreateGUI : MonoBehaviour
         int level = (int)GameData.Current.Level;
         createButton.gameObject.SetActive(level >= 10);
         createButtonInProgress.gameObject.SetActive(level < 10);
+        Prime31.EtceteraAndroidManager.albumChooserSucceededEvent += imageLoaded;
+    }
+
+    void OnDisable()
+    {
+        Prime31.EtceteraAndroidManager.albumChooserSucceededEvent -= imageLoaded;
     }
 
     void OnCreateClicked()
@@ -55,6 +61,7 @@ public class ClubCreateGUI : MonoBehaviour
             title = titleInput.text,
             description = descInput.text,
             password = passwordInput.text,
+            isPublic = passwordInput.text.Length == 0,
             image = imageToBeUploaded,
             country = selectedCountry,
         };
@@ -139,7 +146,7 @@ public class ClubCreateGUI : MonoBehaviour
 
     void SelectClubCountry()
     {
-        GameObject go = GuiManager.SetGui("CountrySelection", "(DriftClub)");
+        GameObject go = GuiManager.PushGui("CountrySelection", "(DriftClub)");
         var countrySelectionPopup = go.GetComponent<CountrySelection>();
         countrySelectionPopup.OnSelection = OnCountrySelection;
     }

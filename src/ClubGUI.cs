@@ -13,6 +13,12 @@ public class ClubGUI : MonoBehaviour
 		instance = this;
 	}
 
+	// The club as the server has it now (members who joined, ...) comes to the pages on opening.
+	void Start()
+	{
+		DriftClubManager.instance.ReadClubInfo();
+	}
+
 	void OnDestroy()
 	{
 		if (instance == this)

@@ -98,11 +98,10 @@ public class ClubItem : BetterListItem
 		}
 		else
 		{
-			// Public clubs, and the owner's own club on other bundles, join with the owned club's
-			// password, or an empty one if the player owns none.
+			// Public clubs, and the owner's own club on other bundles, join with the club's own
+			// password, which the list gives to the club's owner only.
 			var password = "";
-			if(DriftClubManager.instance != null && DriftClubManager.instance.ownedClub != null)
-				password = string.IsNullOrEmpty(DriftClubManager.instance.ownedClub.club_info.password)? string.Empty: DriftClubManager.instance.ownedClub.club_info.password;
+			password = string.IsNullOrEmpty(club.password)? string.Empty: club.password;
 			OnPasswordSubmit(password);			
 		}
 	}

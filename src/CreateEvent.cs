@@ -129,7 +129,17 @@ public class CreateEvent : MonoBehaviour
 	//------------------------------------------------
 	private	void	OnSubmit()
 	{
-		
+		// The title is required. The event gets the tier bought for it, Free when none was.
+		if (titleInput.text.Trim().Length == 0) {
+			GuiManager.ShowCreateEventError("Title is missing");
+			return;
+		}
+		DriftClubEvent clubEvent = new DriftClubEvent();
+		clubEvent.type = DriftClubManager.boughtEventPlatinum ? DriftClubEventType.Platinum : DriftClubManager.boughtEventGold ? DriftClubEventType.Gold :
+			DriftClubManager.boughtEventPremium ? DriftClubEventType.Premium : DriftClubEventType.Free;
+		clubEvent.title = titleInput.text.Trim();
+		clubEvent.description = string.Empty;
+		DriftClubManager.instance.CreateEvent(clubEvent, eventImage);
 	}
 	//------------------------------------------------
 	private	void	OnCreateEvent(string error)

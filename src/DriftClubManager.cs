@@ -29,6 +29,8 @@ public class DriftClubManager : MonoBehaviour
 	public static event Action OnClubInfoChanged;
 	// When eventResults has been read again.
 	public static event Action OnEventResults;
+	// When availableDriftClubs has been filled by a search.
+	public static event Action OnSearchClubs;
 
 	// Bought and not yet used purchases; kept in the encrypted prefs so they survive a restart.
 	public static bool boughtClub
@@ -72,6 +74,12 @@ public class DriftClubManager : MonoBehaviour
 			yield return new WaitForSeconds(1);
 		}
 		yield return StartCoroutine(GetClubInfo());
+	}
+
+	// Reads the player's club again; OnClubInfoChanged follows.
+	public void ReadClubInfo()
+	{
+		StartCoroutine(GetClubInfo());
 	}
 
 	IEnumerator GetClubInfo()
@@ -180,6 +188,40 @@ public class DriftClubManager : MonoBehaviour
 		if (string.IsNullOrEmpty(error))
 		{
 			yield return StartCoroutine(GetClubInfo());
+		}
+	}
+
+	// Fills availableDriftClubs with the clubs whose name holds text (all clubs for an empty text),
+	// in the server's order (best points first).
+	public void SearchClubs(string text)
+	{
+		StartCoroutine(_SearchClubs(text));
+	}
+
+	IEnumerator _SearchClubs(string text)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("name", text);
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "search_club.jsp", form);
+		yield return www;
+		SearchClubReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<SearchClubReply>(www.text) : new SearchClubReply();
+		string error = ErrorOf(www, reply.error);
+		if (!string.IsNullOrEmpty(error))
+		{
+			Debug.LogError("search_club : " + error);
+			yield break;
+		}
+		availableDriftClubs = new List<DriftClub>();
+		foreach (DriftClub2 found in reply.driftClubs ?? new List<DriftClub2>())
+		{
+			found.club.ownerName = found.ownerName;
+			found.club.memberCount = found.count;
+			availableDriftClubs.Add(found.club);
+		}
+		Debug.Log("search_club : " + availableDriftClubs.Count + " clubs");
+		if (OnSearchClubs != null)
+		{
+			OnSearchClubs();
 		}
 	}
 
@@ -316,6 +358,56 @@ public class DriftClubManager : MonoBehaviour
 			yield break;
 		}
 		GuiManager.ShowCustomLabelMesasge(reply.message);
+	}
+
+	// Starts the owned club's event (type is the bought tier, Free when none), stores it on the
+	// club and uses up the tier bought for it. OnCreateEvent gets the error (empty: done).
+	public void CreateEvent(DriftClubEvent clubEvent, Texture2D image)
+	{
+		StartCoroutine(_CreateEvent(clubEvent, image));
+	}
+
+	IEnumerator _CreateEvent(DriftClubEvent clubEvent, Texture2D image)
+	{
+		WWWForm form = ClubForm();
+		form.AddField("type", (int)clubEvent.type);
+		form.AddField("title", clubEvent.title);
+		form.AddField("description", clubEvent.description ?? string.Empty);
+		if (image != null)
+		{
+			form.AddBinaryData("image", image.EncodeToPNG(), "event.png", "image/png");
+		}
+		WWW www = RequestManager.Get(ConfigFile.SERVER_URL + "create_club_event.jsp", form);
+		yield return www;
+		EventCreateReply reply = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject<EventCreateReply>(www.text) : new EventCreateReply();
+		string error = ErrorOf(www, reply.error);
+		if (string.IsNullOrEmpty(error))
+		{
+			ownedClub.club_event = reply.club_event;
+			if (joinedClub != null && joinedClub.club_info.ID == ownedClub.club_info.ID)
+			{
+				joinedClub.club_event = reply.club_event.Copy();
+			}
+			switch (reply.club_event.type)
+			{
+				case DriftClubEventType.Premium: boughtEventPremium = false; break;
+				case DriftClubEventType.Gold: boughtEventGold = false; break;
+				case DriftClubEventType.Platinum: boughtEventPlatinum = false; break;
+			}
+			Debug.Log("create_club_event : " + reply.club_event.title);
+		}
+		else
+		{
+			Debug.LogError("create_club_event : " + error);
+		}
+		if (OnCreateEvent != null)
+		{
+			OnCreateEvent(error);
+		}
+		if (string.IsNullOrEmpty(error))
+		{
+			yield return StartCoroutine(GetClubInfo());
+		}
 	}
 
 	// Reads the scores of the joined club's last event into eventResults.

@@ -55,9 +55,11 @@ public class GuiManager : MonoBehaviour
 		Add(gui, back);
 	}
 
-	public static void PushGui(string prefab, string back)
+	public static GameObject PushGui(string prefab, string back)
 	{
-		PushGui(Load(prefab), back);
+		GameObject gui = Load(prefab);
+		PushGui(gui, back);
+		return gui;
 	}
 
 	// A button's message (UIButtonMessageParam with the gui's name as param, this object as target):

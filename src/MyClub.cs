@@ -158,6 +158,7 @@ public class MyClub : MonoBehaviour
 
     void OnReportImageOk()
     {
+        ReportClub(DriftClubManager.instance.joinedClub.club_info.imageUrl ?? string.Empty, string.Empty);
     }
 
     void OnReportName()
@@ -167,6 +168,15 @@ public class MyClub : MonoBehaviour
 
     void OnReportNameOk()
     {
+        ReportClub(string.Empty, DriftClubManager.instance.joinedClub.club_info.name);
+    }
+
+    // Reports the joined club's owner with the club's image or name, and the event if any.
+    void ReportClub(string imageUrl, string name)
+    {
+        DriftClubInfo club = DriftClubManager.instance.joinedClub;
+        string eventId = club.club_event != null ? club.club_event.ID.ToString() : string.Empty;
+        DriftClubManager.instance.Report(ConfigFile.UserId, ReportType.REPORT_OTHERS, club.club_info.ownerId, club.club_info.ID.ToString(), eventId, imageUrl, name);
     }
 
     void Update()

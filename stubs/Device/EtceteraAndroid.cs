@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Etcetera Android plugin (native alerts and photo album; device service, not rebuilt here): an alert is logged and kept as the current alert until the host or a test answers it with ClickAlertButton; an album prompt is only logged (no picture is ever chosen).
+// Stand-in for Prime31's Etcetera Android plugin (native alerts and photo album; device service, not rebuilt here): an alert is logged and kept as the current alert until the host or a test answers it with ClickAlertButton; an album prompt waits until the host or a test picks a picture file with ChoosePicture, which is copied under the prompt's name into persistentDataPath and handed to albumChooserSucceededEvent.
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,6 +10,12 @@ namespace Prime31
 		public static event Action<string> alertButtonClickedEvent;
 		public static event Action alertCancelledEvent;
 		public static event Action<string> albumChooserSucceededEvent;
+
+		internal static void AlbumChooserSucceeded(string path)
+		{
+			if (albumChooserSucceededEvent != null)
+				albumChooserSucceededEvent(path);
+		}
 
 		internal static void AlertButtonClicked(string button)
 		{
@@ -45,9 +51,26 @@ namespace Prime31
 			return true;
 		}
 
+		// The file name of the album prompt waiting for a pick, or null.
+		public static string AlbumPrompt { get; private set; }
+
 		public static void promptForPictureFromAlbum(string name)
 		{
+			AlbumPrompt = name;
 			Debug.Log("Album: choose a picture (saved as " + name + ")");
+		}
+
+		// The player picks the picture at file for the waiting album prompt; false when none waits or there is no such file.
+		public static bool ChoosePicture(string file)
+		{
+			if (AlbumPrompt == null || !File.Exists(file))
+				return false;
+			string path = Path.Combine(Application.persistentDataPath, AlbumPrompt);
+			AlbumPrompt = null;
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.Copy(file, path, true);
+			EtceteraAndroidManager.AlbumChooserSucceeded(path);
+			return true;
 		}
 
 		public static Vector2 getImageSizeAtPath(string filePath)

@@ -59,7 +59,8 @@ namespace GameServer
 			return new Dictionary<string, object> {
 				{ "ID", e.ID }, { "clubID", c.ID }, { "type", e.Type }, { "title", e.Title ?? string.Empty },
 				{ "description", e.Description ?? string.Empty }, { "creationTime", Text(e.Start) },
-				{ "start", Text(e.Start) }, { "end", Text(e.End) } };
+				{ "start", Text(e.Start) }, { "end", Text(e.End) },
+				{ "imageUrl", e.Image == null ? string.Empty : Url + "club_event_image.jsp?eventID=" + e.ID } };
 		}
 
 		// The password goes only to the club's owner.
@@ -184,6 +185,41 @@ namespace GameServer
 			return new Reply { ContentType = "image/png", Body = c.Image };
 		}
 
+		// The bundle's clubs whose name holds the searched text (all for none), most points first.
+		Reply SearchClub(Request r)
+		{
+			string id = Users.PlainId(r["userID"]);
+			string bundle = r["bundle"];
+			string text = (r["name"] ?? string.Empty).Trim();
+			var found = new List<object>();
+			lock (Users.Clubs)
+			{
+				List<Club> clubs = Users.Clubs.FindAll(c => c.Bundle == bundle && c.Name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+				clubs.Sort((a, b) => ClubPoints(b).CompareTo(ClubPoints(a)));
+				foreach (Club c in clubs)
+				{
+					var info = (Dictionary<string, object>)ClubJson(c, id)["club_info"];
+					found.Add(new Dictionary<string, object> { { "club", info }, { "ownerName", info["ownerName"] }, { "count", c.Members.Count } });
+				}
+			}
+			return Reply.Of(new Dictionary<string, object> {
+				{ "driftClubs", found }, { "refreshInterval", "60" }, { "lastUpdateTime", Text(UnixSeconds(DateTime.UtcNow)) } });
+		}
+
+		Reply GetClubEventImage(Request r)
+		{
+			int eventId;
+			int.TryParse(r["eventID"], out eventId);
+			ClubEvent e;
+			lock (Users.Clubs)
+			{
+				Club c = Users.Clubs.Find(x => x.Event != null && x.Event.ID == eventId);
+				e = c == null ? null : c.Event;
+			}
+			if (e == null || e.Image == null) return new Reply { Status = 404, ContentType = "text/plain", Body = System.Text.Encoding.UTF8.GetBytes("no image") };
+			return new Reply { ContentType = "image/png", Body = e.Image };
+		}
+
 		Reply JoinClub(Request r)
 		{
 			string id = Users.PlainId(r["userID"]);
@@ -294,6 +330,8 @@ namespace GameServer
 				club.Event = new ClubEvent {
 					ID = next, Type = type, Title = r["title"] ?? string.Empty, Description = r["description"] ?? string.Empty,
 					Start = UnixSeconds(now), End = UnixSeconds(now.AddDays(ClubEventDays)) };
+				byte[] image;
+				if (r.Files.TryGetValue("image", out image) && image.Length > 0) club.Event.Image = image;
 				foreach (ClubMember m in club.Members) club.Event.StartScores[m.ProfileID] = TotalScore(m.ProfileID, bundle);
 				json = EventJson(club);
 			}

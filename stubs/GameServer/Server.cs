@@ -203,6 +203,8 @@ namespace GameServer
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
 				case "create_club.jsp": return CreateClub(r);
 				case "club_image.jsp": return GetClubImage(r);
+				case "search_club.jsp": return SearchClub(r);
+				case "club_event_image.jsp": return GetClubEventImage(r);
 				case "join_club.jsp": return JoinClub(r);
 				case "leave_club.jsp": return LeaveClub(r);
 				case "kick_club.jsp": return KickClub(r);

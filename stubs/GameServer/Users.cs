@@ -90,6 +90,7 @@ namespace GameServer
 		public long Start, End;
 		// Each member's total experience when the event started (or when joining later).
 		public Dictionary<string, long> StartScores = new Dictionary<string, long>();
+		public byte[] Image;
 	}
 
 	public class ClubReport
