@@ -152,6 +152,7 @@ public class DownloadManager : MonoBehaviour
 
 		DownloadTask d = new DownloadTask();
 		d.url = url;
+		d.id = userData as string;
 		d.userData = userData;
 		d.onDone = onDone;
 		DownloadManager.toDownload.Add(d);

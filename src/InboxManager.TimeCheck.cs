@@ -12,6 +12,10 @@ public partial class InboxManager
 			Debug.LogError("Speed hack : " + reply.message);
 			SpeedHackChecker.speedHackDetected = true;
 		}
+		else
+		{
+			Debug.Log("Speed hack check : passed, server time " + reply.serverTime);
+		}
 		if (SpeedHackChecker.Instance != null)
 		{
 			SpeedHackChecker.Instance.waitServerReply = false;

@@ -66,7 +66,7 @@ public class ReplayGUI : MonoBehaviour
         }
         else
         {
-            DownloadTask task = DownloadManager.GetByUserId(session.lastGoaler.profileId);
+            DownloadTask task = DownloadManager.GetByUserId(utiles.GetFirstPartId(session.lastGoaler.profileId));
             if (task != null)
             {
                 playerImage.material.mainTexture = task.texture;

@@ -74,6 +74,7 @@ public class SpeedHackChecker : MonoBehaviour {
 				// Both a tick count and a wall-clock time are sent, so the server has two client
 				// clocks to compare.
 				InboxManager.instance.PostToSocket("IMGetServerTime:" + JsonMapper.ToJson(imGetServerTime), false);
+				Debug.Log("Speed hack check : client time sent");
 				this.waitServerReply = true;
 			}
 			this.elapsed = 0f;

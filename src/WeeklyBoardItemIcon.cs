@@ -34,7 +34,7 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 	private void Start()
 	{
 		// Start builds the default avatar and flag only when no earlier call has set them, so it
-		// never overwrites what Setup or SetupMe assigned.
+		// never overwrites what Setup or SetupMe assigned (they give the flag its own material first).
 		if (this.uiTex == null)
 		{
 			this.fillAvatar();
@@ -79,7 +79,7 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 			text = GetTimeEvent.last_overall_rank.ToString();
 		}
 		uilabel.text = text.ToString();
-		this.flag = utiles.findChildByName<UITexture>(base.gameObject, "flag", false);
+		this.fillFlag();
 		// An empty stored country falls back to the default flag.
 		string @string = EncryptedPlayerPrefs.GetString("Country", ConfigFile.defaultFlag);
 		if (!string.IsNullOrEmpty(@string))
@@ -106,7 +106,7 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 		uilabel.text = weekly_rank.name;
 		uilabel = utiles.findChildByName<UILabel>(base.gameObject, "idLabel", false);
 		uilabel.text = weekly_rank.rank.ToString();
-		this.flag = utiles.findChildByName<UITexture>(base.gameObject, "flag", false);
+		this.fillFlag();
 		if (!string.IsNullOrEmpty(weekly_rank.country))
 		{
 			this.flag.material.mainTexture = Resources.Load<Texture2D>("theme1/HD/flags/flag_" + weekly_rank.country);

@@ -84,9 +84,12 @@ namespace GameServer
 			return Start(port, null);
 		}
 
+		// The server last started (the host's peer commands reach it).
+		public static Server Current;
+
 		public static Server Start(int port, string stateFile)
 		{
-			return new Server(port, stateFile);
+			return Current = new Server(port, stateFile);
 		}
 
 		static int FreePort()

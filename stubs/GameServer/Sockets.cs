@@ -283,10 +283,14 @@ namespace GameServer
 			return list;
 		}
 
+		// How far the time check's clock is behind real time (ms); set back between two checks, the
+		// client's clock looks that much ahead of the server's.
+		public long TimeCheckLagMs;
+
 		// The client's tick count must not run faster than the server's clock between two checks.
 		void TimeCheck(Session s, Dictionary<string, object> d)
 		{
-			DateTime now = DateTime.UtcNow;
+			DateTime now = DateTime.UtcNow.AddMilliseconds(-TimeCheckLagMs);
 			int tick = Convert.ToInt32(d != null && d.ContainsKey("clientTick") ? d["clientTick"] : 0, CultureInfo.InvariantCulture);
 			bool hacker = false;
 			string message = string.Empty;
