@@ -46,8 +46,10 @@ public static class Commands
 			case "type":
 				go = Target(arg, out rest);
 				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
-				if (input == null) return Missing(arg);
-				input.text = rest;
+				UIInputDynamic field = go != null ? go.GetComponent<UIInputDynamic>() : null;
+				if (input == null && field == null) return Missing(arg);
+				if (input != null) input.text = rest;
+				else field.text = rest;
 				break;
 			case "submit":
 				go = Target(arg, out rest);
@@ -63,8 +65,9 @@ public static class Commands
 			case "label":
 				go = Target(arg, out rest);
 				UILabel label = go != null ? go.GetComponentInChildren<UILabel>() : null;
-				if (label == null) return Missing(arg);
-				Console.WriteLine("Label " + arg + ": " + label.text);
+				UIInput typed = go != null ? go.GetComponent<UIInput>() : null;
+				if (label == null && typed == null) return Missing(arg);
+				Console.WriteLine("Label " + arg + ": " + (label != null ? label.text : typed.text));
 				break;
 			case "alert":
 				if (!Prime31.EtceteraAndroid.ClickAlertButton(arg)) { Console.WriteLine("No alert button " + arg); return false; }

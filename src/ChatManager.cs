@@ -125,6 +125,11 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 		{
 			return;
 		}
+		// The channel's lines are kept from now on; its history fills them once it is joined.
+		if (!chatMsgs.ContainsKey(channel))
+		{
+			chatMsgs[channel] = new List<ChatMessage>();
+		}
 		if (chatClient != null && chatClient.CanChat)
 		{
 			chatClient.Subscribe(new string[] { channel }, historyLength);
@@ -136,20 +141,22 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	}
 
 	/// <summary>
-	/// Publishes a line to a joined channel. Lines closer together than NetworkChecker.ChatInterval
-	/// seconds are dropped.
+	/// Publishes a line to a joined channel; true when it went out. Lines closer together than
+	/// NetworkChecker.ChatInterval seconds are dropped.
 	/// </summary>
-	public void DoSend(string channel, string text)
+	public bool DoSend(string channel, string text)
 	{
 		if (Time.realtimeSinceStartup - lastSendTime < NetworkChecker.ChatInterval)
 		{
 			Debug.Log("Chat : wait " + NetworkChecker.ChatInterval + " seconds between messages");
-			return;
+			return false;
 		}
-		if (Publish(channel, text))
+		if (!Publish(channel, text))
 		{
-			lastSendTime = Time.realtimeSinceStartup;
+			return false;
 		}
+		lastSendTime = Time.realtimeSinceStartup;
+		return true;
 	}
 
 	bool Publish(string channel, string text)

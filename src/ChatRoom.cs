@@ -168,6 +168,7 @@ public class ChatRoom : MonoBehaviour
 		else if (roomType == RoomType.Local)
 		{
 			selectedChannelName = ChatManager.MyCountry;
+			ChatManager.Instance.JoinChannel(selectedChannelName);
 			if (currentChatLabel)
 				currentChatLabel.TextKey = "Country Chat Room";
 			if (!global)
@@ -180,9 +181,8 @@ public class ChatRoom : MonoBehaviour
 		}
 		else if (roomType == RoomType.Club)
 		{
-			// Waits with no time limit; the club channel is never joined while there is no joined
-			// club.
-			while (DriftClubManager.instance == null || DriftClubManager.instance.joinedClub == null)
+			// Waits for the club manager; without a joined club the player is told so.
+			while (DriftClubManager.instance == null)
 				yield return null;
 
 			if (DriftClubManager.instance != null && DriftClubManager.instance.joinedClub != null && DriftClubManager.instance.joinedClub.club_info.active)
@@ -244,8 +244,8 @@ public class ChatRoom : MonoBehaviour
 			if (text.Length > userInput.maxChars)
 				text = text.Substring(0, userInput.maxChars);
 
-			ChatManager.Instance.DoSend(selectedChannelName, text);
-			userInput.text = string.Empty;
+			if (ChatManager.Instance.DoSend(selectedChannelName, text))
+				userInput.text = string.Empty;
 			text = string.Empty;
 		}
 	}
@@ -355,8 +355,8 @@ public class ChatRoom : MonoBehaviour
 		string text = userInput.text.Trim();
 		if (!string.IsNullOrEmpty(text))
 		{
-			ChatManager.Instance.DoSend(selectedChannelName, text);
-			userInput.text = string.Empty;
+			if (ChatManager.Instance.DoSend(selectedChannelName, text))
+				userInput.text = string.Empty;
 			text = string.Empty;
 		}
 	}
@@ -546,7 +546,6 @@ public class ChatRoom : MonoBehaviour
 		{
 			if (PhotonNetwork.room != null)
 			{
-				ChatManager.Instance.DoSend(PhotonNetwork.room.name, "[00FF00]has joined the room!");
 				photonRoomName = PhotonNetwork.room.name;
 			}
 		}

@@ -103,7 +103,7 @@ public partial class InboxManager : MonoBehaviour
 		}
 
 		// Only a signed-in player with a verified id and a token can log in to the inbox.
-		if (socket == null && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
+		if (socket == null && Social.localUser.authenticated && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
 		{
 			Connect();
 		}

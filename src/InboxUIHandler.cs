@@ -177,7 +177,7 @@ public class InboxUIHandler : MonoBehaviour
         // Remembered so reopening the inbox returns to this tab.
         lastTabSelected = tab;
 
-        if (tab == globalChatRoom)
+        if (tab == globalChatButton)
         {
 			if(ChatView.instance != null)
 			{

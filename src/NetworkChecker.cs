@@ -1191,12 +1191,13 @@ public class NetworkChecker : MonoBehaviour
 
     /// <summary>
     /// Leaves ConfigFile.UserId and the selected profile as they are. Only the login flag, the
-    /// avatar image and the callback are affected.
+    /// avatar image and the callback are affected, and the inbox is logged out.
     /// </summary>
     public void DoSignOut()
     {
         GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
         Debug.Log("Signout status : " + Social.localUser.authenticated);
+        InboxManager.instance.OnLogout();
 
         PlayerPrefs.SetInt("lastTimeLoggedIn", 0);
 

@@ -196,6 +196,7 @@ namespace GameServer
 				case "get_game_list.jsp": return GetGameList(r);
 				case "PostSupport": return PostSupport(r);
 				case "UnreadSupport": return UnreadSupport(r);
+				case "AnswerSupport": return AnswerSupport(r);
 				case "get_player_config.jsp": return GetPlayerConfig(r);
 				case "get_token.jsp": return GetToken(r);
 				case "verify_token.jsp": return VerifyToken(r);

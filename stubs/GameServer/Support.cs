@@ -1,4 +1,4 @@
-// Stand-in for the game's web server (not available here): the support chat — the player's lines (PostSupport), the support team's answers and the unread count (UnreadSupport).
+// Stand-in for the game's web server (not available here): the support chat — the player's lines (PostSupport), the support team's answers (AnswerSupport, as its admin page posts them) and the unread count (UnreadSupport).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,6 +31,17 @@ namespace GameServer
 			}
 			Users.Save();
 			return Reply.Of(new Dictionary<string, object> { { "Messages", lines }, { "NextUpdate", SupportPollSeconds }, { "Reset", reset } });
+		}
+
+		// The support team's answer to a player, as the admin page posts it (userID, AdminName, message).
+		Reply AnswerSupport(Request r)
+		{
+			string id = r["userID"];
+			if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(r["message"])) return Reply.Of(Error("Error", "no userID or message"));
+			User u = Users.Get(id, r["bundle"]);
+			lock (u) u.Support.Add(new SupportLine { Text = r["message"], Time = UnixMs(DateTime.UtcNow), IsAdmin = true, AdminName = r["AdminName"] ?? "Support" });
+			Users.Save();
+			return Reply.Of(new Dictionary<string, object> { { "Message", "answer saved" } });
 		}
 
 		Reply UnreadSupport(Request r)

@@ -1,0 +1,126 @@
+using UnityEngine;
+using Xunit;
+
+// J18 chat rooms, J19 inbox and friends, J21 support chat: the garage's inbox and support screens.
+public class SocialTests : GameTest
+{
+	public SocialTests() { InboxUIHandler.isVisible = false; }
+
+	// The garage, with the inbox logged in.
+	NetworkChecker Garage()
+	{
+		NetworkChecker checker = Boot();
+		Assert.True(EngineLoop.RunUntil(SignedIn, 3000));
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.authenticated, 500), "inbox login");
+		return checker;
+	}
+
+	void ShowInbox()
+	{
+		GameObject.Find("InboxUI").SendMessage("Show");
+		EngineLoop.RunFrames(30);
+	}
+
+	static string Label(string name)
+	{
+		return GameObject.Find(name).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void ChatLineSentAndSecondWithinFiveSecondsStaysInInput()
+	{
+		Garage();
+		ShowInbox();
+		Click("GlobalTab");
+		EngineLoop.RunFrames(20);
+		UIInput input = GameObject.Find("ChatInput").GetComponent<UIInput>();
+		input.text = "hello";
+		Click("SendButton");
+		EngineLoop.RunFrames(5);
+		Assert.Equal("Player: hello", Label("ChatRow1"));
+		Assert.Equal("", input.text);
+
+		input.text = "again";
+		Click("SendButton");
+		EngineLoop.RunFrames(5);
+		Assert.Equal("again", input.text);
+		Assert.Equal("", Label("ChatRow2"));
+	}
+
+	[Fact]
+	public void MessageFromSecondUserShownAndReplyReachesThem()
+	{
+		Garage();
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
+		ShowInbox();
+		Assert.Equal("Rival [00FF00](online) [FFF000](1)", Label("FriendRow1"));
+		Click("FriendRow1");
+		Assert.Equal("Rival : hi there", Label("InboxRow1"));
+
+		UIInput input = GameObject.Find("InboxInput").GetComponent<UIInput>();
+		input.text = "  ";
+		Click("InboxSend");
+		input.text = "hello back";
+		Click("InboxSend");
+		GameServer.User rival = Server.Users.Find("g0000000002", GameConfig.bundleIdentifier);
+		Assert.True(EngineLoop.RunUntil(() => rival.Inbox.Count == 2, 500));
+		Assert.Equal("hello back", rival.Inbox[1].Text);
+		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == "Player : hello back", 500));
+	}
+
+	[Fact]
+	public void FriendRequestAcceptedThenBlockAsksAndClosesChat()
+	{
+		Garage();
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
+		ShowInbox();
+		Click("FriendRow1");
+		Click("AddFriend");
+		Assert.NotNull(GameObject.Find("AddFriendMessage"));
+		Click("OK");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("PendingRequest") != null, 500));
+		Levels.PeerLine("IMAddFriend", "{\"friendID\":\"g0000000001\"}");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("DeleteFriend") != null, 500));
+
+		Click("BlockFriend");
+		Click("Cancel");
+		Assert.NotNull(GameObject.Find("InboxChatRoom"));
+		Click("BlockFriend");
+		Click("OK");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("InboxChatRoom") == null, 500));
+		EngineLoop.RunFrames(3);
+		Assert.Equal("", Label("FriendRow1"));
+	}
+
+	[Fact]
+	public void AfterSignOutTheInboxAsksToSignIn()
+	{
+		NetworkChecker checker = Garage();
+		checker.SignOut();
+		Click("OK");
+		EngineLoop.RunFrames(300);
+		Assert.False(InboxManager.instance.authenticated);
+		ShowInbox();
+		Assert.NotNull(GameObject.Find("YouMustSignIn"));
+		Assert.Null(GameObject.Find("InboxCamera"));
+	}
+
+	[Fact]
+	public void SupportAnswerRaisesBadgeUntilTheViewOpens()
+	{
+		Garage();
+		Levels.PeerSupport("Your car is back.");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SupportBadgeCount") != null, 500));
+		Assert.Equal("1", Label("SupportBadgeCount"));
+
+		Click("SupportButton");
+		Assert.True(EngineLoop.RunUntil(() => Label("SupportIcon2/messageLabel") == "Your car is back.", 500));
+		Assert.Null(GameObject.Find("SupportBadge"));
+		GameObject.Find("SupportInput").GetComponent<UIInputDynamic>().text = "thanks";
+		GameObject.Find("SupportChat").SendMessage("DoSend");
+		GameServer.User me = Server.Users.Find("g0000000001", GameConfig.bundleIdentifier);
+		Assert.True(EngineLoop.RunUntil(() => me.Support.Count == 2 && me.SupportSeen == 2, 500));
+	}
+}
