@@ -218,6 +218,38 @@ public static partial class Levels
 		catch (Exception) { }
 	}
 
+	// The second player in the chat rooms: a chat client of its own, in the Global channel.
+	static ExitGames.Client.Photon.Chat.ChatClient peerChat;
+
+	class PeerChatListener : ExitGames.Client.Photon.Chat.IChatClientListener
+	{
+		public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { Console.WriteLine("peer " + PeerName + " chat: " + message); }
+		public void OnDisconnected() { }
+		public void OnConnected() { }
+		public void OnChatStateChange(ExitGames.Client.Photon.Chat.ChatState state) { }
+		public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+		public void OnPrivateMessage(string sender, object message, string channelName) { }
+		public void OnSubscribed(string[] channels, bool[] results) { Console.WriteLine("peer " + PeerName + " chat: joined " + string.Join(",", channels)); }
+		public void OnUnsubscribed(string[] channels) { }
+		public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
+	}
+
+	[Commands.Peer("chat")]
+	public static void PeerChat(string text)
+	{
+		if (peerChat == null || !peerChat.CanChat)
+		{
+			peerChat = new ExitGames.Client.Photon.Chat.ChatClient(new PeerChatListener());
+			peerChat.Connect(ConfigFile.PhotonAppId, GameConfig.bundleVersion, new ExitGames.Client.Photon.Chat.AuthenticationValues(PeerId));
+			// Each Service call takes the connection one step further (name server, then front end).
+			for (int i = 0; i < 4; i++) peerChat.Service();
+			peerChat.Subscribe(new[] { "Global" }, 0);
+			peerChat.Service();
+		}
+		peerChat.PublishMessage("Global", ChatMessage.Payload(PeerName, text));
+		peerChat.Service();
+	}
+
 	// The support team answers the player (the stand-in server's AnswerSupport, as its admin page would).
 	[Commands.Peer("support")]
 	public static void PeerSupport(string text)

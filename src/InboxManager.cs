@@ -509,6 +509,27 @@ public partial class InboxManager : MonoBehaviour
 		Post("IMBlock", Friend(id));
 	}
 
+	/// <summary>
+	/// Photon callbacks: the contacts are told the room this player is in, so their "play with me"
+	/// can join it, and an empty room once the player left it.
+	/// </summary>
+	void OnJoinedRoom()
+	{
+		ReportRoom(PhotonNetwork.room.name);
+	}
+
+	void OnLeftRoom()
+	{
+		ReportRoom(string.Empty);
+	}
+
+	void ReportRoom(string roomID)
+	{
+		var d = new Dictionary<string, object>();
+		d["roomID"] = roomID;
+		Post("IMRoomStatus", d);
+	}
+
 	public void SetInboxNotification(bool show)
 	{
 		if (notificationIcon != null)

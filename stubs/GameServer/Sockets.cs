@@ -1,4 +1,4 @@
-// Stand-in for the game's web server (not available here): the instant-message socket (a WebSocket on any path ending in "im") carrying "Type:json" lines for inbox, friends, news and the time check.
+// Stand-in for the game's web server (not available here): the instant-message socket (a WebSocket on any path ending in "im") carrying "Type:json" lines for inbox, friends (with the room each is in), news and the time check.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,6 +22,8 @@ namespace GameServer
 		}
 
 		readonly List<Session> sessions = new List<Session>();
+		// The multiplayer room each online player reported being in (IMRoomStatus), by id.
+		readonly Dictionary<string, string> rooms = new Dictionary<string, string>();
 		long nextLineId = 1;
 
 		void AcceptSocket(HttpListenerContext ctx)
@@ -55,7 +57,11 @@ namespace GameServer
 			catch (Exception) { }
 			lock (sessions) sessions.Remove(s);
 			try { ws.Abort(); } catch (Exception) { }
-			if (s.User != null) PushOnline(s.User);
+			if (s.User != null)
+			{
+				if (!IsOnline(s.User)) lock (rooms) rooms.Remove(s.User.Id);
+				PushOnline(s.User);
+			}
 		}
 
 		void CloseSockets()
@@ -175,6 +181,15 @@ namespace GameServer
 					if (Relation(me, other.Id).Status != 0) { Relation(me, other.Id).Status = 0; Relation(other, me.Id).Status = 0; PushContact(other, me); }
 					PushContact(me, other);
 					break;
+				case "IMRoomStatus":
+					lock (rooms) rooms[me.Id] = Str(d, "roomID") ?? string.Empty;
+					foreach (User o in Users.All(me.Bundle))
+					{
+						bool knows;
+						lock (o) knows = o.Contacts.ContainsKey(me.Id);
+						if (knows && o != me) SendTo(o, "IMFriendRoomStatus", new Dictionary<string, object> { { "friendID", me.Id }, { "roomID", RoomOf(me.Id) } });
+					}
+					break;
 				case "IMNewsRead":
 					string newsId = Str(d, "id");
 					lock (me) if (newsId != null && !me.NewsRead.Contains(newsId)) me.NewsRead.Add(newsId);
@@ -230,9 +245,15 @@ namespace GameServer
 			lock (owner) foreach (InboxLine l in owner.Inbox) if ((l.From == otherId || l.To == otherId) && l.Time > last) last = l.Time;
 			return new Dictionary<string, object> {
 				{ "friendID", otherId }, { "name", other != null && other.Name != null ? other.Name : otherId },
-				{ "roomID", string.Empty },
+				{ "roomID", RoomOf(otherId) },
 				{ "isOnline", IsOnline(other) }, { "isBlocked", c.Blocked }, { "isMute", c.Mute },
 				{ "status", c.Status }, { "lastNewMsgTime", last } };
+		}
+
+		string RoomOf(string id)
+		{
+			string room;
+			lock (rooms) return rooms.TryGetValue(id, out room) ? room : string.Empty;
 		}
 
 		List<object> FriendsOf(User u, string only)
