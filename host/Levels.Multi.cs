@@ -6,9 +6,6 @@ using UnityEngine;
 
 public static partial class Levels
 {
-	// Tracks of the multiplayer track page; each is a level the game loads.
-	public static readonly string[] MultiplayerTracks = { "SoccerArena" };
-
 	[Builds(Boot, Order = 10)]
 	static void MultiplayerLobby()
 	{
@@ -25,12 +22,6 @@ public static partial class Levels
 	static void MultiplayerButtons()
 	{
 		if (UnityEngine.Object.FindObjectOfType<CameraRotate>() == null) new GameObject("CameraRotate").AddComponent<CameraRotate>();
-		if (UnityEngine.Object.FindObjectOfType<TrackListData>() == null)
-		{
-			GameObject tracks = Inactive("TrackListData");
-			tracks.AddComponent<TrackListData>().tracks = Array.ConvertAll(MultiplayerTracks, t => new TrackData { name = t, maxPlayers = 6, icon = "tracks/" + t });
-			tracks.SetActive(true);
-		}
 		if (UnityEngine.Object.FindObjectOfType<ModeListData>() == null)
 		{
 			GameObject modes = Inactive("ModeListData");
@@ -45,6 +36,14 @@ public static partial class Levels
 		HostsPage();
 		TrackPage();
 		PlayersPage();
+	}
+
+	// A room's match on a game level: the multiplayer set-up object beside the level's session.
+	[Builds(SoccerDrift, SoccerDriftNight, Order = 10)]
+	static void MultiplayerMatch()
+	{
+		if (!PhotonNetwork.inRoom) return;
+		new GameObject("InitializeMultiplayerMode").AddComponent<InitializeMultiplayerMode>();
 	}
 
 	static void MultiplayerMenu()
@@ -83,10 +82,10 @@ public static partial class Levels
 		GameObject grid = Child(page.transform, "TrackGrid");
 		grid.AddComponent<UIGridSelected>();
 		UIDraggableCamera drag = grid.AddComponent<UIDraggableCamera>();
-		foreach (string track in MultiplayerTracks)
+		foreach (TrackData track in TrackListData.Get().tracks)
 		{
-			GameObject button = Child(grid.transform, "Track_" + track);
-			button.AddComponent<PhotonTrackButton>().trackName = track;
+			GameObject button = Child(grid.transform, "Track_" + track.name);
+			button.AddComponent<PhotonTrackButton>().trackName = track.name;
 			button.AddComponent<UIDragCamera>().draggableCamera = drag;
 		}
 		Prefab("photon_select_track_gui", page);

@@ -67,7 +67,7 @@ public static class Peer
 		PhotonTestPeer peer = Client();
 		peer.SetProperties(PlayerProperties());
 		var room = new Hashtable();
-		room["gameTrack"] = a.Length > 1 ? a[1] : Levels.MultiplayerTracks[0];
+		room["gameTrack"] = a.Length > 1 ? a[1] : Levels.SoccerDrift;
 		room["gameMode"] = "multiplayer";
 		room["playerName"] = Name;
 		room["version"] = Version;

@@ -19,6 +19,8 @@ public class PhotonTestPeer : IPhotonConnection
 	public readonly List<string> Received = new List<string>();
 	public bool Kicked;
 	int lastViewSubId;
+	// The last state received of each view: a view's state is logged when it changes.
+	readonly Dictionary<int, string> viewStates = new Dictionary<int, string>();
 
 	public PhotonTestPeer(string name, string gameVersion, string region)
 	{
@@ -178,7 +180,14 @@ public class PhotonTestPeer : IPhotonConnection
 	{
 		if (ev.Prefab != null) Log("#" + ev.SenderId + " instantiated " + ev.Prefab + " view " + ev.ViewIds[0]);
 		else if (ev.Method != null) Log("RPC " + ev.Method + "(" + string.Join(",", ev.Args.Select(Show)) + ") from #" + ev.SenderId + " view " + ev.ViewId);
-		else Log("view " + ev.ViewId + " of #" + ev.SenderId + " serialized " + Show(ev.Values));
+		else
+		{
+			string state = Show(ev.Values);
+			string last;
+			if (viewStates.TryGetValue(ev.ViewId, out last) && last == state) return;
+			viewStates[ev.ViewId] = state;
+			Log("view " + ev.ViewId + " of #" + ev.SenderId + " serialized " + state);
+		}
 	}
 
 	public void LobbyChanged(string lobbyKey)

@@ -31,8 +31,8 @@ public class MultiplayerTests : GameTest
 		Run("click MultiplayerButton");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
 		Run("press CreateTab");
-		Run("click Track_SoccerArena");
-		Run("click Track_SoccerArena");
+		Run("click Track_SoccerDrift");
+		Run("click Track_SoccerDrift");
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
 		Run("peer join");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_2") != null, 200));
@@ -100,8 +100,61 @@ public class MultiplayerTests : GameTest
 		Assert.Contains(Peer.Current.Received, l => l.Contains("FootballTeam=Blue"));
 
 		Run("press StartButton");
-		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerArena", 500));
-		Assert.Contains(Peer.Current.Received, l => l.StartsWith("RPC LoadLevel(SoccerArena,1,"));
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 500));
+		Assert.Contains(Peer.Current.Received, l => l.StartsWith("RPC LoadLevel(SoccerDrift,1,"));
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 100));
+
+		Run("peer leave");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance.cars.Count == 1 && GameSession.Instance.playerList.Count == 1, 100));
+		Assert.True(GameSession.Instance.cars[0].IsMine);
+	}
+
+	[Fact]
+	public void MatchFollowsThePeersCarAndEndsWithTheRewardsRecordAndTheGarage()
+	{
+		HostRoomJoinedByPeer();
+		PlayerPrefsWrapper.SetInt("gameTime", 3);
+		NetworkLobby.SetMyTeam(FootballTeam.Red);
+		Run("peer team blue");
+		Run("peer ready");
+		Run("press StartButton");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
+		NetworkRigidbody peerCar = GameSession.Instance.cars.Find(c => !c.IsMine);
+		Assert.Equal(FootballTeam.Blue, peerCar.owner.team);
+
+		Run("peer serialize 2001 20,0,0 0,90,0 0,0,0");
+		Assert.True(EngineLoop.RunUntil(() => peerCar.transform.position == new Vector3(20, 0, 0), 50));
+		Assert.Contains(Peer.Current.Received, l => l.StartsWith("view 1001 of #1 serialized"));
+
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 500));
+		var rewards = (MultiplayerSessionFinishedRewardsV1)ReadLog().Last(a => a is MultiplayerSessionFinishedRewardsV1);
+		Assert.Equal(new[] { Peer.UserId }, rewards.playersIds);
+		Assert.Equal(1, rewards.playerRank);
+		Assert.Equal(1, rewards.maxTeamCount);
+		Assert.False(rewards.isWinner);
+		Assert.False(PhotonNetwork.inRoom);
+	}
+
+	List<ActionV0> ReadLog()
+	{
+		var types = (Dictionary<ushort, System.Type>)typeof(GameData).GetField("types", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		string file = System.IO.Path.Combine(DataPath, ConfigFile.UserId + ".data");
+		var actions = new List<ActionV0>();
+		// GameData's worker thread writes every 100 ms of real time.
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			System.Threading.Thread.Sleep(10);
+			actions.Clear();
+			using (var reader = new System.IO.BinaryReader(new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+				while (reader.BaseStream.Position < reader.BaseStream.Length)
+				{
+					var action = (ActionV0)System.Activator.CreateInstance(types[reader.ReadUInt16()]);
+					action.Read(reader);
+					actions.Add(action);
+				}
+			return actions.Any(a => a is SessionFinishedV0);
+		}, 500));
+		return actions;
 	}
 
 	[Fact]

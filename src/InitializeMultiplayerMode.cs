@@ -1,0 +1,122 @@
+using UnityEngine;
+
+/// <summary>
+/// The multiplayer match's set-up object. Once the room's level is in, the lobby's message queue
+/// runs again and every player of the room joins the session (AddPlayersAction) with a car whose
+/// PhotonView belongs to that player, so each client drives its own car and follows the others.
+/// Players who come later are added the same way; players who leave are removed
+/// (RemovePlayersAction) with their car. When the match time is over the session's records and the
+/// rewards are written, the exit ad shows and the room is left (the lobby then loads the garage).
+/// </summary>
+public class InitializeMultiplayerMode : MonoBehaviour
+{
+	public static InitializeMultiplayerMode instance;
+
+	GameSession session;
+	float matchTime;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+			instance = null;
+	}
+
+	void Start()
+	{
+		session = GameSession.Instance;
+		session.room.FillFrom(PhotonNetwork.room);
+		foreach (PhotonPlayer player in PhotonNetwork.playerList)
+			AddPlayer(player);
+		session.SetMyPlayer(PhotonNetwork.player.ID);
+		session.maxTeamCount = PhotonNetwork.room.MaxTeamCount;
+		if (TeamSelection.Instance != null)
+			TeamSelection.Instance.Initialize(session);
+		// The room's GameTime when the master set one, else the time picked in the menu; 0 plays until the players leave.
+		matchTime = session.room.GameTime > 0 ? session.room.GameTime : PlayerPrefsWrapper.GetInt("gameTime", 0);
+		GameData.SessionStarted(session.gameType, session.mode, GameSession.Difficulty, Application.loadedLevelName);
+		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players");
+		NetworkLobby.Instance.OnLevelLoaded();
+		session.StartFlyBy();
+	}
+
+	/// <summary>The car of a player is networked: its id and view id are the player's first view id.</summary>
+	public static int CarIdOf(int playerId)
+	{
+		return playerId * PhotonNetwork.MAX_VIEW_IDS + 1;
+	}
+
+	void AddPlayer(PhotonPlayer photonPlayer)
+	{
+		GameSessionPlayer player = new GameSessionPlayer();
+		player.FillFrom(photonPlayer);
+		session.AddPlayers(player);
+		Vector3 position;
+		Quaternion rotation;
+		session.GetFootballCarPos(player, out position, out rotation);
+		string model = photonPlayer.customProperties.ContainsKey("CarID") ? (string)photonPlayer.customProperties["CarID"] : CreateCarAction.defaultCar;
+		if (Resources.Load<GameObject>(model) == null)
+			model = CreateCarAction.defaultCar;
+		int carId = CarIdOf(photonPlayer.ID);
+		session.CreateCar(player.id, carId, photonPlayer.isLocal, model, position, rotation, false, string.Empty);
+		NetworkRigidbody car = session.cars.Find(x => x.sessionId == carId);
+		if (car != null)
+			car.gameObject.AddComponent<PhotonView>().viewID = carId;
+		Debug.Log("Player #" + photonPlayer.ID + " " + photonPlayer.name + " joined the match, car " + carId);
+	}
+
+	void OnPhotonPlayerConnected(PhotonPlayer player)
+	{
+		AddPlayer(player);
+	}
+
+	void OnPhotonPlayerDisconnected(PhotonPlayer player)
+	{
+		session.AddAction(new RemovePlayersAction() { players = new int[] { player.ID } });
+		NetworkRigidbody car = session.cars.Find(x => x.sessionId == CarIdOf(player.ID));
+		if (car != null)
+		{
+			session.cars.Remove(car);
+			Destroy(car.gameObject);
+		}
+		Debug.Log("Player #" + player.ID + " " + player.name + " left the match");
+	}
+
+	void Update()
+	{
+		if (session == null || session.isGameOver || matchTime <= 0f || session.CurrentTime < matchTime)
+			return;
+		FinishMatch();
+	}
+
+	/// <summary>
+	/// The match records (win, lose or draw by the team scores), the rewards with this player's place
+	/// in its team, the session's end, then the exit ad and back through the lobby to the garage.
+	/// </summary>
+	public void FinishMatch()
+	{
+		session.isGameOver = true;
+		session.updateTeamRank();
+		GameSessionPlayer me = session.player;
+		int mine = me.team == FootballTeam.Blue ? session.room.BlueTeamScore : session.room.RedTeamScore;
+		int theirs = me.team == FootballTeam.Blue ? session.room.RedTeamScore : session.room.BlueTeamScore;
+		if (mine > theirs)
+			GameData.FootballWin();
+		else if (mine < theirs)
+			GameData.FootballLose();
+		else
+			GameData.FootballDraw();
+		GameData.CompleteGame();
+		int place = (me.team == FootballTeam.Blue ? session.blueTeam : session.redTeam).IndexOf(me) + 1;
+		GameData.MultiPlayerSessionFinishedRewards(session.playerList, session.maxTeamCount, place, mine > theirs, 0);
+		GameData.SessionFinished();
+		Debug.Log("Multiplayer session finished after " + session.CurrentTime.ToString("0.0") + " s: " + mine + " to " + theirs + ", place " + place);
+		if (AdManager.AdsForGameExit)
+			AdManager.ShowGameExitAd();
+		PhotonNetwork.LeaveRoom();
+	}
+}
