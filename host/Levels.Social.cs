@@ -166,7 +166,8 @@ public static partial class Levels
 
 	// The second player of the inbox: another user on the inbox socket.
 	static ClientWebSocket peerSocket;
-	const string PeerId = "g0000000002", PeerName = "Rival";
+	// The same second player as the multiplayer peer (Peer.cs).
+	const string PeerId = Peer.UserId, PeerName = Peer.Name;
 
 	[Commands.Peer("IMSend")] static void PeerSend(string json) { PeerLine("IMSend", json); }
 	[Commands.Peer("IMAddFriend")] static void PeerAddFriend(string json) { PeerLine("IMAddFriend", json); }
@@ -176,7 +177,7 @@ public static partial class Levels
 	[Commands.Peer("IMRead")] static void PeerRead(string json) { PeerLine("IMRead", json); }
 	[Commands.Peer("IMRoomStatus")] static void PeerRoomStatus(string json) { PeerLine("IMRoomStatus", json); }
 
-	// Sends one "Type:json" line as the second player, logging in first (user g0000000002, "Rival").
+	// Sends one "Type:json" line as the second player, logging in first as the second player.
 	public static void PeerLine(string type, string json)
 	{
 		if (peerSocket == null || peerSocket.State != WebSocketState.Open)

@@ -45,6 +45,14 @@ public class SocialTests : GameTest
 		EngineLoop.RunFrames(5);
 		Assert.Equal("again", input.text);
 		Assert.Equal("", Label("ChatRow2"));
+
+		// The country room joins the channel of the country get_country gives (loopback: AE).
+		GameObject.Find("GlobalChatRoom").SendMessage("OnLocal");
+		EngineLoop.RunFrames(260);
+		Click("SendButton");
+		Assert.True(EngineLoop.RunUntil(() => Label("ChatRow1") == "Player: again", 50));
+		Assert.Equal("AE", ChatManager.MyCountry);
+		Assert.Single(InProcessChatServer.Channels["AE"].Messages);
 	}
 
 	[Fact]
@@ -54,9 +62,9 @@ public class SocialTests : GameTest
 		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
 		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
 		ShowInbox();
-		Assert.Equal("Rival [00FF00](online) [FFF000](1)", Label("FriendRow1"));
+		Assert.Equal(Peer.Name + " [00FF00](online) [FFF000](1)", Label("FriendRow1"));
 		Click("FriendRow1");
-		Assert.Equal("Rival : hi there", Label("InboxRow1"));
+		Assert.Equal(Peer.Name + " : hi there", Label("InboxRow1"));
 
 		UIInput input = GameObject.Find("InboxInput").GetComponent<UIInput>();
 		input.text = "  ";
