@@ -177,6 +177,13 @@ public static partial class Levels
 	[Commands.Peer("IMRead")] static void PeerRead(string json) { PeerLine("IMRead", json); }
 	[Commands.Peer("IMRoomStatus")] static void PeerRoomStatus(string json) { PeerLine("IMRoomStatus", json); }
 
+	// The second player's match has started (as its lobby's LoadLevel marks it): followers load its track.
+	[Commands.Peer("playing")]
+	static void PeerPlaying(string arg)
+	{
+		Peer.Current.SetProperties(new ExitGames.Client.Photon.Hashtable { { "gameStarted", true } });
+	}
+
 	// Sends one "Type:json" line as the second player, logging in first as the second player.
 	public static void PeerLine(string type, string json)
 	{

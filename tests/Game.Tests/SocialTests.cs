@@ -103,6 +103,29 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void PlayWithMeLightsWhileFriendIsInARoomAndFollowsIntoTheRunningMatch()
+	{
+		Garage();
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
+		// The room list is there once the player has been in the multiplayer lobby.
+		Assert.True(Commands.Run("click MultiplayerButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
+		ShowInbox();
+		Click("FriendRow1");
+		Collider play = GameObject.Find("PlayWithMe").GetComponent<Collider>();
+		Assert.False(play.enabled);
+
+		Assert.True(Commands.Run("peer create R1"));
+		Assert.True(Commands.Run("peer playing"));
+		Levels.PeerLine("IMRoomStatus", "{\"roomID\":\"R1\"}");
+		Assert.True(EngineLoop.RunUntil(() => play.enabled, 500));
+		Click("PlayWithMe");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == Levels.SoccerDrift, 1500));
+		Assert.Equal("R1", PhotonNetwork.room.name);
+	}
+
+	[Fact]
 	public void AfterSignOutTheInboxAsksToSignIn()
 	{
 		NetworkChecker checker = Garage();
