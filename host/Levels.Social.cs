@@ -11,7 +11,8 @@ using UnityEngine;
 
 public static partial class Levels
 {
-	[Builds(Garage, Order = 40)]
+	// The inbox is also opened in a match (its game room chats with the players of the room).
+	[Builds(Garage, SoccerDrift, SoccerDriftNight, Order = 40)]
 	static void InboxScene()
 	{
 		GameObject root = Inactive("InboxUI");
@@ -39,6 +40,7 @@ public static partial class Levels
 		chat.challengeButton = Button(global.transform, "ChallengeButton", global, "ShowChallenge", "back_bg").gameObject;
 		Button(global.transform, "Global_button", global, "OnGlobal", "back_bg");
 		Button(global.transform, "Local_button", global, "OnLocal", "back_bg", "Flag");
+		Button(global.transform, "Game_button", global, "OnGame", "back_bg");
 		GameObject view = Child(global.transform, "ChatView");
 		chat.chatView = view.AddComponent<ChatView>();
 		chat.chatView.anchor = global;

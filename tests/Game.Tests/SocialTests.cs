@@ -126,6 +126,24 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void GameRoomChatsInTheRoomChannelWithOneJoinNotice()
+	{
+		Garage();
+		Assert.True(Commands.Run("click MultiplayerButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
+		Assert.True(Commands.Run("peer create R1"));
+		RoomJoiner.Join("R1", string.Empty);
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
+		ShowInbox();
+		Click("GlobalTab");
+		Click("Game_button");
+		EngineLoop.RunFrames(400);
+		Assert.Equal("R1", GameObject.Find("GlobalChatRoom").GetComponent<ChatRoom>().selectedChannelName);
+		Assert.Single(InProcessChatServer.Channels["R1"].Messages);
+		Assert.Equal("Player: [00FF00]has joined the room!", Label("ChatRow1"));
+	}
+
+	[Fact]
 	public void AfterSignOutTheInboxAsksToSignIn()
 	{
 		NetworkChecker checker = Garage();
