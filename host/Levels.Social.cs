@@ -176,6 +176,7 @@ public static partial class Levels
 	[Commands.Peer("IMDeleteFriend")] static void PeerDeleteFriend(string json) { PeerLine("IMDeleteFriend", json); }
 	[Commands.Peer("IMMute")] static void PeerMute(string json) { PeerLine("IMMute", json); }
 	[Commands.Peer("IMBlock")] static void PeerBlock(string json) { PeerLine("IMBlock", json); }
+	[Commands.Peer("IMInvitation")] static void PeerInvitation(string json) { PeerLine("IMInvitation", json); }
 	[Commands.Peer("IMRead")] static void PeerRead(string json) { PeerLine("IMRead", json); }
 	[Commands.Peer("IMRoomStatus")] static void PeerRoomStatus(string json) { PeerLine("IMRoomStatus", json); }
 
