@@ -65,8 +65,9 @@ public static class Commands
 			case "label":
 				go = Target(arg, out rest);
 				UILabel label = go != null ? go.GetComponentInChildren<UILabel>() : null;
-				if (label == null) return Missing(arg);
-				Console.WriteLine("Label " + arg + ": " + label.text);
+				UIInput typed = go != null ? go.GetComponent<UIInput>() : null;
+				if (label == null && typed == null) return Missing(arg);
+				Console.WriteLine("Label " + arg + ": " + (label != null ? label.text : typed.text));
 				break;
 			case "pos":
 				go = Target(arg, out rest);

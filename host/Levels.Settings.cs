@@ -34,9 +34,8 @@ public static partial class Levels
 		{
 			GameObject t = Inactive("TrackListData");
 			TrackListData list = t.AddComponent<TrackListData>();
-			// The arenas first (LevelInformation.trackIndex counts in them), then the multiplayer tracks.
-			string[] names = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(Arenas, MultiplayerTracks));
-			list.tracks = System.Array.ConvertAll(names, t => new TrackData { name = t, maxPlayers = 6, icon = "tracks/" + t });
+			// The arenas (LevelInformation.trackIndex counts in them) are the multiplayer tracks too.
+			list.tracks = System.Array.ConvertAll(Arenas, t => new TrackData { name = t, maxPlayers = 6, icon = "tracks/" + t });
 			t.SetActive(true);
 		}
 		SinglePlayerPickers();
