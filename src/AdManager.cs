@@ -501,6 +501,12 @@ public class AdManager : MonoBehaviour
 
     static public void ShowCoinsRewardAd()
     {
+        // Coin ads stop for the day once MaxCoinAdsPerDay of them were watched.
+        if(GameData.Current.CoinAdsCount >= MaxCoinAdsPerDay)
+        {
+            GuiManager.ShowCustomLabelMesasge("You have watched all coin videos for today.");
+            return;
+        }
         if(!isVideoAdAvailable())
         {
             Instance.coinsReward = false;
@@ -571,7 +577,7 @@ public class AdManager : MonoBehaviour
     {
         DestroyBannerAd();
         string removeAdsVal = PlayerPrefsWrapper.GetString("RemoveAds","false");
-        if( (!IsAdsEnabled) || removeAdsVal.Equals("true") || (!FirstTimeNoAdEnabled))
+        if( (!IsAdsEnabled) || removeAdsVal.Equals("true") || (!AdsForGameExit))
         {
             return;
         }

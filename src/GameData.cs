@@ -122,6 +122,9 @@ public class GameData
     public double LastSyncTime;
     public int LevelXP;
     public int CoinAdsCount;
+    // The coin balance of what the uploader read from the log: the prefs' balance then, less the
+    // coins of actions still queued.
+    internal int CoinsAtUpload;
     public int BulbBurst5;
     public int BulbBurst20;
     public int BulbBurst200;
@@ -2022,12 +2025,12 @@ public class GameData
             {
                 int max_car_ad = pc.maxAdCount;
                 Current.ad_video_watched_cars[car] += 1;
-                // The car unlocks once its count reaches maxAdCount and the unlock button exists;
+                // This car unlocks once its count reaches maxAdCount and the unlock button exists;
                 // later ads keep counting.
                 if (Current.ad_video_watched_cars[car] >= max_car_ad &&
                     ToggleUnlockButton.Instance != null)
                 {
-                    ToggleUnlockButton.Instance.UnlockCar();
+                    ToggleUnlockButton.Instance.UnlockCar(car);
                 }
             }
             else
@@ -2240,6 +2243,32 @@ public class GameData
         {
             actionsToWrite.Add(act);
         }
+    }
+
+    /// <summary>
+    /// The coin change of the actions still queued, not yet in the log file: coins added, less the
+    /// server's coin price of what was bought with coins.
+    /// </summary>
+    internal int QueuedCoins()
+    {
+        int coins = 0;
+        lock (actionsToWrite)
+        {
+            foreach (ActionV0 act in actionsToWrite)
+            {
+                AddCoinV0 add = act as AddCoinV0;
+                BuyFromVMV0 buy = act as BuyFromVMV0;
+                if (add != null)
+                    coins += add.coinCount;
+                else if (buy != null && InAppRecieptManager.Instance != null && InAppRecieptManager.Instance.ProductPriceFromServer != null)
+                {
+                    VMPrice price = InAppRecieptManager.Instance.ProductPriceFromServer.Find(x => x.productId.Equals(buy.productId, StringComparison.InvariantCultureIgnoreCase));
+                    if (price != null)
+                        coins -= price.coins;
+                }
+            }
+        }
+        return coins;
     }
 
     public void ForceAddAction(ActionV0 act)
@@ -2654,6 +2683,12 @@ public class GameData
         competition_xp = postReply.competition_score;
         Coins = postReply.achivements.coins;
         Gems = postReply.achivements.gems;
+        // The balance labels read these prefs. The server's coins count what the uploaded log
+        // earned and spent; what changed here since that log was read is added on.
+        int coinsChanged = PlayerPrefsWrapper.GetInt("Coins") - PlayerPrefsWrapper.GetInt("ConsumedCoins") - CoinsAtUpload;
+        PlayerPrefsWrapper.SetInt("Coins", Coins + coinsChanged);
+        PlayerPrefsWrapper.SetInt("ConsumedCoins", 0);
+        PlayerPrefsWrapper.SetInt("Gems", Gems);
 
         // The server sends fuel and level scaled by 1000, so 2500 becomes 2.5.
         Fuel = ((float)postReply.fuel) / 1000f;

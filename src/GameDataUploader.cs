@@ -219,6 +219,7 @@ public class GameDataUploader : MonoBehaviour
 
 		// Closing the write side releases the log file so it can be opened for reading below.
 		Profile.FlushAndClose();
+		Profile.CoinsAtUpload = PlayerPrefsWrapper.GetInt("Coins") - PlayerPrefsWrapper.GetInt("ConsumedCoins") - Profile.QueuedCoins();
 		
 		
 		string url = ConfigFile.SERVER_URL + "PostGameData";

@@ -59,6 +59,26 @@ public class InAppRecieptManager : MonoBehaviour
 			target.SendMessage(method, reply);
 	}
 
+	// Fetches the coin prices of the virtual-market products into ProductPriceFromServer; on an
+	// error the list keeps what it had.
+	public static void GetProductPrices()
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("userID", ConfigFile.UserId);
+		form.AddField("bundle", GameConfig.bundleIdentifier);
+		Runner.StartCoroutine(Runner._GetProductPrices(form));
+	}
+
+	IEnumerator _GetProductPrices(WWWForm form)
+	{
+		WWW www = RequestManager.Get(ConfigFile.InAppVerificationServer + "get_product_price.jsp", form);
+		yield return www;
+		if (string.IsNullOrEmpty(www.error))
+			ProductPriceFromServer = LitJson.JsonMapper.ToObject<List<VMPrice>>(www.text);
+		else
+			Debug.LogError("GetProductPrices : " + www.error);
+	}
+
 	// The club purchase is used up by the club made with it; another club has to be bought again.
 	public static void GetConsumable()
 	{

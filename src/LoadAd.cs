@@ -1,7 +1,8 @@
 using UnityEngine;
 
-// A "watch a video" offer: its button is shown only while a video ad is ready. AdManager asks
-// every LoadAd to check again after an ad was watched.
+// A "watch a video" offer: its button is shown only while a video ad is ready, and a click on it
+// (OnWatchCoinsAd) plays a coin reward ad. AdManager asks every LoadAd to check again after an ad
+// was watched.
 public class LoadAd : MonoBehaviour
 {
 	public GameObject adButton;
@@ -15,5 +16,11 @@ public class LoadAd : MonoBehaviour
 	{
 		if (adButton != null)
 			adButton.SetActive(AdManager.isVideoAdAvailable());
+	}
+
+	void OnWatchCoinsAd()
+	{
+		AdManager.Instance.Reset();
+		AdManager.ShowCoinsRewardAd();
 	}
 }

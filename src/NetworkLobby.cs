@@ -1034,7 +1034,8 @@ public class NetworkLobby : Photon.MonoBehaviour
 	[PunRPC]
 	public IEnumerator LoadLevel(string level, short levelPrefix, float serverStartTime)
     {
-		
+		// Each match played costs one fuel slot.
+		GameData.DeductFuel();
         ExitGames.Client.Photon.Hashtable gameStartedState = new ExitGames.Client.Photon.Hashtable();
         gameStartedState["gameStarted"] = true;
         PhotonNetwork.SetPlayerCustomProperties(gameStartedState);

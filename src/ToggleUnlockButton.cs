@@ -182,16 +182,23 @@ public class ToggleUnlockButton : MonoBehaviour
 		Refresh();
 	}
 
-	public void UnlockCar()
+	// Unlocks the car of that id (or of that product id, "DWS_" before the car id), whichever car
+	// is shown; the free-car list drops it.
+	public void UnlockCar(string carId)
 	{
-		if (currentCar == null)
+		CarInformations car = CarInformations.all.Find(x => x.carID == carId || "DWS_" + x.carID == carId);
+		if (car == null)
+		{
+			Debug.LogError("Car is not found = " + carId);
 			return;
-		Debug.Log("Car unlocked: " + currentCar.carName);
-		PlayerPrefsWrapper.SetString(currentCar.carName + "_locked_status", "false");
-		PlayerPrefsWrapper.SetString("car_body_model", currentCar.carName);
+		}
+		Debug.Log("Car unlocked: " + car.carName);
+		PlayerPrefsWrapper.SetString(car.carName + "_locked_status", "false");
+		PlayerPrefsWrapper.SetString("car_body_model", car.carName);
 		PlayerPrefsWrapper.Save();
-		currentCar.ShowLockState();
+		car.ShowLockState();
 		Refresh();
+		VideoCarsButton.UnlockCar(car.carID);
 	}
 
 	void Refresh()

@@ -335,6 +335,7 @@ namespace GameServer
 					case 66: if (s != null && s.Counts) p.Add("football_long_goal", 1); break;
 					case 67: if (s != null && s.Counts) p.Add("football_extra_time_added", 1); break;
 					case 82: p.Coins = Math.Max(0, p.Coins + r.I(0)); break;
+					case 96: p.Coins = Math.Max(0, p.Coins - VmPrice(r.S(0))); break;
 					case 84:
 						int shared;
 						p.Shares.TryGetValue(r.S(0), out shared);

@@ -212,6 +212,7 @@ namespace GameServer
 				case "get_club_event_result.jsp": return GetClubEventResult(r);
 				case "set_server_pref.jsp": return SetServerPref(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());
+				case "get_product_price.jsp": return GetProductPrice(r);
 			}
 			return new Reply { Status = 404, Body = Encoding.UTF8.GetBytes(Json.Write(new Dictionary<string, object> { { "Error", "unknown endpoint " + r.Endpoint } })) };
 		}
@@ -231,7 +232,7 @@ namespace GameServer
 			var reply = new Dictionary<string, object>();
 			reply["MultiVersion"] = Convert.ToDouble(Data["MultiVersion"] ?? 0.0, CultureInfo.InvariantCulture);
 			reply["ProductConfig"] = Data["ProductConfig"] ?? new List<object>();
-			reply["Variables"] = Data.Variables();
+			reply["Variables"] = ConfigVariables();
 			return Reply.Of(reply);
 		}
 
