@@ -15,9 +15,18 @@ public static partial class Levels
 	[Builds(Garage, Order = 50)]
 	static void ShopScene()
 	{
+		// The NGUI camera the balance buttons send their Show* messages to.
 		GameObject cam = GameObject.Find("GuiCamera");
+		if (cam == null)
+		{
+			cam = Inactive("GuiCamera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<UICamera>();
+		}
 		cam.AddComponent<ShopGUI>();
-		Transform garage = GameObject.Find("_Inst_GarageScene").transform;
+		cam.SetActive(true);
+		// Beside the garage's own buttons (hidden with them).
+		Transform garage = GameObject.Find("_Inst_GarageScene").transform.Find("GarageGui");
 
 		UILabel label;
 		GameObject shown, subscribed;
@@ -188,22 +197,5 @@ public static partial class Levels
 		button.AddComponent<Collider>();
 		button.AddComponent<Tab>().page = page;
 		return button.AddComponent<UIRadioButton>();
-	}
-}
-
-public static partial class Levels
-{
-	// TEMP until the garage branch lands: the garage objects the shop hangs on.
-	[Builds(Garage, Order = 49)]
-	static void ShopTempGarage()
-	{
-		if (GameObject.Find("GuiCamera") == null) new GameObject("GuiCamera");
-		if (GameObject.Find("_Inst_GarageScene") == null)
-		{
-			GameObject g = new GameObject("_Inst_GarageScene");
-			Child(Child(g.transform, "carView").transform, "camera").AddComponent<UIGridSelected>();
-			CarInformations.UnlockButton = Child(g.transform, "Unlock").AddComponent<ToggleUnlockButton>();
-		}
-		if (CameraRotate.instance == null) new GameObject("CameraRotate").AddComponent<CameraRotate>();
 	}
 }

@@ -37,7 +37,8 @@ public class CarInformations : MonoBehaviour
 		all.Remove(this);
 	}
 
-	// The selected car becomes the garage car, with the player's plate on it.
+	// The selected car becomes the garage car, with the player's plate on it; the unlock and share
+	// buttons follow it.
 	void OnSelectItem()
 	{
 		garageCar = carInstance;
@@ -49,6 +50,8 @@ public class CarInformations : MonoBehaviour
 		ShowLockState();
 		if (UnlockButton != null)
 			UnlockButton.SetCar(this);
+		if (ShareCar.Instance != null)
+			ShareCar.Instance.OnSelectCarItem(this);
 	}
 
 	internal void ShowLockState()

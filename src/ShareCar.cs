@@ -178,5 +178,8 @@ public class ShareCar : MonoBehaviour {
 		} else {
 			return;
 		}
+		// Once a second the button follows the shown car and its share count.
+		if (toggleUnlock != null)
+			OnSelectCarItem(toggleUnlock.currentCar);
 	}
 }

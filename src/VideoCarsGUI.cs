@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The free-car list ("VideoCars"): a button for each car of VideoCarsButton.VideoCars, copied from
 /// template (a CarButton whose UIButtonMessage sends OnCarClicked here). A click shows that car in
-/// the garage and starts its ads playlist.
+/// the garage and starts its ads playlist. The buttons are named "VideoCar " and the car's name.
 /// </summary>
 public class VideoCarsGUI : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class VideoCarsGUI : MonoBehaviour
 		foreach (CarInformations car in VideoCarsButton.VideoCars)
 		{
 			GameObject button = Instantiate(template) as GameObject;
-			button.name = car.carName;
+			button.name = "VideoCar " + car.carName;
 			button.transform.parent = template.transform.parent;
 			CarButton carButton = button.GetComponent<CarButton>();
 			carButton.carID = car.carID;
