@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Garage button that opens the free-car screen. It is disabled, with the greyed icon, when no
-/// locked car has a matching product configuration.
+/// locked car has a matching product configuration with ads to watch (maxAdCount above 0).
 /// </summary>
 public class VideoCarsButton : MonoBehaviour
 {
@@ -35,7 +35,7 @@ private static VideoCarsButton _instance = null;
    }
    
    /// <summary>
-   /// Locked cars that have a product configuration. It is shared by all callers and set back to
+   /// Locked cars whose product configuration asks for ads. It is shared by all callers and set back to
    /// null when the button is destroyed.
    /// </summary>
    public static List<CarInformations> VideoCars;
@@ -100,7 +100,7 @@ private static VideoCarsButton _instance = null;
 				    }
 				    
 				    
-				    if((NetworkChecker.Instance != null) && NetworkChecker.Instance.productConfigurations.Find(x => x.id.Equals(car_id)) != null)
+				    if((NetworkChecker.Instance != null) && NetworkChecker.Instance.productConfigurations.Find(x => x.id.Equals(car_id) && x.maxAdCount > 0) != null)
 				    {
 				    	VideoCars.Add(carInformations);
 				    }
