@@ -1675,6 +1675,10 @@ public class GameData
         {
             Time = DateTime.UtcNow.ToOADate()
         });
+        // One NOS of the balance (bought minus consumed) is used up, while there is one.
+        int consumed = PlayerPrefsWrapper.GetInt("ConsumedNos");
+        if (PlayerPrefsWrapper.GetInt("NOS") > consumed)
+            PlayerPrefsWrapper.SetInt("ConsumedNos", consumed + 1);
     }
 
     public static void NosUsed()

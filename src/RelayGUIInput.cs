@@ -102,6 +102,7 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
+		GameData.NosUsed();
 		SwitchSessionNos(true);
 	}
 
