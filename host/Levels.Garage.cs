@@ -15,13 +15,6 @@ public static partial class Levels
 
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
-	static UILabel Label(Transform parent, string name, string text)
-	{
-		UILabel l = Child(parent, name).AddComponent<UILabel>();
-		l.text = text;
-		return l;
-	}
-
 	// Clips are engine assets: a blank clip of the given length.
 	static AudioClip Clip(string name, float length)
 	{
@@ -128,11 +121,7 @@ public static partial class Levels
 		GameObject[] plates = PlatePrefabs();
 		NumberPlateGuiPrefab();
 
-		// The menu start and the mode button it activates.
-		GameObject modes = Inactive("ModeButtons");
-		UIRadioButton single = Child(modes.transform, "Button(single)").AddComponent<UIRadioButton>();
-		single.Group = modes;
-		modes.SetActive(true);
+		// The menu start; the mode button it activates is the single-player pickers' Button(single).
 		new GameObject("MainMenuInit").AddComponent<telvabex_mainMenu_init>();
 
 		GameObject scene = Inactive("_Inst_GarageScene");
