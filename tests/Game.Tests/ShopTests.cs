@@ -97,6 +97,19 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void OutOfFuelTheMultiplayerButtonOffersTheFuelVideo()
+	{
+		Garage();
+		ServerProgress().Fuel = 0;
+		Upload();
+		Click("MultiplayerButton");
+		Assert.True(EngineLoop.RunUntil(() => Shown("FuelRefill"), 50));
+		Click("Watch video");
+		Assert.True(EngineLoop.RunUntil(() => Shown("YouGotFuelFromVideoAd"), 20));
+		Assert.True(GameData.Current.hasFuel());
+	}
+
+	[Fact]
 	public void CoinAdsStopAtTheDailyLimit()
 	{
 		Garage();
