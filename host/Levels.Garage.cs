@@ -5,7 +5,6 @@
 // under "_Inst_GarageScene/Cars" and the selector "_Inst_GarageScene/carView/camera" walks its nodes.
 // Cars: DefaultCar (unlocked by the menu start), Beast (the one the server's HideCars names),
 // Tiger (locked).
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Levels
@@ -20,7 +19,7 @@ public static partial class Levels
 	{
 		AudioClip c = new AudioClip();
 		c.name = name;
-		typeof(AudioClip).GetProperty("length").SetValue(c, length);
+		c.length = length;
 		return c;
 	}
 
@@ -52,12 +51,12 @@ public static partial class Levels
 			node.transform.localPosition = new Vector3(10f * i, 0f, 0f);
 			GameObject body = Child(node.transform, car + " Body");
 			body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-			body.AddComponent<Collider>();
+			body.AddComponent<BoxCollider>().size = new Vector3(2f, 1.4f, 4.4f);
 			Child(body.transform, "center").transform.localPosition = new Vector3(0f, 0.3f, 0f);
 			Child(body.transform, "Startupobjects");
 			GameObject plate = Child(body.transform, "NumberPlate");
 			plate.transform.localPosition = new Vector3(0f, 0.4f, -2f);
-			plate.AddComponent<Collider>();
+			plate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.15f, 0.05f);
 			plate.AddComponent<NumberPlateClass>();
 			GameObject shown = Child(plate.transform, "Plate");
 			Label(shown.transform, "label(code)", "");
@@ -94,7 +93,8 @@ public static partial class Levels
 	}
 
 	// "NumberPlateGUI", pushed by CameraRotate.ShowNumberPlateGUI: a plate-area item a plate
-	// (NumberPlateSelect, its area as the label's key) on a selector, and a back button.
+	// (NumberPlateSelect, its area as the label's key; the list's centring sends it OnSelectItem),
+	// and a back button.
 	static void NumberPlateGuiPrefab()
 	{
 		GameObject root = Inactive("NumberPlateGUI");
@@ -108,8 +108,6 @@ public static partial class Levels
 			text.AddComponent<UILabel>();
 			text.AddComponent<UILabelDynamic>().TextKey = PlateAreas[i];
 		}
-		UIGridSelected grid = root.AddComponent<UIGridSelected>();
-		grid.nodesParent = list;
 		Child(root.transform, "NumberPlateBack").AddComponent<BackWhenClicked>();
 		Prefab("NumberPlateGUI", root);
 	}
@@ -223,7 +221,7 @@ public static partial class Levels
 		focus.prefabCorner = Prefab("FocusCorner", corner);
 		focus.maxDistance = 10f;
 		GameObject hint = Child(hintCamera.transform, "HintWheels");
-		hint.AddComponent<UILabel>();
+		hint.AddComponent<UILabel>().text = "Wheels";
 		UILabelAnimated hintLabel = hint.AddComponent<UILabelAnimated>();
 		hint.SetActive(false);
 		focus.textHint = new UILabelAnimated[] { hintLabel };
@@ -233,7 +231,7 @@ public static partial class Levels
 
 		// The shutter, opened once the tutorial is done or skipped.
 		GameObject shutterGo = Child(scene.transform, "SilderShutter");
-		shutterGo.AddComponent<Collider>();
+		shutterGo.AddComponent<BoxCollider>().size = new Vector3(20f, 10f, 0.1f);
 		shutterGo.AddComponent<Animation>();
 		shutterGo.AddComponent<SilderShutter>();
 
