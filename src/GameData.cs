@@ -2264,8 +2264,9 @@ public class GameData
                 BuyFromVMV0 buy = act as BuyFromVMV0;
                 if (add != null)
                     coins += add.coinCount;
-                else if (buy != null && InAppRecieptManager.Instance != null && InAppRecieptManager.Instance.ProductPriceFromServer != null)
+                else if (buy != null)
                 {
+                    // A product is bought with coins only at a price the server gave.
                     VMPrice price = InAppRecieptManager.Instance.ProductPriceFromServer.Find(x => x.productId.Equals(buy.productId, StringComparison.InvariantCultureIgnoreCase));
                     if (price != null)
                         coins -= price.coins;
