@@ -112,6 +112,7 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
+		GameData.NosUsed();
 		NetworkRigidbody car = SessionCar();
 		if (car != null)
 			GameSession.Instance.AddAction(new NosOnAction() { CarId = car.sessionId });
