@@ -3,8 +3,7 @@ using System;
 using UnityEngine;
 
 
-// Only registered in GameData's type table, as the older version of DonutV2; nothing in the game
-// sets fields on it, so its record is the base one.
+// The older version of DonutV2's play-log record: the base record, with no fields of its own.
 public class DonutV01 : ActionV0
 {
     public override void Dump()

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-// The game's Facebook front. PostScore publishes the player's XP as the Facebook score; that needs
-// a Facebook session, which this build never has (see the FB stand-in), so the callback hears false.
+// The game's Facebook front. PostScore publishes the player's XP as the Facebook score; without a
+// Facebook session the callback hears false.
 public class FacebookManager : MonoBehaviour
 {
 	public static FacebookManager Instance;

@@ -13,7 +13,7 @@ using LitJson;
 /// lines and the inbox news. Lines are "Type:json". They arrive on a worker thread and are handled
 /// in Update, so every callback runs on the main thread.
 /// </summary>
-public partial class InboxManager : MonoBehaviour
+public class InboxManager : MonoBehaviour
 {
 	public static InboxManager instance;
 
@@ -298,8 +298,26 @@ public partial class InboxManager : MonoBehaviour
 		}
 	}
 
-	// The time check's reply goes to SpeedHackChecker (InboxManager.TimeCheck.cs).
-	partial void OnServerTimeReply(string json);
+	/// <summary>
+	/// The time check's reply goes to SpeedHackChecker.
+	/// </summary>
+	void OnServerTimeReply(string json)
+	{
+		SpeedHackChecker.IMGetServerTimeReply reply = JsonMapper.ToObject<SpeedHackChecker.IMGetServerTimeReply>(json);
+		if (reply.speedHacker)
+		{
+			Debug.LogError("Speed hack : " + reply.message);
+			SpeedHackChecker.speedHackDetected = true;
+		}
+		else
+		{
+			Debug.Log("Speed hack check : passed, server time " + reply.serverTime);
+		}
+		if (SpeedHackChecker.Instance != null)
+		{
+			SpeedHackChecker.Instance.waitServerReply = false;
+		}
+	}
 
 	class LoginReply
 	{

@@ -159,7 +159,7 @@ public class RelayGUIInput : MonoBehaviour
 		smoke = Mathf.Min(smokeMax, smoke + amount);
 	}
 
-	// Gamepad rumble while boosting. No force-feedback controller is driven in this build.
+	// Gamepad rumble while boosting.
 	public void FFB_StartRumble()
 	{
 	}
