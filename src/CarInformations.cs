@@ -37,14 +37,21 @@ public class CarInformations : MonoBehaviour
 		all.Remove(this);
 	}
 
+	// The selected car becomes the garage car, with the player's plate on it; the unlock and share
+	// buttons follow it.
 	void OnSelectItem()
 	{
 		garageCar = carInstance;
+		Debug.Log("Car selected: " + carName + (isLocked ? " (locked)" : ""));
 		if (!isLocked)
 			PlayerPrefsWrapper.SetString("car_body_model", carName);
+		if (NumbersPlatesPrefabs.Instance != null && carInstance != null)
+			NumbersPlatesPrefabs.Instance.ShowPlayerPlate(carInstance);
 		ShowLockState();
 		if (UnlockButton != null)
 			UnlockButton.SetCar(this);
+		if (ShareCar.Instance != null)
+			ShareCar.Instance.OnSelectCarItem(this);
 	}
 
 	internal void ShowLockState()

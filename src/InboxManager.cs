@@ -13,7 +13,7 @@ using LitJson;
 /// lines and the inbox news. Lines are "Type:json". They arrive on a worker thread and are handled
 /// in Update, so every callback runs on the main thread.
 /// </summary>
-public partial class InboxManager : MonoBehaviour
+public class InboxManager : MonoBehaviour
 {
 	public static InboxManager instance;
 
@@ -103,7 +103,7 @@ public partial class InboxManager : MonoBehaviour
 		}
 
 		// Only a signed-in player with a verified id and a token can log in to the inbox.
-		if (socket == null && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
+		if (socket == null && Social.localUser.authenticated && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
 		{
 			Connect();
 		}
@@ -298,8 +298,26 @@ public partial class InboxManager : MonoBehaviour
 		}
 	}
 
-	// The time check's reply goes to SpeedHackChecker (InboxManager.TimeCheck.cs).
-	partial void OnServerTimeReply(string json);
+	/// <summary>
+	/// The time check's reply goes to SpeedHackChecker.
+	/// </summary>
+	void OnServerTimeReply(string json)
+	{
+		SpeedHackChecker.IMGetServerTimeReply reply = JsonMapper.ToObject<SpeedHackChecker.IMGetServerTimeReply>(json);
+		if (reply.speedHacker)
+		{
+			Debug.LogError("Speed hack : " + reply.message);
+			SpeedHackChecker.speedHackDetected = true;
+		}
+		else
+		{
+			Debug.Log("Speed hack check : passed, server time " + reply.serverTime);
+		}
+		if (SpeedHackChecker.Instance != null)
+		{
+			SpeedHackChecker.Instance.waitServerReply = false;
+		}
+	}
 
 	class LoginReply
 	{
@@ -507,6 +525,27 @@ public partial class InboxManager : MonoBehaviour
 	public void BlockFriend(string id)
 	{
 		Post("IMBlock", Friend(id));
+	}
+
+	/// <summary>
+	/// Photon callbacks: the contacts are told the room this player is in, so their "play with me"
+	/// can join it, and an empty room once the player left it.
+	/// </summary>
+	void OnJoinedRoom()
+	{
+		ReportRoom(PhotonNetwork.room.name);
+	}
+
+	void OnLeftRoom()
+	{
+		ReportRoom(string.Empty);
+	}
+
+	void ReportRoom(string roomID)
+	{
+		var d = new Dictionary<string, object>();
+		d["roomID"] = roomID;
+		Post("IMRoomStatus", d);
 	}
 
 	public void SetInboxNotification(bool show)

@@ -112,6 +112,7 @@ public class RelayGUIInput : MonoBehaviour
 			return;
 		nosActive = true;
 		GameData.NosOn();
+		GameData.NosUsed();
 		NetworkRigidbody car = SessionCar();
 		if (car != null)
 			GameSession.Instance.AddAction(new NosOnAction() { CarId = car.sessionId });
@@ -158,7 +159,7 @@ public class RelayGUIInput : MonoBehaviour
 		smoke = Mathf.Min(smokeMax, smoke + amount);
 	}
 
-	// Gamepad rumble while boosting. No force-feedback controller is driven in this build.
+	// Gamepad rumble while boosting.
 	public void FFB_StartRumble()
 	{
 	}

@@ -84,9 +84,12 @@ namespace GameServer
 			return Start(port, null);
 		}
 
+		// The server last started (the host's peer commands reach it).
+		public static Server Current;
+
 		public static Server Start(int port, string stateFile)
 		{
-			return new Server(port, stateFile);
+			return Current = new Server(port, stateFile);
 		}
 
 		static int FreePort()
@@ -196,6 +199,7 @@ namespace GameServer
 				case "get_game_list.jsp": return GetGameList(r);
 				case "PostSupport": return PostSupport(r);
 				case "UnreadSupport": return UnreadSupport(r);
+				case "AnswerSupport": return AnswerSupport(r);
 				case "get_player_config.jsp": return GetPlayerConfig(r);
 				case "get_token.jsp": return GetToken(r);
 				case "verify_token.jsp": return VerifyToken(r);
@@ -203,6 +207,8 @@ namespace GameServer
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
 				case "create_club.jsp": return CreateClub(r);
 				case "club_image.jsp": return GetClubImage(r);
+				case "search_club.jsp": return SearchClub(r);
+				case "club_event_image.jsp": return GetClubEventImage(r);
 				case "join_club.jsp": return JoinClub(r);
 				case "leave_club.jsp": return LeaveClub(r);
 				case "kick_club.jsp": return KickClub(r);
@@ -212,6 +218,7 @@ namespace GameServer
 				case "get_club_event_result.jsp": return GetClubEventResult(r);
 				case "set_server_pref.jsp": return SetServerPref(r);
 				case "get_ad_priority.jsp": return Reply.Of(Data["AdPriority"] ?? new List<object>());
+				case "get_product_price.jsp": return GetProductPrice(r);
 			}
 			return new Reply { Status = 404, Body = Encoding.UTF8.GetBytes(Json.Write(new Dictionary<string, object> { { "Error", "unknown endpoint " + r.Endpoint } })) };
 		}
@@ -231,7 +238,7 @@ namespace GameServer
 			var reply = new Dictionary<string, object>();
 			reply["MultiVersion"] = Convert.ToDouble(Data["MultiVersion"] ?? 0.0, CultureInfo.InvariantCulture);
 			reply["ProductConfig"] = Data["ProductConfig"] ?? new List<object>();
-			reply["Variables"] = Data.Variables();
+			reply["Variables"] = ConfigVariables();
 			return Reply.Of(reply);
 		}
 

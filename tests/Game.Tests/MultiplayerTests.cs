@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J16/J17: the multiplayer lobby and a room, with a scripted second player (host/Peer.cs).
+public class MultiplayerTests : GameTest
+{
+	Dictionary<string, object> Variables { get { return (Dictionary<string, object>)Server.Data["Variables"]; } }
+
+	void ToGarage()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(SignedIn, 3000));
+	}
+
+	static void Run(string line)
+	{
+		Assert.True(Commands.Run(line), line);
+	}
+
+	static PhotonPlayer Other
+	{
+		get { return PhotonNetwork.playerList.FirstOrDefault(p => !p.isLocal); }
+	}
+
+	// The player opens the lobby and creates a room on the track page; the second player joins it.
+	void HostRoomJoinedByPeer()
+	{
+		ToGarage();
+		Run("click MultiplayerButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
+		Run("press CreateTab");
+		Run("click Track_SoccerDrift");
+		Run("click Track_SoccerDrift");
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
+		Run("peer join");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_2") != null, 200));
+	}
+
+	[Fact]
+	public void LobbyListsWebRoomsAndJoinsOnlyThoseOfThisVersion()
+	{
+		Variables["UseWebRooms"] = "true";
+		ToGarage();
+		Run("peer create R1");
+		Run("click MultiplayerButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R1") != null, 1500));
+		var row = GameObject.Find("Room_R1").GetComponent<PhotonHostIcon>();
+		Assert.Equal("Other", row.hostLabel.text);
+		Assert.Equal("1/2", row.playersLabel.text);
+
+		Run("peer leave");
+		Run("peer version 4.0");
+		Run("peer create R2");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R2") != null, 500));
+		Run("click Room_R2");
+		EngineLoop.RunFrames(100);
+		Assert.False(PhotonNetwork.inRoom);
+
+		Run("peer leave");
+		Run("peer version " + NetworkLobby.version.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Run("peer create R3");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R3") != null, 500));
+		Run("click Room_R3");
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom && PhotonNetwork.room.name == "R3", 500));
+		Assert.Equal(2, PhotonNetwork.playerList.Length);
+		Assert.True(Other.isMasterClient);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_1") != null && GameObject.Find("Player_2") != null, 200));
+	}
+
+	[Fact]
+	public void MasterKeepsJoinerWithItsTokenAndRemovesOtherVersionsAndForgedTokens()
+	{
+		HostRoomJoinedByPeer();
+		Assert.Contains(InProcessPhotonServer.Rooms, r => r.Name == PhotonNetwork.room.name && r.Actors.Count == 2);
+		EngineLoop.RunFrames(100);
+		Assert.False(Peer.Current.Kicked);
+		Assert.Equal(2, PhotonNetwork.playerList.Length);
+		Run("peer leave");
+
+		Run("peer version 4.0");
+		Run("peer join");
+		Assert.True(EngineLoop.RunUntil(() => Peer.Current.Kicked, 200));
+
+		var forger = new PhotonTestPeer("Forger", NetworkLobby.photonVersion, NetworkLobby.region);
+		forger.SetProperties(new ExitGames.Client.Photon.Hashtable { { "version", NetworkLobby.version }, { "SessionToken", "made-up" }, { "CarID", "DefaultCar" } });
+		Assert.True(forger.Join(PhotonNetwork.room.name));
+		Assert.True(EngineLoop.RunUntil(() => forger.Kicked && PhotonNetwork.playerList.Length == 1, 200));
+	}
+
+	[Fact]
+	public void TeamAndReadyReachTheMasterAndStartLoadsTheTrackEverywhere()
+	{
+		HostRoomJoinedByPeer();
+		Run("peer team blue");
+		Run("peer ready");
+		Assert.True(EngineLoop.RunUntil(() => Equals(Other.customProperties["FootballTeam"], FootballTeam.Blue) && Other.customProperties["readyToStart"] is true, 100));
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.room.customProperties["BluePlayersCount"] is 1, 100));
+		Assert.Contains(Peer.Current.Received, l => l.Contains("FootballTeam=Blue"));
+
+		Run("press StartButton");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 500));
+		Assert.Contains(Peer.Current.Received, l => l.StartsWith("RPC LoadLevel(SoccerDrift,1,"));
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 100));
+
+		Run("peer leave");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance.cars.Count == 1 && GameSession.Instance.playerList.Count == 1, 100));
+		Assert.True(GameSession.Instance.cars[0].IsMine);
+	}
+
+	[Fact]
+	public void MatchFollowsThePeersCarAndEndsWithTheRewardsRecordAndTheGarage()
+	{
+		HostRoomJoinedByPeer();
+		PlayerPrefsWrapper.SetInt("gameTime", 3);
+		NetworkLobby.SetMyTeam(FootballTeam.Red);
+		Run("peer team blue");
+		Run("peer ready");
+		Run("press StartButton");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
+		NetworkRigidbody peerCar = GameSession.Instance.cars.Find(c => !c.IsMine);
+		Assert.Equal(FootballTeam.Blue, peerCar.owner.team);
+
+		Run("peer serialize 2001 20,0,0 0,90,0 0,0,0");
+		Assert.True(EngineLoop.RunUntil(() => peerCar.transform.position == new Vector3(20, 0, 0), 50));
+		Assert.Contains(Peer.Current.Received, l => l.StartsWith("view 1001 of #1 serialized"));
+
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 500));
+		var rewards = (MultiplayerSessionFinishedRewardsV1)ReadLog().Last(a => a is MultiplayerSessionFinishedRewardsV1);
+		Assert.Equal(new[] { Peer.UserId }, rewards.playersIds);
+		Assert.Equal(1, rewards.playerRank);
+		Assert.Equal(1, rewards.maxTeamCount);
+		Assert.False(rewards.isWinner);
+		Assert.False(PhotonNetwork.inRoom);
+	}
+
+	List<ActionV0> ReadLog()
+	{
+		var types = (Dictionary<ushort, System.Type>)typeof(GameData).GetField("types", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		string file = System.IO.Path.Combine(DataPath, ConfigFile.UserId + ".data");
+		var actions = new List<ActionV0>();
+		// GameData's worker thread writes every 100 ms of real time.
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			System.Threading.Thread.Sleep(10);
+			actions.Clear();
+			using (var reader = new System.IO.BinaryReader(new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+				while (reader.BaseStream.Position < reader.BaseStream.Length)
+				{
+					var action = (ActionV0)System.Activator.CreateInstance(types[reader.ReadUInt16()]);
+					action.Read(reader);
+					actions.Add(action);
+				}
+			return actions.Any(a => a is SessionFinishedV0);
+		}, 500));
+		return actions;
+	}
+
+	[Fact]
+	public void MasterKicksAPlayerWhoIsToldAndLosesTheRow()
+	{
+		HostRoomJoinedByPeer();
+		Run("click KickButton_2");
+		Assert.True(EngineLoop.RunUntil(() => Peer.Current.Kicked && GameObject.Find("Player_2") == null, 100));
+		Assert.Single(PhotonNetwork.playerList);
+	}
+}
