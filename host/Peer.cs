@@ -59,18 +59,30 @@ public static class Peer
 		return props;
 	}
 
-	// "peer create R [TRACK]": a room as the game's create page makes it (1 vs 1).
+	// "peer create R [TRACK [RANK]]": a room as the game's create page makes it (1 vs 1).
 	[Commands.Peer("create")]
 	static void Create(string arg)
 	{
 		string[] a = arg.Split(' ');
 		PhotonTestPeer peer = Client();
-		peer.SetProperties(PlayerProperties());
+		int rank = a.Length > 2 ? int.Parse(a[2]) : 150;
+		Hashtable props = PlayerProperties();
+		props["rank"] = rank;
+		peer.SetProperties(props);
+		Hashtable room = RoomProperties(Name, a.Length > 1 ? a[1] : Levels.SoccerDrift, rank, Version);
+		var lobby = new List<string>();
+		foreach (object key in room.Keys) lobby.Add((string)key);
+		peer.Create(a[0], 4, room, lobby.ToArray());
+	}
+
+	// The properties of a room for 2 players, as TakeTheToken sets them.
+	public static Hashtable RoomProperties(string playerName, string track, int rank, double version)
+	{
 		var room = new Hashtable();
-		room["gameTrack"] = a.Length > 1 ? a[1] : Levels.SoccerDrift;
+		room["gameTrack"] = track;
 		room["gameMode"] = "multiplayer";
-		room["playerName"] = Name;
-		room["version"] = Version;
+		room["playerName"] = playerName;
+		room["version"] = version;
 		room["photonVersion"] = NetworkLobby.photonVersion;
 		room["platform"] = NetworkLobby.DevicePlatform;
 		room["bundle"] = GameConfig.bundleIdentifier;
@@ -82,13 +94,11 @@ public static class Peer
 		room["MaxPlayers"] = 2;
 		room["RedPlayersCount"] = 0;
 		room["BluePlayersCount"] = 0;
-		room["rank1"] = (int)(150 / NetworkLobby.Range1);
-		room["rank2"] = (int)(150 / NetworkLobby.Range2);
-		room["rank3"] = (int)(150 / NetworkLobby.Range3);
+		room["rank1"] = (int)(rank / NetworkLobby.Range1);
+		room["rank2"] = (int)(rank / NetworkLobby.Range2);
+		room["rank3"] = (int)(rank / NetworkLobby.Range3);
 		room["room_password"] = string.Empty;
-		var lobby = new List<string>();
-		foreach (object key in room.Keys) lobby.Add((string)key);
-		peer.Create(a[0], 4, room, lobby.ToArray());
+		return room;
 	}
 
 	// "peer join [R]": joins room R, or the room the player is in.

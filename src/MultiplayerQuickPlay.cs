@@ -2,12 +2,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Quick play: after the same checks as the multiplayer button, joins the first room of the room
-// list that has a free place, is not blocked and has no password; with none, the multiplayer menu
-// opens on its create page.
+// Quick play: after the same checks as the multiplayer button, joins a room of the room list that
+// has a free place, is not blocked and has no password, one of the player's rank first; with none,
+// the multiplayer menu opens on its create page.
 public class MultiplayerQuickPlay : MonoBehaviour
 {
 	bool webRoomsFetched;
+	bool joining;
 
 	public void OnClick()
 	{
@@ -38,52 +39,50 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		PhotonNetwork.player.customProperties["version"] = NetworkLobby.version;
 		PlayerPrefsWrapper.SetString("gameType", "multiplayer");
 
-		string roomName = null;
-		if (NetworkLobby.UseWebRooms)
+		if (!NetworkLobby.UseWebRooms && PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
 		{
-			// One fresh reading of the web room list.
-			webRoomsFetched = false;
-			NetworkLobby.DoFetchingWebRooms(OnWebRoomsFetched);
-			while (!webRoomsFetched)
+			while (NetworkLobby.FindingBestRegion)
 			{
 				yield return null;
 			}
-			NetworkLobby.StopFetchingWebRooms(OnWebRoomsFetched);
-			List<WebRoomInfo> rooms = new List<WebRoomInfo>();
-			NetworkLobby.getSortedRoomsList(ref rooms, null);
-			WebRoomInfo room = rooms.Find(r => r.ActorNr < r.CreateOptions.MaxPlayers
-				&& !IsTrue(r.CreateOptions.CustomProperties, "sessionIsBlocked") && !HasPassword(r.CreateOptions.CustomProperties));
-			if (room != null)
+			// Connect only drops a name-server connection (the region search's); it is asked again until the lobby is joined.
+			while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
 			{
-				roomName = room.GameId;
+				if (NetworkLobby.RequireConnection())
+				{
+					NetworkLobby.Connect();
+				}
+				yield return new WaitForSeconds(0.2f);
 			}
 		}
-		else
+
+		// A room of the player's rank first: the list is read up to FindMatchRangRetryCount times
+		// for a room whose rank1, rank2 or rank3 (the lowest rank in it divided by FindMatchRange1,
+		// 2 or 3) is the player's; then any free room.
+		string roomName = null;
+		int tries = Mathf.Max(1, NetworkLobby.FindMatchRangRetryCount);
+		for (int attempt = 0; attempt < tries && roomName == null; attempt++)
 		{
-			if (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
+			if (attempt > 0)
 			{
-				while (NetworkLobby.FindingBestRegion)
+				yield return new WaitForSeconds(1);
+			}
+			if (NetworkLobby.UseWebRooms)
+			{
+				// One fresh reading of the web room list.
+				webRoomsFetched = false;
+				NetworkLobby.DoFetchingWebRooms(OnWebRoomsFetched);
+				while (!webRoomsFetched)
 				{
 					yield return null;
 				}
-				NetworkLobby.Connect();
-				while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
-				{
-					yield return new WaitForSeconds(0.2f);
-				}
+				NetworkLobby.StopFetchingWebRooms(OnWebRoomsFetched);
 			}
-			foreach (RoomInfo r in PhotonNetwork.GetRoomList())
+			List<KeyValuePair<string, Dictionary<string, object>>> free = FreeRooms();
+			roomName = RoomOfRank(free, GameData.Current.rank);
+			if (roomName == null && attempt == tries - 1 && free.Count > 0)
 			{
-				Dictionary<string, object> props = new Dictionary<string, object>();
-				foreach (object key in r.customProperties.Keys)
-				{
-					props[key.ToString()] = r.customProperties[key];
-				}
-				if (r.open && r.playerCount < r.maxPlayers && !IsTrue(props, "sessionIsBlocked") && !HasPassword(props))
-				{
-					roomName = r.name;
-					break;
-				}
+				roomName = free[0].Key;
 			}
 		}
 
@@ -92,6 +91,7 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		{
 			Debug.Log("Quick play : joining " + roomName);
 			NetworkLobby.guiState = "QuickPlay";
+			joining = true;
 			RoomJoiner.Join(roomName, string.Empty);
 		}
 		else if (PhotonStartMultiPlayer.instance != null)
@@ -104,6 +104,67 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		{
 			GuiManager.ShowCustomLabelMesasge("No open race right now.");
 		}
+	}
+
+	// The listed rooms with a free place, not blocked and without a password, with their properties.
+	static List<KeyValuePair<string, Dictionary<string, object>>> FreeRooms()
+	{
+		var free = new List<KeyValuePair<string, Dictionary<string, object>>>();
+		if (NetworkLobby.UseWebRooms)
+		{
+			List<WebRoomInfo> rooms = new List<WebRoomInfo>();
+			NetworkLobby.getSortedRoomsList(ref rooms, null);
+			foreach (WebRoomInfo r in rooms)
+			{
+				if (r.ActorNr < r.CreateOptions.MaxPlayers && !IsTrue(r.CreateOptions.CustomProperties, "sessionIsBlocked") && !HasPassword(r.CreateOptions.CustomProperties))
+				{
+					free.Add(new KeyValuePair<string, Dictionary<string, object>>(r.GameId, r.CreateOptions.CustomProperties));
+				}
+			}
+			return free;
+		}
+		foreach (RoomInfo r in PhotonNetwork.GetRoomList())
+		{
+			Dictionary<string, object> props = new Dictionary<string, object>();
+			foreach (object key in r.customProperties.Keys)
+			{
+				props[key.ToString()] = r.customProperties[key];
+			}
+			if (r.open && r.playerCount < r.maxPlayers && !IsTrue(props, "sessionIsBlocked") && !HasPassword(props))
+			{
+				free.Add(new KeyValuePair<string, Dictionary<string, object>>(r.name, props));
+			}
+		}
+		return free;
+	}
+
+	// The first room whose rank1 is the player's, else rank2, else rank3.
+	static string RoomOfRank(List<KeyValuePair<string, Dictionary<string, object>>> rooms, int rank)
+	{
+		float[] ranges = { NetworkLobby.Range1, NetworkLobby.Range2, NetworkLobby.Range3 };
+		for (int i = 0; i < ranges.Length; i++)
+		{
+			string key = "rank" + (i + 1);
+			int mine = (int)(rank / ranges[i]);
+			foreach (KeyValuePair<string, Dictionary<string, object>> room in rooms)
+			{
+				object value;
+				if (room.Value.TryGetValue(key, out value) && value != null && System.Convert.ToInt32(value) == mine)
+				{
+					return room.Key;
+				}
+			}
+		}
+		return null;
+	}
+
+	// The room joined by quick play opens on its players page.
+	void OnJoinedRoom()
+	{
+		if (!joining)
+			return;
+		joining = false;
+		GuiManager.SetGui("photon_multiplayer_players", string.Empty);
 	}
 
 	void OnWebRoomsFetched()

@@ -57,9 +57,13 @@ public class RoomJoiner
 		{
 			while (NetworkLobby.FindingBestRegion)
 				yield return null;
-			NetworkLobby.Connect();
+			// Connect only drops a name-server connection (the region search's); it is asked again until the lobby is joined.
 			while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
+			{
+				if (NetworkLobby.RequireConnection())
+					NetworkLobby.Connect();
 				yield return new WaitForSeconds(0.2f);
+			}
 		}
 		// The room's master checks the session token of each player who joins.
 		TokenReply token = null;

@@ -38,6 +38,8 @@ public abstract class GameTest : IDisposable
 		// Profiles are cached per user with the log file open: close them for the next test.
 		GameData.DestroyAll();
 		((System.Collections.IDictionary)typeof(GameData).GetField("profiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		// Achievements the platform accepted are remembered per run: each test is a fresh run.
+		((System.Collections.Generic.HashSet<string>)typeof(AchievementsHandler).GetField("unlocked", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		GameData.Enable = true;
 		Server.Stop();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }

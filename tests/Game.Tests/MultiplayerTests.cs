@@ -14,6 +14,12 @@ public class MultiplayerTests : GameTest
 		Assert.True(EngineLoop.RunUntil(SignedIn, 3000));
 	}
 
+	// The web room list comes over HTTP and is parsed on a worker thread: frames give it real time.
+	static bool Slowly(System.Func<bool> condition, int frames)
+	{
+		return EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(5); return condition(); }, frames);
+	}
+
 	static void Run(string line)
 	{
 		Assert.True(Commands.Run(line), line);
@@ -45,7 +51,7 @@ public class MultiplayerTests : GameTest
 		ToGarage();
 		Run("peer create R1");
 		Run("click MultiplayerButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R1") != null, 1500));
+		Assert.True(Slowly(() => GameObject.Find("Room_R1") != null, 1500));
 		var row = GameObject.Find("Room_R1").GetComponent<PhotonHostIcon>();
 		Assert.Equal("Other", row.hostLabel.text);
 		Assert.Equal("1/2", row.playersLabel.text);
@@ -53,7 +59,7 @@ public class MultiplayerTests : GameTest
 		Run("peer leave");
 		Run("peer version 4.0");
 		Run("peer create R2");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R2") != null, 500));
+		Assert.True(Slowly(() => GameObject.Find("Room_R2") != null, 500));
 		Run("click Room_R2");
 		EngineLoop.RunFrames(100);
 		Assert.False(PhotonNetwork.inRoom);
@@ -61,12 +67,27 @@ public class MultiplayerTests : GameTest
 		Run("peer leave");
 		Run("peer version " + NetworkLobby.version.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Run("peer create R3");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R3") != null, 500));
+		Assert.True(Slowly(() => GameObject.Find("Room_R3") != null, 500));
 		Run("click Room_R3");
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom && PhotonNetwork.room.name == "R3", 500));
 		Assert.Equal(2, PhotonNetwork.playerList.Length);
 		Assert.True(Other.isMasterClient);
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_1") != null && GameObject.Find("Player_2") != null, 200));
+	}
+
+	[Fact]
+	public void QuickPlayJoinsARoomOfThePlayersRankFirst()
+	{
+		ToGarage();
+		GameData.Current.rank = 250;
+		Run("peer create Far SoccerDrift 700");
+		var near = new PhotonTestPeer("Near", NetworkLobby.photonVersion, NetworkLobby.region);
+		var room = Peer.RoomProperties("Near", Levels.SoccerDrift, 260, NetworkLobby.version);
+		Assert.True(near.Create("Near", 4, room, room.Keys.Cast<string>().ToArray()));
+		Run("click QuickPlayButton");
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 1500));
+		Assert.Equal("Near", PhotonNetwork.room.name);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_2") != null, 100));
 	}
 
 	[Fact]
