@@ -41,6 +41,13 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		GameData.SessionStarted(session.gameType, session.mode, GameSession.Difficulty, Application.loadedLevelName);
 		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players");
 		NetworkLobby.Instance.OnLevelLoaded();
+		// The room list shows the room as started.
+		if (PhotonNetwork.isMasterClient)
+		{
+			ExitGames.Client.Photon.Hashtable playing = new ExitGames.Client.Photon.Hashtable();
+			playing["gameIsPlaying"] = true;
+			PhotonNetwork.room.SetCustomProperties(playing, null, NetworkLobby.UseWebRooms);
+		}
 		session.StartFlyBy();
 	}
 

@@ -412,6 +412,7 @@ public class NetworkLobby : Photon.MonoBehaviour
 	
 	public void TakeTheToken(TokenReply tokenReply)
 	{
+		tokenRequested = false;
 		if(version == -1)
 		{
 			GuiManager.ShowDriftClubIsNotAvailableInOffline();
@@ -424,7 +425,6 @@ public class NetworkLobby : Photon.MonoBehaviour
 			return;
 		}
 		
-		tokenRequested = false;
 	       if (string.IsNullOrEmpty(tokenReply.Error) || ConfigFile.underDebugging)
             {
 			    if (string.IsNullOrEmpty(tokenReply.Tokens))
