@@ -39,7 +39,7 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		// The room's GameTime when the master set one, else the time picked in the menu; 0 plays until the players leave.
 		matchTime = session.room.GameTime > 0 ? session.room.GameTime : PlayerPrefsWrapper.GetInt("gameTime", 0);
 		GameData.SessionStarted(session.gameType, session.mode, GameSession.Difficulty, Application.loadedLevelName);
-		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players");
+		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players, match time " + matchTime + " s");
 		NetworkLobby.Instance.OnLevelLoaded();
 		// The room list shows the room as started.
 		if (PhotonNetwork.isMasterClient)
