@@ -6,6 +6,9 @@ using UnityEngine;
 
 public static partial class Levels
 {
+	// Tracks of the multiplayer track page: the game levels a room can be played on.
+	public static readonly string[] MultiplayerTracks = { SoccerDrift, SoccerDriftNight };
+
 	[Builds(Boot, Order = 10)]
 	static void MultiplayerLobby()
 	{
@@ -82,10 +85,10 @@ public static partial class Levels
 		GameObject grid = Child(page.transform, "TrackGrid");
 		grid.AddComponent<UIGridSelected>();
 		UIDraggableCamera drag = grid.AddComponent<UIDraggableCamera>();
-		foreach (TrackData track in TrackListData.Get().tracks)
+		foreach (string track in MultiplayerTracks)
 		{
-			GameObject button = Child(grid.transform, "Track_" + track.name);
-			button.AddComponent<PhotonTrackButton>().trackName = track.name;
+			GameObject button = Child(grid.transform, "Track_" + track);
+			button.AddComponent<PhotonTrackButton>().trackName = track;
 			button.AddComponent<UIDragCamera>().draggableCamera = drag;
 		}
 		Prefab("photon_select_track_gui", page);
