@@ -46,6 +46,13 @@ public static partial class Levels
 	static void MultiplayerMatch()
 	{
 		if (!PhotonNetwork.inRoom) return;
+		GameObject teams = Inactive("TeamSelection");
+		TeamSelection picker = teams.AddComponent<TeamSelection>();
+		FillWidgets(picker);
+		picker.rankBoardRed = Child(teams.transform, "RankBoardRed").AddComponent<RankBoard>();
+		picker.rankBoardBlue = Child(teams.transform, "RankBoardBlue").AddComponent<RankBoard>();
+		foreach (GameObject layout in new[] { picker._1v1, picker._2v2, picker._3v3, picker.ctf, picker.progress, picker.backButton }) layout.SetActive(false);
+		teams.SetActive(true);
 		new GameObject("InitializeMultiplayerMode").AddComponent<InitializeMultiplayerMode>();
 	}
 

@@ -5,7 +5,8 @@ using UnityEngine;
 /// runs again and every player of the room joins the session (AddPlayersAction) with a car whose
 /// PhotonView belongs to that player, so each client drives its own car and follows the others.
 /// Players who come later are added the same way; players who leave are removed
-/// (RemovePlayersAction) with their car. When the match time is over the session's records and the
+/// (RemovePlayersAction) with their car; a new team and the room's changes reach the session as
+/// actions too. When the match time is over the session's records and the
 /// rewards are written, the exit ad shows and the room is left (the lobby then loads the garage).
 /// </summary>
 public class InitializeMultiplayerMode : MonoBehaviour
@@ -18,6 +19,7 @@ public class InitializeMultiplayerMode : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		session = GameSession.Instance;
 	}
 
 	void OnDestroy()
@@ -28,7 +30,6 @@ public class InitializeMultiplayerMode : MonoBehaviour
 
 	void Start()
 	{
-		session = GameSession.Instance;
 		session.room.FillFrom(PhotonNetwork.room);
 		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 			AddPlayer(player);
@@ -91,6 +92,26 @@ public class InitializeMultiplayerMode : MonoBehaviour
 			Destroy(car.gameObject);
 		}
 		Debug.Log("Player #" + player.ID + " " + player.name + " left the match");
+	}
+
+	// A player's new team: the player leaves the session and comes back in that team, as actions.
+	void OnPhotonPlayerPropertiesChanged(object[] changed)
+	{
+		PhotonPlayer photonPlayer = (PhotonPlayer)changed[0];
+		ExitGames.Client.Photon.Hashtable props = (ExitGames.Client.Photon.Hashtable)changed[1];
+		GameSessionPlayer player = session.GetPlayer(photonPlayer.ID);
+		if (player == null || !props.ContainsKey("FootballTeam"))
+			return;
+		session.AddAction(new RemovePlayersAction() { players = new int[] { player.id } });
+		player.FillFrom(photonPlayer);
+		session.AddPlayers(player);
+		Debug.Log("Player #" + player.id + " " + player.name + " plays in team " + player.team);
+	}
+
+	// The room's changes (scores, goals, counts) reach the session's room as actions.
+	void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable props)
+	{
+		session.AddAction(new ChangeRoomAction() { prop = props });
 	}
 
 	void Update()

@@ -135,13 +135,15 @@ public class MultiplayerTests : GameTest
 	{
 		HostRoomJoinedByPeer();
 		PlayerPrefsWrapper.SetInt("gameTime", 3);
-		NetworkLobby.SetMyTeam(FootballTeam.Red);
 		Run("peer team blue");
 		Run("peer ready");
 		Run("press StartButton");
 		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
 		NetworkRigidbody peerCar = GameSession.Instance.cars.Find(c => !c.IsMine);
 		Assert.Equal(FootballTeam.Blue, peerCar.owner.team);
+		Run("send TeamSelection JoinRedClicked");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance.redTeam.Count == 1 && !GameObject.Find("TeamSelection"), 100));
+		Assert.Equal(1, GameSession.Instance.room.RedPlayersCount);
 
 		Run("peer serialize 2001 20,0,0 0,90,0 0,0,0");
 		Assert.True(EngineLoop.RunUntil(() => peerCar.transform.position == new Vector3(20, 0, 0), 50));
