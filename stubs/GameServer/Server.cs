@@ -84,9 +84,12 @@ namespace GameServer
 			return Start(port, null);
 		}
 
+		// The server last started (the host's peer commands reach it).
+		public static Server Current;
+
 		public static Server Start(int port, string stateFile)
 		{
-			return new Server(port, stateFile);
+			return Current = new Server(port, stateFile);
 		}
 
 		static int FreePort()
@@ -203,6 +206,8 @@ namespace GameServer
 				case "update_club_member_name.jsp": return UpdateClubMemberName(r);
 				case "create_club.jsp": return CreateClub(r);
 				case "club_image.jsp": return GetClubImage(r);
+				case "search_club.jsp": return SearchClub(r);
+				case "club_event_image.jsp": return GetClubEventImage(r);
 				case "join_club.jsp": return JoinClub(r);
 				case "leave_club.jsp": return LeaveClub(r);
 				case "kick_club.jsp": return KickClub(r);
