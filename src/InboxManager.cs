@@ -103,7 +103,7 @@ public partial class InboxManager : MonoBehaviour
 		}
 
 		// Only a signed-in player with a verified id and a token can log in to the inbox.
-		if (socket == null && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
+		if (socket == null && Social.localUser.authenticated && ConfigFile.HasProperId && !string.IsNullOrEmpty(ConfigFile.UserToken) && Time.realtimeSinceStartup >= nextAttempt)
 		{
 			Connect();
 		}
@@ -507,6 +507,27 @@ public partial class InboxManager : MonoBehaviour
 	public void BlockFriend(string id)
 	{
 		Post("IMBlock", Friend(id));
+	}
+
+	/// <summary>
+	/// Photon callbacks: the contacts are told the room this player is in, so their "play with me"
+	/// can join it, and an empty room once the player left it.
+	/// </summary>
+	void OnJoinedRoom()
+	{
+		ReportRoom(PhotonNetwork.room.name);
+	}
+
+	void OnLeftRoom()
+	{
+		ReportRoom(string.Empty);
+	}
+
+	void ReportRoom(string roomID)
+	{
+		var d = new Dictionary<string, object>();
+		d["roomID"] = roomID;
+		Post("IMRoomStatus", d);
 	}
 
 	public void SetInboxNotification(bool show)
