@@ -78,6 +78,8 @@ public static partial class Levels
 		hud.SetActive(true);
 
 		GameObject sessionGo = Inactive("GameSession");
+		// The scene's network view of the session (the goal replay's Skip is sent through it).
+		sessionGo.AddComponent<PhotonView>().viewID = 2;
 		GameSession session = sessionGo.AddComponent<GameSession>();
 		session.gameType = multi ? GameSession.GameType.Multiplayer : GameSession.GameType.SinglePlayer;
 		session.mode = !multi ? GameSession.Mode.SingleFree
