@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Reports achievements to the signed-in platform (Social). GameData keeps its own done flags
-// and, for most achievements, calls Unlock again on later events, so one earned while signed out,
-// or whose report failed, is reported on a later call; one that the platform accepted for the
-// signed-in user is not reported again in this run. The game's code holds no platform ids, so
-// the enum name is the achievement id.
+/// <summary>
+/// Reports achievements to the signed-in platform (Social). GameData keeps its own done flags
+/// and, for most achievements, calls Unlock again on later events, so one earned while signed out,
+/// or whose report failed, is reported on a later call; one that the platform accepted for the
+/// signed-in user is not reported again in this run. The game's code holds no platform ids, so
+/// the enum name is the achievement id.
+/// </summary>
 public static class AchievementsHandler
 {
     public enum Achievements

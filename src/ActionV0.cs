@@ -4,9 +4,11 @@ using System.IO;
 using UnityEngine;
 
 
-// Base of the play-log records. Its own record is Time only, an 8-byte double holding an OLE
-// Automation date (the Dune and Race records put Time.time in it). GameData writes the record's
-// ushort type id, from its type table, before the payload, so the record does not carry the id.
+/// <summary>
+/// Base of the play-log records. Its own record is Time only, an 8-byte double holding an OLE
+/// Automation date (the Dune and Race records put Time.time in it). GameData writes the record's
+/// ushort type id, from its type table, before the payload, so the record does not carry the id.
+/// </summary>
 public class ActionV0
 {
     public double Time;

@@ -1,4 +1,6 @@
-// A house ad the splash screen can show (AdSplash.Setup).
+/// <summary>
+/// A house ad the splash screen can show (AdSplash.Setup).
+/// </summary>
 public class AdInfo
 {
 }

@@ -1,4 +1,6 @@
-// The kind of sound a ControlAudioVolumeJava plays.
+/// <summary>
+/// The kind of sound a ControlAudioVolumeJava plays.
+/// </summary>
 public enum AudioTypeJava
 {
 	Music,

@@ -1,15 +1,19 @@
 using UnityEngine;
 using System.Collections;
 
-// Keeps the player's own avatar. When the signed-in player changes, the picture is taken again:
-// from the platform profile when it has one, else from the avatar the server keeps for the id.
+/// <summary>
+/// Keeps the player's own avatar. When the signed-in player changes, the picture is taken again:
+/// from the platform profile when it has one, else from the avatar the server keeps for the id.
+/// </summary>
 public class AvatarManager : MonoBehaviour
 {
 	public static AvatarManager Instance;
 
 	public Texture2D defaultAvatar;
 
-	// The player's own picture as last taken.
+	/// <summary>
+	/// The player's own picture as last taken.
+	/// </summary>
 	public static Texture2D myAvatarLarge
 	{
 		get { return GoogleAvatar.image; }
@@ -50,8 +54,10 @@ public class AvatarManager : MonoBehaviour
 			yield return load.Current;
 	}
 
-	// Fetches another player's avatar (the server's player info for the id, then its picture) and
-	// calls back with the id, the reply and the picture (the default avatar when there is none).
+	/// <summary>
+	/// Fetches another player's avatar (the server's player info for the id, then its picture) and
+	/// calls back with the id, the reply and the picture (the default avatar when there is none).
+	/// </summary>
 	public static void GetAvatar(string id, System.Action<string, PlayerInfoReply, Texture2D> callback)
 	{
 		MonoBehaviour host = Instance;

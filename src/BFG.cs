@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A ball gun of the BFG mode: Fire shoots the session's ball out of the muzzle along the gun's
-// forward direction.
+/// <summary>
+/// A ball gun of the BFG mode: Fire shoots the session's ball out of the muzzle along the gun's
+/// forward direction.
+/// </summary>
 public class BFG : MonoBehaviour
 {
     public BFGTrigger trigger;

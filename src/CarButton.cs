@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A car icon of the car list: clicking it shows its car in the garage selector (grid); setInfo
-// hides the icon of a hidden car and shows the lock of a locked one.
+/// <summary>
+/// A car icon of the car list: clicking it shows its car in the garage selector (grid); setInfo
+/// hides the icon of a hidden car and shows the lock of a locked one.
+/// </summary>
 public class CarButton : MonoBehaviour
 {
 	public string carID;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// An effect fitted to a car (animated textures, lights). It starts when the car's object enables
-// it; subclasses put their work in StartEffect.
+/// <summary>
+/// An effect fitted to a car (animated textures, lights). It starts when the car's object enables
+/// it; subclasses put their work in StartEffect.
+/// </summary>
 public class CarEffect : MonoBehaviour
 {
     public bool startOnEnable = true;

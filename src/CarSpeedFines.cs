@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The speeding fines a car got from the speed cameras it passed (km/h each), and when it was last
-// checked (0: never).
+/// <summary>
+/// The speeding fines a car got from the speed cameras it passed (km/h each), and when it was last
+/// checked (0: never).
+/// </summary>
 public class CarSpeedFines : MonoBehaviour
 {
     public class SpeedFine

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The profile menu's language button; it shows the flag of the chosen language.
+/// <summary>
+/// The profile menu's language button; it shows the flag of the chosen language.
+/// </summary>
 public class ChangeLanguageButton : MonoBehaviour
 {
 	public UITextureDynamic flag;

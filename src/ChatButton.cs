@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The voice chat button: the voices it plays follow the voice volume of the settings.
+/// <summary>
+/// The voice chat button: the voices it plays follow the voice volume of the settings.
+/// </summary>
 public class ChatButton : MonoBehaviour
 {
 	void OnEnable()

@@ -26,7 +26,9 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	/// </summary>
 	public static string MyCountry;
 
-	// A chat friend's id and new status (2 online, 6 playing, 0 offline).
+	/// <summary>
+	/// A chat friend's id and new status (2 online, 6 playing, 0 offline).
+	/// </summary>
 	public static event Action<string, int> OnUserStatusChanged;
 
 	public ChatClient chatClient;
@@ -38,11 +40,15 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 	/// </summary>
 	public int historyLength = 50;
 
-	// Channels asked for while the client could not chat; they are joined on connect.
+	/// <summary>
+	/// Channels asked for while the client could not chat; they are joined on connect.
+	/// </summary>
 	List<string> wantedChannels = new List<string>();
 	float lastSendTime = -1000;
 	string joinNoticeRoom;
-	// The chat friends' statuses by user id.
+	/// <summary>
+	/// The chat friends' statuses by user id.
+	/// </summary>
 	Dictionary<string, MemberStatus> memberStatus = new Dictionary<string, MemberStatus>();
 
 	void Awake()
@@ -101,14 +107,18 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 		chatClient.Connect(ConfigFile.PhotonAppId, GameConfig.bundleVersion, new AuthenticationValues(ConfigFile.UserId));
 	}
 
-	// The chat friend's last status; 0 (offline) until the chat server has told one.
+	/// <summary>
+	/// The chat friend's last status; 0 (offline) until the chat server has told one.
+	/// </summary>
 	public int GetUserStatus(string userId)
 	{
 		MemberStatus m = GetMemberStatus(userId);
 		return m == null ? ChatUserStatus.Offline : m.status;
 	}
 
-	// The chat friend's last status with its message, or null when none came yet.
+	/// <summary>
+	/// The chat friend's last status with its message, or null when none came yet.
+	/// </summary>
 	public MemberStatus GetMemberStatus(string userId)
 	{
 		MemberStatus m;
@@ -190,7 +200,9 @@ public class ChatManager : MonoBehaviour, IChatClientListener
 		}
 	}
 
-	// Photon callback when this client leaves its room: the room's channel hears it and is left.
+	/// <summary>
+	/// Photon callback when this client leaves its room: the room's channel hears it and is left.
+	/// </summary>
 	void OnLeftRoom()
 	{
 		if (joinNoticeRoom == null)

@@ -28,8 +28,10 @@ public class ChatView : MonoBehaviour
 	public List<ListRow> rows = new List<ListRow>();
 	public static List<string> muted = new List<string>();
 
-	// The web rooms as the room lists show them (sorted, other games' rooms left out), read anew
-	// on each use.
+	/// <summary>
+	/// The web rooms as the room lists show them (sorted, other games' rooms left out), read anew
+	/// on each use.
+	/// </summary>
 	public List<WebRoomInfo> webRooms
 	{
 		get

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The club screen: one page shown at a time (club list, create club, my club ...).
+/// <summary>
+/// The club screen: one page shown at a time (club list, create club, my club ...).
+/// </summary>
 public class ClubGUI : MonoBehaviour
 {
 	public static ClubGUI instance;
@@ -13,7 +15,9 @@ public class ClubGUI : MonoBehaviour
 		instance = this;
 	}
 
-	// The club as the server has it now (members who joined, ...) comes to the pages on opening.
+	/// <summary>
+	/// The club as the server has it now (members who joined, ...) comes to the pages on opening.
+	/// </summary>
 	void Start()
 	{
 		DriftClubManager.instance.ReadClubInfo();
@@ -39,7 +43,9 @@ public class ClubGUI : MonoBehaviour
 		page.SetActive(true);
 	}
 
-	// The page of the joined club, e.g. right after creating one.
+	/// <summary>
+	/// The page of the joined club, e.g. right after creating one.
+	/// </summary>
 	public void OpenMyClub()
 	{
 		OpenPage(myClubPage);

@@ -20,7 +20,9 @@ public class ClubList : MonoBehaviour
 		DriftClubManager.OnSearchClubs -= OnSearchClubs;
 	}
 
-	// The search button, and Enter in the search field.
+	/// <summary>
+	/// The search button, and Enter in the search field.
+	/// </summary>
 	void Search()
 	{
 		DriftClubManager.instance.SearchClubs(searchInput.text.Trim());
@@ -36,7 +38,9 @@ public class ClubList : MonoBehaviour
 		list.DoFilling(DriftClubManager.instance.availableDriftClubs.Count);
 	}
 
-	// As MyClub's lists: row 0 sits above the shown rows, row i shows club i + index - 1.
+	/// <summary>
+	/// As MyClub's lists: row 0 sits above the shown rows, row i shows club i + index - 1.
+	/// </summary>
 	void UpdateItems(int index)
 	{
 		ClubItem[] rows = list.transform.GetComponentsInChildren<ClubItem>();

@@ -3,7 +3,9 @@ using UnityEngine;
 
 public class ConfigFile
 {
-	// Every web service lives on one base URL, read from the GAME_SERVER_URL setting on each use.
+	/// <summary>
+	/// Every web service lives on one base URL, read from the GAME_SERVER_URL setting on each use.
+	/// </summary>
 	static string ServerBase
 	{
 		get
@@ -20,11 +22,15 @@ public class ConfigFile
 	public static string InAppVerificationServer { get { return ServerBase; } }
 	public static string AD_PRIORITY_URL { get { return ServerBase + "get_ad_priority.jsp"; } }
 	public static string invitationPage { get { return ServerBase + "invite.jsp"; } }
-	// Host and port only: callers put the scheme in front and the path after it.
+	/// <summary>
+	/// Host and port only: callers put the scheme in front and the path after it.
+	/// </summary>
 	public static string PHOTON_DOMAIN { get { return new Uri(ServerBase).Authority; } }
 
 	public static string PhotonAppId = "photon-app-id";
-	// The host whose address the LAN rooms broadcast to (the GAME_LAN_HOST setting); this machine by default.
+	/// <summary>
+	/// The host whose address the LAN rooms broadcast to (the GAME_LAN_HOST setting); this machine by default.
+	/// </summary>
 	public static string LanHostName
 	{
 		get
@@ -41,18 +47,26 @@ public class ConfigFile
 	public static string AdmobUnitId = "admob-unit-id";
 	public static string AdmobBannerId = "admob-banner-id";
 
-	// Country code meaning "not known yet"; get_country.jsp replaces it.
+	/// <summary>
+	/// Country code meaning "not known yet"; get_country.jsp replaces it.
+	/// </summary>
 	public static string defaultFlag = "XX";
 
 	public static bool BetaTesters = false;
 	public static bool underDebugging = false;
 	public static bool iOSUnderReview = false;
 
-	// Set once sign-in has verified the id with the server.
+	/// <summary>
+	/// Set once sign-in has verified the id with the server.
+	/// </summary>
 	public static bool HasProperId = false;
-	// Set when sign-in assigns UserId in this run.
+	/// <summary>
+	/// Set when sign-in assigns UserId in this run.
+	/// </summary>
 	public static bool UserIDAssigned = false;
-	// Filled by the sign-in token request.
+	/// <summary>
+	/// Filled by the sign-in token request.
+	/// </summary>
 	public static string UserToken = string.Empty;
 
 	public static string deviceUniqueIdentifier
@@ -60,7 +74,9 @@ public class ConfigFile
 		get { return SystemInfo.deviceUniqueIdentifier; }
 	}
 
-	// The device id until a sign-in assigns one; the last assigned id is kept across launches.
+	/// <summary>
+	/// The device id until a sign-in assigns one; the last assigned id is kept across launches.
+	/// </summary>
 	public static string UserId
 	{
 		get { return PlayerPrefs.GetString("UserId", deviceUniqueIdentifier); }

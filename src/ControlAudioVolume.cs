@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Keeps the AudioSource of its object at the music or SFX volume chosen in the settings.
+/// <summary>
+/// Keeps the AudioSource of its object at the music or SFX volume chosen in the settings.
+/// </summary>
 public class ControlAudioVolume : MonoBehaviour
 {
 	public enum AudioType { Music, SFX }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Volume of a sound played by the Android side (not through an AudioSource): the settings panel
-// sets it, and the object keeps it for the player it drives.
+/// <summary>
+/// Volume of a sound played by the Android side (not through an AudioSource): the settings panel
+/// sets it, and the object keeps it for the player it drives.
+/// </summary>
 public class ControlAudioVolumeJava : MonoBehaviour
 {
 	public AudioTypeJava audioType = AudioTypeJava.SFX;

@@ -1,4 +1,6 @@
-// The driving control schemes CarControls can show; the saved "ControlType" pref holds the name.
+/// <summary>
+/// The driving control schemes CarControls can show; the saved "ControlType" pref holds the name.
+/// </summary>
 public enum ControlType
 {
 	Keyboard,

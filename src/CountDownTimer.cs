@@ -1,9 +1,11 @@
 using UnityEngine;
 using System;
 
-// Counts a label down to an end time (Unix milliseconds): "2d 5h 3m 9s" while time is left.
-// onStart is called on the first frame, onEnd once when the time is up. One timer per object:
-// Init again replaces the end time and the callbacks.
+/// <summary>
+/// Counts a label down to an end time (Unix milliseconds): "2d 5h 3m 9s" while time is left.
+/// onStart is called on the first frame, onEnd once when the time is up. One timer per object:
+/// Init again replaces the end time and the callbacks.
+/// </summary>
 public class CountDownTimer : MonoBehaviour
 {
 	public UILabel label;

@@ -1,13 +1,17 @@
 using System;
 using UnityEngine;
 
-// The country picker: a grid of flag cells (flagInformation). Picking one tells OnSelection the
-// cell's flag file name (e.g. "flag_de") and closes the picker.
+/// <summary>
+/// The country picker: a grid of flag cells (flagInformation). Picking one tells OnSelection the
+/// cell's flag file name (e.g. "flag_de") and closes the picker.
+/// </summary>
 public class CountrySelection : MonoBehaviour
 {
 	public Action<string> OnSelection;
 
-	// Sent by the flag grid for the picked cell.
+	/// <summary>
+	/// Sent by the flag grid for the picked cell.
+	/// </summary>
 	void OnSelectItem(GameObject flag)
 	{
 		flagInformation info = flag.GetComponent<flagInformation>();

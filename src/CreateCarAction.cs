@@ -2,15 +2,19 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 
-// The recorded action that creates a player's car in a session: the car prefab of the chosen body
-// model (Resources), at the given pose, with its session id and owner. The own car of a live
-// session becomes the session's player car and the input relay's car, followed by the cameras;
-// replay cars are plain copies driven by the recorded states. Going backward removes the car
-// again. The "car_body_model" preference falls back to defaultCar until the player picks a car.
+/// <summary>
+/// The recorded action that creates a player's car in a session: the car prefab of the chosen body
+/// model (Resources), at the given pose, with its session id and owner. The own car of a live
+/// session becomes the session's player car and the input relay's car, followed by the cameras;
+/// replay cars are plain copies driven by the recorded states. Going backward removes the car
+/// again. The "car_body_model" preference falls back to defaultCar until the player picks a car.
+/// </summary>
 public class CreateCarAction : GameAction
 {
-    // The game's code does not name its cars (they are scene and asset data, matched by
-    // CarInformations.carName); the garage's default car must carry this name.
+    /// <summary>
+    /// The game's code does not name its cars (they are scene and asset data, matched by
+    /// CarInformations.carName); the garage's default car must carry this name.
+    /// </summary>
     public static string defaultCar = "DefaultCar";
 
     public int PlayerId;

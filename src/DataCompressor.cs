@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Packs the replay records' values into few bytes: a rotation into one Int32 (the three smallest
-// quaternion components at 10 bits each plus the index of the dropped largest one), an input in
-// 0..1 (Compress) or -1..1 (CompressS) into one byte, and four bytes into one Int32.
+/// <summary>
+/// Packs the replay records' values into few bytes: a rotation into one Int32 (the three smallest
+/// quaternion components at 10 bits each plus the index of the dropped largest one), an input in
+/// 0..1 (Compress) or -1..1 (CompressS) into one byte, and four bytes into one Int32.
+/// </summary>
 public static class DataCompressor
 {
     const float SQRT2_INV = 0.70710678f;
@@ -51,7 +53,9 @@ public static class DataCompressor
         return new Quaternion(c[0], c[1], c[2], c[3]);
     }
 
-    // 0..1 to 0..255.
+    /// <summary>
+    /// 0..1 to 0..255.
+    /// </summary>
     public static byte Compress(float value)
     {
         return (byte)Mathf.RoundToInt(Mathf.Clamp01(value) * 255f);
@@ -62,7 +66,9 @@ public static class DataCompressor
         return value / 255f;
     }
 
-    // -1..1 to 0..254, so 0 stays exact (127).
+    /// <summary>
+    /// -1..1 to 0..254, so 0 stays exact (127).
+    /// </summary>
     public static byte CompressS(float value)
     {
         return (byte)Mathf.RoundToInt((Mathf.Clamp(value, -1f, 1f) + 1f) * 127f);

@@ -1,9 +1,11 @@
 using UnityEngine;
 
-// Watches the car's slide: angle is the signed angle in degrees between where the car points and
-// where it moves (positive when it slides to the right), 0 below minSpeed. A slide beyond
-// driftAngle is a drift: the player's own car logs a donut for each full turn it makes while
-// drifting, and a fire drift once for a drift made with the boost on.
+/// <summary>
+/// Watches the car's slide: angle is the signed angle in degrees between where the car points and
+/// where it moves (positive when it slides to the right), 0 below minSpeed. A slide beyond
+/// driftAngle is a drift: the player's own car logs a donut for each full turn it makes while
+/// drifting, and a fire drift once for a drift made with the boost on.
+/// </summary>
 public class DetectDonut : MonoBehaviour
 {
     public float angle;
@@ -57,7 +59,9 @@ public class DetectDonut : MonoBehaviour
         lastYaw = yaw;
     }
 
-    // Only the player's car of the live session counts (not AI cars or replay copies).
+    /// <summary>
+    /// Only the player's car of the live session counts (not AI cars or replay copies).
+    /// </summary>
     bool IsPlayerCar()
     {
         GameSession session = GameSession.Instance;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The scene's difficulty-list object (one is made when the scene has none).
+/// <summary>
+/// The scene's difficulty-list object (one is made when the scene has none).
+/// </summary>
 public class DifficultyListData : MonoBehaviour
 {
 	static DifficultyListData instance;

@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// One url fetched by DownloadManager: what was asked (url, who asked: id or userData), what came
-// back (text, texture or error) and who is told when it ends (onDone).
+/// <summary>
+/// One url fetched by DownloadManager: what was asked (url, who asked: id or userData), what came
+/// back (text, texture or error) and who is told when it ends (onDone).
+/// </summary>
 public class DownloadTask
 {
 	public string id;

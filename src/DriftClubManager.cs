@@ -15,24 +15,40 @@ public class DriftClubManager : MonoBehaviour
 	/// Null until the server reports a club with this player among its members.
 	/// </summary>
 	public DriftClubInfo joinedClub;
-	// The club this player owns, null when none.
+	/// <summary>
+	/// The club this player owns, null when none.
+	/// </summary>
 	public DriftClubInfo ownedClub;
-	// The clubs of the club list, in list order (ClubItem finds its club by clubIndex).
+	/// <summary>
+	/// The clubs of the club list, in list order (ClubItem finds its club by clubIndex).
+	/// </summary>
 	public List<DriftClub> availableDriftClubs = new List<DriftClub>();
-	// The scores of the joined club's last event, null until GetEventResult has an answer.
+	/// <summary>
+	/// The scores of the joined club's last event, null until GetEventResult has an answer.
+	/// </summary>
 	public List<GetScorePlayer3> eventResults;
 
-	// The error of a create request, empty when it succeeded (ownedClub / the event is set then).
+	/// <summary>
+	/// The error of a create request, empty when it succeeded (ownedClub / the event is set then).
+	/// </summary>
 	public static event Action<string> OnCreateClub;
 	public static event Action<string> OnCreateEvent;
-	// After each reading of the player's club from the server.
+	/// <summary>
+	/// After each reading of the player's club from the server.
+	/// </summary>
 	public static event Action OnClubInfoChanged;
-	// When eventResults has been read again.
+	/// <summary>
+	/// When eventResults has been read again.
+	/// </summary>
 	public static event Action OnEventResults;
-	// When availableDriftClubs has been filled by a search.
+	/// <summary>
+	/// When availableDriftClubs has been filled by a search.
+	/// </summary>
 	public static event Action OnSearchClubs;
 
-	// Bought and not yet used purchases; kept in the encrypted prefs so they survive a restart.
+	/// <summary>
+	/// Bought and not yet used purchases; kept in the encrypted prefs so they survive a restart.
+	/// </summary>
 	public static bool boughtClub
 	{
 		get { return EncryptedPlayerPrefs.GetInt("BoughtClub", 0) == 1; }
@@ -76,7 +92,9 @@ public class DriftClubManager : MonoBehaviour
 		yield return StartCoroutine(GetClubInfo());
 	}
 
-	// Reads the player's club again; OnClubInfoChanged follows.
+	/// <summary>
+	/// Reads the player's club again; OnClubInfoChanged follows.
+	/// </summary>
 	public void ReadClubInfo()
 	{
 		StartCoroutine(GetClubInfo());
@@ -120,7 +138,9 @@ public class DriftClubManager : MonoBehaviour
 		return form;
 	}
 
-	// The error of a request: the connection's, else the reply's; empty when it went through.
+	/// <summary>
+	/// The error of a request: the connection's, else the reply's; empty when it went through.
+	/// </summary>
 	static string ErrorOf(WWW www, string replyError)
 	{
 		if (!string.IsNullOrEmpty(www.error))
@@ -130,7 +150,9 @@ public class DriftClubManager : MonoBehaviour
 		return replyError ?? string.Empty;
 	}
 
-	// Errors nobody takes are shown to the player.
+	/// <summary>
+	/// Errors nobody takes are shown to the player.
+	/// </summary>
 	static void Fail(string request, string error, Action<string> onError)
 	{
 		Debug.LogError(request + " : " + error);
@@ -144,8 +166,10 @@ public class DriftClubManager : MonoBehaviour
 		}
 	}
 
-	// Creates the club with this player as owner and first member; a private club without a
-	// password gets a PIN from the server. callback and OnCreateClub get the error (empty: done).
+	/// <summary>
+	/// Creates the club with this player as owner and first member; a private club without a
+	/// password gets a PIN from the server. callback and OnCreateClub get the error (empty: done).
+	/// </summary>
 	public void CreateClub(DriftClub club, Action<string> callback)
 	{
 		StartCoroutine(_CreateClub(club, callback));
@@ -191,8 +215,10 @@ public class DriftClubManager : MonoBehaviour
 		}
 	}
 
-	// Fills availableDriftClubs with the clubs whose name holds text (all clubs for an empty text),
-	// in the server's order (best points first).
+	/// <summary>
+	/// Fills availableDriftClubs with the clubs whose name holds text (all clubs for an empty text),
+	/// in the server's order (best points first).
+	/// </summary>
 	public void SearchClubs(string text)
 	{
 		StartCoroutine(_SearchClubs(text));
@@ -225,8 +251,10 @@ public class DriftClubManager : MonoBehaviour
 		}
 	}
 
-	// Joins the club named clubName (a private one wants its password), leaving the club the
-	// player was in. onJoined gets the server's message, onError the error.
+	/// <summary>
+	/// Joins the club named clubName (a private one wants its password), leaving the club the
+	/// player was in. onJoined gets the server's message, onError the error.
+	/// </summary>
 	public void JoinClub(string clubName, string password, Action<string> onJoined, Action<string> onError)
 	{
 		StartCoroutine(_JoinClub(clubName, password, onJoined, onError));
@@ -279,7 +307,9 @@ public class DriftClubManager : MonoBehaviour
 		}
 	}
 
-	// The owner removes the members with these ids from the club.
+	/// <summary>
+	/// The owner removes the members with these ids from the club.
+	/// </summary>
 	public void ClubKick(string ownerId, string[] profileIds)
 	{
 		StartCoroutine(_ClubKick(ownerId, profileIds));
@@ -303,7 +333,9 @@ public class DriftClubManager : MonoBehaviour
 		yield return StartCoroutine(GetClubInfo());
 	}
 
-	// Locks the owner's open club (members then join with its PIN) or opens a locked one.
+	/// <summary>
+	/// Locks the owner's open club (members then join with its PIN) or opens a locked one.
+	/// </summary>
 	public void ToggleLockClub()
 	{
 		if (joinedClub == null || joinedClub.club_info == null)
@@ -330,7 +362,9 @@ public class DriftClubManager : MonoBehaviour
 		yield return StartCoroutine(GetClubInfo());
 	}
 
-	// Reports a club (its owner reportedId, the event if any, an image or a name) to the server.
+	/// <summary>
+	/// Reports a club (its owner reportedId, the event if any, an image or a name) to the server.
+	/// </summary>
 	public void Report(string userId, ReportType type, string reportedId, string clubId, string eventId, string imageUrl, string name)
 	{
 		StartCoroutine(_Report(userId, type, reportedId, clubId, eventId, imageUrl, name));
@@ -360,8 +394,10 @@ public class DriftClubManager : MonoBehaviour
 		GuiManager.ShowCustomLabelMesasge(reply.message);
 	}
 
-	// Starts the owned club's event (type is the bought tier, Free when none), stores it on the
-	// club and uses up the tier bought for it. OnCreateEvent gets the error (empty: done).
+	/// <summary>
+	/// Starts the owned club's event (type is the bought tier, Free when none), stores it on the
+	/// club and uses up the tier bought for it. OnCreateEvent gets the error (empty: done).
+	/// </summary>
 	public void CreateEvent(DriftClubEvent clubEvent, Texture2D image)
 	{
 		StartCoroutine(_CreateEvent(clubEvent, image));
@@ -410,7 +446,9 @@ public class DriftClubManager : MonoBehaviour
 		}
 	}
 
-	// Reads the scores of the joined club's last event into eventResults.
+	/// <summary>
+	/// Reads the scores of the joined club's last event into eventResults.
+	/// </summary>
 	public void GetEventResult()
 	{
 		StartCoroutine(_GetEventResult());

@@ -1,15 +1,19 @@
 using UnityEngine;
 
-// The club screen's tabs (my club, create event, ...): one shown at a time. It passes the club
-// manager's news to the my-club tab: a new reading of the club refreshes it, and new event results
-// fill its leaderboard when that shows them.
+/// <summary>
+/// The club screen's tabs (my club, create event, ...): one shown at a time. It passes the club
+/// manager's news to the my-club tab: a new reading of the club refreshes it, and new event results
+/// fill its leaderboard when that shows them.
+/// </summary>
 public class DriftClubUIHandler : MonoBehaviour
 {
 	public static DriftClubUIHandler instance;
 
 	public MyClub myClub;
 	public CreateEvent createEvent;
-	// Every tab; when empty, the my-club and create-event tabs.
+	/// <summary>
+	/// Every tab; when empty, the my-club and create-event tabs.
+	/// </summary>
 	public GameObject[] tabs;
 
 	void Awake()

@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The same record as RaceFinishV1 (count, positions, velocities), logged for the dune track.
+/// <summary>
+/// The same record as RaceFinishV1 (count, positions, velocities), logged for the dune track.
+/// </summary>
 public class DuneFinishV1 : RaceFinishV1
 {
     public override void Dump()

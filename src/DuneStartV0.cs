@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// GameData fills Time with Time.time (seconds since start) for this record, not an OLE date.
+/// <summary>
+/// GameData fills Time with Time.time (seconds since start) for this record, not an OLE date.
+/// </summary>
 public class DuneStartV0 : ActionV0
 {
     public override void Dump()

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The main camera's image effects (fects, in the scene's order). ToggleFilter switches one on or
-// off (by index or EffectType); ResetAll puts every effect back as the scene had it.
+/// <summary>
+/// The main camera's image effects (fects, in the scene's order). ToggleFilter switches one on or
+/// off (by index or EffectType); ResetAll puts every effect back as the scene had it.
+/// </summary>
 public class EffectsManager : MonoBehaviour
 {
     public static EffectsManager instance;

@@ -3,8 +3,10 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
-// Device-wide prefs whose values are stored enciphered: XOR with a SHA-256 key stream seeded by
-// the bundle id and the key name, then Base64.
+/// <summary>
+/// Device-wide prefs whose values are stored enciphered: XOR with a SHA-256 key stream seeded by
+/// the bundle id and the key name, then Base64.
+/// </summary>
 public class EncryptedPlayerPrefs
 {
 	static byte[] Cipher(string key, byte[] data)
@@ -34,7 +36,9 @@ public class EncryptedPlayerPrefs
 		return GetString(key, string.Empty);
 	}
 
-	// A missing or unreadable value gives defaultValue.
+	/// <summary>
+	/// A missing or unreadable value gives defaultValue.
+	/// </summary>
 	public static string GetString(string key, string defaultValue)
 	{
 		if (!PlayerPrefs.HasKey(key))

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Turns the NGUI messages an item gets into events: OnClicked when it is clicked, OnSelect when its
-// grid selects it. Data is whatever the owner keeps on the item; left and right are its neighbours
-// for keyboard stepping.
+/// <summary>
+/// Turns the NGUI messages an item gets into events: OnClicked when it is clicked, OnSelect when its
+/// grid selects it. Data is whatever the owner keeps on the item; left and right are its neighbours
+/// for keyboard stepping.
+/// </summary>
 public class EventListener : MonoBehaviour
 {
 	public delegate void Handler(EventListener self, object data);

@@ -1,4 +1,6 @@
-// The game's switches around Everyplay screen recording.
+/// <summary>
+/// The game's switches around Everyplay screen recording.
+/// </summary>
 public class EveryplayManager
 {
 	public static bool EnableEveryplay;

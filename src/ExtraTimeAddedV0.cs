@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The same record as AirTimeV0: one float period.
+/// <summary>
+/// The same record as AirTimeV0: one float period.
+/// </summary>
 public class ExtraTimeAddedV0 : AirTimeV0
 {
     public override void Dump()

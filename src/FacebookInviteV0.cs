@@ -4,8 +4,10 @@ using System.IO;
 using UnityEngine;
 
 
-// After the base fields: an Int32 count, then each friend id as a length-prefixed string. A null
-// array is written as count 0 and reads back empty; null ids read back as empty strings.
+/// <summary>
+/// After the base fields: an Int32 count, then each friend id as a length-prefixed string. A null
+/// array is written as count 0 and reads back empty; null ids read back as empty strings.
+/// </summary>
 public class FacebookInviteV0 : ActionV0
 {
     public string[] friends;

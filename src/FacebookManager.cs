@@ -2,13 +2,17 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-// The game's Facebook front. PostScore publishes the player's XP as the Facebook score; without a
-// Facebook session the callback hears false.
+/// <summary>
+/// The game's Facebook front. PostScore publishes the player's XP as the Facebook score; without a
+/// Facebook session the callback hears false.
+/// </summary>
 public class FacebookManager : MonoBehaviour
 {
 	public static FacebookManager Instance;
 
-	// The player's Facebook friends; filled from a Facebook session, so it stays empty here.
+	/// <summary>
+	/// The player's Facebook friends; filled from a Facebook session, so it stays empty here.
+	/// </summary>
 	public List<FacebookFriend> FacebookFriends = new List<FacebookFriend>();
 
 	void Awake()

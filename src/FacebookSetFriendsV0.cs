@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The same record as FacebookInviteV0: a count, then the friend ids.
+/// <summary>
+/// The same record as FacebookInviteV0: a count, then the friend ids.
+/// </summary>
 public class FacebookSetFriendsV0 : FacebookInviteV0
 {
     public override void Dump()

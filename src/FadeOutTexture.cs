@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A tip picture that fades away once its gesture was done: StartFading lowers its widget's alpha
-// to 0 over duration seconds (real time) and then hides the object.
+/// <summary>
+/// A tip picture that fades away once its gesture was done: StartFading lowers its widget's alpha
+/// to 0 over duration seconds (real time) and then hides the object.
+/// </summary>
 public class FadeOutTexture : MonoBehaviour
 {
     public float duration = 1f;

@@ -1,17 +1,21 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A goal on the pitch. Team is the team that defends it (set on the scene's goal object). Each
-// goal adds itself to all while it exists. A scored goal parks the ball at freezBallPos, plays its
-// effect and the crowd's cheer, and (capture the field) shows its holder's colour and name on its
-// Board; LastCarId is the car that scored in it last (-1: none). Its trigger collider catches the
-// session's ball.
+/// <summary>
+/// A goal on the pitch. Team is the team that defends it (set on the scene's goal object). Each
+/// goal adds itself to all while it exists. A scored goal parks the ball at freezBallPos, plays its
+/// effect and the crowd's cheer, and (capture the field) shows its holder's colour and name on its
+/// Board; LastCarId is the car that scored in it last (-1: none). Its trigger collider catches the
+/// session's ball.
+/// </summary>
 public class FootballGoal : MonoBehaviour
 {
     public static List<FootballGoal> all = new List<FootballGoal>();
 
     public FootballTeam Team;
-    // The id recorded by goal actions; -1 uses the goal's place in all.
+    /// <summary>
+    /// The id recorded by goal actions; -1 uses the goal's place in all.
+    /// </summary>
     public int Id = -1;
     public Transform freezBallPos;
     public GameObject goalEffect;
@@ -60,7 +64,9 @@ public class FootballGoal : MonoBehaviour
             blueEffect.SetActive(false);
     }
 
-    // The red team's goal, or null when the scene has none.
+    /// <summary>
+    /// The red team's goal, or null when the scene has none.
+    /// </summary>
     public static FootballGoal RedGoal
     {
         get { return all.Find(x => x.Team == FootballTeam.Red); }
@@ -83,7 +89,9 @@ public class FootballGoal : MonoBehaviour
         all.Remove(this);
     }
 
-    // The live session's own ball entering the goal's trigger scores in this goal.
+    /// <summary>
+    /// The live session's own ball entering the goal's trigger scores in this goal.
+    /// </summary>
     void OnTriggerEnter(Collider other)
     {
         GameSession session = GameSession.Instance;

@@ -1,9 +1,11 @@
-// (File name differs from the class name: MSBuild treats GUIManager.cs and GuiManager.cs as one file.)
 using UnityEngine;
 
 // The in-game HUD (not GuiManager, the dialog manager): the pause button and pause menu, the
 // button that changes the followed car, the driving controls. ShowHidePauseMenu swaps the driving
 // controls for the pause menu; Pause toggles the pause, Resume leaves it, Exit leaves the match.
+/// <summary>
+/// (File name differs from the class name: MSBuild treats GUIManager.cs and GuiManager.cs as one file.)
+/// </summary>
 public class GUIManager : MonoBehaviour
 {
     public static GUIManager instance;
@@ -32,7 +34,9 @@ public class GUIManager : MonoBehaviour
             controls.SetActive(!paused);
     }
 
-    // The pause button: pauses the session, or unpauses it when paused.
+    /// <summary>
+    /// The pause button: pauses the session, or unpauses it when paused.
+    /// </summary>
     public void Pause()
     {
         GameSession session = GameSession.Instance;
@@ -40,7 +44,9 @@ public class GUIManager : MonoBehaviour
             session.AddAction(new PauseGameAction(), true, true);
     }
 
-    // Exit in the pause menu: the player leaves the match for the garage.
+    /// <summary>
+    /// Exit in the pause menu: the player leaves the match for the garage.
+    /// </summary>
     public void Exit()
     {
         GameSession session = GameSession.Instance;
@@ -48,7 +54,9 @@ public class GUIManager : MonoBehaviour
             session.CloseByUser();
     }
 
-    // Unpauses the session (as the pause button does) and closes the pause menu.
+    /// <summary>
+    /// Unpauses the session (as the pause button does) and closes the pause menu.
+    /// </summary>
     public void Resume()
     {
         GameSession session = GameSession.Instance;

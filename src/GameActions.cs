@@ -1,6 +1,8 @@
-// Type ids of the recorded session actions named by this enum. Some actions set a literal id
-// instead (GotGoalAction 8, NosOnAction 9, NosOffAction 11, RemovePlayersAction 15, JumpAction 17,
-// PauseGameAction 23), so these values avoid those numbers.
+/// <summary>
+/// Type ids of the recorded session actions named by this enum. Some actions set a literal id
+/// instead (GotGoalAction 8, NosOnAction 9, NosOffAction 11, RemovePlayersAction 15, JumpAction 17,
+/// PauseGameAction 23), so these values avoid those numbers.
+/// </summary>
 public enum GameActions
 {
     CAR_STATE = 1,

@@ -1,4 +1,6 @@
-// The build's identity, as the player settings would give it.
+/// <summary>
+/// The build's identity, as the player settings would give it.
+/// </summary>
 public class GameConfig
 {
 	public static string bundleIdentifier = "com.norvotor.turboleague";

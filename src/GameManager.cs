@@ -1,25 +1,33 @@
 using UnityEngine;
 
-// Holds the chosen game mode and the state of a full replay: whether one plays, is paused, its
-// length, and whether the player only watches a match. CurrentSession is the live session (a goal
-// replay's session plays beside it).
+/// <summary>
+/// Holds the chosen game mode and the state of a full replay: whether one plays, is paused, its
+/// length, and whether the player only watches a match. CurrentSession is the live session (a goal
+/// replay's session plays beside it).
+/// </summary>
 public class GameManager : MonoBehaviour
 {
     public static bool IsFullReplay;
     public static bool PauseReplay;
     public static bool isWatcher;
-    // End time of the full replay being played.
+    /// <summary>
+    /// End time of the full replay being played.
+    /// </summary>
     public static float lastTime;
 
     static GameManager instance;
 
-    // The match a full replay plays and its owner (user id, game bundle, replay checksum).
+    /// <summary>
+    /// The match a full replay plays and its owner (user id, game bundle, replay checksum).
+    /// </summary>
     static GameSessionData fullReplay;
     static string fullReplayUser, fullReplayBundle;
     static int fullReplayCrc;
 
-    // Plays a recorded match from its start on its own level: the level's session takes the match
-    // (SetFullReplayTo) and plays it forward; FullReplayGUI changes its speed and seeks.
+    /// <summary>
+    /// Plays a recorded match from its start on its own level: the level's session takes the match
+    /// (SetFullReplayTo) and plays it forward; FullReplayGUI changes its speed and seeks.
+    /// </summary>
     public static void PlayFullReplay(GameSessionData data, string userId, string bundleId, int crc)
     {
         fullReplay = data;
@@ -34,7 +42,9 @@ public class GameManager : MonoBehaviour
         ProgressLoadingLevel.loadLevel(data.scene, false);
     }
 
-    // Gives the level's session the full replay's match and owner, its clock at the start.
+    /// <summary>
+    /// Gives the level's session the full replay's match and owner, its clock at the start.
+    /// </summary>
     public static void SetFullReplayTo(GameSession session)
     {
         fullReplay.SetTo(session);
@@ -46,7 +56,9 @@ public class GameManager : MonoBehaviour
         session.crc = fullReplayCrc;
     }
 
-    // The full replay is over (the player left it).
+    /// <summary>
+    /// The full replay is over (the player left it).
+    /// </summary>
     public static void EndFullReplay()
     {
         IsFullReplay = false;
@@ -55,7 +67,9 @@ public class GameManager : MonoBehaviour
         fullReplay = null;
     }
 
-    // The scene's manager; one is made when the scene has none.
+    /// <summary>
+    /// The scene's manager; one is made when the scene has none.
+    /// </summary>
     public static GameManager Instance
     {
         get
@@ -82,7 +96,9 @@ public class GameManager : MonoBehaviour
         get { return GameSession.Instance; }
     }
 
-    // Moves the full replay to time (seconds of the match), forward or backward.
+    /// <summary>
+    /// Moves the full replay to time (seconds of the match), forward or backward.
+    /// </summary>
     public static void Seek(float time)
     {
         GameSession session = GameSession.Instance;
@@ -91,8 +107,10 @@ public class GameManager : MonoBehaviour
         session.Seek(Mathf.Clamp(time, 0f, lastTime > 0f ? lastTime : time));
     }
 
-    // The mode name last chosen ("multiplayer", "captureTheField", or a mode list entry's name);
-    // NetworkLobby puts it in the room's "gameMode" property.
+    /// <summary>
+    /// The mode name last chosen ("multiplayer", "captureTheField", or a mode list entry's name);
+    /// NetworkLobby puts it in the room's "gameMode" property.
+    /// </summary>
     public static string modeStr = "multiplayer";
 
     public static void SetMode(string mode)

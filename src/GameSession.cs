@@ -3,27 +3,35 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// The match being played (or replayed): its players, cars and balls and the session clock.
-// Everything that changes the match goes through AddAction: the action is kept in history (in time
-// order) and applied. A live session also records the cars' and the ball's states every
-// stateInterval, so a goal replay or a full replay can play the match back. A replay session
-// (IsReplay, or the main session of a full replay) gets its actions from a GameSessionData and
-// runs them when their time comes (ExecuteAction / Seek), forward or backward: pending actions wait
-// in actions, the ones already run go to history. gameType, mode, CenterSpawn and the lists are
-// filled by whoever sets the session up (the scene, the lobby, the actions).
+/// <summary>
+/// The match being played (or replayed): its players, cars and balls and the session clock.
+/// Everything that changes the match goes through AddAction: the action is kept in history (in time
+/// order) and applied. A live session also records the cars' and the ball's states every
+/// stateInterval, so a goal replay or a full replay can play the match back. A replay session
+/// (IsReplay, or the main session of a full replay) gets its actions from a GameSessionData and
+/// runs them when their time comes (ExecuteAction / Seek), forward or backward: pending actions wait
+/// in actions, the ones already run go to history. gameType, mode, CenterSpawn and the lists are
+/// filled by whoever sets the session up (the scene, the lobby, the actions).
+/// </summary>
 public class GameSession : Photon.MonoBehaviour
 {
     public enum GameType { None, SinglePlayer, Multiplayer }
 
-    // Stored as one byte by the SessionStarted log records, so values must keep their order.
+    /// <summary>
+    /// Stored as one byte by the SessionStarted log records, so values must keep their order.
+    /// </summary>
     public enum Mode { SingleFree, SingleBFG, Multiplayer, MultiplayerCaptureTheField }
 
-    // The first session that wakes while none is alive; a goal-replay session made beside the live
-    // one does not take its place.
+    /// <summary>
+    /// The first session that wakes while none is alive; a goal-replay session made beside the live
+    /// one does not take its place.
+    /// </summary>
     public static GameSession Instance { get; private set; }
 
-    // The game's time scale: 0 freezes play (pause, ads, the speed-hack lock), 1 is normal speed.
-    // It is the engine's Time.timeScale, so the session clock stops with it.
+    /// <summary>
+    /// The game's time scale: 0 freezes play (pause, ads, the speed-hack lock), 1 is normal speed.
+    /// It is the engine's Time.timeScale, so the session clock stops with it.
+    /// </summary>
     public static float timeScale
     {
         get { return Time.timeScale; }
@@ -33,10 +41,14 @@ public class GameSession : Photon.MonoBehaviour
     public GameType gameType;
     public Mode mode;
 
-    // Session clock in seconds since the session started; it follows scaled time.
+    /// <summary>
+    /// Session clock in seconds since the session started; it follows scaled time.
+    /// </summary>
     public float CurrentTime;
 
-    // Session time of the latest ball hit.
+    /// <summary>
+    /// Session time of the latest ball hit.
+    /// </summary>
     public float lastBallHitTime;
 
     public GameSessionPlayer player;
@@ -46,20 +58,30 @@ public class GameSession : Photon.MonoBehaviour
     public List<NetworkRigidbody> cars = new List<NetworkRigidbody>();
     public Transform CenterSpawn;
 
-    // Whether this session's events count for the profile and leaderboards.
+    /// <summary>
+    /// Whether this session's events count for the profile and leaderboards.
+    /// </summary>
     public bool shouldAddToLeaderboard = true;
 
-    // A goal replay's session, played by ReplayManager beside the live one.
+    /// <summary>
+    /// A goal replay's session, played by ReplayManager beside the live one.
+    /// </summary>
     public bool IsReplay;
     public bool isGameOver;
     public bool gamePaused;
     public bool isSlowMo;
-    // Set while a goal replay is about to start, so pausing cannot stop it half way.
+    /// <summary>
+    /// Set while a goal replay is about to start, so pausing cannot stop it half way.
+    /// </summary>
     public bool preventPauseBeforeReplay;
 
-    // Playback speed of a full replay: 1 normal, negative plays backward, 0 holds.
+    /// <summary>
+    /// Playback speed of a full replay: 1 normal, negative plays backward, 0 holds.
+    /// </summary>
     public float speed = 1f;
-    // The full replay's owner (for likes): user id, game bundle and the replay's checksum.
+    /// <summary>
+    /// The full replay's owner (for likes): user id, game bundle and the replay's checksum.
+    /// </summary>
     public string userId;
     public string bundleId;
     public int crc;
@@ -71,22 +93,28 @@ public class GameSession : Photon.MonoBehaviour
     public List<GameSessionPlayer> watchers = new List<GameSessionPlayer>();
     public int maxTeamCount = 3;
 
-    // Capture the field: the goals each team holds.
+    /// <summary>
+    /// Capture the field: the goals each team holds.
+    /// </summary>
     public List<FootballGoal> blueGoalsCaptured = new List<FootballGoal>();
     public List<FootballGoal> redGoalsCaptured = new List<FootballGoal>();
     public GameSessionPlayer lastGoaler;
     public string lastRedGoalerName;
     public string lastBlueGoalerName;
 
-    // Actions waiting for their time (replays), and the ones recorded or run, in time order.
+    /// <summary>
+    /// Actions waiting for their time (replays), and the ones recorded or run, in time order.
+    /// </summary>
     public LinkedList<GameAction> actions = new LinkedList<GameAction>();
     public LinkedList<GameAction> history = new LinkedList<GameAction>();
     public float stateInterval = 0.1f;
     float lastStateTime = float.MinValue;
     GameSessionData snapshot;
 
-    // Ids given to cars created on this client count down from 0, so they never meet the
-    // positive ids of networked cars.
+    /// <summary>
+    /// Ids given to cars created on this client count down from 0, so they never meet the
+    /// positive ids of networked cars.
+    /// </summary>
     public int LastCreatedCarId;
 
     public GameObject playerCar;
@@ -99,8 +127,10 @@ public class GameSession : Photon.MonoBehaviour
     public float replayTimeBeforeGoal = 4f;
     public float replayTimeAfterGoal = 3f;
 
-    // Car physics tuning read by GravityPull: gravity and angular drag in the air, drag and the
-    // push that holds a car on a wall; jumpvalue, when set, gives the wall push instead.
+    /// <summary>
+    /// Car physics tuning read by GravityPull: gravity and angular drag in the air, drag and the
+    /// push that holds a car on a wall; jumpvalue, when set, gives the wall push instead.
+    /// </summary>
     public float airGravity = 4f;
     public float angularDrag = 0.5f;
     public float drag = 0.1f;
@@ -109,7 +139,9 @@ public class GameSession : Photon.MonoBehaviour
 
     RankBoard redBoard, blueBoard;
 
-    // The car the cameras and the director follow; setting it also picks its NetworkRigidbody.
+    /// <summary>
+    /// The car the cameras and the director follow; setting it also picks its NetworkRigidbody.
+    /// </summary>
     public GameObject PlayerCar
     {
         get { return playerCar; }
@@ -120,8 +152,10 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
-    // Seconds a single-player match lasts (the picked "gameTime" preference when set); 0 plays until
-    // the player leaves.
+    /// <summary>
+    /// Seconds a single-player match lasts (the picked "gameTime" preference when set); 0 plays until
+    /// the player leaves.
+    /// </summary>
     public float matchTime;
 
     void Awake()
@@ -132,8 +166,10 @@ public class GameSession : Photon.MonoBehaviour
             GameManager.SetFullReplayTo(this);
     }
 
-    // A single-player match starts with its scene: the on-screen controls, the player's car and
-    // ball (InitializeFreeMode), the session's log record, then the camera fly-by.
+    /// <summary>
+    /// A single-player match starts with its scene: the on-screen controls, the player's car and
+    /// ball (InitializeFreeMode), the session's log record, then the camera fly-by.
+    /// </summary>
     void Start()
     {
         if (IsReplay || Instance != this || gameType != GameType.SinglePlayer)
@@ -160,7 +196,9 @@ public class GameSession : Photon.MonoBehaviour
         free.InitCameraFlyBy();
     }
 
-    // The difficulty picked in the menu ("gameDifficulty": Easy, Medium or Hard).
+    /// <summary>
+    /// The difficulty picked in the menu ("gameDifficulty": Easy, Medium or Hard).
+    /// </summary>
     public static SessionV0.GameDifficulty Difficulty
     {
         get
@@ -173,11 +211,15 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
-    // The whole of the last match played (its history), for a full replay.
+    /// <summary>
+    /// The whole of the last match played (its history), for a full replay.
+    /// </summary>
     public static GameSessionData LastMatch;
 
-    // The match time ran out: a completed game, the quick-race coins of the picked difficulty, the
-    // session's record closed; then back to the garage.
+    /// <summary>
+    /// The match time ran out: a completed game, the quick-race coins of the picked difficulty, the
+    /// session's record closed; then back to the garage.
+    /// </summary>
     public void FinishSession()
     {
         isGameOver = true;
@@ -200,7 +242,9 @@ public class GameSession : Photon.MonoBehaviour
         LoadGarage();
     }
 
-    // The player left the match (Exit in the pause menu).
+    /// <summary>
+    /// The player left the match (Exit in the pause menu).
+    /// </summary>
     public void CloseByUser()
     {
         isGameOver = true;
@@ -249,7 +293,9 @@ public class GameSession : Photon.MonoBehaviour
             FinishSession();
     }
 
-    // The poses and inputs of every car and of the own ball, for replays.
+    /// <summary>
+    /// The poses and inputs of every car and of the own ball, for replays.
+    /// </summary>
     void RecordStates()
     {
         for (int i = 0; i < cars.Count; i++)
@@ -281,8 +327,10 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
-    // Records the action at the current session time (unless it carries its own) and, when apply
-    // is set, runs it.
+    /// <summary>
+    /// Records the action at the current session time (unless it carries its own) and, when apply
+    /// is set, runs it.
+    /// </summary>
     public void AddAction(GameAction action, bool apply = true, bool invokedByUser = false)
     {
         if (action.TimeStart == 0f && action.TimeEnd == 0f)
@@ -296,8 +344,10 @@ public class GameSession : Photon.MonoBehaviour
             StartCoroutine(action.Apply(this, invokedByUser));
     }
 
-    // Actions that carry Prev/Next links (car and ball states, boosts) are chained to the latest
-    // earlier action of the same chain: same declaring type and, when they have one, same CarId.
+    /// <summary>
+    /// Actions that carry Prev/Next links (car and ball states, boosts) are chained to the latest
+    /// earlier action of the same chain: same declaring type and, when they have one, same CarId.
+    /// </summary>
     internal static void LinkToPrevious(GameAction action, IEnumerable<GameAction> earlier)
     {
         FieldInfo prevField = action.GetType().GetField("Prev", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -323,7 +373,9 @@ public class GameSession : Photon.MonoBehaviour
             nextField.SetValue(prev, action);
     }
 
-    // Runs, as coroutines, the waiting actions whose time has come.
+    /// <summary>
+    /// Runs, as coroutines, the waiting actions whose time has come.
+    /// </summary>
     public void ExecuteAction(float time)
     {
         while (actions.First != null && actions.First.Value.TimeStart <= time)
@@ -335,9 +387,11 @@ public class GameSession : Photon.MonoBehaviour
         }
     }
 
-    // Moves the session clock of a replay to time. Going forward runs the actions passed over (at
-    // once when the jump is long); going backward undoes the run actions newer than time and puts
-    // them back in the queue.
+    /// <summary>
+    /// Moves the session clock of a replay to time. Going forward runs the actions passed over (at
+    /// once when the jump is long); going backward undoes the run actions newer than time and puts
+    /// them back in the queue.
+    /// </summary>
     public void Seek(float time)
     {
         if (time >= CurrentTime)
@@ -390,8 +444,10 @@ public class GameSession : Photon.MonoBehaviour
         return null;
     }
 
-    // The data a replay plays: for a replay session the data it was set from; for a live one its
-    // recent play (the goal replay's window, replayTimeBeforeGoal + replayTimeAfterGoal).
+    /// <summary>
+    /// The data a replay plays: for a replay session the data it was set from; for a live one its
+    /// recent play (the goal replay's window, replayTimeBeforeGoal + replayTimeAfterGoal).
+    /// </summary>
     public GameSessionData Snapshot
     {
         get
@@ -403,7 +459,9 @@ public class GameSession : Photon.MonoBehaviour
         set { snapshot = value; }
     }
 
-    // Finds the scene objects a session created from a prefab needs.
+    /// <summary>
+    /// Finds the scene objects a session created from a prefab needs.
+    /// </summary>
     public void FillSceneInfo()
     {
         if (CenterSpawn == null)
@@ -449,9 +507,11 @@ public class GameSession : Photon.MonoBehaviour
         AddAction(new CreateCarAction() { PlayerId = playerId, CarId = carId, Mine = mine, Model = model, Position = position, Rotation = rotation, IsAI = isAI, Texture = texture });
     }
 
-    // Kick-off place of a player's car: the red team on CenterSpawn's back side, the blue team on
-    // its front side facing back, each player of a team spaced sideways; other players (free
-    // mode) behind the centre. False when the scene has no CenterSpawn.
+    /// <summary>
+    /// Kick-off place of a player's car: the red team on CenterSpawn's back side, the blue team on
+    /// its front side facing back, each player of a team spaced sideways; other players (free
+    /// mode) behind the centre. False when the scene has no CenterSpawn.
+    /// </summary>
     public bool GetFootballCarPos(GameSessionPlayer p, out Vector3 position, out Quaternion rotation)
     {
         position = Vector3.zero;
@@ -475,7 +535,9 @@ public class GameSession : Photon.MonoBehaviour
         return true;
     }
 
-    // Orders each team by score, best first, and shows the boards last given.
+    /// <summary>
+    /// Orders each team by score, best first, and shows the boards last given.
+    /// </summary>
     public void updateTeamRank()
     {
         redTeam.Sort((a, b) => b.GetStateScore().CompareTo(a.GetStateScore()));
@@ -485,7 +547,9 @@ public class GameSession : Photon.MonoBehaviour
         ShowScore();
     }
 
-    // The score board of the game level: red then blue ("1:0").
+    /// <summary>
+    /// The score board of the game level: red then blue ("1:0").
+    /// </summary>
     public void ShowScore()
     {
         InitializeFreeMode free = InitializeFreeMode.instance;
@@ -503,14 +567,18 @@ public class GameSession : Photon.MonoBehaviour
             blue.ShowPlayers(blueTeam);
     }
 
-    // Capture the field: each team's score is the number of goals it holds.
+    /// <summary>
+    /// Capture the field: each team's score is the number of goals it holds.
+    /// </summary>
     public void updateCTF_TopGoalsScore()
     {
         room.BlueTeamScore = blueGoalsCaptured.Count;
         room.RedTeamScore = redGoalsCaptured.Count;
     }
 
-    // The team holding the goal, as the Int32 the room properties keep.
+    /// <summary>
+    /// The team holding the goal, as the Int32 the room properties keep.
+    /// </summary>
     public int GetGoalTeam(FootballGoal goal)
     {
         if (blueGoalsCaptured.Contains(goal))
@@ -520,7 +588,9 @@ public class GameSession : Photon.MonoBehaviour
         return (int)FootballTeam.None;
     }
 
-    // Players of a team that play (not AI, not watching).
+    /// <summary>
+    /// Players of a team that play (not AI, not watching).
+    /// </summary>
     public int GetRealBlueCount()
     {
         return blueTeam.FindAll(x => !x.isAI && !x.watcher).Count;
@@ -531,7 +601,9 @@ public class GameSession : Photon.MonoBehaviour
         return redTeam.FindAll(x => !x.isAI && !x.watcher).Count;
     }
 
-    // Puts the object on the layer the blur effects leave out.
+    /// <summary>
+    /// Puts the object on the layer the blur effects leave out.
+    /// </summary>
     public static void ExecludeFromBlur(GameObject go)
     {
         int layer = LayerMask.NameToLayer("NoBlur");
@@ -541,7 +613,9 @@ public class GameSession : Photon.MonoBehaviour
             t.gameObject.layer = layer;
     }
 
-    // Silences the on-screen warning (time running out, wrong way).
+    /// <summary>
+    /// Silences the on-screen warning (time running out, wrong way).
+    /// </summary>
     public void StopWarning()
     {
         if (warningObject == null)
@@ -552,7 +626,9 @@ public class GameSession : Photon.MonoBehaviour
         warningObject.SetActive(false);
     }
 
-    // The camera fly-by over the pitch, then the chase camera and the tutorial, if one was picked.
+    /// <summary>
+    /// The camera fly-by over the pitch, then the chase camera and the tutorial, if one was picked.
+    /// </summary>
     public void StartFlyBy()
     {
         StartCoroutine(FlyBy());
@@ -571,7 +647,9 @@ public class GameSession : Photon.MonoBehaviour
             tutorialObject.SetActive(true);
     }
 
-    // Closes the shutter over the pitch before a goal replay and opens it again on the replay.
+    /// <summary>
+    /// Closes the shutter over the pitch before a goal replay and opens it again on the replay.
+    /// </summary>
     public IEnumerator loadShutter(FootballGoal goal, FootballTeam myTeam, FootballTeam byTeam)
     {
         preventPauseBeforeReplay = true;
@@ -585,9 +663,11 @@ public class GameSession : Photon.MonoBehaviour
         shutter.back_Anim = false;
     }
 
-    // Plays a goal replay from start to end (ReplayManager runs its clock), following the scorer
-    // and then the ball, until it ends or is skipped; then removes it and gives back the live
-    // cameras and normal time.
+    /// <summary>
+    /// Plays a goal replay from start to end (ReplayManager runs its clock), following the scorer
+    /// and then the ball, until it ends or is skipped; then removes it and gives back the live
+    /// cameras and normal time.
+    /// </summary>
     public IEnumerator PlayReplay(GameSession replay, float start, float end, float hitTime, int byCarId)
     {
         preventPauseBeforeReplay = false;
@@ -618,10 +698,14 @@ public class GameSession : Photon.MonoBehaviour
         Time.fixedDeltaTime = 0.02f;
     }
 
-    // Set from a goal until the ball is back in play, so the parked ball scores no second goal.
+    /// <summary>
+    /// Set from a goal until the ball is back in play, so the parked ball scores no second goal.
+    /// </summary>
     bool kickOffPending;
 
-    // The own ball entered a goal (FootballGoal's trigger): a goal for the car that hit it last.
+    /// <summary>
+    /// The own ball entered a goal (FootballGoal's trigger): a goal for the car that hit it last.
+    /// </summary>
     public void GotGoal(FootballGoal goal)
     {
         if (IsReplay || GameManager.IsFullReplay || isGameOver || kickOffPending)
@@ -630,16 +714,20 @@ public class GameSession : Photon.MonoBehaviour
         AddAction(new GotGoalAction() { CarId = NetworkBall.myLastHitter, GoalId = goal.Id >= 0 ? goal.Id : FootballGoal.all.IndexOf(goal) });
     }
 
-    // The side a player plays for: blue for the blue team, red otherwise (a free-mode player
-    // starts on the red side, see GetFootballCarPos).
+    /// <summary>
+    /// The side a player plays for: blue for the blue team, red otherwise (a free-mode player
+    /// starts on the red side, see GetFootballCarPos).
+    /// </summary>
     public static FootballTeam Side(GameSessionPlayer p)
     {
         return p.team == FootballTeam.Blue ? FootballTeam.Blue : FootballTeam.Red;
     }
 
-    // A goal of the live match has been counted (GotGoalAction): the scorer's goal, or own goal
-    // when the goal is their side's, with its record when the player scored it; then the goal
-    // replay and the kick-off.
+    /// <summary>
+    /// A goal of the live match has been counted (GotGoalAction): the scorer's goal, or own goal
+    /// when the goal is their side's, with its record when the player scored it; then the goal
+    /// replay and the kick-off.
+    /// </summary>
     public void GoalScored(GotGoalAction action, FootballGoal goal, NetworkRigidbody car)
     {
         if (IsReplay || GameManager.IsFullReplay)
@@ -662,8 +750,10 @@ public class GameSession : Photon.MonoBehaviour
         StartCoroutine(GoalReplay());
     }
 
-    // replayTimeAfterGoal after the goal, the goal replay (the last seconds before and after it);
-    // once it has ended or was skipped, the kick-off.
+    /// <summary>
+    /// replayTimeAfterGoal after the goal, the goal replay (the last seconds before and after it);
+    /// once it has ended or was skipped, the kick-off.
+    /// </summary>
     IEnumerator GoalReplay()
     {
         yield return new WaitForSeconds(replayTimeAfterGoal);
@@ -676,10 +766,14 @@ public class GameSession : Photon.MonoBehaviour
             KickOff();
     }
 
-    // Height of the ball above CenterSpawn at the kick-off.
+    /// <summary>
+    /// Height of the ball above CenterSpawn at the kick-off.
+    /// </summary>
     public float kickOffHeight = 1f;
 
-    // The ball back in play: still and free at CenterSpawn, shown; in BFG mode the guns shoot it in.
+    /// <summary>
+    /// The ball back in play: still and free at CenterSpawn, shown; in BFG mode the guns shoot it in.
+    /// </summary>
     public void KickOff()
     {
         kickOffPending = false;
@@ -696,7 +790,9 @@ public class GameSession : Photon.MonoBehaviour
         Debug.Log("Kick-off");
     }
 
-    // Skip pressed on a goal replay in a room (ReplayGUI): every client ends the replay.
+    /// <summary>
+    /// Skip pressed on a goal replay in a room (ReplayGUI): every client ends the replay.
+    /// </summary>
     [PunRPC]
     void skipReplayRPC(int time)
     {
@@ -704,16 +800,20 @@ public class GameSession : Photon.MonoBehaviour
             ReplayGUI.instance.skipReplayTime = time;
     }
 
-    // A car (by its session id) hit the ball, which left with vel: the hit is recorded and applied
-    // (the ball takes the hitter's team colour, the car's hit counters and its owner's last hit
-    // time and place are kept).
+    /// <summary>
+    /// A car (by its session id) hit the ball, which left with vel: the hit is recorded and applied
+    /// (the ball takes the hitter's team colour, the car's hit counters and its owner's last hit
+    /// time and place are kept).
+    /// </summary>
     public void BallHit(int carId, Vector3 vel)
     {
         lastBallHitTime = CurrentTime;
         AddAction(new BallHitAction() { CarId = carId, Vel = vel });
     }
 
-    // Turns the car's boost on or off; the player's own live car also widens the chase camera.
+    /// <summary>
+    /// Turns the car's boost on or off; the player's own live car also widens the chase camera.
+    /// </summary>
     public void switchNos(NetworkRigidbody car, bool on)
     {
         car.NosUsed = on;

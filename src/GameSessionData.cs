@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-// A recorded match (or the part of it a goal replay shows) that can be saved and played back: the
-// scene, the kind of game, the room and the actions in time order. Each action is stored as its
-// TypeId then its own record; reading creates the action class that has that TypeId.
+/// <summary>
+/// A recorded match (or the part of it a goal replay shows) that can be saved and played back: the
+/// scene, the kind of game, the room and the actions in time order. Each action is stored as its
+/// TypeId then its own record; reading creates the action class that has that TypeId.
+/// </summary>
 public class GameSessionData
 {
     float serializeVersion = 0.1f;
@@ -17,17 +19,21 @@ public class GameSessionData
 
     static Dictionary<int, Type> actionTypes;
 
-    // Actions that set up the match (players, cars, balls, room changes) are kept whatever their
-    // time, so a replay of a window still has everything it shows.
+    /// <summary>
+    /// Actions that set up the match (players, cars, balls, room changes) are kept whatever their
+    /// time, so a replay of a window still has everything it shows.
+    /// </summary>
     static readonly int[] setupTypes = { (int)GameActions.ADD_PLAYERS, (int)GameActions.CREATE_BALL, (int)GameActions.ROOM_CHANGED, (int)GameActions.CREATE_CAR, 15 };
 
     public GameSessionData()
     {
     }
 
-    // The session's play from the time from on. Of the chained actions before it (states, boosts)
-    // only the latest of each chain is kept, so cars and ball start where they were; other earlier
-    // events are left out.
+    /// <summary>
+    /// The session's play from the time from on. Of the chained actions before it (states, boosts)
+    /// only the latest of each chain is kept, so cars and ball start where they were; other earlier
+    /// events are left out.
+    /// </summary>
     public GameSessionData(GameSession session, float from)
     {
         scene = Application.loadedLevelName;
@@ -64,8 +70,10 @@ public class GameSessionData
         return prev.DeclaringType.Name + (car != null ? ":" + car.GetValue(a) : string.Empty);
     }
 
-    // Gives the session this match: its room and kind, and copies of the actions, chained, waiting
-    // in time order.
+    /// <summary>
+    /// Gives the session this match: its room and kind, and copies of the actions, chained, waiting
+    /// in time order.
+    /// </summary>
     public void SetTo(GameSession session)
     {
         session.gameType = gameType;
@@ -131,8 +139,10 @@ public class GameSessionData
         }
     }
 
-    // The action class of a TypeId: every GameAction class of the game whose constructor sets that
-    // id. A record with no known id cannot be skipped (records carry no length), so it ends the read.
+    /// <summary>
+    /// The action class of a TypeId: every GameAction class of the game whose constructor sets that
+    /// id. A record with no known id cannot be skipped (records carry no length), so it ends the read.
+    /// </summary>
     public static GameAction CreateAction(int typeId)
     {
         if (actionTypes == null)

@@ -2,18 +2,24 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-// Helpers for the session's binary records. Each GetMemSize gives the bytes that BinaryWriter
-// writes for the value (a byte[] as its Int32 length then its bytes, a team as its Int32).
+/// <summary>
+/// Helpers for the session's binary records. Each GetMemSize gives the bytes that BinaryWriter
+/// writes for the value (a byte[] as its Int32 length then its bytes, a team as its Int32).
+/// </summary>
 public static class GameSessionUtil
 {
-    // Null is written as an empty string, since BinaryWriter rejects null; BinaryReader.ReadString
-    // reads it back.
+    /// <summary>
+    /// Null is written as an empty string, since BinaryWriter rejects null; BinaryReader.ReadString
+    /// reads it back.
+    /// </summary>
     public static void WriteString(BinaryWriter w, string s)
     {
         w.Write(s ?? string.Empty);
     }
 
-    // The 7-bit encoded length prefix plus the UTF-8 bytes: "abc" takes 4 bytes, null 1.
+    /// <summary>
+    /// The 7-bit encoded length prefix plus the UTF-8 bytes: "abc" takes 4 bytes, null 1.
+    /// </summary>
     public static int GetMemSize(string s)
     {
         int bytes = s == null ? 0 : Encoding.UTF8.GetByteCount(s);
@@ -63,13 +69,17 @@ public static class GameSessionUtil
         return 1;
     }
 
-    // Three floats.
+    /// <summary>
+    /// Three floats.
+    /// </summary>
     public static int GetMemSize(Vector3 value)
     {
         return 12;
     }
 
-    // A value of a room property, as HashtableExt writes it: a type tag byte, then the value.
+    /// <summary>
+    /// A value of a room property, as HashtableExt writes it: a type tag byte, then the value.
+    /// </summary>
     public static int GetMemSize(object value)
     {
         if (value is string)
@@ -100,15 +110,19 @@ public static class GameSessionUtil
         return new Vector3(x, y, z);
     }
 
-    // "m:ss", e.g. 75.4 gives "1:15"; negative times show as 0:00.
+    /// <summary>
+    /// "m:ss", e.g. 75.4 gives "1:15"; negative times show as 0:00.
+    /// </summary>
     public static string SecondsToTimeString(float seconds)
     {
         int total = Mathf.Max(0, (int)seconds);
         return (total / 60) + ":" + (total % 60).ToString("00");
     }
 
-    // Copies original at the given pose for a session. A copy that is not networked (a replay's
-    // clone of a live object) loses its PhotonViews, so it never sends or takes network state.
+    /// <summary>
+    /// Copies original at the given pose for a session. A copy that is not networked (a replay's
+    /// clone of a live object) loses its PhotonViews, so it never sends or takes network state.
+    /// </summary>
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, bool networked)
     {
         if (original == null)

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The player's name shown in the garage; Refresh reads it again after the server or the
-// platform gave a new one.
+/// <summary>
+/// The player's name shown in the garage; Refresh reads it again after the server or the
+/// platform gave a new one.
+/// </summary>
 public class GarageName : MonoBehaviour
 {
 	public static GarageName instance;

@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-// Sits beside NetworkChecker. After each sign-in it takes the platform's id token into
-// ConfigFile.UserToken, which the id verification (verify_id.jsp) and the uploads send.
+/// <summary>
+/// Sits beside NetworkChecker. After each sign-in it takes the platform's id token into
+/// ConfigFile.UserToken, which the id verification (verify_id.jsp) and the uploads send.
+/// </summary>
 public class GetToken : MonoBehaviour
 {
 	void OnEnable()

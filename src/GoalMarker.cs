@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The on-pitch marker over the own ball: it stays height above targetToFollow.
+/// <summary>
+/// The on-pitch marker over the own ball: it stays height above targetToFollow.
+/// </summary>
 public class GoalMarker : MonoBehaviour
 {
     public static GoalMarker instance;

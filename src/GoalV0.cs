@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The older version of GoalV2's play-log record: the base record, with no fields of its own.
+/// <summary>
+/// The older version of GoalV2's play-log record: the base record, with no fields of its own.
+/// </summary>
 public class GoalV0 : ActionV0
 {
     public override void Dump()

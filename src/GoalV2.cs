@@ -4,8 +4,10 @@ using System.IO;
 using UnityEngine;
 
 
-// After the base fields: pos as three floats, byPlayer as a length-prefixed string (null reads
-// back empty), team and goal as Int32, grounded as one byte.
+/// <summary>
+/// After the base fields: pos as three floats, byPlayer as a length-prefixed string (null reads
+/// back empty), team and goal as Int32, grounded as one byte.
+/// </summary>
 public class GoalV2 : ActionV0
 {
     public Vector3 pos;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The signed-in player's picture. NetworkChecker puts the default profile picture back on
-// sign-out; each GoogleAvatar widget shows the current picture on its UITexture.
+/// <summary>
+/// The signed-in player's picture. NetworkChecker puts the default profile picture back on
+/// sign-out; each GoogleAvatar widget shows the current picture on its UITexture.
+/// </summary>
 public class GoogleAvatar : MonoBehaviour
 {
 	public static Texture2D image;

@@ -1,4 +1,6 @@
-// A Google+ profile picture reply: { "image": { "url": ... } }, filled by LitJson.
+/// <summary>
+/// A Google+ profile picture reply: { "image": { "url": ... } }, filled by LitJson.
+/// </summary>
 public class GoogleImage
 {
 	public class Image

@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The older version of HatsOffV1's play-log record: the base record, with no fields of its own.
+/// <summary>
+/// The older version of HatsOffV1's play-log record: the base record, with no fields of its own.
+/// </summary>
 public class HatsOffV0 : ActionV0
 {
     public override void Dump()

@@ -1,4 +1,6 @@
-// The shop's product ids, as the store and the game's server know them.
+/// <summary>
+/// The shop's product ids, as the store and the game's server know them.
+/// </summary>
 public class InAppProducts
 {
 	public const string NosInApp25 = "DWS_nos25";

@@ -3,15 +3,19 @@ using System.Collections.Generic;
 using Prime31;
 using UnityEngine;
 
-// Talks to the in-app verification server: session tokens that vouch for the player and the car
-// in multiplayer (the room host checks each joining player's one), and the purchase receipts.
+/// <summary>
+/// Talks to the in-app verification server: session tokens that vouch for the player and the car
+/// in multiplayer (the room host checks each joining player's one), and the purchase receipts.
+/// </summary>
 public class InAppRecieptManager : MonoBehaviour
 {
 	public static InAppRecieptManager Instance;
 	public static bool IsInAppVerificationEnabled;
 
 	public List<GooglePurchase> reciepts;
-	// The coin prices of the virtual-market products, when the server has given them.
+	/// <summary>
+	/// The coin prices of the virtual-market products, when the server has given them.
+	/// </summary>
 	public List<VMPrice> ProductPriceFromServer;
 
 	void Awake()
@@ -19,7 +23,9 @@ public class InAppRecieptManager : MonoBehaviour
 		Instance = this;
 	}
 
-	// The requests run on the instance; one is made when the scene has none.
+	/// <summary>
+	/// The requests run on the instance; one is made when the scene has none.
+	/// </summary>
 	static InAppRecieptManager Runner
 	{
 		get
@@ -34,7 +40,9 @@ public class InAppRecieptManager : MonoBehaviour
 		}
 	}
 
-	// Asks a session token for the selected car on track; target gets method(TokenReply).
+	/// <summary>
+	/// Asks a session token for the selected car on track; target gets method(TokenReply).
+	/// </summary>
 	public static void GiveMeToken(GameObject target, string method, string track)
 	{
 		WWWForm form = new WWWForm();
@@ -46,7 +54,9 @@ public class InAppRecieptManager : MonoBehaviour
 		Runner.StartCoroutine(_GiveMeToken(form, target, method));
 	}
 
-	// The same request; done gets the reply.
+	/// <summary>
+	/// The same request; done gets the reply.
+	/// </summary>
 	public static void GiveMeToken(System.Action<TokenReply> done, string track)
 	{
 		WWWForm form = new WWWForm();
@@ -73,8 +83,10 @@ public class InAppRecieptManager : MonoBehaviour
 			done(reply);
 	}
 
-	// Fetches the coin prices of the virtual-market products into ProductPriceFromServer; on an
-	// error the list keeps what it had.
+	/// <summary>
+	/// Fetches the coin prices of the virtual-market products into ProductPriceFromServer; on an
+	/// error the list keeps what it had.
+	/// </summary>
 	public static void GetProductPrices()
 	{
 		WWWForm form = new WWWForm();
@@ -93,7 +105,9 @@ public class InAppRecieptManager : MonoBehaviour
 			Debug.LogError("GetProductPrices : " + www.error);
 	}
 
-	// The club purchase is used up by the club made with it; another club has to be bought again.
+	/// <summary>
+	/// The club purchase is used up by the club made with it; another club has to be bought again.
+	/// </summary>
 	public static void GetConsumable()
 	{
 		DriftClubManager.boughtClub = false;
@@ -101,7 +115,9 @@ public class InAppRecieptManager : MonoBehaviour
 			Instance.reciepts.RemoveAll(p => p.productId == InAppProducts.clubInApp);
 	}
 
-	// Checks another player's session token; target gets method(TokenVerifyReply) with param.
+	/// <summary>
+	/// Checks another player's session token; target gets method(TokenVerifyReply) with param.
+	/// </summary>
 	public static void VerifyThisToken(GameObject target, string method, object param, TokenInput input)
 	{
 		WWWForm form = new WWWForm();

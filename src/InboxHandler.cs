@@ -63,7 +63,9 @@ public class InboxHandler : MonoBehaviour
 		update = true;
 	}
 
-	// New lines can change who is listed, so every contact is looked at again.
+	/// <summary>
+	/// New lines can change who is listed, so every contact is looked at again.
+	/// </summary>
 	void OnReceiveIMMessages(List<IMMessage> msgs)
 	{
 		if (InboxManager.instance != null)

@@ -17,7 +17,9 @@ public class InboxManager : MonoBehaviour
 {
 	public static InboxManager instance;
 
-	// Public delegate fields, not events: pages raise OnReceiveIMFriends themselves.
+	/// <summary>
+	/// Public delegate fields, not events: pages raise OnReceiveIMFriends themselves.
+	/// </summary>
 	public static Action<List<IMMessage>> OnReceiveIMMessages;
 	public static Action<List<IMResponeFriend>> OnReceiveIMFriends;
 	public static Action<IMFriendMute> OnReceiveIMFriendMute;
@@ -45,7 +47,9 @@ public class InboxManager : MonoBehaviour
 	string userId;
 	float nextAttempt;
 	readonly Queue<string> received = new Queue<string>();
-	// Marks the end of a connection in the received queue; the rest of the line is the error.
+	/// <summary>
+	/// Marks the end of a connection in the received queue; the rest of the line is the error.
+	/// </summary>
 	const string SocketClosed = "\n";
 
 	public bool IsAlive
@@ -202,8 +206,10 @@ public class InboxManager : MonoBehaviour
 		}
 	}
 
-	// Sends a ready "Type:json" line. With authenticatedOnly it waits for the login; the time check
-	// only needs the socket open.
+	/// <summary>
+	/// Sends a ready "Type:json" line. With authenticatedOnly it waits for the login; the time check
+	/// only needs the socket open.
+	/// </summary>
 	public bool PostToSocket(string line, bool authenticatedOnly)
 	{
 		if (!IsAlive || (authenticatedOnly && !authenticated))

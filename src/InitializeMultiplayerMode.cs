@@ -94,7 +94,9 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		Debug.Log("Player #" + player.ID + " " + player.name + " left the match");
 	}
 
-	// A player's new team: the player leaves the session and comes back in that team, as actions.
+	/// <summary>
+	/// A player's new team: the player leaves the session and comes back in that team, as actions.
+	/// </summary>
 	void OnPhotonPlayerPropertiesChanged(object[] changed)
 	{
 		PhotonPlayer photonPlayer = (PhotonPlayer)changed[0];
@@ -108,7 +110,9 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		Debug.Log("Player #" + player.id + " " + player.name + " plays in team " + player.team);
 	}
 
-	// The room's changes (scores, goals, counts) reach the session's room as actions.
+	/// <summary>
+	/// The room's changes (scores, goals, counts) reach the session's room as actions.
+	/// </summary>
 	void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable props)
 	{
 		session.AddAction(new ChangeRoomAction() { prop = props });

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The multiplayer time-trial mode's set-up object. Watchers can like a player's car: the like is
-// counted on the car on every client (RPC) and logged for its owner's profile.
+/// <summary>
+/// The multiplayer time-trial mode's set-up object. Watchers can like a player's car: the like is
+/// counted on the car on every client (RPC) and logged for its owner's profile.
+/// </summary>
 public class InitializeMultiplayerTimeTrialMode : Photon.MonoBehaviour
 {
     public static InitializeMultiplayerTimeTrialMode instance;

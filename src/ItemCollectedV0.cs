@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The same record as ItemSpawnedV0: position and item id.
+/// <summary>
+/// The same record as ItemSpawnedV0: position and item id.
+/// </summary>
 public class ItemCollectedV0 : ItemSpawnedV0
 {
     public override void Dump()

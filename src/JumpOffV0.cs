@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The same record as JumpOnV0: the car position.
+/// <summary>
+/// The same record as JumpOnV0: the car position.
+/// </summary>
 public class JumpOffV0 : JumpOnV0
 {
     public override void Dump()

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The jump effect under a car (thruster flames, sound): on while the car is in the air after a
-// jump.
+/// <summary>
+/// The jump effect under a car (thruster flames, sound): on while the car is in the air after a
+/// jump.
+/// </summary>
 public class Jumper : MonoBehaviour
 {
     public GameObject effect;

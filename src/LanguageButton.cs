@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A button of the language picker. It stands for one language, or for a group (languages) whose
-// members each click steps through; selected is the marker shown while it is the chosen one.
+/// <summary>
+/// A button of the language picker. It stands for one language, or for a group (languages) whose
+/// members each click steps through; selected is the marker shown while it is the chosen one.
+/// </summary>
 public class LanguageButton : MonoBehaviour
 {
 	public LanguageCode language = LanguageCode.NONE;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// An on-screen control the player may move in the controls layout screen; it takes the saved
-// place ("Layout_<name>_x/_y") each time it is shown, else keeps its own.
+/// <summary>
+/// An on-screen control the player may move in the controls layout screen; it takes the saved
+/// place ("Layout_<name>_x/_y") each time it is shown, else keeps its own.
+/// </summary>
 public class LayoutCustomizer : MonoBehaviour
 {
 	Vector3 defaultPosition;

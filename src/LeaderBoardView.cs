@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// The older leaderboard page, filtered by difficulty (a difficulty button's name). The difficulty
-// is kept in the profile's prefs; each change marks the buttons again and fills the rows again
-// from last week's overall ranking.
+/// <summary>
+/// The older leaderboard page, filtered by difficulty (a difficulty button's name). The difficulty
+/// is kept in the profile's prefs; each change marks the buttons again and fills the rows again
+/// from last week's overall ranking.
+/// </summary>
 public class LeaderBoardView : MonoBehaviour
 {
 	public GameObject itemPrefab;

@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Weekly leaderboard page: last week's overall, country or friends ranking (as the time event
-// brought them), one WeeklyBoardItemIcon row per player plus the player's own row, the tabs of
-// the selected type and game type, and the rewards of the selected weekly type.
+/// <summary>
+/// Weekly leaderboard page: last week's overall, country or friends ranking (as the time event
+/// brought them), one WeeklyBoardItemIcon row per player plus the player's own row, the tabs of
+/// the selected type and game type, and the rewards of the selected weekly type.
+/// </summary>
 public class LeaderBoardView2 : MonoBehaviour
 {
 	public enum LeaderboardType
@@ -77,8 +79,10 @@ public class LeaderBoardView2 : MonoBehaviour
 		return GetTimeEvent.lastWeekOverall;
 	}
 
-	// The rows are made again from the ranking of the selected type; the game-type tabs show which
-	// game type is selected.
+	/// <summary>
+	/// The rows are made again from the ranking of the selected type; the game-type tabs show which
+	/// game type is selected.
+	/// </summary>
 	void Fill()
 	{
 		foreach (leaderBoardChange tab in GetComponentsInChildren<leaderBoardChange>(true))

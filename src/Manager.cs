@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Scene-flow history: the commands issued, each with the scene it was issued from. Jumping
-// straight into a room drops everything recorded after the current scene.
+/// <summary>
+/// Scene-flow history: the commands issued, each with the scene it was issued from. Jumping
+/// straight into a room drops everything recorded after the current scene.
+/// </summary>
 public class Manager : MonoBehaviour
 {
 	class Entry

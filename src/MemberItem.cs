@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// List row for one club member: place, name, experience, flag, avatar and chat status. The owner
-// ticks members for kicking; a member racing in an open room can be joined from the row.
+/// <summary>
+/// List row for one club member: place, name, experience, flag, avatar and chat status. The owner
+/// ticks members for kicking; a member racing in an open room can be joined from the row.
+/// </summary>
 public class MemberItem : BetterListItem
 {
 	public UILabel						rank;
@@ -16,17 +18,23 @@ public class MemberItem : BetterListItem
 
 	internal DriftClubMember			member;
 
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	void OnEnable()
 	{
 		ChatManager.OnUserStatusChanged += OnUserStatusChanged;
 	}
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	void OnDisable()
 	{
 		ChatManager.OnUserStatusChanged -= OnUserStatusChanged;
 	}
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	public void Setup(DriftClubMember dm, int itemIndex)
 	{
 		if (!inited) {
@@ -53,9 +61,11 @@ public class MemberItem : BetterListItem
 			transform.localScale = new Vector3(transform.localScale.x, 0f, transform.localScale.z);
 		}
 	}
-	//-----------------------------------------------
-	// Online (2) and playing (6) count as online; the play button shows while the member sits in
-	// an open race found in the room list.
+	/// <summary>
+	/// -----------------------------------------------
+	/// Online (2) and playing (6) count as online; the play button shows while the member sits in
+	/// an open race found in the room list.
+	/// </summary>
 	public void UpdateStatus()
 	{
 		if (member == null) {
@@ -73,23 +83,29 @@ public class MemberItem : BetterListItem
 			playButton.SetActive(member.room != null || member.webRoom != null);
 		}
 	}
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	void OnUserStatusChanged(string user, int status)
 	{
 		if (member != null && member.profileID == user) {
 			UpdateStatus();
 		}
 	}
-	//-----------------------------------------------
-	// The checkbox's message: the member is ticked for kicking or not.
+	/// <summary>
+	/// -----------------------------------------------
+	/// The checkbox's message: the member is ticked for kicking or not.
+	/// </summary>
 	void OnActivate(bool isChecked)
 	{
 		if (member != null) {
 			member.selected = isChecked;
 		}
 	}
-	//-----------------------------------------------
-	// Joins the race the member is in; MyClub.OnJoinedRoom takes it from there.
+	/// <summary>
+	/// -----------------------------------------------
+	/// Joins the race the member is in; MyClub.OnJoinedRoom takes it from there.
+	/// </summary>
 	void OnPlayClicked()
 	{
 		if (member == null || (member.room == null && member.webRoom == null)) {
@@ -99,8 +115,10 @@ public class MemberItem : BetterListItem
 		NetworkLobby.guiState = "Club";
 		RoomJoiner.Join(roomName, string.Empty);
 	}
-	//-----------------------------------------------
-	// The picture is downloaded once per member and kept on the member.
+	/// <summary>
+	/// -----------------------------------------------
+	/// The picture is downloaded once per member and kept on the member.
+	/// </summary>
 	void LoadAvatar()
 	{
 		if (member.image != null) {
@@ -121,7 +139,9 @@ public class MemberItem : BetterListItem
 			}
 		});
 	}
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	void SetAvatar(Texture2D texture)
 	{
 		if (avatar != null && texture != null) {
@@ -130,7 +150,9 @@ public class MemberItem : BetterListItem
 			avatar.material = mat;
 		}
 	}
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	void SetFlag(string country_code)
 	{
 		if (flag != null && !string.IsNullOrEmpty(country_code) && (flag.File == null || !flag.File.Contains(country_code))) {

@@ -1,7 +1,9 @@
 using System;
 using UnityEngine;
 
-// One baked frame of a vertex animation: the mesh's vertex positions.
+/// <summary>
+/// One baked frame of a vertex animation: the mesh's vertex positions.
+/// </summary>
 [Serializable]
 public class MeshFrameData
 {

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Device-wide switches. The camera system choice is kept in the "NewCameraSystem" pref, which is
-// why NetworkChecker applies the server's value only while that key is absent.
+/// <summary>
+/// Device-wide switches. The camera system choice is kept in the "NewCameraSystem" pref, which is
+/// why NetworkChecker applies the server's value only while that key is absent.
+/// </summary>
 public class MobileSettings
 {
 	public static bool isBallSoundEnabled = true;

@@ -1,4 +1,6 @@
-// One game mode: the name GameManager.SetMode takes and the name shown to the player.
+/// <summary>
+/// One game mode: the name GameManager.SetMode takes and the name shown to the player.
+/// </summary>
 [System.Serializable]
 public class ModeData
 {

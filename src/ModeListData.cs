@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The game modes offered in the multiplayer menu, kept on one object of the scene (made empty when
-// the scene has none).
+/// <summary>
+/// The game modes offered in the multiplayer menu, kept on one object of the scene (made empty when
+/// the scene has none).
+/// </summary>
 public class ModeListData : MonoBehaviour
 {
 	static ModeListData instance;

@@ -2,9 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Quick play: after the same checks as the multiplayer button, joins a room of the room list that
-// has a free place, is not blocked and has no password, one of the player's rank first; with none,
-// the multiplayer menu opens on its create page.
+/// <summary>
+/// Quick play: after the same checks as the multiplayer button, joins a room of the room list that
+/// has a free place, is not blocked and has no password, one of the player's rank first; with none,
+/// the multiplayer menu opens on its create page.
+/// </summary>
 public class MultiplayerQuickPlay : MonoBehaviour
 {
 	bool webRoomsFetched;
@@ -106,7 +108,9 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		}
 	}
 
-	// The listed rooms with a free place, not blocked and without a password, with their properties.
+	/// <summary>
+	/// The listed rooms with a free place, not blocked and without a password, with their properties.
+	/// </summary>
 	static List<KeyValuePair<string, Dictionary<string, object>>> FreeRooms()
 	{
 		var free = new List<KeyValuePair<string, Dictionary<string, object>>>();
@@ -138,7 +142,9 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		return free;
 	}
 
-	// The first room whose rank1 is the player's, else rank2, else rank3.
+	/// <summary>
+	/// The first room whose rank1 is the player's, else rank2, else rank3.
+	/// </summary>
 	static string RoomOfRank(List<KeyValuePair<string, Dictionary<string, object>>> rooms, int rank)
 	{
 		float[] ranges = { NetworkLobby.Range1, NetworkLobby.Range2, NetworkLobby.Range3 };
@@ -158,7 +164,9 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		return null;
 	}
 
-	// The room joined by quick play opens on its players page.
+	/// <summary>
+	/// The room joined by quick play opens on its players page.
+	/// </summary>
 	void OnJoinedRoom()
 	{
 		if (!joining)

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// A car of the session, with its session id and owner. The owner's client sends the car's state;
-// the other clients follow it, and snap the car there (teleported) when it is too far off. It also
-// keeps the car's match counters (ball hits, jumps, likes) and can hide, pause and resume the car.
+/// <summary>
+/// A car of the session, with its session id and owner. The owner's client sends the car's state;
+/// the other clients follow it, and snap the car there (teleported) when it is too far off. It also
+/// keeps the car's match counters (ball hits, jumps, likes) and can hide, pause and resume the car.
+/// </summary>
 public class NetworkRigidbody : Photon.MonoBehaviour
 {
 	public int sessionId;
@@ -39,13 +41,17 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 		get { return GetComponent<AI4EdyVehiclePhysics>(); }
 	}
 
-	// The client that drives the car: its owner's Photon player, null offline.
+	/// <summary>
+	/// The client that drives the car: its owner's Photon player, null offline.
+	/// </summary>
 	public PhotonPlayer photonOwner
 	{
 		get { return owner != null ? owner.realOwner : null; }
 	}
 
-	// Offline every car is driven here; online the cars whose view is this client's.
+	/// <summary>
+	/// Offline every car is driven here; online the cars whose view is this client's.
+	/// </summary>
 	public bool IsMine
 	{
 		get { return photonView == null || !PhotonNetwork.connected || photonView.isMine; }
@@ -58,7 +64,9 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 			r.enabled = show;
 	}
 
-	// Holds the car where it is, keeping its motion for Resume.
+	/// <summary>
+	/// Holds the car where it is, keeping its motion for Resume.
+	/// </summary>
 	public void Pause()
 	{
 		Rigidbody body = rigidbody;

@@ -1,5 +1,7 @@
-// The player's number plate as the plate editor keeps it: the code and the number (defaults:
-// no code, "DRIFT").
+/// <summary>
+/// The player's number plate as the plate editor keeps it: the code and the number (defaults:
+/// no code, "DRIFT").
+/// </summary>
 public class NumberPlateSetter
 {
 	public static string player_code_plate

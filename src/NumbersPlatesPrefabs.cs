@@ -1,14 +1,20 @@
 using UnityEngine;
 
-// The number plate prefabs of the cars. SetDefaultPlate gives the player's car the plate of the
-// country the server found, unless the player already chose a plate area.
+/// <summary>
+/// The number plate prefabs of the cars. SetDefaultPlate gives the player's car the plate of the
+/// country the server found, unless the player already chose a plate area.
+/// </summary>
 public class NumbersPlatesPrefabs : MonoBehaviour
 {
 	public static NumbersPlatesPrefabs Instance;
 
-	// One plate prefab per area (named after it); the first one stands for areas without their own.
+	/// <summary>
+	/// One plate prefab per area (named after it); the first one stands for areas without their own.
+	/// </summary>
 	public GameObject[] plates = new GameObject[0];
-	// The children of a car that carry its plates.
+	/// <summary>
+	/// The children of a car that carry its plates.
+	/// </summary>
 	public string plateAnchor = "NumberPlate";
 
 	void Awake()
@@ -22,7 +28,9 @@ public class NumbersPlatesPrefabs : MonoBehaviour
 			Instance = null;
 	}
 
-	// Puts the area's plate on every plate anchor of the car, with the code and number written on it.
+	/// <summary>
+	/// Puts the area's plate on every plate anchor of the car, with the code and number written on it.
+	/// </summary>
 	public void LinkToCar(GameObject car, string area, string code, string number)
 	{
 		GameObject prefab = null;
@@ -56,7 +64,9 @@ public class NumbersPlatesPrefabs : MonoBehaviour
 		Debug.Log("Number plate " + area + " on " + car.name);
 	}
 
-	// Puts the player's chosen plate area ("car_areaplate"), if any, on the car.
+	/// <summary>
+	/// Puts the player's chosen plate area ("car_areaplate"), if any, on the car.
+	/// </summary>
 	public void ShowPlayerPlate(GameObject car)
 	{
 		string area = PlayerPrefsWrapper.GetString("car_areaplate", string.Empty);

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// The state GamePrfileObject keeps for one object: whether its entry is folded open, and which of
-// its properties take part in the profiles, with their values. A property's value is either one
-// value for every profile or an array with one value per profile (Windows, Mobile, Web).
+/// <summary>
+/// The state GamePrfileObject keeps for one object: whether its entry is folded open, and which of
+/// its properties take part in the profiles, with their values. A property's value is either one
+/// value for every profile or an array with one value per profile (Windows, Mobile, Web).
+/// </summary>
 [Serializable]
 public class ObjectFold
 {
@@ -47,8 +49,10 @@ public class ObjectFold
 		p.enable = val;
 	}
 
-	// Writes each enabled property's value for the profile onto the object, as a field or a
-	// property of that name.
+	/// <summary>
+	/// Writes each enabled property's value for the profile onto the object, as a field or a
+	/// property of that name.
+	/// </summary>
 	public void applyProperties(int profileId)
 	{
 		if (objectId == null)

@@ -1,4 +1,6 @@
-// Offers: the hours between two offers come from the server config ("OfferIntervalInHours").
+/// <summary>
+/// Offers: the hours between two offers come from the server config ("OfferIntervalInHours").
+/// </summary>
 public class OfferManager
 {
 	public static int offerIntervalInHours = 24;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The kick button of a player row in the room: the master sees it on every other player's row,
-// and a click sends that player out of the room.
+/// <summary>
+/// The kick button of a player row in the room: the master sees it on every other player's row,
+/// and a click sends that player out of the room.
+/// </summary>
 public class PhotonCickPlayer : MonoBehaviour
 {
 	public PhotonPlayerInformation info;

@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
-// The tap-to-join part of a room row (PhotonHostIcon fills it). It holds the listed room, Photon's
-// or the web server's, and a click joins it when the room takes this player. A soccer room needs
-// the soccer arena; a web room is joined in the region it lives in.
+/// <summary>
+/// The tap-to-join part of a room row (PhotonHostIcon fills it). It holds the listed room, Photon's
+/// or the web server's, and a click joins it when the room takes this player. A soccer room needs
+/// the soccer arena; a web room is joined in the region it lives in.
+/// </summary>
 public class PhotonRoomGui : MonoBehaviour
 {
 	public RoomInfo room;
@@ -18,7 +20,9 @@ public class PhotonRoomGui : MonoBehaviour
 		get { return NetworkLobby.UseWebRooms ? WebRoom != null : room != null; }
 	}
 
-	// The row takes clicks only while it shows a visible room of the list in use.
+	/// <summary>
+	/// The row takes clicks only while it shows a visible room of the list in use.
+	/// </summary>
 	public void CheckVisibility()
 	{
 		bool visible = NetworkLobby.UseWebRooms ? WebRoom != null : room != null && room.visible;
@@ -50,7 +54,9 @@ public class PhotonRoomGui : MonoBehaviour
 			RoomJoiner.Join(info.name, string.Empty);
 	}
 
-	// A room listed by the web server may be in another region than the one connected to.
+	/// <summary>
+	/// A room listed by the web server may be in another region than the one connected to.
+	/// </summary>
 	static IEnumerator joinWebRoom(WebRoomInfo webInfo)
 	{
 		string region = webInfo.GetRegionCodeStr();

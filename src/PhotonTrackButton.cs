@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// A track on the multiplayer track page. As with the mode buttons, a first click selects it and a
-// click on the selected track creates the room for it with the mode and password of the create page.
+/// <summary>
+/// A track on the multiplayer track page. As with the mode buttons, a first click selects it and a
+/// click on the selected track creates the room for it with the mode and password of the create page.
+/// </summary>
 public class PhotonTrackButton : MonoBehaviour
 {
 	public static List<PhotonTrackButton> all = new List<PhotonTrackButton>();

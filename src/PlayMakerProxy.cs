@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Scene references the camera scripts share: the main camera's object (the scene's "MainCamera"
-// when not set).
+/// <summary>
+/// Scene references the camera scripts share: the main camera's object (the scene's "MainCamera"
+/// when not set).
+/// </summary>
 public class PlayMakerProxy : MonoBehaviour
 {
     static PlayMakerProxy instance;

@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-// The server's per-player settings: whether the player is banned from the inbox and chat, the
-// ban message and the time left. GetPlayerConfig asks the server again.
+/// <summary>
+/// The server's per-player settings: whether the player is banned from the inbox and chat, the
+/// ban message and the time left. GetPlayerConfig asks the server again.
+/// </summary>
 public class PlayerConfig
 {
 	public static bool isBanned;

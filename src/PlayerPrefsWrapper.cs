@@ -1,11 +1,15 @@
 using UnityEngine;
 
-// PlayerPrefs kept per profile: every key is stored under the selected profile's prefix.
+/// <summary>
+/// PlayerPrefs kept per profile: every key is stored under the selected profile's prefix.
+/// </summary>
 public class PlayerPrefsWrapper
 {
 	static string profile;
 
-	// The kind of value a key holds (StatsView reads its stats by it).
+	/// <summary>
+	/// The kind of value a key holds (StatsView reads its stats by it).
+	/// </summary>
 	public enum DataType
 	{
 		IntType,
@@ -21,7 +25,9 @@ public class PlayerPrefsWrapper
 		Settings.Load();
 	}
 
-	// Until a profile is selected, the current user's is used.
+	/// <summary>
+	/// Until a profile is selected, the current user's is used.
+	/// </summary>
 	static string Key(string key)
 	{
 		return (profile ?? ConfigFile.UserId) + "_" + key;

@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-// Loads a level behind the loading screen (GuiManager's progress) and takes the screen away when
-// the level is in. additive loads the level on top of the current one.
+/// <summary>
+/// Loads a level behind the loading screen (GuiManager's progress) and takes the screen away when
+/// the level is in. additive loads the level on top of the current one.
+/// </summary>
 public class ProgressLoadingLevel : MonoBehaviour
 {
 	string level;

@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-// Loads a multiplayer level (or the garage after leaving a room) behind a loading screen;
-// levelLoaded turns true once the level is in.
+/// <summary>
+/// Loads a multiplayer level (or the garage after leaving a room) behind a loading screen;
+/// levelLoaded turns true once the level is in.
+/// </summary>
 public class ProgressLoadingMultiLevel : MonoBehaviour
 {
 	public static bool levelLoaded = true;

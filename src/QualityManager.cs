@@ -1,13 +1,19 @@
 using UnityEngine;
 
-// Rates the device once, from its screen, and keeps the rating. The "QualityManager" pref marks
-// that the rating is done, which NetworkChecker.ReadyToPlayOffline waits for.
+/// <summary>
+/// Rates the device once, from its screen, and keeps the rating. The "QualityManager" pref marks
+/// that the rating is done, which NetworkChecker.ReadyToPlayOffline waits for.
+/// </summary>
 public class QualityManager : MonoBehaviour
 {
-	// 0 to 200; callers switch effects and models at 50, 100 and 150.
+	/// <summary>
+	/// 0 to 200; callers switch effects and models at 50, 100 and 150.
+	/// </summary>
 	public static int DeviceQuality;
 
-	// Resolution folder of the gui textures, stored with the gui theme (UILabelSkin reads the same).
+	/// <summary>
+	/// Resolution folder of the gui textures, stored with the gui theme (UILabelSkin reads the same).
+	/// </summary>
 	public static string gui_theme_reselution
 	{
 		get { return EncryptedPlayerPrefs.GetString("gui_theme_reselution", "HD"); }
@@ -27,7 +33,9 @@ public class QualityManager : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
-	// The engine's quality level for a rating: 50 is Fast, 100 Good, 150 and above Fantastic.
+	/// <summary>
+	/// The engine's quality level for a rating: 50 is Fast, 100 Good, 150 and above Fantastic.
+	/// </summary>
 	static QualityLevel Level(int quality)
 	{
 		return (QualityLevel)Mathf.Min(quality / 30, (int)QualityLevel.Fantastic);
@@ -41,9 +49,11 @@ public class QualityManager : MonoBehaviour
 		Debug.Log("QualityManager : device quality " + DeviceQuality);
 	}
 
-	// The settings' quality buttons (UIRadioButton2 under this object, with it as their Group): the
-	// button of the current rating shows selected; the n-th button (from 0) rates the device
-	// 50 * (n + 1) when clicked.
+	/// <summary>
+	/// The settings' quality buttons (UIRadioButton2 under this object, with it as their Group): the
+	/// button of the current rating shows selected; the n-th button (from 0) rates the device
+	/// 50 * (n + 1) when clicked.
+	/// </summary>
 	void Start()
 	{
 		UIRadioButton2[] buttons = GetComponentsInChildren<UIRadioButton2>();

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A team's board in the team picker: one label row per player, best first (name and score); rows
-// without a player are cleared.
+/// <summary>
+/// A team's board in the team picker: one label row per player, best first (name and score); rows
+/// without a player are cleared.
+/// </summary>
 public class RankBoard : MonoBehaviour
 {
     public UILabel[] nameLabels = new UILabel[0];

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Input relay between the on-screen controls (CarControls) and the player's car (CarObject): it
-// turns presses and analog values into the car's CarControl inputs each physics step, and runs the
-// car's NOS tank, drift smoke, jump, jump tilt, stability assist and reset.
+/// <summary>
+/// Input relay between the on-screen controls (CarControls) and the player's car (CarObject): it
+/// turns presses and analog values into the car's CarControl inputs each physics step, and runs the
+/// car's NOS tank, drift smoke, jump, jump tilt, stability assist and reset.
+/// </summary>
 public class RelayGUIInput : MonoBehaviour
 {
 	public static RelayGUIInput instance;
@@ -56,7 +58,9 @@ public class RelayGUIInput : MonoBehaviour
 	public void doTurnLeft(bool flag) { left = flag; useAnalogSteer = false; }
 	public void doTurnRight(bool flag) { right = flag; useAnalogSteer = false; }
 	public void doTurn(float aValue) { analogSteer = Mathf.Clamp(aValue, -1f, 1f); useAnalogSteer = true; }
-	// The steering slider runs from 0 (full left) to 1 (full right).
+	/// <summary>
+	/// The steering slider runs from 0 (full left) to 1 (full right).
+	/// </summary>
 	public void doSliderTurn(float aValue) { doTurn(aValue * 2f - 1f); }
 	public void doHandbrake(bool flag) { handbrake = flag; }
 	public void doJumpTiltForward(bool flag) { tiltForward = flag; }
@@ -83,14 +87,18 @@ public class RelayGUIInput : MonoBehaviour
 			GameSession.Instance.AddAction(new JumpAction() { CarId = car.sessionId, JumpVector = Vector3.up * jumpSpeed * body.mass });
 	}
 
-	// The relay's car when a live session records it, else null.
+	/// <summary>
+	/// The relay's car when a live session records it, else null.
+	/// </summary>
 	NetworkRigidbody SessionCar()
 	{
 		NetworkRigidbody car = CarObject != null ? CarObject.GetComponent<NetworkRigidbody>() : null;
 		return GameSession.Instance != null ? car : null;
 	}
 
-	// Puts the car back on its wheels where it stands, facing the way it faced.
+	/// <summary>
+	/// Puts the car back on its wheels where it stands, facing the way it faced.
+	/// </summary>
 	public void ResetCarButton()
 	{
 		if (CarObject == null)
@@ -118,7 +126,9 @@ public class RelayGUIInput : MonoBehaviour
 			GameSession.Instance.AddAction(new NosOnAction() { CarId = car.sessionId });
 	}
 
-	// The NOS button was let go.
+	/// <summary>
+	/// The NOS button was let go.
+	/// </summary>
 	public void NosRelease()
 	{
 		NosOff();
@@ -159,7 +169,9 @@ public class RelayGUIInput : MonoBehaviour
 		smoke = Mathf.Min(smokeMax, smoke + amount);
 	}
 
-	// Gamepad rumble while boosting.
+	/// <summary>
+	/// Gamepad rumble while boosting.
+	/// </summary>
 	public void FFB_StartRumble()
 	{
 	}
@@ -168,7 +180,9 @@ public class RelayGUIInput : MonoBehaviour
 	{
 	}
 
-	// The director (spectator camera) object of the scene: ToggleDirectorMode opens it or closes it.
+	/// <summary>
+	/// The director (spectator camera) object of the scene: ToggleDirectorMode opens it or closes it.
+	/// </summary>
 	public GameObject directorObject;
 
 	public void ToggleDirectorMode()

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The MOGA gamepad through its Android controller service. mogaFound: the service started (and the
-// player left MOGA support on); connected: a pad is connected now.
+/// <summary>
+/// The MOGA gamepad through its Android controller service. mogaFound: the service started (and the
+/// player left MOGA support on); connected: a pad is connected now.
+/// </summary>
 public class RelayMoga : MonoBehaviour
 {
 	public static RelayMoga instance;

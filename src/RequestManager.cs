@@ -7,7 +7,9 @@ public class RequestManager
 		return Get(url, null);
 	}
 
-	// A form makes it a POST; without one it is a GET.
+	/// <summary>
+	/// A form makes it a POST; without one it is a GET.
+	/// </summary>
 	public static WWW Get(string url, WWWForm form)
 	{
 		if (form == null)

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// List row for one player's score in the club event: place, name, score and flag.
+/// <summary>
+/// List row for one player's score in the club event: place, name, score and flag.
+/// </summary>
 public class ResultItem : BetterListItem
 {
 	public UILabel						rank;
@@ -10,7 +12,9 @@ public class ResultItem : BetterListItem
 
 	internal GetScorePlayer3			result;
 
-	//-----------------------------------------------
+	/// <summary>
+	/// -----------------------------------------------
+	/// </summary>
 	public void Setup(GetScorePlayer3 player, int itemIndex)
 	{
 		if (!inited) {

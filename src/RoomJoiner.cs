@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-// Joining a room by name (from the inbox: "play with me", invitations), and the team rules of
-// club matches: a side named after a club takes only that club's players.
+/// <summary>
+/// Joining a room by name (from the inbox: "play with me", invitations), and the team rules of
+/// club matches: a side named after a club takes only that club's players.
+/// </summary>
 public class RoomJoiner
 {
 	public static bool IsJoinable(string roomName, string password)
@@ -82,10 +84,12 @@ public class RoomJoiner
 		PhotonNetwork.JoinRoom(roomName);
 	}
 
-	// A listed room takes this player when it is open, not private (a password room is joined
-	// through its invitation), of this game version, has a free place, still lets players in and
-	// has a side for the player's team. Race rooms count their places in "PlayersCount" and
-	// "MaxPlayers"; hangout and soccer rooms by the players in the room.
+	/// <summary>
+	/// A listed room takes this player when it is open, not private (a password room is joined
+	/// through its invitation), of this game version, has a free place, still lets players in and
+	/// has a side for the player's team. Race rooms count their places in "PlayersCount" and
+	/// "MaxPlayers"; hangout and soccer rooms by the players in the room.
+	/// </summary>
 	public static bool RoomIsJoinable(RoomInfo room, string playerTeamName)
 	{
 		if (room == null || !room.open)
@@ -106,7 +110,9 @@ public class RoomJoiner
 			&& IsRoomJoinableForTeam(null, web, playerTeamName);
 	}
 
-	// Of this game version with a free place; race rooms count their places in their properties.
+	/// <summary>
+	/// Of this game version with a free place; race rooms count their places in their properties.
+	/// </summary>
 	static bool HasPlace(System.Collections.IDictionary props, bool soccer, int players, int max)
 	{
 		if (!soccer && !IsHangout(props.Contains("RoomType") ? props["RoomType"] as string : null))
@@ -129,7 +135,9 @@ public class RoomJoiner
 		return roomVersion != null && System.Convert.ToDouble(roomVersion) == NetworkLobby.version;
 	}
 
-	// The master blocks the session ("sessionIsBlocked") once it is too late to join.
+	/// <summary>
+	/// The master blocks the session ("sessionIsBlocked") once it is too late to join.
+	/// </summary>
 	public static bool IsRoomBlocked(RoomInfo room)
 	{
 		return room != null && room.customProperties.ContainsKey("sessionIsBlocked") && (bool)room.customProperties["sessionIsBlocked"];
@@ -143,7 +151,9 @@ public class RoomJoiner
 		return props.ContainsKey("sessionIsBlocked") && (bool)props["sessionIsBlocked"];
 	}
 
-	// A club match room takes the player if either side would, by the rule of IsTeamJoinable.
+	/// <summary>
+	/// A club match room takes the player if either side would, by the rule of IsTeamJoinable.
+	/// </summary>
 	public static bool IsRoomJoinableForTeam(RoomInfo room, WebRoomInfo web, string playerTeamName)
 	{
 		string red = null, blue = null;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// A trigger volume of a mystery room: tells its room when a car's body enters or leaves it.
+/// <summary>
+/// A trigger volume of a mystery room: tells its room when a car's body enters or leaves it.
+/// </summary>
 public class RoomTrigger : MonoBehaviour
 {
     public MysteryRoom room;

@@ -4,8 +4,10 @@ using System.IO;
 using UnityEngine;
 
 
-// After the base fields: ballPos then ballDir, each as three floats, goal as Int32 and grounded
-// as one byte.
+/// <summary>
+/// After the base fields: ballPos then ballDir, each as three floats, goal as Int32 and grounded
+/// as one byte.
+/// </summary>
 public class SaveGoalV1 : ActionV0
 {
     public Vector3 ballPos;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// What the scene is made of, set on the scene's object: named parameters ("Snow", "Sand") and
-// whether it is an Interstellar scene (own gravity, see GravityPull). A scene without one has none.
+/// <summary>
+/// What the scene is made of, set on the scene's object: named parameters ("Snow", "Sand") and
+/// whether it is an Interstellar scene (own gravity, see GravityPull). A scene without one has none.
+/// </summary>
 public class SceneParameters : MonoBehaviour
 {
     static SceneParameters instance;

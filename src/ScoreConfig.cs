@@ -1,4 +1,6 @@
-// Weights of each soccer event in a player's state score (GameSessionPlayer.GetStateScore).
+/// <summary>
+/// Weights of each soccer event in a player's state score (GameSessionPlayer.GetStateScore).
+/// </summary>
 public class ScoreConfig
 {
 	public static int Football_Goal_Count = 10;

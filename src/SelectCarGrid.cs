@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The garage's car list: the grid of car icons (carsList) and its selector (gridCarButton).
+/// <summary>
+/// The garage's car list: the grid of car icons (carsList) and its selector (gridCarButton).
+/// </summary>
 public class SelectCarGrid : MonoBehaviour
 {
 	public static SelectCarGrid instance;
@@ -13,7 +15,9 @@ public class SelectCarGrid : MonoBehaviour
 		instance = this;
 	}
 
-	// The icons follow the cars the garage shows: hidden cars' icons go, locked ones show the lock.
+	/// <summary>
+	/// The icons follow the cars the garage shows: hidden cars' icons go, locked ones show the lock.
+	/// </summary>
 	void Start()
 	{
 		foreach (CarButton b in utiles.getAllComponents<CarButton>(carsList))

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The room's "game starts in N" label; the master counts down and every client shows the count.
+/// <summary>
+/// The room's "game starts in N" label; the master counts down and every client shows the count.
+/// </summary>
 public class ServerCountStart : MonoBehaviour
 {
 	public static ServerCountStart instance;
@@ -20,7 +22,9 @@ public class ServerCountStart : MonoBehaviour
 			instance = null;
 	}
 
-	// Takes the count off the screen (the game is starting).
+	/// <summary>
+	/// Takes the count off the screen (the game is starting).
+	/// </summary>
 	public void Hide()
 	{
 		if (label != null)

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// The shutter that covers the screen between scenes and before replays. back_Anim true closes it,
-// false opens it; it moves over duration seconds (real time) unless isPaused, and animFinished
-// tells that it reached the end it was sent to. progress 0 is open, 1 closed.
+/// <summary>
+/// The shutter that covers the screen between scenes and before replays. back_Anim true closes it,
+/// false opens it; it moves over duration seconds (real time) unless isPaused, and animFinished
+/// tells that it reached the end it was sent to. progress 0 is open, 1 closed.
+/// </summary>
 public class ShutterClass : MonoBehaviour
 {
     public bool back_Anim;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The garage's sliding shutter. While it is closed its collider catches the touches meant for the
-// garage; open_now slides it open (its animation) and lets the touches through.
+/// <summary>
+/// The garage's sliding shutter. While it is closed its collider catches the touches meant for the
+/// garage; open_now slides it open (its animation) and lets the touches through.
+/// </summary>
 public class SilderShutter : MonoBehaviour
 {
 	public static SilderShutter Instance;

@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// The in-game chase camera. It cycles through the cameras the settings allow (the fixed and drift
-// cameras only when switched on) and keeps the height and distance chosen with the settings sliders
-// (PlayerPrefs "CameraHeight" and "CameraDistance", 0..1).
+/// <summary>
+/// The in-game chase camera. It cycles through the cameras the settings allow (the fixed and drift
+/// cameras only when switched on) and keeps the height and distance chosen with the settings sliders
+/// (PlayerPrefs "CameraHeight" and "CameraDistance", 0..1).
+/// </summary>
 public class SoccerCamera : MonoBehaviour
 {
 	public enum CamType { FollowCam, DriftCam, FixedCam, DashCam }
@@ -15,7 +17,9 @@ public class SoccerCamera : MonoBehaviour
 	public float minHeight = 1.5f, maxHeight = 5f;
 	public float minDistance = 4f, maxDistance = 10f;
 
-	// The director's free camera; made beside this camera when the scene has none.
+	/// <summary>
+	/// The director's free camera; made beside this camera when the scene has none.
+	/// </summary>
 	public Transform DirectorObj;
 	public float shakeAmount = 0.15f;
 	bool shaking;
@@ -73,7 +77,9 @@ public class SoccerCamera : MonoBehaviour
 		distance = Mathf.Lerp(minDistance, maxDistance, PlayerPrefs.GetFloat("CameraDistance", 0.5f));
 	}
 
-	// Shakes the view (a jump's landing) until called with false.
+	/// <summary>
+	/// Shakes the view (a jump's landing) until called with false.
+	/// </summary>
 	public void ShakeCam(bool on)
 	{
 		shaking = on;

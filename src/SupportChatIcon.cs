@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// One row of the support chat: the message text, its time and, for an answer from support, the
-// admin's name. Setting a message also measures how many lines its text wraps to (linesCount),
-// which SupportChatView uses to lay the rows out. A null message empties the row.
+/// <summary>
+/// One row of the support chat: the message text, its time and, for an answer from support, the
+/// admin's name. Setting a message also measures how many lines its text wraps to (linesCount),
+/// which SupportChatView uses to lay the rows out. A null message empties the row.
+/// </summary>
 public class SupportChatIcon : MonoBehaviour
 {
 	public UILabel messageLabel;
@@ -11,7 +13,9 @@ public class SupportChatIcon : MonoBehaviour
 	public GameObject adminBackground;
 	public GameObject userBackground;
 	public GameObject selectedObject;
-	// Characters that fit on one line of messageLabel.
+	/// <summary>
+	/// Characters that fit on one line of messageLabel.
+	/// </summary>
 	public int charsPerLine = 40;
 
 	public int linesCount;
@@ -54,7 +58,9 @@ public class SupportChatIcon : MonoBehaviour
 		label.enabled = text != null;
 	}
 
-	// Words wrap at charsPerLine; a word longer than a line takes as many lines as it needs.
+	/// <summary>
+	/// Words wrap at charsPerLine; a word longer than a line takes as many lines as it needs.
+	/// </summary>
 	int CountLines(string text)
 	{
 		if (string.IsNullOrEmpty(text)) return 1;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Holds the scene's main things for scripts that come and go: the live session and the in-game
-// HUD. Missing ones are looked up in the scene.
+/// <summary>
+/// Holds the scene's main things for scripts that come and go: the live session and the in-game
+/// HUD. Missing ones are looked up in the scene.
+/// </summary>
 public class TakeThings : MonoBehaviour
 {
     public static TakeThings instance;

@@ -1,8 +1,10 @@
 using Prime31;
 using UnityEngine;
 
-// The garage's buy/unlock button for the shown car, and the purchase state the shop and the
-// server replies keep (soccer arena, name changes, remove-ads price).
+/// <summary>
+/// The garage's buy/unlock button for the shown car, and the purchase state the shop and the
+/// server replies keep (soccer arena, name changes, remove-ads price).
+/// </summary>
 public class ToggleUnlockButton : MonoBehaviour
 {
 	public static ToggleUnlockButton Instance;
@@ -12,11 +14,15 @@ public class ToggleUnlockButton : MonoBehaviour
 	public static int ChangeNameBought;
 	public static string PurchaseRemoveAdsValue = string.Empty;
 
-	// Raised once a purchase is granted (coins spent or the store's payment accepted); the balance
-	// labels and the screens that wait for a purchase listen to it.
+	/// <summary>
+	/// Raised once a purchase is granted (coins spent or the store's payment accepted); the balance
+	/// labels and the screens that wait for a purchase listen to it.
+	/// </summary>
 	public static event System.Action OnInAppVerificationComplete;
 
-	// A bought subscription is kept in the encrypted prefs.
+	/// <summary>
+	/// A bought subscription is kept in the encrypted prefs.
+	/// </summary>
 	public static bool Subscribed
 	{
 		get { return EncryptedPlayerPrefs.GetInt("Subscribed", 0) == 1; }
@@ -69,8 +75,10 @@ public class ToggleUnlockButton : MonoBehaviour
 		return 0;
 	}
 
-	// A NOS pack paid with coins costs the server's coin price; paid otherwise it goes through the
-	// store.
+	/// <summary>
+	/// A NOS pack paid with coins costs the server's coin price; paid otherwise it goes through the
+	/// store.
+	/// </summary>
 	public void OnNosBuy(string id, string currency)
 	{
 		int amount = NosAmount(id);
@@ -111,7 +119,9 @@ public class ToggleUnlockButton : MonoBehaviour
 		GoogleIAB.purchaseProduct(id);
 	}
 
-	// The soccer arena is bought through the store only; it opens soccer rooms once paid.
+	/// <summary>
+	/// The soccer arena is bought through the store only; it opens soccer rooms once paid.
+	/// </summary>
 	public void OnArenaBuy(string id)
 	{
 		if (SoccerArena)
@@ -119,13 +129,17 @@ public class ToggleUnlockButton : MonoBehaviour
 		GoogleIAB.purchaseProduct(id);
 	}
 
-	// A club is sold by the store only; the purchase lets the player create one club.
+	/// <summary>
+	/// A club is sold by the store only; the purchase lets the player create one club.
+	/// </summary>
 	public void OnClubBuy(string id, string currency)
 	{
 		GoogleIAB.purchaseProduct(string.IsNullOrEmpty(id) ? InAppProducts.clubInApp : id);
 	}
 
-	// id is the event tier's product (InAppProducts.premiumEventInApp, gold..., platinum...).
+	/// <summary>
+	/// id is the event tier's product (InAppProducts.premiumEventInApp, gold..., platinum...).
+	/// </summary>
 	public void OnClubEventBuy(string id)
 	{
 		GoogleIAB.purchaseProduct(id);
@@ -182,8 +196,10 @@ public class ToggleUnlockButton : MonoBehaviour
 		Refresh();
 	}
 
-	// Unlocks the car of that id (or of that product id, "DWS_" before the car id), whichever car
-	// is shown; the free-car list drops it.
+	/// <summary>
+	/// Unlocks the car of that id (or of that product id, "DWS_" before the car id), whichever car
+	/// is shown; the free-car list drops it.
+	/// </summary>
 	public void UnlockCar(string carId)
 	{
 		CarInformations car = CarInformations.all.Find(x => x.carID == carId || "DWS_" + x.carID == carId);

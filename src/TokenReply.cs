@@ -1,4 +1,6 @@
-// Reply of the session-token request (InAppRecieptManager.GiveMeToken), filled by LitJson.
+/// <summary>
+/// Reply of the session-token request (InAppRecieptManager.GiveMeToken), filled by LitJson.
+/// </summary>
 public class TokenReply
 {
 	public string Error;

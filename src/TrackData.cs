@@ -1,5 +1,7 @@
-// One track (arena) of the game: its name (as stored in "gameTrack"), how many players it takes and
-// its icon.
+/// <summary>
+/// One track (arena) of the game: its name (as stored in "gameTrack"), how many players it takes and
+/// its icon.
+/// </summary>
 [System.Serializable]
 public class TrackData
 {

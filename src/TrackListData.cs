@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The game's track list, kept on one object of the scene (made empty when the scene has none).
+/// <summary>
+/// The game's track list, kept on one object of the scene (made empty when the scene has none).
+/// </summary>
 public class TrackListData : MonoBehaviour
 {
 	public static TrackListData Instance;
@@ -27,7 +29,9 @@ public class TrackListData : MonoBehaviour
 		return Instance;
 	}
 
-	// The track of that name, or null.
+	/// <summary>
+	/// The track of that name, or null.
+	/// </summary>
 	public static TrackData GetDataOf(string name)
 	{
 		foreach (TrackData t in Get().tracks)

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A label that shows each new text with a short pop: the text (translated) is set at once, and the
-// label's scale jumps to popScale and eases back over duration seconds of real time.
+/// <summary>
+/// A label that shows each new text with a short pop: the text (translated) is set at once, and the
+/// label's scale jumps to popScale and eases back over duration seconds of real time.
+/// </summary>
 public class UILabelAnimated : MonoBehaviour
 {
 	public float popScale = 1.2f;

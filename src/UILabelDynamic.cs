@@ -27,7 +27,9 @@ public class UILabelDynamic : MonoBehaviour
 		}
 	}
 
-	// The label's colour.
+	/// <summary>
+	/// The label's colour.
+	/// </summary>
 	public Color color
 	{
 		get

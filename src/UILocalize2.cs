@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Puts the translation of key on this object's label, at start and whenever OnLocalize is sent
-// (a language switch). Without a key, the label's own text is the key.
+/// <summary>
+/// Puts the translation of key on this object's label, at start and whenever OnLocalize is sent
+/// (a language switch). Without a key, the label's own text is the key.
+/// </summary>
 public class UILocalize2 : MonoBehaviour
 {
 	public string key;

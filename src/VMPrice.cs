@@ -1,4 +1,6 @@
-// The price the server gives a product in the virtual market: what it costs in coins.
+/// <summary>
+/// The price the server gives a product in the virtual market: what it costs in coins.
+/// </summary>
 public class VMPrice
 {
 	public string productId;

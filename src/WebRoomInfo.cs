@@ -11,7 +11,9 @@ public class WebRoomInfo
 	public string Region;
 	public WebRoomCreateOptions CreateOptions;
 
-	// Team sizes as the room's master keeps them in its properties.
+	/// <summary>
+	/// Team sizes as the room's master keeps them in its properties.
+	/// </summary>
 	public int RedTeamCount
 	{
 		get { return TeamCount("RedPlayersCount"); }
@@ -29,7 +31,9 @@ public class WebRoomInfo
 		return System.Convert.ToInt32(CreateOptions.CustomProperties[key]);
 	}
 
-	// The region's code as the region list has it (e.g. "EU" gives "eu"); empty when not known.
+	/// <summary>
+	/// The region's code as the region list has it (e.g. "EU" gives "eu"); empty when not known.
+	/// </summary>
 	public string GetRegionCodeStr()
 	{
 		return string.IsNullOrEmpty(Region) ? string.Empty : Region.ToLower();

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Last week's competition results of the player. A reward group (country, friends, overall) is
-// the player's row in that ranking while the player placed in it and has not claimed it yet;
-// otherwise it is null. They are worked out again whenever the time event arrives.
+/// <summary>
+/// Last week's competition results of the player. A reward group (country, friends, overall) is
+/// the player's row in that ranking while the player placed in it and has not claimed it yet;
+/// otherwise it is null. They are worked out again whenever the time event arrives.
+/// </summary>
 public class WeeklyCompetition : MonoBehaviour
 {
 	public static WeeklyPlayerRank lastWeekCountryRewards;
@@ -22,7 +24,9 @@ public class WeeklyCompetition : MonoBehaviour
 		lastWeekOverallRewards = Reward("Overall", GetTimeEvent.lastWeekOverall, GetTimeEvent.last_overall_rank);
 	}
 
-	// The week is told by its end (nextWeek changes each week).
+	/// <summary>
+	/// The week is told by its end (nextWeek changes each week).
+	/// </summary>
 	static string ClaimKey(string group)
 	{
 		return "WeeklyRewardClaimed" + group;

@@ -3,7 +3,9 @@ using System;
 using UnityEngine;
 
 
-// The older version of WheelieV1's play-log record: the base record, with no fields of its own.
+/// <summary>
+/// The older version of WheelieV1's play-log record: the base record, with no fields of its own.
+/// </summary>
 public class WheelieV0 : ActionV0
 {
     public override void Dump()

@@ -2,7 +2,9 @@ using UnityEngine;
 
 public static class mathUtiles
 {
-    // Each component kept between the matching components of min and max (in either order).
+    /// <summary>
+    /// Each component kept between the matching components of min and max (in either order).
+    /// </summary>
     public static Vector3 Clamp(Vector3 value, Vector3 min, Vector3 max)
     {
         return new Vector3(
@@ -11,7 +13,9 @@ public static class mathUtiles
             Mathf.Clamp(value.z, Mathf.Min(min.z, max.z), Mathf.Max(min.z, max.z)));
     }
 
-    // Rounded to the nearest whole number.
+    /// <summary>
+    /// Rounded to the nearest whole number.
+    /// </summary>
     public static int ToInt(float value)
     {
         return Mathf.RoundToInt(value);

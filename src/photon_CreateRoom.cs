@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The multiplayer "create room" page: the room size modes (2, 4 or 6 players, in NetworkLobby.mode
-// order) and the optional password that makes the room private.
+/// <summary>
+/// The multiplayer "create room" page: the room size modes (2, 4 or 6 players, in NetworkLobby.mode
+/// order) and the optional password that makes the room private.
+/// </summary>
 public class photon_CreateRoom : MonoBehaviour
 {
 	public static photon_CreateRoom instance;
@@ -37,7 +39,9 @@ public class photon_CreateRoom : MonoBehaviour
 			NetworkLobby.mode = index;
 	}
 
-	// Hands the page's choices to the lobby just before the room is created.
+	/// <summary>
+	/// Hands the page's choices to the lobby just before the room is created.
+	/// </summary>
 	internal void Apply()
 	{
 		if (selectedMode != null)

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The speedometer on the car's dashboard: shows speedValue (km/h) and rpmValue (hundreds) on its
-// labels and turns the needle from minAngle at 0 to maxAngle at maxSpeed.
+/// <summary>
+/// The speedometer on the car's dashboard: shows speedValue (km/h) and rpmValue (hundreds) on its
+/// labels and turns the needle from minAngle at 0 to maxAngle at maxSpeed.
+/// </summary>
 public class speedMeterGUI : MonoBehaviour
 {
     public int speedValue;

@@ -2,8 +2,10 @@ using UnityEngine;
 
 public static class utiles
 {
-	// Depth-first search below parent (parent itself excluded). activeOnly skips inactive objects
-	// and everything under them; otherwise inactive children are found too.
+	/// <summary>
+	/// Depth-first search below parent (parent itself excluded). activeOnly skips inactive objects
+	/// and everything under them; otherwise inactive children are found too.
+	/// </summary>
 	public static GameObject findChildByName(this GameObject parent, string name, bool activeOnly = false)
 	{
 		Transform t = findTransform(parent.transform, name, activeOnly);
@@ -16,7 +18,9 @@ public static class utiles
 		return t != null ? t.GetComponent<T>() : null;
 	}
 
-	// Inactive children are found too, unless activeOnly.
+	/// <summary>
+	/// Inactive children are found too, unless activeOnly.
+	/// </summary>
 	public static T findChildByName<T>(Component parent, string name, bool activeOnly = false) where T : Component
 	{
 		return findChildByName<T>(parent.gameObject, name, activeOnly);
@@ -37,7 +41,9 @@ public static class utiles
 		return null;
 	}
 
-	// Every T on root and below it, inactive objects included.
+	/// <summary>
+	/// Every T on root and below it, inactive objects included.
+	/// </summary>
 	public static T[] getAllComponents<T>(GameObject root) where T : Component
 	{
 		return root.GetComponentsInChildren<T>(true);
@@ -48,20 +54,26 @@ public static class utiles
 		return root.GetComponentsInChildren<T>(true);
 	}
 
-	// Every T on root and below it, inactive objects included (a gui about to be shown is still
-	// inactive).
+	/// <summary>
+	/// Every T on root and below it, inactive objects included (a gui about to be shown is still
+	/// inactive).
+	/// </summary>
 	public static T[] GetComponentsBy<T>(Transform root) where T : Component
 	{
 		return root.GetComponentsInChildren<T>(true);
 	}
 
-	// Seconds since 1970 (UTC) as local time.
+	/// <summary>
+	/// Seconds since 1970 (UTC) as local time.
+	/// </summary>
 	public static System.DateTime UnixTimeStampToDateTime(long unixTimeStamp)
 	{
 		return new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(unixTimeStamp).ToLocalTime();
 	}
 
-	// A player id without the "_#$_bundle" tail that ConfigFile.UserIDWithBundle adds.
+	/// <summary>
+	/// A player id without the "_#$_bundle" tail that ConfigFile.UserIDWithBundle adds.
+	/// </summary>
 	public static string GetFirstPartId(string id)
 	{
 		if (id == null)
@@ -75,7 +87,9 @@ public static class utiles
 		return !string.IsNullOrEmpty(s);
 	}
 
-	// Shows or hides every object named name below parent, inactive ones included.
+	/// <summary>
+	/// Shows or hides every object named name below parent, inactive ones included.
+	/// </summary>
 	public static void enableChildrenByName(this Transform parent, bool enable, string name)
 	{
 		foreach (Transform child in parent)
@@ -86,7 +100,9 @@ public static class utiles
 		}
 	}
 
-	// Looks on t, then up its parents.
+	/// <summary>
+	/// Looks on t, then up its parents.
+	/// </summary>
 	public static T GetComponetInParent<T>(Transform t) where T : Component
 	{
 		for (; t != null; t = t.parent)
@@ -119,9 +135,11 @@ public static class utiles
 		return false;
 	}
 
-	// Right-to-left text in the order a left-to-right label draws it: the runs are laid out from
-	// the right, Arabic runs with their letters reversed, runs of Latin letters and digits kept as
-	// they read. Each line on its own.
+	/// <summary>
+	/// Right-to-left text in the order a left-to-right label draws it: the runs are laid out from
+	/// the right, Arabic runs with their letters reversed, runs of Latin letters and digits kept as
+	/// they read. Each line on its own.
+	/// </summary>
 	public static string ToArabic(this string s)
 	{
 		if (string.IsNullOrEmpty(s))
@@ -164,13 +182,17 @@ public static class utiles
 		return string.IsNullOrEmpty(s);
 	}
 
-	// Whether item is one of array's elements.
+	/// <summary>
+	/// Whether item is one of array's elements.
+	/// </summary>
 	public static bool Find<T>(T[] array, T item)
 	{
 		return array != null && System.Array.IndexOf(array, item) >= 0;
 	}
 
-	// Switches the T component of go on or off, when it has one.
+	/// <summary>
+	/// Switches the T component of go on or off, when it has one.
+	/// </summary>
 	public static void SetCompnentEnable<T>(GameObject go, bool enable) where T : Behaviour
 	{
 		if (go == null)
