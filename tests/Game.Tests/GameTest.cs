@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -57,6 +58,29 @@ public abstract class GameTest : IDisposable
 	protected static bool SignedIn()
 	{
 		return ConfigFile.HasProperId && Application.loadedLevelName == "MainmenuGarage";
+	}
+
+	// The play log's records once the writer (GameData's worker thread, every 100 ms of real time) has flushed what done asks for.
+	protected List<ActionV0> PlayLog(Func<List<ActionV0>, bool> done)
+	{
+		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		string file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
+		var records = new List<ActionV0>();
+		EngineLoop.RunUntil(() =>
+		{
+			System.Threading.Thread.Sleep(10);
+			records.Clear();
+			if (!File.Exists(file)) return false;
+			using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				while (reader.BaseStream.Position < reader.BaseStream.Length)
+				{
+					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
+					action.Read(reader);
+					records.Add(action);
+				}
+			return done(records);
+		}, 500);
+		return records;
 	}
 
 	protected static void Click(string name)

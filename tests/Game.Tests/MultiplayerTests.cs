@@ -160,24 +160,7 @@ public class MultiplayerTests : GameTest
 
 	List<ActionV0> ReadLog()
 	{
-		var types = (Dictionary<ushort, System.Type>)typeof(GameData).GetField("types", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		string file = System.IO.Path.Combine(DataPath, ConfigFile.UserId + ".data");
-		var actions = new List<ActionV0>();
-		// GameData's worker thread writes every 100 ms of real time.
-		Assert.True(EngineLoop.RunUntil(() =>
-		{
-			System.Threading.Thread.Sleep(10);
-			actions.Clear();
-			using (var reader = new System.IO.BinaryReader(new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
-				while (reader.BaseStream.Position < reader.BaseStream.Length)
-				{
-					var action = (ActionV0)System.Activator.CreateInstance(types[reader.ReadUInt16()]);
-					action.Read(reader);
-					actions.Add(action);
-				}
-			return actions.Any(a => a is SessionFinishedV0);
-		}, 500));
-		return actions;
+		return PlayLog(l => l.Any(a => a is SessionFinishedV0));
 	}
 
 	[Fact]

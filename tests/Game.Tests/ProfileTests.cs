@@ -23,24 +23,7 @@ public class ProfileTests : GameTest
 
 	List<ActionV0> ReadLog(int count)
 	{
-		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		var actions = new List<ActionV0>();
-		// GameData's worker thread writes every 100 ms of real time.
-		Assert.True(EngineLoop.RunUntil(() =>
-		{
-			System.Threading.Thread.Sleep(10);
-			actions.Clear();
-			if (!File.Exists(LogFile)) return false;
-			using (var reader = new BinaryReader(new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-				while (reader.BaseStream.Position < reader.BaseStream.Length)
-				{
-					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
-					action.Read(reader);
-					actions.Add(action);
-				}
-			return actions.Count >= count;
-		}, 500));
-		return actions;
+		return PlayLog(l => l.Count >= count);
 	}
 
 	[Fact]

@@ -45,27 +45,9 @@ public class SessionTests : GameTest
 		return session.history.Count(a => a is T);
 	}
 
-	// The play log's records once the writer has flushed at least count of them.
 	List<ActionV0> Records(int count)
 	{
-		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		string file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
-		var records = new List<ActionV0>();
-		EngineLoop.RunUntil(() =>
-		{
-			System.Threading.Thread.Sleep(10);
-			records.Clear();
-			if (!File.Exists(file)) return false;
-			using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-				while (reader.BaseStream.Position < reader.BaseStream.Length)
-				{
-					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
-					action.Read(reader);
-					records.Add(action);
-				}
-			return records.Count >= count;
-		}, 500);
-		return records;
+		return PlayLog(l => l.Count >= count);
 	}
 
 	List<string> Log(int count)

@@ -52,27 +52,9 @@ public class SoccerTests : GameTest
 		return ReplayManager.Instance.CurrentReplaySession != null;
 	}
 
-	// The play log once the writer has flushed a record of type T.
 	List<ActionV0> Records<T>()
 	{
-		var types = (Dictionary<ushort, Type>)typeof(GameData).GetField("types", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		string file = Path.Combine(DataPath, ConfigFile.UserId + ".data");
-		var records = new List<ActionV0>();
-		EngineLoop.RunUntil(() =>
-		{
-			System.Threading.Thread.Sleep(10);
-			records.Clear();
-			if (!File.Exists(file)) return false;
-			using (var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-				while (reader.BaseStream.Position < reader.BaseStream.Length)
-				{
-					var action = (ActionV0)Activator.CreateInstance(types[reader.ReadUInt16()]);
-					action.Read(reader);
-					records.Add(action);
-				}
-			return records.OfType<T>().Any();
-		}, 500);
-		return records;
+		return PlayLog(l => l.OfType<T>().Any());
 	}
 
 	// The play log uploaded once its writer has written a record of type T.
