@@ -17,7 +17,7 @@ public static class Commands
 		public PeerAttribute(string word) { Word = word; }
 	}
 
-	public const string Help = "Commands: click NAME, press NAME, release NAME, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, pos NAME, alert BUTTON, peer ..., frames N, quit";
+	public const string Help = "Commands: click NAME, press NAME, release NAME, drag NAME DX DY, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, pos NAME, alert BUTTON, peer ..., frames N, quit";
 
 	// Runs one line; false when it names nothing that is there.
 	public static bool Run(string line)
@@ -35,6 +35,16 @@ public static class Commands
 				if (go == null) return Missing(arg);
 				if (cmd[0] == "click") go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				else go.SendMessage("OnPress", cmd[0] == "press", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "drag":
+				// As NGUI's UICamera: a press, a drag by (DX, DY) pixels, a frame, then the release.
+				go = Target(arg, out rest);
+				string[] by = rest.Split(' ');
+				if (go == null || by.Length != 2) return Missing(arg);
+				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnDrag", new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
+				EngineLoop.RunFrames(1);
+				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "send":
 				go = Target(arg, out rest);

@@ -37,11 +37,12 @@ public class CarInformations : MonoBehaviour
 		all.Remove(this);
 	}
 
-	// The selected car becomes the garage car, with the player's plate on it; the unlock and share
-	// buttons follow it.
+	// The selected car becomes the garage car (its livery the one the editor works on), with the
+	// player's plate on it; the unlock and share buttons follow it.
 	void OnSelectItem()
 	{
 		garageCar = carInstance;
+		TextureProjector.Instance = carInstance.GetComponent<TextureProjector>();
 		Debug.Log("Car selected: " + carName + (isLocked ? " (locked)" : ""));
 		if (!isLocked)
 			PlayerPrefsWrapper.SetString("car_body_model", carName);

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The garage's sliding shutter. While it is closed its collider catches the touches meant for the
-// garage; open_now slides it open (its animation) and lets the touches through.
+// garage; open_now slides it open (its animation), lets the touches through and enables the
+// livery editor.
 public class SilderShutter : MonoBehaviour
 {
 	public static SilderShutter Instance;
@@ -12,6 +13,7 @@ public class SilderShutter : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		ProjectorNGUI.EnableEdit = false;
 	}
 
 	void OnDestroy()
@@ -30,6 +32,7 @@ public class SilderShutter : MonoBehaviour
 			anim.Play();
 		if(collider != null)
 			collider.enabled = false;
+		ProjectorNGUI.EnableEdit = true;
 		Debug.Log("SilderShutter : open");
 	}
 }

@@ -22,6 +22,7 @@ public class TextureProjector : MonoBehaviour
 		public int decalCount;
 	}
 
+	// The projector of the car selected in the garage (CarInformations sets it).
 	public static TextureProjector Instance;
 
 	public string carName;
@@ -72,9 +73,8 @@ public class TextureProjector : MonoBehaviour
 
 	void Awake()
 	{
-		Instance = this;
 		if (string.IsNullOrEmpty(carName))
-			carName = PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar);
+			carName = GetComponentInParent<CarInformations>().carName;
 		if (bodyRenderers == null || bodyRenderers.Length == 0)
 			bodyRenderers = GetComponentsInChildren<Renderer>();
 		foreach (Renderer r in bodyRenderers)

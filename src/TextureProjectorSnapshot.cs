@@ -51,10 +51,10 @@ public class TextureProjectorSnapshot
 		sb.Append("props ").Append(p.propId ?? string.Empty).Append('\n');
 		foreach (TextureDecal d in p.Decals)
 		{
-			Vector3 e = d.rotation.eulerAngles;
-			Vector3 le = d.localRotation.eulerAngles;
+			Quaternion q = d.rotation;
+			Quaternion lq = d.localRotation;
 			sb.Append("decal");
-			foreach (float f in new float[] { d.position.x, d.position.y, d.position.z, e.x, e.y, e.z, le.x, le.y, le.z,
+			foreach (float f in new float[] { d.position.x, d.position.y, d.position.z, q.x, q.y, q.z, q.w, lq.x, lq.y, lq.z, lq.w,
 				d.localScale.x, d.localScale.y, d.localScale.z, d.minScale, d.maxScale, d.aspect, d.color.r, d.color.g, d.color.b, d.color.a })
 				sb.Append(' ').Append(F(f));
 			sb.Append(' ').Append(d.groupId).Append(' ').Append(B(d.isText)).Append(B(d.colored)).Append(B(d.flipX)).Append(B(d.flipY)).Append(B(d.mirror)).Append(B(d.paintThrough));
@@ -86,25 +86,25 @@ public class TextureProjectorSnapshot
 					p.propId = w[1];
 					break;
 				case "decal":
-					string[] parts = w[1].Split(new char[] { ' ' }, 22);
+					string[] parts = w[1].Split(new char[] { ' ' }, 24);
 					TextureDecal d = new TextureDecal();
 					d.position = new Vector3(P(parts[0]), P(parts[1]), P(parts[2]));
-					d.rotation = Quaternion.Euler(P(parts[3]), P(parts[4]), P(parts[5]));
-					d.localRotation = Quaternion.Euler(P(parts[6]), P(parts[7]), P(parts[8]));
-					d.localScale = new Vector3(P(parts[9]), P(parts[10]), P(parts[11]));
-					d.minScale = P(parts[12]);
-					d.maxScale = P(parts[13]);
-					d.aspect = P(parts[14]);
-					d.color = new Color(P(parts[15]), P(parts[16]), P(parts[17]), P(parts[18]));
-					d.groupId = int.Parse(parts[19], CultureInfo.InvariantCulture);
-					string flags = parts[20];
+					d.rotation = new Quaternion(P(parts[3]), P(parts[4]), P(parts[5]), P(parts[6]));
+					d.localRotation = new Quaternion(P(parts[7]), P(parts[8]), P(parts[9]), P(parts[10]));
+					d.localScale = new Vector3(P(parts[11]), P(parts[12]), P(parts[13]));
+					d.minScale = P(parts[14]);
+					d.maxScale = P(parts[15]);
+					d.aspect = P(parts[16]);
+					d.color = new Color(P(parts[17]), P(parts[18]), P(parts[19]), P(parts[20]));
+					d.groupId = int.Parse(parts[21], CultureInfo.InvariantCulture);
+					string flags = parts[22];
 					d.isText = flags[0] == '1';
 					d.colored = flags[1] == '1';
 					d.flipX = flags[2] == '1';
 					d.flipY = flags[3] == '1';
 					d.mirror = flags[4] == '1';
 					d.paintThrough = flags[5] == '1';
-					d.imageFile = parts.Length > 21 ? parts[21] : string.Empty;
+					d.imageFile = parts.Length > 23 ? parts[23] : string.Empty;
 					d.index = p.Decals.Count;
 					p.Decals.Add(d);
 					break;

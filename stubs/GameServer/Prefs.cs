@@ -8,6 +8,17 @@ namespace GameServer
 		// Per player (plain id), key to value.
 		readonly Dictionary<string, Dictionary<string, string>> serverPrefs = new Dictionary<string, Dictionary<string, string>>();
 
+		// What the player last kept under key (null: nothing).
+		public string ServerPref(string userId, string key)
+		{
+			lock (serverPrefs)
+			{
+				Dictionary<string, string> prefs;
+				string value;
+				return serverPrefs.TryGetValue(Users.PlainId(userId), out prefs) && prefs.TryGetValue(key, out value) ? value : null;
+			}
+		}
+
 		Reply SetServerPref(Request r)
 		{
 			string id = r["userID"];
