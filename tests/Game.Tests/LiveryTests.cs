@@ -94,6 +94,11 @@ public class LiveryTests : GameTest
 		Click("NextRight");
 		OpenDecals();
 		Assert.Equal("1/50", Count());
+		// Nothing changed since it was loaded: Back leaves without asking.
+		Click("CloseDecals");
+		EngineLoop.RunFrames(30);
+		Click("Back");
+		Assert.Null(GameObject.Find("SaveConfirmation"));
 	}
 
 	[Fact]
