@@ -13,11 +13,13 @@ using LitJson;
 /// lines and the inbox news. Lines are "Type:json". They arrive on a worker thread and are handled
 /// in Update, so every callback runs on the main thread.
 /// </summary>
-public partial class InboxManager : MonoBehaviour
+public class InboxManager : MonoBehaviour
 {
 	public static InboxManager instance;
 
-	// Public delegate fields, not events: pages raise OnReceiveIMFriends themselves.
+	/// <summary>
+	/// Public delegate fields, not events: pages raise OnReceiveIMFriends themselves.
+	/// </summary>
 	public static Action<List<IMMessage>> OnReceiveIMMessages;
 	public static Action<List<IMResponeFriend>> OnReceiveIMFriends;
 	public static Action<IMFriendMute> OnReceiveIMFriendMute;
@@ -45,7 +47,9 @@ public partial class InboxManager : MonoBehaviour
 	string userId;
 	float nextAttempt;
 	readonly Queue<string> received = new Queue<string>();
-	// Marks the end of a connection in the received queue; the rest of the line is the error.
+	/// <summary>
+	/// Marks the end of a connection in the received queue; the rest of the line is the error.
+	/// </summary>
 	const string SocketClosed = "\n";
 
 	public bool IsAlive
@@ -202,8 +206,10 @@ public partial class InboxManager : MonoBehaviour
 		}
 	}
 
-	// Sends a ready "Type:json" line. With authenticatedOnly it waits for the login; the time check
-	// only needs the socket open.
+	/// <summary>
+	/// Sends a ready "Type:json" line. With authenticatedOnly it waits for the login; the time check
+	/// only needs the socket open.
+	/// </summary>
 	public bool PostToSocket(string line, bool authenticatedOnly)
 	{
 		if (!IsAlive || (authenticatedOnly && !authenticated))
@@ -298,8 +304,26 @@ public partial class InboxManager : MonoBehaviour
 		}
 	}
 
-	// The time check's reply goes to SpeedHackChecker (InboxManager.TimeCheck.cs).
-	partial void OnServerTimeReply(string json);
+	/// <summary>
+	/// The time check's reply goes to SpeedHackChecker.
+	/// </summary>
+	void OnServerTimeReply(string json)
+	{
+		SpeedHackChecker.IMGetServerTimeReply reply = JsonMapper.ToObject<SpeedHackChecker.IMGetServerTimeReply>(json);
+		if (reply.speedHacker)
+		{
+			Debug.LogError("Speed hack : " + reply.message);
+			SpeedHackChecker.speedHackDetected = true;
+		}
+		else
+		{
+			Debug.Log("Speed hack check : passed, server time " + reply.serverTime);
+		}
+		if (SpeedHackChecker.Instance != null)
+		{
+			SpeedHackChecker.Instance.waitServerReply = false;
+		}
+	}
 
 	class LoginReply
 	{

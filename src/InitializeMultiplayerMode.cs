@@ -5,7 +5,8 @@ using UnityEngine;
 /// runs again and every player of the room joins the session (AddPlayersAction) with a car whose
 /// PhotonView belongs to that player, so each client drives its own car and follows the others.
 /// Players who come later are added the same way; players who leave are removed
-/// (RemovePlayersAction) with their car. When the match time is over the session's records and the
+/// (RemovePlayersAction) with their car; a new team and the room's changes reach the session as
+/// actions too. When the match time is over the session's records and the
 /// rewards are written, the exit ad shows and the room is left (the lobby then loads the garage).
 /// </summary>
 public class InitializeMultiplayerMode : MonoBehaviour
@@ -18,6 +19,7 @@ public class InitializeMultiplayerMode : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		session = GameSession.Instance;
 	}
 
 	void OnDestroy()
@@ -28,7 +30,6 @@ public class InitializeMultiplayerMode : MonoBehaviour
 
 	void Start()
 	{
-		session = GameSession.Instance;
 		session.room.FillFrom(PhotonNetwork.room);
 		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 			AddPlayer(player);
@@ -39,8 +40,15 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		// The room's GameTime when the master set one, else the time picked in the menu; 0 plays until the players leave.
 		matchTime = session.room.GameTime > 0 ? session.room.GameTime : PlayerPrefsWrapper.GetInt("gameTime", 0);
 		GameData.SessionStarted(session.gameType, session.mode, GameSession.Difficulty, Application.loadedLevelName);
-		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players");
+		Debug.Log("Multiplayer session started on " + Application.loadedLevelName + " with " + PhotonNetwork.playerList.Length + " players, match time " + matchTime + " s");
 		NetworkLobby.Instance.OnLevelLoaded();
+		// The room list shows the room as started.
+		if (PhotonNetwork.isMasterClient)
+		{
+			ExitGames.Client.Photon.Hashtable playing = new ExitGames.Client.Photon.Hashtable();
+			playing["gameIsPlaying"] = true;
+			PhotonNetwork.room.SetCustomProperties(playing, null, NetworkLobby.UseWebRooms);
+		}
 		session.StartFlyBy();
 	}
 
@@ -84,6 +92,30 @@ public class InitializeMultiplayerMode : MonoBehaviour
 			Destroy(car.gameObject);
 		}
 		Debug.Log("Player #" + player.ID + " " + player.name + " left the match");
+	}
+
+	/// <summary>
+	/// A player's new team: the player leaves the session and comes back in that team, as actions.
+	/// </summary>
+	void OnPhotonPlayerPropertiesChanged(object[] changed)
+	{
+		PhotonPlayer photonPlayer = (PhotonPlayer)changed[0];
+		ExitGames.Client.Photon.Hashtable props = (ExitGames.Client.Photon.Hashtable)changed[1];
+		GameSessionPlayer player = session.GetPlayer(photonPlayer.ID);
+		if (player == null || !props.ContainsKey("FootballTeam"))
+			return;
+		session.AddAction(new RemovePlayersAction() { players = new int[] { player.id } });
+		player.FillFrom(photonPlayer);
+		session.AddPlayers(player);
+		Debug.Log("Player #" + player.id + " " + player.name + " plays in team " + player.team);
+	}
+
+	/// <summary>
+	/// The room's changes (scores, goals, counts) reach the session's room as actions.
+	/// </summary>
+	void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable props)
+	{
+		session.AddAction(new ChangeRoomAction() { prop = props });
 	}
 
 	void Update()

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// The garage's sliding shutter. While it is closed its collider catches the touches meant for the
-// garage; open_now slides it open (its animation), lets the touches through and enables the
-// livery editor.
+/// <summary>
+/// The garage's sliding shutter. While it is closed its collider catches the touches meant for the
+/// garage; open_now slides it open (its animation), lets the touches through and enables the
+/// livery editor.
+/// </summary>
 public class SilderShutter : MonoBehaviour
 {
 	public static SilderShutter Instance;
