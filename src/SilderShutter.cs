@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The garage's sliding shutter. While it is closed its collider catches the touches meant for the
-/// garage; open_now slides it open (its animation) and lets the touches through.
+/// garage; open_now slides it open (its animation), lets the touches through and enables the
+/// livery editor.
 /// </summary>
 public class SilderShutter : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class SilderShutter : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		ProjectorNGUI.EnableEdit = false;
 	}
 
 	void OnDestroy()
@@ -32,6 +34,7 @@ public class SilderShutter : MonoBehaviour
 			anim.Play();
 		if(collider != null)
 			collider.enabled = false;
+		ProjectorNGUI.EnableEdit = true;
 		Debug.Log("SilderShutter : open");
 	}
 }
