@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The garage camera: it slowly orbits the shown car. Menus and dialogs stop the orbit for a while
-// by setting DisableRotating (seconds left); DisableGUI hides the garage's own buttons.
+/// <summary>
+/// The garage camera: it slowly orbits the shown car. Menus and dialogs stop the orbit for a while
+/// by setting DisableRotating (seconds left); DisableGUI hides the garage's own buttons.
+/// </summary>
 public class CameraRotate : MonoBehaviour
 {
 	public static CameraRotate instance;
@@ -11,19 +13,27 @@ public class CameraRotate : MonoBehaviour
 	public GameObject[] garageGui;
 
 	public float DisableRotating;
-	// Seconds left before the slow orbit may go on (the player's own turning is not held).
+	/// <summary>
+	/// Seconds left before the slow orbit may go on (the player's own turning is not held).
+	/// </summary>
 	public float DisableAutoRotate;
 
-	// The camera under this pivot; its height is what MoveHeightTo and ClampCurrentHeight change.
+	/// <summary>
+	/// The camera under this pivot; its height is what MoveHeightTo and ClampCurrentHeight change.
+	/// </summary>
 	public GameObject cameraObject;
 	public float minHeight = 0.3f;
 	public float maxHeight = 3f;
 	public float dragSpeed = 0.3f;
 
-	// Whether the player may turn the camera, and whether a turn is going on now.
+	/// <summary>
+	/// Whether the player may turn the camera, and whether a turn is going on now.
+	/// </summary>
 	public bool inputEnabled = true;
 	public bool rotatingCamera;
-	// When the player lets go after turning, the height is brought back into its range.
+	/// <summary>
+	/// When the player lets go after turning, the height is brought back into its range.
+	/// </summary>
 	public bool enableFingerUp = true;
 
 	public string numberPlateGui = "NumberPlateGUI";
@@ -61,7 +71,9 @@ public class CameraRotate : MonoBehaviour
 		rotatingCamera = inputEnabled && DisableRotating <= 0f;
 	}
 
-	// A horizontal drag turns the pivot, a vertical one raises or lowers the camera.
+	/// <summary>
+	/// A horizontal drag turns the pivot, a vertical one raises or lowers the camera.
+	/// </summary>
 	void OnFingerMove(int fingerIndex, Vector2 fingerPos)
 	{
 		Vector2 delta = fingerPos - lastFingerPos;
@@ -94,7 +106,9 @@ public class CameraRotate : MonoBehaviour
 		}
 	}
 
-	// Puts the camera at that world height, still looking at the pivot.
+	/// <summary>
+	/// Puts the camera at that world height, still looking at the pivot.
+	/// </summary>
 	public void MoveHeightTo(float height)
 	{
 		Transform cam = CameraTransform;
@@ -140,7 +154,9 @@ public class CameraRotate : MonoBehaviour
 		}
 	}
 
-	// The number plate editor over the garage; the garage's buttons go while it is open.
+	/// <summary>
+	/// The number plate editor over the garage; the garage's buttons go while it is open.
+	/// </summary>
 	public void ShowNumberPlateGUI()
 	{
 		DisableGUI();

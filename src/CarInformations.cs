@@ -1,8 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// A car node of the garage selector. The car is locked until its "<carName>_locked_status" pref
-// says "false"; selecting an unlocked car makes it the player's car ("car_body_model").
+/// <summary>
+/// A car node of the garage selector. The car is locked until its "<carName>_locked_status" pref
+/// says "false"; selecting an unlocked car makes it the player's car ("car_body_model").
+/// </summary>
 public class CarInformations : MonoBehaviour
 {
 	public static List<CarInformations> all = new List<CarInformations>();
@@ -14,7 +16,9 @@ public class CarInformations : MonoBehaviour
 	public bool defaultHidden;
 	public GameObject carInstance;
 	public GameObject[] HideGuiObjectsIfLocked;
-	// The body paint textures the car offers (the spray button shows only for cars with some).
+	/// <summary>
+	/// The body paint textures the car offers (the spray button shows only for cars with some).
+	/// </summary>
 	public string[] allBodyTexturesNames = new string[0];
 
 	internal bool isLocked
@@ -37,8 +41,10 @@ public class CarInformations : MonoBehaviour
 		all.Remove(this);
 	}
 
-	// The selected car becomes the garage car (its livery the one the editor works on), with the
-	// player's plate on it; the unlock and share buttons follow it.
+	/// <summary>
+	/// The selected car becomes the garage car (its livery the one the editor works on), with the
+	/// player's plate on it; the unlock and share buttons follow it.
+	/// </summary>
 	void OnSelectItem()
 	{
 		garageCar = carInstance;

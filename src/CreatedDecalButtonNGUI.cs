@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A button in the livery editor's list of decals on the car; clicking it selects its decal. The
-// selected button's background is tinted.
+/// <summary>
+/// A button in the livery editor's list of decals on the car; clicking it selects its decal. The
+/// selected button's background is tinted.
+/// </summary>
 public class CreatedDecalButtonNGUI : MonoBehaviour
 {
 	public static CreatedDecalButtonNGUI lastSelected;

@@ -2,19 +2,25 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Screens and dialogs. Open guis form a stack: SetGui replaces it, PushGui adds on top. Each Show*
-// builds a dialog object (labels and buttons as children) and opens it; a button's OnClick closes
-// its dialog and sends the caller's message back to the caller's object. Progress indicators are
-// kept apart and removed by DestroyLastProgress or when their time runs out.
+/// <summary>
+/// Screens and dialogs. Open guis form a stack: SetGui replaces it, PushGui adds on top. Each Show*
+/// builds a dialog object (labels and buttons as children) and opens it; a button's OnClick closes
+/// its dialog and sends the caller's message back to the caller's object. Progress indicators are
+/// kept apart and removed by DestroyLastProgress or when their time runs out.
+/// </summary>
 public class GuiManager : MonoBehaviour
 {
 	public static GuiManager instance;
 
 	static List<GameObject> guis = new List<GameObject>();
-	// The gui to go back to, per entry of guis.
+	/// <summary>
+	/// The gui to go back to, per entry of guis.
+	/// </summary>
 	static List<string> backs = new List<string>();
 	static List<GameObject> progress = new List<GameObject>();
-	// Short label messages (ShowLabelMesasge), newest last.
+	/// <summary>
+	/// Short label messages (ShowLabelMesasge), newest last.
+	/// </summary>
 	static List<GameObject> labelMessages = new List<GameObject>();
 
 	void Awake()
@@ -62,8 +68,10 @@ public class GuiManager : MonoBehaviour
 		return gui;
 	}
 
-	// A button's message (UIButtonMessageParam with the gui's name as param, this object as target):
-	// opens that gui over the others.
+	/// <summary>
+	/// A button's message (UIButtonMessageParam with the gui's name as param, this object as target):
+	/// opens that gui over the others.
+	/// </summary>
 	void OpenGui(string prefab)
 	{
 		PushGui(prefab, string.Empty);
@@ -106,7 +114,9 @@ public class GuiManager : MonoBehaviour
 		return gui;
 	}
 
-	// Guis live under the manager's object when there is one.
+	/// <summary>
+	/// Guis live under the manager's object when there is one.
+	/// </summary>
 	static void Attach(GameObject gui)
 	{
 		if (instance != null)
@@ -126,8 +136,10 @@ public class GuiManager : MonoBehaviour
 			Close(progress[progress.Count - 1]);
 	}
 
-	// Closes the top gui. When nothing is left under it, the gui it names as its back is opened,
-	// or, with no back and no gui still shown, the garage's own buttons come back.
+	/// <summary>
+	/// Closes the top gui. When nothing is left under it, the gui it names as its back is opened,
+	/// or, with no back and no gui still shown, the garage's own buttons come back.
+	/// </summary>
 	public static void Pop()
 	{
 		if (guis.Count == 0)
@@ -142,14 +154,18 @@ public class GuiManager : MonoBehaviour
 			CameraRotate.instance.EnableGUI();
 	}
 
-	// The back key: it leaves the top gui.
+	/// <summary>
+	/// The back key: it leaves the top gui.
+	/// </summary>
 	public static void OnEscape()
 	{
 		Debug.Log("GuiManager : escape");
 		Pop();
 	}
 
-	// Closes the top gui when it is a message box (a dialog with answer buttons).
+	/// <summary>
+	/// Closes the top gui when it is a message box (a dialog with answer buttons).
+	/// </summary>
 	public static void DestroyOkMessage()
 	{
 		if (guis.Count == 0)
@@ -159,7 +175,9 @@ public class GuiManager : MonoBehaviour
 			Close(top);
 	}
 
-	// Closes the newest label message still shown.
+	/// <summary>
+	/// Closes the newest label message still shown.
+	/// </summary>
 	public static void DestroyLastMessage()
 	{
 		labelMessages.RemoveAll(m => m == null);
@@ -198,9 +216,11 @@ public class GuiManager : MonoBehaviour
 		return new Choice { text = text, action = action };
 	}
 
-	// Sends its dialog's answer when clicked, after closing the dialog: the button's
-	// message_button_element holds the caller (sender) and the message it answers with (command).
-	// The first answer also keeps the dialog's "don't ask again" boxes.
+	/// <summary>
+	/// Sends its dialog's answer when clicked, after closing the dialog: the button's
+	/// message_button_element holds the caller (sender) and the message it answers with (command).
+	/// The first answer also keeps the dialog's "don't ask again" boxes.
+	/// </summary>
 	public class DialogButton : MonoBehaviour
 	{
 		public GameObject dialog;
@@ -222,7 +242,9 @@ public class GuiManager : MonoBehaviour
 		}
 	}
 
-	// Closes its dialog once the given real time has passed, whatever the time scale.
+	/// <summary>
+	/// Closes its dialog once the given real time has passed, whatever the time scale.
+	/// </summary>
 	public class DialogTimeout : MonoBehaviour
 	{
 		public float closeAt;
@@ -273,7 +295,9 @@ public class GuiManager : MonoBehaviour
 		return dialog;
 	}
 
-	// A dialog on top of the open guis.
+	/// <summary>
+	/// A dialog on top of the open guis.
+	/// </summary>
 	static GameObject Open(string name, string title, string message, params Choice[] buttons)
 	{
 		GameObject dialog = Build(name, title, message, buttons);
@@ -281,7 +305,9 @@ public class GuiManager : MonoBehaviour
 		return dialog;
 	}
 
-	// A message without buttons that goes away by itself.
+	/// <summary>
+	/// A message without buttons that goes away by itself.
+	/// </summary>
 	static GameObject Timed(string name, string message, float seconds)
 	{
 		GameObject dialog = Build(name, null, message, new Choice[0]);
@@ -317,7 +343,9 @@ public class GuiManager : MonoBehaviour
 		return Progress("ConnectingToServer", "Connecting to server...", 0);
 	}
 
-	// A progress with the given text (e.g. "loading replay"), open until DestroyLastProgress.
+	/// <summary>
+	/// A progress with the given text (e.g. "loading replay"), open until DestroyLastProgress.
+	/// </summary>
 	public static GameObject ShowProgress(string message)
 	{
 		return Progress("Progress", message, 0);
@@ -408,7 +436,9 @@ public class GuiManager : MonoBehaviour
 		return Open("FuelRefill", null, "You are out of fuel. Watch a video ad to refill.", Button("Watch video", AdManager.ShowFuelRewardAd), Button("Cancel"));
 	}
 
-	// Refreshes every balance label (NOS, coins, gems) shown.
+	/// <summary>
+	/// Refreshes every balance label (NOS, coins, gems) shown.
+	/// </summary>
 	public static void UpdateNose()
 	{
 		HashSet<GameObject> done = new HashSet<GameObject>();
@@ -423,7 +453,9 @@ public class GuiManager : MonoBehaviour
 
 	#region Multiplayer, chat and friends
 
-	// Asked until the player answers OK with "don't ask again" checked; then OK is the answer.
+	/// <summary>
+	/// Asked until the player answers OK with "don't ask again" checked; then OK is the answer.
+	/// </summary>
 	public static GameObject ShowMultiplayerNotSupported(GameObject target, string method)
 	{
 		bool dontAsk;
@@ -437,7 +469,9 @@ public class GuiManager : MonoBehaviour
 		return dialog;
 	}
 
-	// A "don't ask again" box (unchecked) on the dialog, kept under key when the dialog is answered.
+	/// <summary>
+	/// A "don't ask again" box (unchecked) on the dialog, kept under key when the dialog is answered.
+	/// </summary>
 	static void DontAskBox(GameObject dialog, string key)
 	{
 		GameObject go = new GameObject("DontAskAgain");
@@ -530,7 +564,9 @@ public class GuiManager : MonoBehaviour
 		return Open("DeleteConfirmation", null, "Delete all decals?", Button("OK", target, "DoClear"), Button("Cancel"));
 	}
 
-	// A short translated message (the key names it, e.g. "SaveDecal") that goes away by itself.
+	/// <summary>
+	/// A short translated message (the key names it, e.g. "SaveDecal") that goes away by itself.
+	/// </summary>
 	public static GameObject ShowLabelMesasge(string key)
 	{
 		GameObject m = Timed("LabelMessage", Translations.Get(key), 2f);
@@ -542,8 +578,10 @@ public class GuiManager : MonoBehaviour
 
 	#region Clubs, stats and leaderboards
 
-	// Loads the gui on a later frame, then replaces the open guis with it and takes down the
-	// progress shown while it loaded.
+	/// <summary>
+	/// Loads the gui on a later frame, then replaces the open guis with it and takes down the
+	/// progress shown while it loaded.
+	/// </summary>
 	public static System.Collections.IEnumerator AsyncSetGui(string prefab, string back)
 	{
 		yield return null;
@@ -577,7 +615,9 @@ public class GuiManager : MonoBehaviour
 		return Open("CreateEventError", "Club event", error, Button("OK"));
 	}
 
-	// The picked picture is shown on the dialog; OK keeps it, Cancel drops it.
+	/// <summary>
+	/// The picked picture is shown on the dialog; OK keeps it, Cancel drops it.
+	/// </summary>
 	public static GameObject ShowUploadImageMessage(GameObject target, Texture2D image)
 	{
 		GameObject dialog = Open("UploadImageMessage", "Club image", "Use this picture?", Button("OK", target, "_DoUploadOK"), Button("Cancel", target, "_DoUploadCancel"));
@@ -589,7 +629,9 @@ public class GuiManager : MonoBehaviour
 		return dialog;
 	}
 
-	// The typed PIN goes back with the answer: OnPasswordSubmit(pin) or OnPasswordCancel(pin).
+	/// <summary>
+	/// The typed PIN goes back with the answer: OnPasswordSubmit(pin) or OnPasswordCancel(pin).
+	/// </summary>
 	public static GameObject ShowEnterPasswordMessage(GameObject target)
 	{
 		UIInput input = null;

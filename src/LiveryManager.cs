@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The liveries of every car, and which one each car wears (the "<carId>_livery" pref holds its
-// uniqueId; none means the basic one).
+/// <summary>
+/// The liveries of every car, and which one each car wears (the "<carId>_livery" pref holds its
+/// uniqueId; none means the basic one).
+/// </summary>
 public class LiveryManager : MonoBehaviour
 {
 	static LiveryManager instance;

@@ -1,7 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-// Values kept for the player on the game's server (set_server_pref.jsp), such as the car liveries.
+/// <summary>
+/// Values kept for the player on the game's server (set_server_pref.jsp), such as the car liveries.
+/// </summary>
 public class ServerPrefs : MonoBehaviour
 {
 	static ServerPrefs runner;

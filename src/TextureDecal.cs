@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// One decal of the livery editor: an image projected onto the car from position along forward.
-// rotation is the projector's pose; localRotation turns the image in its own plane and localScale
-// sizes it (x, y) and sets the projection depth (z). scale is the size the projection covers.
+/// <summary>
+/// One decal of the livery editor: an image projected onto the car from position along forward.
+/// rotation is the projector's pose; localRotation turns the image in its own plane and localScale
+/// sizes it (x, y) and sets the projection depth (z). scale is the size the projection covers.
+/// </summary>
 public class TextureDecal
 {
 	public Vector3 position;
@@ -12,7 +14,9 @@ public class TextureDecal
 
 	public float minScale = 0.1f;
 	public float maxScale = 10f;
-	// Width over height of the image; ForceFixAspect keeps the scale to it.
+	/// <summary>
+	/// Width over height of the image; ForceFixAspect keeps the scale to it.
+	/// </summary>
 	public float aspect = 1f;
 
 	public int index;
@@ -27,7 +31,9 @@ public class TextureDecal
 	public bool mirror;
 	public bool paintThrough;
 
-	// Cleared when the decal moves or changes; the projector's Repaint works it out again.
+	/// <summary>
+	/// Cleared when the decal moves or changes; the projector's Repaint works it out again.
+	/// </summary>
 	public bool isDepthCalculated;
 	public bool imageChanged = true;
 
@@ -53,14 +59,18 @@ public class TextureDecal
 			isDepthCalculated = false;
 	}
 
-	// Makes the height follow the width by the image's aspect, keeping the depth.
+	/// <summary>
+	/// Makes the height follow the width by the image's aspect, keeping the depth.
+	/// </summary>
 	public void ForceFixAspect()
 	{
 		if (aspect > 0f)
 			localScale.y = localScale.x / aspect;
 	}
 
-	// A copy that goes in front of this decal (at its index).
+	/// <summary>
+	/// A copy that goes in front of this decal (at its index).
+	/// </summary>
 	public TextureDecal Clone()
 	{
 		TextureDecal d = (TextureDecal)MemberwiseClone();

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The livery of the garage car being edited: body colour and finish, wheels, prop and the decals
-// projected onto it. It sits on the car; Repaint puts the livery on the car's body materials. The
-// livery is kept per car in the "<car>_projector" pref as a snapshot string.
+/// <summary>
+/// The livery of the garage car being edited: body colour and finish, wheels, prop and the decals
+/// projected onto it. It sits on the car; Repaint puts the livery on the car's body materials. The
+/// livery is kept per car in the "<car>_projector" pref as a snapshot string.
+/// </summary>
 public class TextureProjector : MonoBehaviour
 {
 	public enum BodyType
@@ -12,8 +14,10 @@ public class TextureProjector : MonoBehaviour
 		Matt
 	}
 
-	// A body material decals are painted on; lastActiveRenderer is the renderer the active decal
-	// was last found on (-1: work it out again).
+	/// <summary>
+	/// A body material decals are painted on; lastActiveRenderer is the renderer the active decal
+	/// was last found on (-1: work it out again).
+	/// </summary>
 	public class DecalableTexture
 	{
 		public Renderer renderer;
@@ -22,7 +26,9 @@ public class TextureProjector : MonoBehaviour
 		public int decalCount;
 	}
 
-	// The projector of the car selected in the garage (CarInformations sets it).
+	/// <summary>
+	/// The projector of the car selected in the garage (CarInformations sets it).
+	/// </summary>
 	public static TextureProjector Instance;
 
 	public string carName;
@@ -99,7 +105,9 @@ public class TextureProjector : MonoBehaviour
 			Instance = null;
 	}
 
-	// The livery a car was last saved with on this device, as a snapshot string ("" if none).
+	/// <summary>
+	/// The livery a car was last saved with on this device, as a snapshot string ("" if none).
+	/// </summary>
 	public static string GetLocalTexture(string car)
 	{
 		return PlayerPrefsWrapper.GetString(car + "_projector", string.Empty);
@@ -122,7 +130,9 @@ public class TextureProjector : MonoBehaviour
 		Repaint();
 	}
 
-	// Moves the active decal's work forward: a decal that moved has its depth worked out again.
+	/// <summary>
+	/// Moves the active decal's work forward: a decal that moved has its depth worked out again.
+	/// </summary>
 	public void Update()
 	{
 		if (active != null && !active.isDepthCalculated)
@@ -166,8 +176,10 @@ public class TextureProjector : MonoBehaviour
 		Repaint();
 	}
 
-	// Shows the wheel types (-1 keeps a side as it is). Unless temporary (a locked wheel tried on),
-	// they become the car's wheels.
+	/// <summary>
+	/// Shows the wheel types (-1 keeps a side as it is). Unless temporary (a locked wheel tried on),
+	/// they become the car's wheels.
+	/// </summary>
 	public void SetWheel(int front, int rear, bool temporary, bool visualize)
 	{
 		if (!temporary)
@@ -191,7 +203,9 @@ public class TextureProjector : MonoBehaviour
 		}
 	}
 
-	// Same rule for the prop: the object named id is shown, the others hidden.
+	/// <summary>
+	/// Same rule for the prop: the object named id is shown, the others hidden.
+	/// </summary>
 	public void SetProps(string id, bool temporary, bool visualize)
 	{
 		if (!temporary)
@@ -216,8 +230,10 @@ public class TextureProjector : MonoBehaviour
 		}
 	}
 
-	// Puts the livery on the body: the colour and finish on each material, and each decal on the
-	// body part its projection falls on (the nearest renderer along its forward).
+	/// <summary>
+	/// Puts the livery on the body: the colour and finish on each material, and each decal on the
+	/// body part its projection falls on (the nearest renderer along its forward).
+	/// </summary>
 	public void Repaint()
 	{
 		for (int i = 0; i < Decals.Count; i++)

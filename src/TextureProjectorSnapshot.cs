@@ -3,8 +3,10 @@ using System.Globalization;
 using System.Text;
 using UnityEngine;
 
-// The livery of a car as one string: body colour and finish, wheels, prop and every decal. Two
-// snapshots are equal when their strings are.
+/// <summary>
+/// The livery of a car as one string: body colour and finish, wheels, prop and every decal. Two
+/// snapshots are equal when their strings are.
+/// </summary>
 public class TextureProjectorSnapshot
 {
 	readonly string data;
@@ -42,7 +44,9 @@ public class TextureProjectorSnapshot
 		return !(a == b);
 	}
 
-	// Lines: "body r g b a type", "wheels front rear", "props id", then one "decal ..." line each.
+	/// <summary>
+	/// Lines: "body r g b a type", "wheels front rear", "props id", then one "decal ..." line each.
+	/// </summary>
 	internal static TextureProjectorSnapshot From(TextureProjector p)
 	{
 		StringBuilder sb = new StringBuilder();

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A rim in the livery editor's rim panel. A locked rim can be tried on but is not kept.
+/// <summary>
+/// A rim in the livery editor's rim panel. A locked rim can be tried on but is not kept.
+/// </summary>
 public class WheelButton : MonoBehaviour
 {
 	public static List<WheelButton> all = new List<WheelButton>();
