@@ -306,6 +306,12 @@ public static partial class Levels
 		sound.GarageStart = Clip("GarageStart", 4f);
 		sound.GarageLoop = Clip("GarageLoop", 20f);
 		sound.EditingMode = Clip("EditingMode", 20f);
+		// It is kept across scenes, so it holds the game levels' music too.
+		sound.GameStart = Clip("GameStart", 4f);
+		sound.GameCount = Clip("GameCount", 3f);
+		sound.GameLoop = Clip("GameLoop", 20f);
+		sound.GameHalfTime = Clip("GameHalfTime", 3f);
+		sound.GameEndTime = Clip("GameEndTime", 3f);
 		music.AddComponent<ControlAudioVolume>().audioType = ControlAudioVolume.AudioType.Music;
 		music.SetActive(true);
 	}
