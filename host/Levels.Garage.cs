@@ -298,7 +298,9 @@ public static partial class Levels
 
 		scene.SetActive(true);
 
-		// The garage music: its intro, then its loop, at the music volume.
+		// The garage music: its intro, then its loop, at the music volume. The manager is kept across
+		// scenes, so a later garage load finds it there and makes no second one.
+		if (SoundManager.Instance != null) return;
 		GameObject music = Inactive("SoundManager");
 		AudioSource source = music.AddComponent<AudioSource>();
 		source.playOnAwake = false;
@@ -306,7 +308,7 @@ public static partial class Levels
 		sound.GarageStart = Clip("GarageStart", 4f);
 		sound.GarageLoop = Clip("GarageLoop", 20f);
 		sound.EditingMode = Clip("EditingMode", 20f);
-		// It is kept across scenes, so it holds the game levels' music too.
+		// It holds the game levels' music too.
 		sound.GameStart = Clip("GameStart", 4f);
 		sound.GameCount = Clip("GameCount", 3f);
 		sound.GameLoop = Clip("GameLoop", 20f);

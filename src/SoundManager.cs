@@ -69,6 +69,7 @@ public class SoundManager : MonoBehaviour {
 	
 	public void Play(AudioClip clip)
 	{
+		RemoveQueue();
 		audio.clip = clip;
 		audio.Play();
 		// Clips whose name contains "loop", in any case, are repeated by Update. AudioSource.loop
