@@ -17,7 +17,7 @@ public static class Commands
 		public PeerAttribute(string word) { Word = word; }
 	}
 
-	public const string Help = "Commands: click NAME, press NAME, release NAME, drag NAME DX DY, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, pos NAME, alert BUTTON, peer ..., frames N, quit";
+	public const string Help = "Commands: click NAME, press NAME, release NAME, drag NAME DX DY, send NAME MSG [ARG], type NAME TEXT, submit NAME, slide NAME VALUE, label NAME, pos NAME, album FILE, alert BUTTON, peer ..., frames N, quit";
 
 	// Runs one line; false when it names nothing that is there.
 	public static bool Run(string line)
