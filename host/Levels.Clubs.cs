@@ -26,18 +26,11 @@ public static partial class Levels
 		m.target = gui;
 		m.functionName = "OpenGui";
 		m.param = "(DriftClub)";
-		ClubText(button.transform, "label", "Club");
+		Label(button.transform, "label", "Club");
 
 		// The store's purchases (club event tiers) go through the garage's buy button.
 		if (Object.FindObjectOfType<ToggleUnlockButton>() == null)
 			new GameObject("UnlockButton").AddComponent<ToggleUnlockButton>();
-	}
-
-	static UILabel ClubText(Transform parent, string name, string text)
-	{
-		UILabel l = Child(parent, name).AddComponent<UILabel>();
-		l.text = text;
-		return l;
 	}
 
 	static UILabelDynamic ClubTextKey(Transform parent, string name)
@@ -54,15 +47,6 @@ public static partial class Levels
 		UITextureDynamic t = go.AddComponent<UITextureDynamic>();
 		t.File = file;
 		return t;
-	}
-
-	static GameObject ClubButton(Transform parent, string name, GameObject target, string functionName)
-	{
-		GameObject b = Child(parent, name);
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = functionName;
-		return b;
 	}
 
 	static UIInput ClubInput(Transform parent, string name)
@@ -128,15 +112,15 @@ public static partial class Levels
 		ClubList list = page.AddComponent<ClubList>();
 		list.searchInput = ClubInput(page.transform, "ClubSearch");
 		list.searchInput.eventReceiver = page;
-		ClubButton(page.transform, "SearchButton", page, "Search");
+		MessageButton(page.transform, "SearchButton", page, "Search");
 		list.list = ClubList<ClubItem>(page.transform, "Clubs", "ClubRow", page, item =>
 		{
-			item.rank = ClubText(item.transform, "rank", string.Empty);
-			item.name = ClubText(item.transform, "name", string.Empty);
-			item.leader = ClubText(item.transform, "leader", string.Empty);
-			item.members = ClubText(item.transform, "members", string.Empty);
+			item.rank = Label(item.transform, "rank", string.Empty);
+			item.name = Label(item.transform, "name", string.Empty);
+			item.leader = Label(item.transform, "leader", string.Empty);
+			item.members = Label(item.transform, "members", string.Empty);
 			item.flag = ClubImage(item.transform, "flag", "flags/flag_" + ConfigFile.defaultFlag);
-			ClubButton(item.transform, "Join", item.gameObject, "OnJoinClicked");
+			MessageButton(item.transform, "Join", item.gameObject, "OnJoinClicked");
 		});
 	}
 
@@ -147,12 +131,12 @@ public static partial class Levels
 		form.titleInput = ClubInput(page.transform, "ClubTitle");
 		form.descInput = ClubInput(page.transform, "ClubDescription");
 		form.passwordInput = ClubInput(page.transform, "ClubPassword");
-		form.createButton = ClubButton(page.transform, "CreateButton", page, "OnCreateClicked").GetComponent<UIButtonMessage>();
-		form.createButtonInProgress = ClubButton(page.transform, "CreateButtonInProgress", page, null).GetComponent<UIButtonMessage>();
+		form.createButton = MessageButton(page.transform, "CreateButton", page, "OnCreateClicked").GetComponent<UIButtonMessage>();
+		form.createButtonInProgress = MessageButton(page.transform, "CreateButtonInProgress", page, null).GetComponent<UIButtonMessage>();
 		form.clubImage = Child(page.transform, "ClubImage").AddComponent<UITexture>();
 		form.countryFlag = ClubImage(page.transform, "ClubFlag", "flags/flag_" + ConfigFile.defaultFlag).GetComponent<UITexture>();
-		ClubButton(page.transform, "CountryButton", page, "SelectClubCountry");
-		ClubButton(page.transform, "ImageButton", page, "SelectClubImage");
+		MessageButton(page.transform, "CountryButton", page, "SelectClubCountry");
+		MessageButton(page.transform, "ImageButton", page, "SelectClubImage");
 	}
 
 	static void MyClubPage(GameObject page)
@@ -164,45 +148,45 @@ public static partial class Levels
 		Transform t = my.transform;
 
 		GameObject info = Inactive("ClubInfo", t);
-		ClubButton(info.transform, "ClubInfoClose", null, null).AddComponent<BackWhenClicked>();
+		MessageButton(info.transform, "ClubInfoClose", null, null).AddComponent<BackWhenClicked>();
 		c.infoPage = info;
 		c.clubPage = Child(t, "ClubPage");
 		c.normalPage = Child(c.clubPage.transform, "ClubHome");
 		c.settingsPage = Child(c.clubPage.transform, "ClubSettings");
 		Transform home = c.clubPage.transform;
-		c.clubName = ClubText(home, "ClubNameLabel", string.Empty);
-		c.clubPoints = ClubText(home, "ClubPointsLabel", string.Empty);
-		c.clubRank = ClubText(home, "ClubRankLabel", string.Empty);
+		c.clubName = Label(home, "ClubNameLabel", string.Empty);
+		c.clubPoints = Label(home, "ClubPointsLabel", string.Empty);
+		c.clubRank = Label(home, "ClubRankLabel", string.Empty);
 		c.clubImage = Child(home, "ClubAvatar").AddComponent<UITexture>();
-		c.totalMemberCount = ClubText(home, "TotalMembers", string.Empty);
-		c.onlineMemberCount = ClubText(home, "OnlineMembers", string.Empty);
+		c.totalMemberCount = Label(home, "TotalMembers", string.Empty);
+		c.onlineMemberCount = Label(home, "OnlineMembers", string.Empty);
 		c.eventTypeImage = ClubImage(home, "EventType", "event");
-		c.eventMessage = ClubTextKey(ClubButton(home, "EventButton", my, "CreateEvent").transform, "EventMessage");
+		c.eventMessage = ClubTextKey(MessageButton(home, "EventButton", my, "CreateEvent").transform, "EventMessage");
 
-		GameObject lockButton = ClubButton(home, "LockButton", my, "ToggleLock");
+		GameObject lockButton = MessageButton(home, "LockButton", my, "ToggleLock");
 		c.lockImage = ClubImage(lockButton.transform, "LockImage", "btn_green");
-		c.lockLabel = ClubText(lockButton.transform, "LockedLabel", "Locked");
-		c.unlockLabel = ClubText(lockButton.transform, "UnlockedLabel", "Open");
+		c.lockLabel = Label(lockButton.transform, "LockedLabel", "Locked");
+		c.unlockLabel = Label(lockButton.transform, "UnlockedLabel", "Open");
 		c.clubPin = ClubTextKey(home, "ClubPin");
 
-		c.reportButton = ClubButton(home, "ReportButton", my, "DoReport");
-		ClubButton(c.reportButton.transform, "ReportName", my, "OnReportName");
-		ClubButton(c.reportButton.transform, "ReportImage", my, "OnReportImage");
-		c.leaveButton = ClubButton(home, "LeaveButton", my, "DoLeave");
-		c.infoButton = ClubButton(home, "InfoButton", my, "ShowInfo");
-		c.kickButton = ClubButton(home, "KickButton", my, "OnMembersKick");
-		c.upgradeEventButton = ClubButton(home, "UpgradeEventButton", my, "UpgradeEvent");
+		c.reportButton = MessageButton(home, "ReportButton", my, "DoReport");
+		MessageButton(c.reportButton.transform, "ReportName", my, "OnReportName");
+		MessageButton(c.reportButton.transform, "ReportImage", my, "OnReportImage");
+		c.leaveButton = MessageButton(home, "LeaveButton", my, "DoLeave");
+		c.infoButton = MessageButton(home, "InfoButton", my, "ShowInfo");
+		c.kickButton = MessageButton(home, "KickButton", my, "OnMembersKick");
+		c.upgradeEventButton = MessageButton(home, "UpgradeEventButton", my, "UpgradeEvent");
 
 		c.membersList = ClubList<MemberItem>(home, "Members", "MemberRow", my, item =>
 		{
-			item.rank = ClubText(item.transform, "rank", string.Empty);
-			item.name = ClubText(item.transform, "name", string.Empty);
-			item.xp = ClubText(item.transform, "xp", string.Empty);
+			item.rank = Label(item.transform, "rank", string.Empty);
+			item.name = Label(item.transform, "name", string.Empty);
+			item.xp = Label(item.transform, "xp", string.Empty);
 			item.flag = ClubImage(item.transform, "flag", "flags/flag_" + ConfigFile.defaultFlag);
 			item.avatar = Child(item.transform, "avatar").AddComponent<UITexture>();
 			item.online = Child(item.transform, "online");
 			item.offline = Child(item.transform, "offline");
-			item.playButton = ClubButton(item.transform, "Play", item.gameObject, "OnPlayClicked");
+			item.playButton = MessageButton(item.transform, "Play", item.gameObject, "OnPlayClicked");
 			item.select = Child(item.transform, "select").AddComponent<UICheckbox>();
 			item.select.isChecked = false;
 			item.select.eventReceiver = item.gameObject;
@@ -214,17 +198,17 @@ public static partial class Levels
 		c.eventName = ClubTextKey(ev, "EventName");
 		c.eventPoints = ClubTextKey(ev, "EventPoints");
 		c.eventTimeLeft = ClubTextKey(ev, "EventTimeLeft");
-		c.playeventButton = ClubButton(ev, "PlayEventButton", my, "PlayEvent");
-		UIButtonMessage back = ClubButton(ev, "EventBack", my, "ShowClubLeaderboard").AddComponent<UIButtonMessage>();
+		c.playeventButton = MessageButton(ev, "PlayEventButton", my, "PlayEvent");
+		UIButtonMessage back = MessageButton(ev, "EventBack", my, "ShowClubLeaderboard").AddComponent<UIButtonMessage>();
 		back.target = my;
 		back.functionName = "Refresh";
 		c.rewardGUI = Child(ev, "EventReward");
-		ClubButton(c.rewardGUI.transform, "ShowResults", my, "ShowLeaderboard");
+		MessageButton(c.rewardGUI.transform, "ShowResults", my, "ShowLeaderboard");
 		c.resultsList = ClubList<ResultItem>(ev, "Results", "ResultRow", my, item =>
 		{
-			item.rank = ClubText(item.transform, "rank", string.Empty);
-			item.name = ClubText(item.transform, "name", string.Empty);
-			item.score = ClubText(item.transform, "score", string.Empty);
+			item.rank = Label(item.transform, "rank", string.Empty);
+			item.name = Label(item.transform, "name", string.Empty);
+			item.score = Label(item.transform, "score", string.Empty);
 			item.flag = ClubImage(item.transform, "flag", "flags/flag_" + ConfigFile.defaultFlag);
 		});
 		c.eventPage.SetActive(false);
@@ -237,7 +221,7 @@ public static partial class Levels
 	{
 		GameObject tab = Child(parent, "CreateEventTab");
 		CreateEvent e = tab.AddComponent<CreateEvent>();
-		ClubButton(tab.transform, "CreateEventClose", tab, "Close");
+		MessageButton(tab.transform, "CreateEventClose", tab, "Close");
 
 		GameObject buy = Child(tab.transform, "BuyEventPage");
 		BuyEventPage tiers = buy.AddComponent<BuyEventPage>();
@@ -249,7 +233,7 @@ public static partial class Levels
 		tiers.premiumReward = Child(buy.transform, "PremiumReward");
 		tiers.goldReward = Child(buy.transform, "GoldReward");
 		tiers.platinumReward = Child(buy.transform, "PlatinumReward");
-		tiers.buyButton = ClubButton(buy.transform, "BuyButton", buy, "OnBuy");
+		tiers.buyButton = MessageButton(buy.transform, "BuyButton", buy, "OnBuy");
 		ClubTextKey(tiers.buyButton.transform, "BuyLabel");
 		tiers.eventInfoImage = ClubImage(buy.transform, "EventInfo", "premium_event_info");
 		e.registerationInfoPage = buy;
@@ -257,15 +241,15 @@ public static partial class Levels
 		GameObject setup = Child(tab.transform, "EventSetup");
 		GameObject title = Child(setup.transform, "EventTitle");
 		e.titleInput = title.AddComponent<UIInputDynamic>();
-		e.titleInput.label = ClubText(title.transform, "label", string.Empty);
+		e.titleInput.label = Label(title.transform, "label", string.Empty);
 		e.titleInput.maxChars = 40;
 		e.image = Child(setup.transform, "avatar").AddComponent<UITexture>();
-		e.uploadImageButton = ClubButton(setup.transform, "EventImageButton", tab, "UploadImage").GetComponent<UIButtonMessage>();
-		ClubButton(setup.transform, "SubmitEvent", tab, "OnSubmit");
+		e.uploadImageButton = MessageButton(setup.transform, "EventImageButton", tab, "UploadImage").GetComponent<UIButtonMessage>();
+		MessageButton(setup.transform, "SubmitEvent", tab, "OnSubmit");
 		e.createEventPage = setup;
 
 		GameObject registered = Child(tab.transform, "EventRegistered");
-		ClubText(registered.transform, "label", string.Empty);
+		Label(registered.transform, "label", string.Empty);
 		e.alreadyRegisteredPage = registered;
 
 		buy.SetActive(false);
@@ -277,7 +261,7 @@ public static partial class Levels
 
 	static GameObject ClubTier(GameObject page, string name, string select)
 	{
-		GameObject tile = ClubButton(page.transform, name, page, select);
+		GameObject tile = MessageButton(page.transform, name, page, select);
 		ClubImage(tile.transform, "tile", "buycar_d");
 		return tile;
 	}
@@ -287,7 +271,7 @@ public static partial class Levels
 	{
 		GameObject root = Inactive("CountrySelection");
 		root.AddComponent<CountrySelection>();
-		ClubButton(root.transform, "CountryClose", root, "OnClose");
+		MessageButton(root.transform, "CountryClose", root, "OnClose");
 		for (int i = 0; i < ClubCountries.Length; i++)
 		{
 			GameObject cell = Child(root.transform, "flag_" + ClubCountries[i]);

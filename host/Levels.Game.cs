@@ -100,13 +100,6 @@ public static partial class Levels
 			BallPrefab(ball);
 	}
 
-	static void Message(GameObject button, GameObject target, string function)
-	{
-		UIButtonMessage m = button.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = function;
-	}
-
 	// The on-screen driving controls: every button CarControls switches, each sending its press to
 	// CarControls (which hands it to the relay).
 	static GameObject Controls(Transform hud, GameObject relay)

@@ -12,13 +12,6 @@ public static partial class Levels
 	public static readonly string[] GarageCarNames = { "DefaultCar", "Beast", "Tiger" };
 	public static readonly string[] PlateAreas = { "Default", "Dubai", "AbuDhabi" };
 
-	static UILabel GarageLabel(Transform parent, string name, string text)
-	{
-		UILabel l = Child(parent, name).AddComponent<UILabel>();
-		l.text = text;
-		return l;
-	}
-
 	// Clips are engine assets: a blank clip of the given length.
 	static AudioClip Clip(string name, float length)
 	{
@@ -26,16 +19,6 @@ public static partial class Levels
 		c.name = name;
 		c.length = length;
 		return c;
-	}
-
-	// A button that, on click, sends functionName to target (NGUI's UIButtonMessage).
-	static GameObject MessageButton(Transform parent, string name, GameObject target, string functionName)
-	{
-		GameObject b = Child(parent, name);
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = functionName;
-		return b;
 	}
 
 	static void Activates(GameObject button, GameObject target, bool state)
@@ -64,8 +47,8 @@ public static partial class Levels
 			plate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.15f, 0.05f);
 			plate.AddComponent<NumberPlateClass>();
 			GameObject shown = Child(plate.transform, "Plate");
-			GarageLabel(shown.transform, "label(code)", "");
-			GarageLabel(shown.transform, "label(number)", "");
+			Label(shown.transform, "label(code)", "");
+			Label(shown.transform, "label(number)", "");
 			Child(body.transform, "DeliveryMan");
 			Child(body.transform, "DeliveryStand");
 			GameObject wheel = Child(body.transform, "Focus(Wheels)");
@@ -90,8 +73,8 @@ public static partial class Levels
 		for (int i = 0; i < PlateAreas.Length; i++)
 		{
 			GameObject p = Inactive(PlateAreas[i]);
-			GarageLabel(p.transform, "label(code)", "");
-			GarageLabel(p.transform, "label(number)", "");
+			Label(p.transform, "label(code)", "");
+			Label(p.transform, "label(number)", "");
 			plates[i] = Prefab("NumberPlates/" + PlateAreas[i], p);
 		}
 		return plates;
@@ -164,8 +147,8 @@ public static partial class Levels
 		ToggleUnlockButton toggle = unlock.AddComponent<ToggleUnlockButton>();
 		toggle.lockedGui = Child(unlock.transform, "LockedGui");
 		toggle.unlockedGui = Child(unlock.transform, "UnlockedGui");
-		GarageLabel(toggle.lockedGui.transform, "LockedLabel", "Locked");
-		GarageLabel(toggle.unlockedGui.transform, "UnlockedLabel", "Unlocked");
+		Label(toggle.lockedGui.transform, "LockedLabel", "Locked");
+		Label(toggle.unlockedGui.transform, "UnlockedLabel", "Unlocked");
 
 		CameraRotate rotate = pivot.AddComponent<CameraRotate>();
 		rotate.target = selector.transform;

@@ -62,9 +62,9 @@ public static partial class Levels
 	{
 		GameObject b = Inactive("WeeklyButton");
 		WeeklyLeaderboard weekly = b.AddComponent<WeeklyLeaderboard>();
-		weekly.timeLeft = NewsLabel(b.transform, "WeeklyTimeLeft", string.Empty);
+		weekly.timeLeft = Label(b.transform, "WeeklyTimeLeft", string.Empty);
 		weekly.notifyObject = Child(b.transform, "WeeklyBadge");
-		weekly.notifyLabel = NewsLabel(weekly.notifyObject.transform, "WeeklyBadgeCount", string.Empty);
+		weekly.notifyLabel = Label(weekly.notifyObject.transform, "WeeklyBadgeCount", string.Empty);
 		weekly.notifyObject.SetActive(false);
 		b.SetActive(true);
 	}
@@ -88,7 +88,7 @@ public static partial class Levels
 			leaderBoardDifficultyButton2 t = tab.AddComponent<leaderBoardDifficultyButton2>();
 			t.leaderBoardView = view;
 			t.lType = (LeaderBoardView2.LeaderboardType)i;
-			t.typeLabel = NewsLabel(tab.transform, "typeLabel", tabs[i]);
+			t.typeLabel = Label(tab.transform, "typeLabel", tabs[i]);
 			t.offset = Child(grid.transform, tabs[i] + "Offset");
 			t.offset.transform.localPosition = new Vector3(100f * i, 0f, 0f);
 			Child(tab.transform, "tab");
@@ -101,19 +101,12 @@ public static partial class Levels
 	// A row: rank, name, score, flag and avatar textures (WeeklyBoardItemIcon finds them by name).
 	static GameObject WeeklyRow(GameObject row)
 	{
-		NewsLabel(row.transform, "idLabel", "-");
-		NewsLabel(row.transform, "playerlabel", string.Empty);
-		NewsLabel(row.transform, "scoreLabel", "0");
+		Label(row.transform, "idLabel", "-");
+		Label(row.transform, "playerlabel", string.Empty);
+		Label(row.transform, "scoreLabel", "0");
 		Child(row.transform, "flag").AddComponent<UITexture>();
 		row.AddComponent<WeeklyBoardItemIcon>().avatar = Child(row.transform, "avatar");
 		return row;
-	}
-
-	static UILabel NewsLabel(Transform parent, string name, string text)
-	{
-		UILabel label = Child(parent, name).AddComponent<UILabel>();
-		label.text = text;
-		return label;
 	}
 
 	// The stats gui: a row a statistic, with its name and value labels.
@@ -125,7 +118,7 @@ public static partial class Levels
 		for (int i = 0; i < StatKeys.Length; i++)
 		{
 			GameObject row = Child(root.transform, "Stat" + StatKeys[i]);
-			NewsLabel(row.transform, "nameLabel", string.Empty);
+			Label(row.transform, "nameLabel", string.Empty);
 			Child(row.transform, "valueLabel").AddComponent<UILabelDynamic>();
 			Child(row.transform, "flag");
 			view.allStats[i] = new StatsView.Stat { key = StatKeys[i], name = StatNames[i], statObject = row, type = StatTypes[i], roundToDecimal = StatTypes[i] == PlayerPrefsWrapper.DataType.FloatType };

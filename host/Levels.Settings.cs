@@ -49,15 +49,8 @@ public static partial class Levels
 		m.target = guiManager;
 		m.functionName = "OpenGui";
 		m.param = gui;
-		Label(b.transform, "label", text).AddComponent<UILocalize2>();
+		Label(b.transform, "label", text).gameObject.AddComponent<UILocalize2>();
 		return b;
-	}
-
-	static GameObject Label(Transform parent, string name, string text)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<UILabel>().text = text;
-		return go;
 	}
 
 	// The single-player panels: Button(single) picks the game type and opens the arena panel, where the
@@ -97,7 +90,7 @@ public static partial class Levels
 		Child(arena.transform, "ArenaPrev").AddComponent<telvabex_arena_nextButton>().type = telvabex_arena_nextButton.NextType.Left;
 
 		GameObject time = Child(arena.transform, "Time");
-		GameObject timeLabel = Label(time.transform, "label", "5");
+		GameObject timeLabel = Label(time.transform, "label", "5").gameObject;
 		telvabex_changeTimeButton times = time.AddComponent<telvabex_changeTimeButton>();
 		times.times = new[] { 5, 10, 15 };
 		times.timeLabel = timeLabel.GetComponent<UILabel>();
@@ -187,7 +180,7 @@ public static partial class Levels
 			GameObject b = Child(quality.transform, "Quality" + q);
 			UIRadioButton2 r = b.AddComponent<UIRadioButton2>();
 			r.Group = quality;
-			r.label = Label(b.transform, "label", q).GetComponent<UILabel>();
+			r.label = Label(b.transform, "label", q);
 			r.icon_active = Child(b.transform, "icon_active").AddComponent<UITextureDynamic>();
 			r.icon_inactive = Child(b.transform, "icon_inactive").AddComponent<UITextureDynamic>();
 			r.icon_selected = Child(b.transform, "icon_selected").AddComponent<UITextureDynamic>();

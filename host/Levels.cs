@@ -76,6 +76,30 @@ public static partial class Levels
 		return go;
 	}
 
+	// A label child with its text.
+	public static UILabel Label(Transform parent, string name, string text)
+	{
+		UILabel l = Child(parent, name).AddComponent<UILabel>();
+		l.text = text;
+		return l;
+	}
+
+	// On click the button sends function to target (NGUI's UIButtonMessage).
+	public static void Message(GameObject button, GameObject target, string function)
+	{
+		UIButtonMessage m = button.AddComponent<UIButtonMessage>();
+		m.target = target;
+		m.functionName = function;
+	}
+
+	// A button child that, on click, sends function to target.
+	public static GameObject MessageButton(Transform parent, string name, GameObject target, string function)
+	{
+		GameObject b = Child(parent, name);
+		Message(b, target, function);
+		return b;
+	}
+
 	// A prefab or screen: build the tree under an Inactive root, then register it; it stays an asset until instantiated.
 	public static GameObject Prefab(string path, GameObject root)
 	{

@@ -1,10 +1,9 @@
-// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked (a radio group's root keeps one checked); a change shows or hides the check mark and tells eventReceiver's functionName.
+// Stand-in for NGUI's UICheckbox (NGUI is not available here): a click flips isChecked; a change shows or hides the check mark and tells eventReceiver's functionName.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
 	public UIWidget checkSprite;
-	public Transform radioButtonRoot;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 
@@ -19,9 +18,6 @@ public class UICheckbox : MonoBehaviour
 		{
 			if (!mStarted) { startsChecked = value; return; }
 			if (mChecked == value) return;
-			if (value && radioButtonRoot != null)
-				foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
-					if (cb != this) cb.isChecked = false;
 			mChecked = value;
 			if (checkSprite != null) checkSprite.enabled = value;
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
@@ -38,6 +34,6 @@ public class UICheckbox : MonoBehaviour
 
 	void OnClick()
 	{
-		if (enabled && !(radioButtonRoot != null && mChecked)) isChecked = !isChecked;
+		if (enabled) isChecked = !isChecked;
 	}
 }
