@@ -33,16 +33,20 @@ public static class Commands
 			case "release":
 				go = Target(arg, out rest);
 				if (go == null) return Missing(arg);
+				if (Disabled(go, arg)) return false;
 				if (cmd[0] == "click") go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				else go.SendMessage("OnPress", cmd[0] == "press", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "drag":
-				// As NGUI's UICamera: a press, a drag by (DX, DY) pixels, a frame, then the release.
+				// As NGUI's UICamera: a press, the pointer moved and a drag by (DX, DY) pixels, a frame, then the release.
 				go = Target(arg, out rest);
 				string[] by = rest.Split(' ');
 				if (go == null || by.Length != 2) return Missing(arg);
+				if (Disabled(go, arg)) return false;
+				Vector2 delta = new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture));
 				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-				go.SendMessage("OnDrag", new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
+				Input.SetMousePosition(Input.mousePosition + (Vector3)delta);
+				go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 				EngineLoop.RunFrames(1);
 				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				break;
@@ -133,6 +137,14 @@ public static class Commands
 		if (bool.TryParse(s, out b)) return b;
 		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
 		return s;
+	}
+
+	// NGUI's camera reaches only enabled colliders: a button whose collider the game turned off takes no touch.
+	static bool Disabled(GameObject go, string arg)
+	{
+		if (go.collider == null || go.collider.enabled) return false;
+		Console.WriteLine(arg + ": its collider is disabled, the touch reaches nothing");
+		return true;
 	}
 
 	static bool Missing(string arg)
