@@ -2,11 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The multiplayer match's set-up object. Once the room's level is in, the lobby's message queue
-/// runs again and every player of the room joins the session (AddPlayersAction) with a car whose
-/// PhotonView belongs to that player, so each client drives its own car and follows the others.
+/// runs again and every player of the room joins the session (AddPlayersAction) with a car and a
+/// ball whose PhotonViews belong to that player, so each client drives its own car and ball and
+/// follows the others (NetworkBall: the own ball follows the ball hit last).
 /// Players who come later are added the same way; players who leave are removed
-/// (RemovePlayersAction) with their car; a new team and the room's changes reach the session as
-/// actions too. When the match time is over the session's records and the
+/// (RemovePlayersAction) with their car and ball; a new team and the room's changes reach the
+/// session as actions too. When the match time is over the session's records and the
 /// rewards are written, the exit ad shows and the room is left (the lobby then loads the garage).
 /// </summary>
 public class InitializeMultiplayerMode : MonoBehaviour
@@ -58,6 +59,12 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		return playerId * PhotonNetwork.MAX_VIEW_IDS + 1;
 	}
 
+	/// <summary>The ball of a player: its id and view id are the player's second view id.</summary>
+	public static int BallIdOf(int playerId)
+	{
+		return playerId * PhotonNetwork.MAX_VIEW_IDS + 2;
+	}
+
 	void AddPlayer(PhotonPlayer photonPlayer)
 	{
 		GameSessionPlayer player = new GameSessionPlayer();
@@ -74,6 +81,7 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		NetworkRigidbody car = session.cars.Find(x => x.sessionId == carId);
 		if (car != null)
 			car.gameObject.AddComponent<PhotonView>().viewID = carId;
+		session.CreateBall(player.id, BallIdOf(photonPlayer.ID), photonPlayer.isLocal);
 		Debug.Log("Player #" + photonPlayer.ID + " " + photonPlayer.name + " joined the match, car " + carId);
 	}
 
@@ -90,6 +98,12 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		{
 			session.cars.Remove(car);
 			Destroy(car.gameObject);
+		}
+		NetworkBall ball = session.allBalls.Find(x => x.sessionId == BallIdOf(player.ID));
+		if (ball != null)
+		{
+			session.allBalls.Remove(ball);
+			Destroy(ball.gameObject);
 		}
 		Debug.Log("Player #" + player.ID + " " + player.name + " left the match");
 	}

@@ -27,13 +27,13 @@ public class PhotonStream
 	public void Serialize(ref int value)
 	{
 		if (write) data.Add(value);
-		else if (data.Count > currentItem) value = (int)data[currentItem++];
+		else if (data.Count > currentItem) value = System.Convert.ToInt32(data[currentItem++]);
 	}
 
 	public void Serialize(ref float value)
 	{
 		if (write) data.Add(value);
-		else if (data.Count > currentItem) value = (float)data[currentItem++];
+		else if (data.Count > currentItem) value = System.Convert.ToSingle(data[currentItem++]);
 	}
 
 	public void Serialize(ref Vector3 value)
