@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Quick play: after the same checks as the multiplayer button, joins a room of the room list that
-/// has a free place, is not blocked and has no password, one of the player's rank first; with none,
+/// the room row's click would join (RoomJoiner: this version, a free place, not blocked, no
+/// password, a side for the player's team), one of the player's rank first; with none,
 /// the multiplayer menu opens on its create page.
 /// </summary>
 public class MultiplayerQuickPlay : MonoBehaviour
@@ -109,7 +110,7 @@ public class MultiplayerQuickPlay : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The listed rooms with a free place, not blocked and without a password, with their properties.
+	/// The listed rooms the room row's click would join, with their properties.
 	/// </summary>
 	static List<KeyValuePair<string, Dictionary<string, object>>> FreeRooms()
 	{
@@ -120,7 +121,7 @@ public class MultiplayerQuickPlay : MonoBehaviour
 			NetworkLobby.getSortedRoomsList(ref rooms, null);
 			foreach (WebRoomInfo r in rooms)
 			{
-				if (r.ActorNr < r.CreateOptions.MaxPlayers && !IsTrue(r.CreateOptions.CustomProperties, "sessionIsBlocked") && !HasPassword(r.CreateOptions.CustomProperties))
+				if (RoomJoiner.WebRoomIsJoinable(r, NetworkLobby.PlayerTeam))
 				{
 					free.Add(new KeyValuePair<string, Dictionary<string, object>>(r.GameId, r.CreateOptions.CustomProperties));
 				}
@@ -134,7 +135,7 @@ public class MultiplayerQuickPlay : MonoBehaviour
 			{
 				props[key.ToString()] = r.customProperties[key];
 			}
-			if (r.open && r.playerCount < r.maxPlayers && !IsTrue(props, "sessionIsBlocked") && !HasPassword(props))
+			if (RoomJoiner.RoomIsJoinable(r, NetworkLobby.PlayerTeam))
 			{
 				free.Add(new KeyValuePair<string, Dictionary<string, object>>(r.name, props));
 			}
@@ -178,17 +179,5 @@ public class MultiplayerQuickPlay : MonoBehaviour
 	void OnWebRoomsFetched()
 	{
 		webRoomsFetched = true;
-	}
-
-	static bool IsTrue(Dictionary<string, object> props, string key)
-	{
-		object v;
-		return props.TryGetValue(key, out v) && v is bool && (bool)v;
-	}
-
-	static bool HasPassword(Dictionary<string, object> props)
-	{
-		object v;
-		return props.TryGetValue("room_password", out v) && !string.IsNullOrEmpty(v as string);
 	}
 }
