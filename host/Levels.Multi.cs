@@ -49,6 +49,8 @@ public static partial class Levels
 		GameObject teams = Inactive("TeamSelection");
 		TeamSelection picker = teams.AddComponent<TeamSelection>();
 		FillWidgets(picker);
+		Message(picker.redTeamButton, teams, "JoinRedClicked");
+		Message(picker.blueTeamButton, teams, "JoinBlueClicked");
 		picker.rankBoardRed = Child(teams.transform, "RankBoardRed").AddComponent<RankBoard>();
 		picker.rankBoardBlue = Child(teams.transform, "RankBoardBlue").AddComponent<RankBoard>();
 		foreach (GameObject layout in new[] { picker._1v1, picker._2v2, picker._3v3, picker.ctf, picker.progress, picker.backButton }) layout.SetActive(false);
@@ -86,7 +88,7 @@ public static partial class Levels
 		GameObject page = Inactive("photon_select_track_gui");
 		photon_CreateRoom create = page.AddComponent<photon_CreateRoom>();
 		create.modes = new GameObject[3];
-		for (int i = 0; i < 3; i++) create.modes[i] = Child(page.transform, "Mode" + (i + 1) + "v" + (i + 1));
+		for (int i = 0; i < 3; i++) create.modes[i] = MessageButton(page.transform, "Mode" + (i + 1) + "v" + (i + 1), page, "selectMode");
 		create.defaultMode = create.modes[0];
 		create.password = Child(page.transform, "Password").AddComponent<UIInput>();
 		GameObject grid = Child(page.transform, "TrackGrid");

@@ -65,7 +65,7 @@ public class PhotonTestPeer : IPhotonConnection
 			Log("join failed " + message);
 			return false;
 		}
-		Log("joined " + roomName + " as #" + ActorId + ", players=" + Room.Actors.Count + " master=#" + Room.MasterClientId);
+		Log("joined " + roomName + " as #" + ActorId + ", players=" + Room.Actors.Count + " master=#" + Room.MasterClientId + " MaxPlayers=" + Show(Room.Properties["MaxPlayers"]));
 		foreach (InProcessPhotonServer.RoomEvent ev in Room.Buffered.ToArray()) Event(Room, ev);
 		return true;
 	}
