@@ -30,13 +30,14 @@ public class MultiplayerTests : GameTest
 		get { return PhotonNetwork.playerList.FirstOrDefault(p => !p.isLocal); }
 	}
 
-	// The player opens the lobby and creates a room on the track page; the second player joins it.
-	void HostRoomJoinedByPeer()
+	// The player opens the lobby and creates a room of a mode on the track page; the second player joins it.
+	void HostRoomJoinedByPeer(string mode = "Mode1v1")
 	{
 		ToGarage();
 		Run("click MultiplayerButton");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
 		Run("press CreateTab");
+		Run("click " + mode);
 		Run("click Track_SoccerDrift");
 		Run("click Track_SoccerDrift");
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
@@ -81,9 +82,11 @@ public class MultiplayerTests : GameTest
 		ToGarage();
 		GameData.Current.rank = 250;
 		Run("peer create Far SoccerDrift 700");
-		var near = new PhotonTestPeer("Near", NetworkLobby.photonVersion, NetworkLobby.region);
-		var room = Peer.RoomProperties("Near", Levels.SoccerDrift, 260, NetworkLobby.version);
-		Assert.True(near.Create("Near", 4, room, room.Keys.Cast<string>().ToArray()));
+		foreach (var name in new[] { "Old", "Near" })
+		{
+			var room = Peer.RoomProperties(name, Levels.SoccerDrift, 260, name == "Old" ? 4.0 : NetworkLobby.version);
+			Assert.True(new PhotonTestPeer(name, NetworkLobby.photonVersion, NetworkLobby.region).Create(name, 4, room, room.Keys.Cast<string>().ToArray()));
+		}
 		Run("click QuickPlayButton");
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 1500));
 		Assert.Equal("Near", PhotonNetwork.room.name);
@@ -113,7 +116,8 @@ public class MultiplayerTests : GameTest
 	[Fact]
 	public void TeamAndReadyReachTheMasterAndStartLoadsTheTrackEverywhere()
 	{
-		HostRoomJoinedByPeer();
+		HostRoomJoinedByPeer("Mode2v2");
+		Assert.Contains(Peer.Current.Received, l => l.EndsWith("MaxPlayers=4"));
 		Run("peer team blue");
 		Run("peer ready");
 		Assert.True(EngineLoop.RunUntil(() => Equals(Other.customProperties["FootballTeam"], FootballTeam.Blue) && Other.customProperties["readyToStart"] is true, 100));
@@ -134,27 +138,32 @@ public class MultiplayerTests : GameTest
 	public void MatchFollowsThePeersCarAndEndsWithTheRewardsRecordAndTheGarage()
 	{
 		HostRoomJoinedByPeer();
-		PlayerPrefsWrapper.SetInt("gameTime", 3);
+		PlayerPrefsWrapper.SetInt("gameTime", 6);
 		Run("peer team blue");
 		Run("peer ready");
 		Run("press StartButton");
 		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
 		NetworkRigidbody peerCar = GameSession.Instance.cars.Find(c => !c.IsMine);
 		Assert.Equal(FootballTeam.Blue, peerCar.owner.team);
-		Run("send TeamSelection JoinRedClicked");
+		Run("click redTeamButton");
 		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance.redTeam.Count == 1 && !GameObject.Find("TeamSelection"), 100));
 		Assert.Equal(1, GameSession.Instance.room.RedPlayersCount);
 
 		Run("peer serialize 2001 20,0,0 0,90,0 0,0,0");
 		Assert.True(EngineLoop.RunUntil(() => peerCar.transform.position == new Vector3(20, 0, 0), 50));
 		Assert.Contains(Peer.Current.Received, l => l.StartsWith("view 1001 of #1 serialized"));
+		Assert.Contains(Peer.Current.Received, l => l.StartsWith("view 1002 of #1 serialized"));
+		// The peer's ball, hit last, takes the player's ball into the blue goal.
+		Run("peer serialize 2002 0 0,1,0 0,0,30 " + PhotonNetwork.TimeInMilliSeconds + " 2001 0");
+		Assert.True(EngineLoop.RunUntil(() => Peer.Current.Received.Contains("room properties BlueTeamScore=0, RedTeamScore=1"), 200));
 
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "MainmenuGarage", 500));
 		var rewards = (MultiplayerSessionFinishedRewardsV1)ReadLog().Last(a => a is MultiplayerSessionFinishedRewardsV1);
 		Assert.Equal(new[] { Peer.UserId }, rewards.playersIds);
 		Assert.Equal(1, rewards.playerRank);
 		Assert.Equal(1, rewards.maxTeamCount);
-		Assert.False(rewards.isWinner);
+		Assert.True(rewards.isWinner);
+		Assert.Contains(ReadLog(), a => a is FootballWinV0);
 		Assert.False(PhotonNetwork.inRoom);
 	}
 
