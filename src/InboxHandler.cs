@@ -32,6 +32,8 @@ public class InboxHandler : MonoBehaviour
 		InboxManager.OnReceiveIMMessages += OnReceiveIMMessages;
 		if (InboxManager.instance != null)
 			OnReceiveIMFriend(InboxManager.instance.friends);
+		// Lines may have been read while the list was away: the counts are redrawn.
+		update = true;
 	}
 
 	protected void OnDisable()
@@ -64,10 +66,11 @@ public class InboxHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// New lines can change who is listed, so every contact is looked at again.
+	/// New lines can change who is listed, so every contact is looked at again, and they change the counts.
 	/// </summary>
 	void OnReceiveIMMessages(List<IMMessage> msgs)
 	{
+		update = true;
 		if (InboxManager.instance != null)
 			OnReceiveIMFriend(InboxManager.instance.friends);
 	}

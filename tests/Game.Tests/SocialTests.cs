@@ -75,6 +75,12 @@ public class SocialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => rival.Inbox.Count == 2, 500));
 		Assert.Equal("hello back", rival.Inbox[1].Text);
 		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == "Player : hello back", 500));
+		// Read: back in the list the count is gone; a new line counts again.
+		Click("InboxChatClose");
+		EngineLoop.RunFrames(2);
+		Assert.Equal(Peer.Name + " [00FF00](online)", Label("FriendRow1"));
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"again\"}");
+		Assert.True(EngineLoop.RunUntil(() => Label("FriendRow1") == Peer.Name + " [00FF00](online) [FFF000](1)", 500));
 	}
 
 	[Fact]
