@@ -129,7 +129,7 @@ public static partial class Levels
 	[Builds(Garage, Order = 41)]
 	static void SupportScene()
 	{
-		// The support screen: the list of icons (SupportIcon1..) made from the icon prefab.
+		// The support screen ("SupportChat", opened by GuiManager): the list of icons (SupportIcon1..) made from the icon prefab.
 		GameObject icon = Inactive("SupportIcon");
 		SupportChatIcon ic = icon.AddComponent<SupportChatIcon>();
 		ic.messageLabel = Child(icon.transform, "messageLabel").AddComponent<UILabel>();
@@ -149,11 +149,11 @@ public static partial class Levels
 		view.userInput = input.AddComponent<UIInputDynamic>();
 		view.userInput.maxChars = 500;
 		Button(screen.transform, "SupportSend", screen, "DoSend", "texture");
+		// A GuiManager screen: opened from its prefab, gone once closed.
 		GameObject close = Child(screen.transform, "SupportClose");
 		close.AddComponent<Collider>();
-		UIButtonActivate hide = close.AddComponent<UIButtonActivate>();
-		hide.target = screen;
-		hide.state = false;
+		close.AddComponent<BackWhenClicked>();
+		Prefab("SupportChat", screen);
 
 		// The garage's support button; its first child is the unread badge.
 		GameObject button = Inactive("SupportButton");
@@ -162,7 +162,10 @@ public static partial class Levels
 		SupportChatChecker checker = button.AddComponent<SupportChatChecker>();
 		checker.guiObject = badge;
 		checker.chatCountLabel = Child(badge.transform, "SupportBadgeCount").AddComponent<UILabel>();
-		button.AddComponent<UIButtonActivate>().target = screen;
+		UIButtonMessageParam open = button.AddComponent<UIButtonMessageParam>();
+		open.target = GameObject.Find("GuiManager");
+		open.functionName = "OpenGui";
+		open.param = "SupportChat";
 		button.SetActive(true);
 	}
 

@@ -177,5 +177,11 @@ public class SocialTests : GameTest
 		GameObject.Find("SupportChat").SendMessage("DoSend");
 		GameServer.User me = Server.Users.Find("g0000000001", GameConfig.bundleIdentifier);
 		Assert.True(EngineLoop.RunUntil(() => me.Support.Count == 2 && me.SupportSeen == 2, 500));
+
+		// Closed, the view is gone and the badge counts the next answer.
+		Click("SupportClose");
+		Levels.PeerSupport("Anything else?");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SupportBadgeCount") != null, 500));
+		Assert.Equal("1", Label("SupportBadgeCount"));
 	}
 }
