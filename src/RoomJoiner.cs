@@ -73,6 +73,8 @@ public class RoomJoiner
 		while (token == null)
 			yield return null;
 		GuiManager.DestroyLastProgress();
+		// The name the room's players see, as the lobby and quick play set it.
+		PhotonNetwork.playerName = PlayerPrefsWrapper.GetString("playerName", "guest" + Random.Range(0, 999));
 		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
 		props["SessionToken"] = token.Tokens;
 		props["CarID"] = CarInformations.GetSelectedCarID();

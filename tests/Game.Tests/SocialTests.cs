@@ -135,11 +135,11 @@ public class SocialTests : GameTest
 	public void GameRoomChatsInTheRoomChannelWithOneJoinNotice()
 	{
 		Garage();
-		Assert.True(Commands.Run("click MultiplayerButton"));
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
+		// Joined from the inbox's path, the lobby never opened: the room's players see the player's name.
 		Assert.True(Commands.Run("peer create R1"));
 		RoomJoiner.Join("R1", string.Empty);
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
+		Assert.Contains("#2 Player joined", Peer.Current.Received);
 		ShowInbox();
 		Click("GlobalTab");
 		Click("Game_button");
