@@ -1,6 +1,6 @@
 // The level builder's part for clubs and club events (J20): the club gui "(DriftClub)" (ClubGUI with
 // the club list, the create page and the my-club page; DriftClubUIHandler with MyClub and the
-// create-event tab), the "CountrySelection" picker, and the garage's "ClubButton" that opens the gui.
+// create-event tab, the club's chat room), the "CountrySelection" picker, and the garage's "ClubButton" that opens the gui.
 // Lists are BetterLists of rowsCount + 1 rows (row 0 sits above the shown rows) named <Kind>Row0..5.
 // Peer commands: "peer club NAME [private]" makes a club owned by the second player (one at a time),
 // "peer lockclub true|false" locks or opens it, "peer joinclub NAME [PIN]" has the second player join one.
@@ -192,6 +192,8 @@ public static partial class Levels
 			item.select.eventReceiver = item.gameObject;
 		});
 
+		ClubChat(home);
+
 		c.eventPage = Child(t, "EventPage");
 		Transform ev = c.eventPage.transform;
 		c.eventImage = Child(ev, "EventImage");
@@ -214,6 +216,19 @@ public static partial class Levels
 		c.eventPage.SetActive(false);
 
 		tabs.createEvent = CreateEventTab(page.transform);
+	}
+
+	// The club's chat room (ChatRoom of the Club kind, on the club's channel): its input, send button and rows (ChatRow1..).
+	static void ClubChat(Transform parent)
+	{
+		GameObject go = Child(parent, "ClubChatRoom");
+		ChatRoom chat = go.AddComponent<ChatRoom>();
+		chat.roomType = ChatRoom.RoomType.Club;
+		chat.userInput = ClubInput(go.transform, "ClubChatInput");
+		chat.userInput.maxChars = 100;
+		chat.sendButton = Button(go.transform, "ClubChatSend", go, "DoSend", "texture");
+		chat.chatView = Child(go.transform, "ClubChatView").AddComponent<ChatView>();
+		chat.chatView.anchor = go;
 	}
 
 	// The event tab: the tier page (BuyEventPage), the set-up page and the already-registered page.

@@ -53,6 +53,19 @@ public class SocialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Label("ChatRow1") == "Player: again", 50));
 		Assert.Equal("AE", ChatManager.MyCountry);
 		Assert.Single(InProcessChatServer.Channels["AE"].Messages);
+
+		// The club's room, on the my-club page of a joined club, chats on the club's channel.
+		Commands.Run("peer club Rivals");
+		Click("ClubButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ClubRow1/Join") != null && Label("ClubRow1/name") == "Rivals", 500));
+		Click("ClubRow1/Join");
+		Assert.True(EngineLoop.RunUntil(() => DriftClubManager.instance.joinedClub != null, 500));
+		Click("MyClubTab");
+		EngineLoop.RunFrames(260);
+		GameObject.Find("ClubChatInput").GetComponent<UIInput>().text = "club";
+		Click("ClubChatSend");
+		Assert.True(EngineLoop.RunUntil(() => Label("ClubChatView/ChatRow1") == "Player: club", 50));
+		Assert.Single(InProcessChatServer.Channels["Rivals"].Messages);
 	}
 
 	[Fact]
