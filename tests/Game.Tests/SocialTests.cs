@@ -53,6 +53,19 @@ public class SocialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Label("ChatRow1") == "Player: again", 50));
 		Assert.Equal("AE", ChatManager.MyCountry);
 		Assert.Single(InProcessChatServer.Channels["AE"].Messages);
+
+		// The club's room, on the my-club page of a joined club, chats on the club's channel.
+		Commands.Run("peer club Rivals");
+		Click("ClubButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("ClubRow1/Join") != null && Label("ClubRow1/name") == "Rivals", 500));
+		Click("ClubRow1/Join");
+		Assert.True(EngineLoop.RunUntil(() => DriftClubManager.instance.joinedClub != null, 500));
+		Click("MyClubTab");
+		EngineLoop.RunFrames(260);
+		GameObject.Find("ClubChatInput").GetComponent<UIInput>().text = "club";
+		Click("ClubChatSend");
+		Assert.True(EngineLoop.RunUntil(() => Label("ClubChatView/ChatRow1") == "Player: club", 50));
+		Assert.Single(InProcessChatServer.Channels["Rivals"].Messages);
 	}
 
 	[Fact]
@@ -75,6 +88,12 @@ public class SocialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => rival.Inbox.Count == 2, 500));
 		Assert.Equal("hello back", rival.Inbox[1].Text);
 		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == "Player : hello back", 500));
+		// Read: back in the list the count is gone; a new line counts again.
+		Click("InboxChatClose");
+		EngineLoop.RunFrames(2);
+		Assert.Equal(Peer.Name + " [00FF00](online)", Label("FriendRow1"));
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"again\"}");
+		Assert.True(EngineLoop.RunUntil(() => Label("FriendRow1") == Peer.Name + " [00FF00](online) [FFF000](1)", 500));
 	}
 
 	[Fact]
@@ -129,11 +148,11 @@ public class SocialTests : GameTest
 	public void GameRoomChatsInTheRoomChannelWithOneJoinNotice()
 	{
 		Garage();
-		Assert.True(Commands.Run("click MultiplayerButton"));
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("photon_multiplayer_hosts") != null, 1500));
+		// Joined from the inbox's path, the lobby never opened: the room's players see the player's name.
 		Assert.True(Commands.Run("peer create R1"));
 		RoomJoiner.Join("R1", string.Empty);
 		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 500));
+		Assert.Contains("#2 Player joined", Peer.Current.Received);
 		ShowInbox();
 		Click("GlobalTab");
 		Click("Game_button");
@@ -171,5 +190,11 @@ public class SocialTests : GameTest
 		GameObject.Find("SupportChat").SendMessage("DoSend");
 		GameServer.User me = Server.Users.Find("g0000000001", GameConfig.bundleIdentifier);
 		Assert.True(EngineLoop.RunUntil(() => me.Support.Count == 2 && me.SupportSeen == 2, 500));
+
+		// Closed, the view is gone and the badge counts the next answer.
+		Click("SupportClose");
+		Levels.PeerSupport("Anything else?");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SupportBadgeCount") != null, 500));
+		Assert.Equal("1", Label("SupportBadgeCount"));
 	}
 }
