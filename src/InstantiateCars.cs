@@ -48,6 +48,11 @@ public class InstantiateCars : MonoBehaviour
 		// finally, attach the object to its selector
 		camera.nodesParent = theCars;
 		CheckHiddenCars();
+        // The garage opens on the player's car; a new car selected below still wins.
+        string playerCar = PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar);
+        foreach (CarInformations c in camera.nodesParent.GetComponentsInChildren<CarInformations>())
+            if (c.carName == playerCar)
+                camera.ForceSelected(c.gameObject);
         SelectNewCarAvailable();
         camera.gameObject.SetActive(true);
 	}

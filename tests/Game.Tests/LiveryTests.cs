@@ -91,7 +91,8 @@ public class LiveryTests : GameTest
 		Assert.Single(Livery("Beast").Decals);
 		Assert.Equal(Color.red, Livery("Beast").Decals[0].color);
 		Assert.Empty(Livery("DefaultCar").Decals);
-		Click("NextRight");
+		// The garage opens on Beast, the car last chosen; its Customize button shows a frame later.
+		EngineLoop.RunFrames(1);
 		OpenDecals();
 		Assert.Equal("1/50", Count());
 		// Nothing changed since it was loaded: Back leaves without asking.
