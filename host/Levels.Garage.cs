@@ -250,9 +250,9 @@ public static partial class Levels
 		show.Pages = pageItems;
 		show.grid = pageGrid;
 
-		// Photo mode: opened and closed by the garage's photo button and its own close button.
-		GameObject photo = Child(scene.transform, "PhotoGui");
-		photo.SetActive(false);
+		// Photo mode: a screen the garage's photo button opens and tells to Open; its close button takes
+		// it down, and DirectorGarage closes as it goes (so its instance is gone).
+		GameObject photo = Inactive("PhotoGui");
 		GameObject effects = Child(photo.transform, "EffectsPanel");
 		GameObject focusButton = MessageButton(effects.transform, "FocusButton", photo, "FocusClicked");
 		GameObject blurButton = MessageButton(effects.transform, "BlurButton", photo, "BlurClicked");
@@ -269,14 +269,10 @@ public static partial class Levels
 		director.enableGui = new GameObject[] { garageGui };
 		director.maxZoomIn = -2f;
 		director.maxZoomOut = -12f;
-		GameObject close = MessageButton(photo.transform, "PhotoClose", photo, "Close");
-		Activates(close, garageGui, true);
-		Activates(close, photo, false);
+		Child(photo.transform, "PhotoClose").AddComponent<BackWhenClicked>();
+		Prefab("PhotoGui", photo);
 		GameObject open = Child(garageGui.transform, "PhotoButton");
-		Activates(open, photo, true);
-		UIButtonMessage opens = open.AddComponent<UIButtonMessage>();
-		opens.target = photo;
-		opens.functionName = "Open";
+		UIEventListener.Get(open).onClick = go => GuiManager.PushGui("PhotoGui", string.Empty).SendMessage("Open");
 		Activates(open, garageGui, false);
 
 		scene.SetActive(true);

@@ -1,14 +1,17 @@
-// Stand-in for NGUI's UIEventListener (NGUI is not available here): the press and drag events of its object handed to delegates.
+// Stand-in for NGUI's UIEventListener (NGUI is not available here): the click, press and drag events of its object handed to delegates.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
 {
+	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
+	public VoidDelegate onClick;
 	public BoolDelegate onPress;
 	public VectorDelegate onDrag;
 
+	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
 

@@ -96,6 +96,7 @@ public class GarageTests : GameTest
 	public void PlateGoesOnTheSelectedCarAndPhotoModeRestoresTheCamera()
 	{
 		OpenGarage();
+		PlayerPrefsWrapper.SetString("Tiger_locked_status", "false");
 		Assert.NotNull(GameObject.Find("HintWheels"));
 		Click("NextRight");
 		Click("NextRight");
@@ -120,8 +121,12 @@ public class GarageTests : GameTest
 		Assert.False(cam.GetComponent<DepthOfFieldScatter>().enabled || cam.GetComponent<CC_RadialBlur>().enabled);
 		Assert.True(CarInformations.garageCar.findChildByName("Startupobjects").activeSelf);
 		Assert.NotNull(GameObject.Find("GarageGui"));
+		Click("NumberPlate");
+		Assert.NotNull(GameObject.Find("NumberPlateGUI"));
 
+		// The garage opens on the chosen car, with its plate.
 		Restart();
+		Assert.Equal("Tiger", Selected());
 		Assert.NotNull(CarInformations.garageCar.findChildByName("Dubai"));
 	}
 }
