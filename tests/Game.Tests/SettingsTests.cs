@@ -102,5 +102,11 @@ public class SettingsTests : GameTest
 		EngineLoop.RunFrames(2);
 		Assert.Equal(SessionV0.GameDifficulty.Hard, GameSession.Difficulty);
 		Assert.Equal(3, GameObject.Find("DifficultyDetector").transform.childCount);
+
+		// The pause menu opens the in-game settings; their Back returns to it.
+		Click("Pause Button");
+		Click("SettingsButton");
+		Click("SettingsBack");
+		Assert.NotNull(GameObject.Find("Resume"));
 	}
 }
