@@ -270,6 +270,17 @@ public class GameSession : Photon.MonoBehaviour
     {
         if (Instance == this)
             Instance = null;
+        // What a replay created (its cars, and its ball or the ball's clone) is made at the scene
+        // root: it goes with the replay, or it would drive on and score.
+        if (IsReplay)
+        {
+            foreach (NetworkRigidbody car in cars)
+                if (car != null)
+                    Destroy(car.gameObject);
+            foreach (NetworkBall ball in allBalls)
+                if (ball != null)
+                    Destroy(ball.gameObject);
+        }
     }
 
     void Update()

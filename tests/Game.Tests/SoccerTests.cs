@@ -89,6 +89,9 @@ public class SoccerTests : GameTest
 		Click("Skip");
 		EngineLoop.RunFrames(2);
 		Assert.False(Replaying());
+		// The replay's car and ball clone went with it.
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<NetworkRigidbody>());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<NetworkBall>());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(new Vector3(0f, 1f, 0f), session.myBall.transform.position);
 		Assert.True(session.myBall.glow.gameObject.activeSelf);
