@@ -16,9 +16,9 @@ public class LoadSceneOnAnimTime : MonoBehaviour
            return;
        }
 
-       // An empty LevelName loads the arena last picked (its TrackData name).
+       // An empty LevelName loads the arena last picked (telvabex_arenaSetter's "scene", unlocked only).
        if (string.IsNullOrEmpty(LevelName))
-           LevelName = PlayerPrefsWrapper.GetString("gameTrack", string.Empty);
+           LevelName = PlayerPrefsWrapper.GetString("scene", string.Empty);
        shutter.back_Anim = true;
        // Survives the load so the shutter can be reopened in the new scene.
        DontDestroyOnLoad(gameObject);

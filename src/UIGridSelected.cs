@@ -49,6 +49,17 @@ public class UIGridSelected : MonoBehaviour
 		Select(node);
 	}
 
+	/// <summary>
+	/// Nodes that are the grid's own children wake after it, so the selection made in OnEnable
+	/// reached them (and eventReceiver) before their own OnEnable ran (an arena item unlocks itself
+	/// there): it is told again once they are up.
+	/// </summary>
+	void Start()
+	{
+		if(nodesParent == null && selected != null)
+			ForceSelected(selected);
+	}
+
 	public void CalculatedSorted()
 	{
 		Transform parent = nodesParent != null ? nodesParent.transform : transform;

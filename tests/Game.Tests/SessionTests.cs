@@ -115,7 +115,7 @@ public class SessionTests : GameTest
 		Click("Medium");
 		PlayerPrefsWrapper.SetInt("gameTime", 2);
 		PlayerPrefsWrapper.SetInt("quickMoney", 40);
-		Click("SoccerDrift_Night");
+		Click("ArenaNext");
 		Click("Play");
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift_Night", 200));
 		EngineLoop.RunFrames(2);

@@ -81,6 +81,7 @@ public class SettingsTests : GameTest
 		PlayerPrefsWrapper.SetInt("gameTime", 420);
 		Click("Button(single)");
 		Assert.Equal("single player", PlayerPrefsWrapper.GetString("gameType"));
+		Assert.Equal("SoccerDrift", PlayerPrefsWrapper.GetString("scene"));
 		Assert.Equal("5", Find<UILabel>("Time/label").text);
 		Assert.Equal(300, PlayerPrefsWrapper.GetInt("gameTime"));
 		Click("Time");
@@ -93,8 +94,7 @@ public class SettingsTests : GameTest
 		Click("ArenaNext");
 		Assert.Equal("City", Find<UIGridSelected>("arenaGrid").Selected.name);
 		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("scene"));
-		Click("SoccerDrift_Night");
-		Assert.Equal("SoccerDrift_Night", PlayerPrefsWrapper.GetString("gameTrack"));
+		Click("City");
 
 		Click("Hard");
 		Click("Play");
