@@ -9,7 +9,7 @@ public static partial class Levels
 	public const string SoccerDrift = "SoccerDrift", SoccerDriftNight = "SoccerDrift_Night";
 
 	// Play (single player, on the arena panel): shows the loader, whose shutter closes and then loads
-	// the picked arena (LevelName left empty: the "gameTrack" preference the arena items write).
+	// the picked arena (LevelName left empty: the "scene" preference the arena picker writes).
 	[Builds(Garage, Order = 50)]
 	static void SinglePlayerStart()
 	{
@@ -82,7 +82,8 @@ public static partial class Levels
 		sessionGo.AddComponent<PhotonView>().viewID = 2;
 		GameSession session = sessionGo.AddComponent<GameSession>();
 		session.gameType = multi ? GameSession.GameType.Multiplayer : GameSession.GameType.SinglePlayer;
-		session.mode = !multi ? GameSession.Mode.SingleFree
+		// A single-player session plays the mode picked on the mode panel ("gameMode").
+		session.mode = !multi ? (PlayerPrefsWrapper.GetString("gameMode") == GameSession.Mode.SingleBFG.ToString() ? GameSession.Mode.SingleBFG : GameSession.Mode.SingleFree)
 			: GameManager.modeStr == "captureTheField" ? GameSession.Mode.MultiplayerCaptureTheField : GameSession.Mode.Multiplayer;
 		session.CenterSpawn = center.transform;
 		session.mainCamera = cam;

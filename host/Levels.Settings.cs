@@ -1,8 +1,8 @@
 // The level builder's part for the settings (J10) and the menu pickers (J11): the "Settings" and
 // "Settings_ingame" guis with the "ControlsLayout" they push, the "SelectLanguage" picker, the garage
 // buttons that open them, and the single-player pickers (arena grid, time, difficulty, flag).
-// Each picker writes a PlayerPrefsWrapper pref: gameType, scene and gameTrack (arena), gameTime,
-// gameDifficulty, driver_flag_texture.
+// Each picker writes a PlayerPrefsWrapper pref: gameType, gameMode, scene and gameTrack (arena),
+// gameTime, gameDifficulty, driver_flag_texture.
 using UnityEngine;
 
 public static partial class Levels
@@ -53,12 +53,23 @@ public static partial class Levels
 		return b;
 	}
 
-	// The single-player panels: Button(single) picks the game type and opens the arena panel, where the
+	// The single-player panels: Button(single) picks the game type and opens the mode panel (Free or
+	// BFG, stored in "gameMode" as the session's mode name) and after it the arena panel, where the
 	// arena grid (LevelInformation items), its next buttons, time, difficulty and flag are picked.
 	static void SinglePlayerPickers()
 	{
 		GameObject root = Inactive("SinglePlayerGUI");
 		SinglePlayerGUI sp = root.AddComponent<SinglePlayerGUI>();
+		GameObject mode = Inactive("ModeSelection", root.transform);
+		sp.modeSelection = mode;
+		foreach (GameSession.Mode m in new[] { GameSession.Mode.SingleFree, GameSession.Mode.SingleBFG })
+		{
+			GameObject b = Child(mode.transform, m == GameSession.Mode.SingleFree ? "Free" : "BFG");
+			b.AddComponent<UIRadioButton>().Group = mode;
+			UIButtonSetPlayerPref pick = b.AddComponent<UIButtonSetPlayerPref>();
+			pick.key = "gameMode";
+			pick.val = m.ToString();
+		}
 		GameObject arena = Inactive("ArenaSelection", root.transform);
 		sp.arenaSelection = arena;
 
@@ -68,8 +79,11 @@ public static partial class Levels
 		UIButtonSetPlayerPref type = single.AddComponent<UIButtonSetPlayerPref>();
 		type.key = "gameType";
 		type.val = "single player";
+		single.AddComponent<UIButtonActivate>().target = mode;
 		single.AddComponent<UIButtonActivate>().target = arena;
-		ShowButton(arena.transform, "ArenaBack", arena, false);
+		UIButtonActivate back = ShowButton(arena.transform, "ArenaBack", arena, false).AddComponent<UIButtonActivate>();
+		back.target = mode;
+		back.state = false;
 
 		GameObject setter = Child(arena.transform, "arenaSetter");
 		setter.AddComponent<telvabex_arenaSetter>();

@@ -83,8 +83,10 @@ public static partial class Levels
 		Prefab("ReplaySession", root);
 	}
 
-	// The BFG mode's guns round the pitch, each with the trigger cue its shot shows first, and the
-	// mode's overlay (camObject).
+	// The BFG mode's guns, each with the trigger cue its shot shows first, and the mode's overlay
+	// (camObject). They stand at the blue end either side of the centre line, at the ball's kick-off
+	// height, and fire it down the pitch at the player: met by the car it goes back into the blue goal,
+	// missed it reaches the red one.
 	static void BFGGuns(Transform hud)
 	{
 		GameObject go = Inactive("BFGManager");
@@ -97,8 +99,8 @@ public static partial class Levels
 			BFG bfg = gun.AddComponent<BFG>();
 			bfg.muzzle = Child(gun.transform, "Muzzle").transform;
 			bfg.muzzle.localPosition = Vector3.forward * 2f;
-			gun.transform.position = new Vector3(i == 0 ? -40f : 40f, 2f, 0f);
-			gun.transform.rotation = Quaternion.LookRotation(new Vector3(i == 0 ? 1f : -1f, 0f, 0f));
+			gun.transform.position = new Vector3(i == 0 ? -0.5f : 0.5f, 1f, 40f);
+			gun.transform.rotation = Quaternion.LookRotation(-Vector3.forward);
 			bfg.trigger = Child(manager.camObject.transform, "Trigger" + (i + 1)).AddComponent<BFGTrigger>();
 			Child(bfg.trigger.transform, "icon").SetActive(false);
 			manager.guns[i] = bfg;

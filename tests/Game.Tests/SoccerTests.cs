@@ -17,11 +17,12 @@ public class SoccerTests : GameTest
 		base.Dispose();
 	}
 
-	GameSession StartSession(int gameTime = 0)
+	GameSession StartSession(int gameTime = 0, string mode = "Free")
 	{
 		Boot();
 		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
 		Click("Button(single)");
+		Click(mode);
 		if (gameTime > 0) PlayerPrefsWrapper.SetInt("gameTime", gameTime);
 		Click("SoccerDrift");
 		Click("Play");
@@ -163,12 +164,10 @@ public class SoccerTests : GameTest
 	}
 
 	[Fact]
-	public void BFGKickOffFiresTheBallFromTheGunItsCueShows()
+	public void BFGPickedOnTheModePanelFiresTheBallFromTheGunItsCueShowsAndItsGoalCounts()
 	{
-		GameSession session = StartSession();
-		session.mode = GameSession.Mode.SingleBFG;
-		session.myBall.SetVisible(false);
-		session.KickOff();
+		GameSession session = StartSession(mode: "BFG");
+		Assert.Equal(GameSession.Mode.SingleBFG, session.mode);
 		Assert.NotNull(GameObject.Find("BFGGui"));
 		Assert.False(session.myBall.glow.gameObject.activeSelf);
 		Func<BFGTrigger> cued = () => UnityEngine.Object.FindObjectsOfType<BFGTrigger>().SingleOrDefault(t => t.transform.Find("icon").gameObject.activeSelf);
@@ -178,6 +177,8 @@ public class SoccerTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => session.myBall.glow.gameObject.activeSelf, 60));
 		Assert.Equal(30f, session.myBall.rigidbody.velocity.magnitude, 1);
 		Assert.True(Vector3.Dot(session.myBall.rigidbody.velocity, gun.transform.forward) > 29f);
+		// The car in its path sends it back into the blue goal.
+		Assert.True(EngineLoop.RunUntil(() => session.room.RedTeamScore > 0, 500));
 	}
 
 	[Fact]
