@@ -25,6 +25,8 @@ public static partial class Levels
 		Message(session.openReplayButton, relay, "ToggleDirectorMode");
 		relay.GetComponent<RelayGUIInput>().directorObject = DirectorGui(hud.transform);
 		BFGGuns(hud.transform);
+		// The goal replay shows the scorer's avatar, or the default one (ReplayGUI).
+		if (AvatarManager.Instance == null) new GameObject("AvatarManager").AddComponent<AvatarManager>();
 		if (GameManager.IsFullReplay)
 			FullReplayControls(hud.transform);
 
