@@ -122,8 +122,7 @@ public class GameData
     public double LastSyncTime;
     public int LevelXP;
     public int CoinAdsCount;
-    // The coin balance of what the uploader read from the log: the prefs' balance then, less the
-    // coins of actions still queued.
+    // The coin balance of what the uploader read from the log: the prefs' balance then.
     internal int CoinsAtUpload;
     public int BulbBurst5;
     public int BulbBurst20;
@@ -2250,30 +2249,17 @@ public class GameData
     }
 
     /// <summary>
-    /// The coin change of the actions still queued, not yet in the log file: coins added, less the
-    /// server's coin price of what was bought with coins.
+    /// True while the worker has queued actions to write, that is while writing is not locked.
     /// </summary>
-    internal int QueuedCoins()
+    internal bool ActionsToWrite
     {
-        int coins = 0;
-        lock (actionsToWrite)
+        get
         {
-            foreach (ActionV0 act in actionsToWrite)
+            lock (actionsToWrite)
             {
-                AddCoinV0 add = act as AddCoinV0;
-                BuyFromVMV0 buy = act as BuyFromVMV0;
-                if (add != null)
-                    coins += add.coinCount;
-                else if (buy != null)
-                {
-                    // A product is bought with coins only at a price the server gave.
-                    VMPrice price = InAppRecieptManager.Instance.ProductPriceFromServer.Find(x => x.productId.Equals(buy.productId, StringComparison.InvariantCultureIgnoreCase));
-                    if (price != null)
-                        coins -= price.coins;
-                }
+                return actionsToWrite.Count > 0 && !LockWriting;
             }
         }
-        return coins;
     }
 
     public void ForceAddAction(ActionV0 act)

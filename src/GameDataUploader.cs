@@ -207,6 +207,10 @@ public class GameDataUploader : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.2f);
 		
+		// The worker writes first what was queued before the upload, so the log read below holds it.
+		while (Profile.ActionsToWrite)
+			yield return new WaitForSeconds(0.1f);
+		
 		// Only one upload runs at a time. The flag is claimed before waiting on writes, so no
 		// other uploader can start meanwhile.
 		while (Profile.Uploading)
@@ -219,7 +223,7 @@ public class GameDataUploader : MonoBehaviour
 
 		// Closing the write side releases the log file so it can be opened for reading below.
 		Profile.FlushAndClose();
-		Profile.CoinsAtUpload = PlayerPrefsWrapper.GetInt("Coins") - PlayerPrefsWrapper.GetInt("ConsumedCoins") - Profile.QueuedCoins();
+		Profile.CoinsAtUpload = PlayerPrefsWrapper.GetInt("Coins") - PlayerPrefsWrapper.GetInt("ConsumedCoins");
 		
 		
 		string url = ConfigFile.SERVER_URL + "PostGameData";

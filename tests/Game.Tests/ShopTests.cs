@@ -113,12 +113,19 @@ public class ShopTests : GameTest
 	public void CoinAdsStopAtTheDailyLimit()
 	{
 		Garage();
-		GameData.Current.CoinAdsCount = AdManager.MaxCoinAdsPerDay;
+		AdManager.MaxCoinAdsPerDay = 1;
+		Click("Button(coins)");
+		Click("WatchCoinsAd");
+		Assert.True(EngineLoop.RunUntil(() => Shown("YouGotCoinsFromVideoAd"), 50));
+		// The upload the ad starts waits for the ad's record in the log (quick frames end its 0.2 s
+		// before the writer's 100 ms sleep), so the server's reply keeps the day's count.
+		EngineLoop.RunFrames(15);
+		Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return !Shown("uploader"); }, 500));
 		Click("Button(coins)");
 		Click("WatchCoinsAd");
 		EngineLoop.RunFrames(10);
 		Assert.Equal("You have watched all coin videos for today.", Text("CustomLabelMessage"));
-		Assert.Equal("0", Text("CoinCount"));
+		Assert.Equal("25", Text("CoinCount"));
 	}
 
 	[Fact]
