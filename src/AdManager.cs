@@ -452,6 +452,9 @@ public class AdManager : MonoBehaviour
                     else
                     {
                         carId = string.Empty;
+                        // The playlist has ended: the garage is as before the free-car list opened.
+                        CameraRotate.instance.DisableRotating = 0f;
+                        CameraRotate.instance.EnableGUI();
                     }
                 }
             }

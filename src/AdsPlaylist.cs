@@ -60,6 +60,9 @@ public class AdsPlaylist : MonoBehaviour {
     public void Close()
     {
         Destroy(this.gameObject);
+        // Closed early, the garage is as before the free-car list opened.
+        CameraRotate.instance.DisableRotating = 0f;
+        CameraRotate.instance.EnableGUI();
     }
 
     private void Update()

@@ -132,6 +132,8 @@ public class ShopTests : GameTest
 	public void AdsPlaylistUnlocksItsOwnCarWhateverCarIsShown()
 	{
 		Garage();
+		// Once the livery editor's start has shown the garage's buttons, the list hides them.
+		EngineLoop.RunFrames(100);
 		Click("Button(videoCars)");
 		Click("VideoCar Tiger");
 		Assert.True(EngineLoop.RunUntil(() => Shown("AdsPlaylist (UI)"), 20));
@@ -142,6 +144,8 @@ public class ShopTests : GameTest
 		GameObject.Find("_Inst_GarageScene").findChildByName<UIGridSelected>("camera").ForceSelected(other.gameObject);
 		Assert.True(EngineLoop.RunUntil(() => PlayerPrefsWrapper.GetString("Tiger_locked_status", "true") == "false", 400));
 		Assert.Equal(2, GameData.Current.ad_video_watched_cars["Tiger"]);
+		// The playlist's end gives the garage its buttons back.
+		Assert.Equal("Unlocked", Text("UnlockButton"));
 		Assert.Equal("freecar_d", VideoCarsButton.Instance.gameObject.findChildByName<UITextureDynamic>("icon").File);
 	}
 
