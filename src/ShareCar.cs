@@ -113,6 +113,9 @@ public class ShareCar : MonoBehaviour {
 			}
 			SetState(true);
 		} else {
+			// Shares reaching maxShareCount unlock the car, as ads reaching maxAdCount do.
+			if(product_configurations != null)
+				toggleUnlock.UnlockCar(car_id);
 			SetState(false);
 		}
 	}

@@ -162,6 +162,12 @@ public class ShopTests : GameTest
 		Assert.Equal(1, ServerProgress().Shares["Beast"]);
 		Assert.Equal(2, ServerProgress().Shares.Count);
 		Assert.Equal("1/3", Text("ShareCount"));
+		// The third share unlocks the car.
+		Click("Button(shareCar)");
+		Upload();
+		Click("Button(shareCar)");
+		Upload();
+		Assert.Equal("Unlocked", Text("UnlockButton"));
 		// An unlocked car offers no share.
 		Click("CarIcon DefaultCar");
 		Assert.Null(GameObject.Find("Button(shareCar)"));
