@@ -113,6 +113,10 @@ public class ShareCar : MonoBehaviour {
 			}
 			SetState(true);
 		} else {
+			// Shares reaching maxShareCount unlock the car, as ads reaching maxAdCount do (a car
+			// without the share route, maxShareCount 0, stays locked).
+			if(product_configurations != null && product_configurations.maxShareCount > 0)
+				toggleUnlock.UnlockCar(car_id);
 			SetState(false);
 		}
 	}

@@ -113,18 +113,27 @@ public class ShopTests : GameTest
 	public void CoinAdsStopAtTheDailyLimit()
 	{
 		Garage();
-		GameData.Current.CoinAdsCount = AdManager.MaxCoinAdsPerDay;
+		AdManager.MaxCoinAdsPerDay = 1;
+		Click("Button(coins)");
+		Click("WatchCoinsAd");
+		Assert.True(EngineLoop.RunUntil(() => Shown("YouGotCoinsFromVideoAd"), 50));
+		// The upload the ad starts waits for the ad's record in the log (quick frames end its 0.2 s
+		// before the writer's 100 ms sleep), so the server's reply keeps the day's count.
+		EngineLoop.RunFrames(15);
+		Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return !Shown("uploader"); }, 500));
 		Click("Button(coins)");
 		Click("WatchCoinsAd");
 		EngineLoop.RunFrames(10);
 		Assert.Equal("You have watched all coin videos for today.", Text("CustomLabelMessage"));
-		Assert.Equal("0", Text("CoinCount"));
+		Assert.Equal("25", Text("CoinCount"));
 	}
 
 	[Fact]
 	public void AdsPlaylistUnlocksItsOwnCarWhateverCarIsShown()
 	{
 		Garage();
+		// Once the livery editor's start has shown the garage's buttons, the list hides them.
+		EngineLoop.RunFrames(100);
 		Click("Button(videoCars)");
 		Click("VideoCar Tiger");
 		Assert.True(EngineLoop.RunUntil(() => Shown("AdsPlaylist (UI)"), 20));
@@ -135,6 +144,8 @@ public class ShopTests : GameTest
 		GameObject.Find("_Inst_GarageScene").findChildByName<UIGridSelected>("camera").ForceSelected(other.gameObject);
 		Assert.True(EngineLoop.RunUntil(() => PlayerPrefsWrapper.GetString("Tiger_locked_status", "true") == "false", 400));
 		Assert.Equal(2, GameData.Current.ad_video_watched_cars["Tiger"]);
+		// The playlist's end gives the garage its buttons back.
+		Assert.Equal("Unlocked", Text("UnlockButton"));
 		Assert.Equal("freecar_d", VideoCarsButton.Instance.gameObject.findChildByName<UITextureDynamic>("icon").File);
 	}
 
@@ -151,6 +162,12 @@ public class ShopTests : GameTest
 		Assert.Equal(1, ServerProgress().Shares["Beast"]);
 		Assert.Equal(2, ServerProgress().Shares.Count);
 		Assert.Equal("1/3", Text("ShareCount"));
+		// The third share unlocks the car.
+		Click("Button(shareCar)");
+		Upload();
+		Click("Button(shareCar)");
+		Upload();
+		Assert.Equal("Unlocked", Text("UnlockButton"));
 		// An unlocked car offers no share.
 		Click("CarIcon DefaultCar");
 		Assert.Null(GameObject.Find("Button(shareCar)"));
