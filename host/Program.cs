@@ -21,6 +21,9 @@ static class Program
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 			Commands.Run(line);
 		server.Stop();
+		// A player's quit takes longer than one pass of the game's log writer (GameData writes what
+		// was queued, then flushes and sleeps 100 ms): it gets that pass before the process ends.
+		System.Threading.Thread.Sleep(250);
 		// The player's process ends here, whatever threads the scripts left running.
 		Environment.Exit(0);
 		return 0;
