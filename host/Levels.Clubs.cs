@@ -19,8 +19,7 @@ public static partial class Levels
 		Prefab("(DriftClub)", ClubGui());
 		Prefab("CountrySelection", CountryPicker());
 
-		GameObject gui = GameObject.Find("GuiManager");
-		if (gui == null) { gui = new GameObject("GuiManager"); gui.AddComponent<GuiManager>(); }
+		GameObject gui = SceneGuiManager();
 		GameObject button = new GameObject("ClubButton");
 		UIButtonMessageParam m = button.AddComponent<UIButtonMessageParam>();
 		m.target = gui;

@@ -74,9 +74,7 @@ public static partial class Levels
 		Message(Child(gui.pauseMenu.transform, "Resume"), hud, "Resume");
 		Message(Child(gui.pauseMenu.transform, "Exit"), hud, "Exit");
 		// Its settings button opens the in-game settings over it, as the garage's opens "Settings".
-		GameObject guiManager = GameObject.Find("GuiManager");
-		if (guiManager == null) { guiManager = new GameObject("GuiManager"); guiManager.AddComponent<GuiManager>(); }
-		GuiButton("SettingsButton", guiManager, "Settings_ingame", "Settings").transform.parent = gui.pauseMenu.transform;
+		GuiButton("SettingsButton", SceneGuiManager(), "Settings_ingame", "Settings").transform.parent = gui.pauseMenu.transform;
 		gui.pauseMenu.SetActive(false);
 		gui.controls = Controls(hud.transform, relay);
 		hud.SetActive(true);

@@ -20,8 +20,7 @@ public static partial class Levels
 		Prefab("ControlsLayout", ControlsLayout());
 		Prefab("SelectLanguage", LanguagePicker());
 
-		GameObject gui = GameObject.Find("GuiManager");
-		if (gui == null) { gui = new GameObject("GuiManager"); gui.AddComponent<GuiManager>(); }
+		GameObject gui = SceneGuiManager();
 		GuiButton("SettingsButton", gui, "Settings", "Settings");
 		GameObject lang = GuiButton("ChangeLanguage", gui, "SelectLanguage", "Language");
 		lang.SetActive(false);

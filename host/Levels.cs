@@ -59,6 +59,14 @@ public static partial class Levels
 		new GameObject("SpeedHackChecker").AddComponent<SpeedHackChecker>();
 	}
 
+	// The scene's GuiManager (each scene holds one), made by the first part that needs it.
+	static GameObject SceneGuiManager()
+	{
+		GameObject gui = GameObject.Find("GuiManager");
+		if (gui == null) { gui = new GameObject("GuiManager"); gui.AddComponent<GuiManager>(); }
+		return gui;
+	}
+
 	// An object built inactive (so Awake runs only once its fields are set): the caller fills it, then activates it.
 	public static GameObject Inactive(string name, Transform parent = null)
 	{

@@ -217,6 +217,19 @@ public class GameSession : Photon.MonoBehaviour
     public static GameSessionData LastMatch;
 
     /// <summary>
+    /// A football win, loss or draw in the records, by the player's and the other side's score.
+    /// </summary>
+    public static void RecordFootballResult(int mine, int theirs)
+    {
+        if (mine > theirs)
+            GameData.FootballWin();
+        else if (mine < theirs)
+            GameData.FootballLose();
+        else
+            GameData.FootballDraw();
+    }
+
+    /// <summary>
     /// The match time ran out: a completed game, the quick-race coins of the picked difficulty, the
     /// session's record closed; then back to the garage.
     /// </summary>
@@ -226,12 +239,7 @@ public class GameSession : Photon.MonoBehaviour
         LastMatch = new GameSessionData(this, 0f);
         int mine = player != null && Side(player) == FootballTeam.Blue ? room.BlueTeamScore : room.RedTeamScore;
         int theirs = room.RedTeamScore + room.BlueTeamScore - mine;
-        if (mine > theirs)
-            GameData.FootballWin();
-        else if (mine < theirs)
-            GameData.FootballLose();
-        else
-            GameData.FootballDraw();
+        RecordFootballResult(mine, theirs);
         Debug.Log("Match over " + mine + ":" + theirs + ", " + (mine > theirs ? "won" : mine < theirs ? "lost" : "draw"));
         GameData.CompleteGame();
         int coins = PlayerPrefsWrapper.GetInt("quickMoney", 0);

@@ -45,13 +45,7 @@ public class InAppRecieptManager : MonoBehaviour
 	/// </summary>
 	public static void GiveMeToken(GameObject target, string method, string track)
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("userID", ConfigFile.UserId);
-		form.AddField("token", ConfigFile.UserToken);
-		form.AddField("bundle", GameConfig.bundleIdentifier);
-		form.AddField("track", track);
-		form.AddField("car", CarInformations.GetSelectedCarID());
-		Runner.StartCoroutine(_GiveMeToken(form, target, method));
+		Runner.StartCoroutine(_GiveMeToken(TokenForm(track), target, method));
 	}
 
 	/// <summary>
@@ -59,13 +53,18 @@ public class InAppRecieptManager : MonoBehaviour
 	/// </summary>
 	public static void GiveMeToken(System.Action<TokenReply> done, string track)
 	{
+		Runner.StartCoroutine(_GiveMeToken(TokenForm(track), null, null, done));
+	}
+
+	static WWWForm TokenForm(string track)
+	{
 		WWWForm form = new WWWForm();
 		form.AddField("userID", ConfigFile.UserId);
 		form.AddField("token", ConfigFile.UserToken);
 		form.AddField("bundle", GameConfig.bundleIdentifier);
 		form.AddField("track", track);
 		form.AddField("car", CarInformations.GetSelectedCarID());
-		Runner.StartCoroutine(_GiveMeToken(form, null, null, done));
+		return form;
 	}
 
 	static IEnumerator _GiveMeToken(WWWForm form, GameObject target, string method, System.Action<TokenReply> done = null)

@@ -150,12 +150,7 @@ public class InitializeMultiplayerMode : MonoBehaviour
 		GameSessionPlayer me = session.player;
 		int mine = me.team == FootballTeam.Blue ? session.room.BlueTeamScore : session.room.RedTeamScore;
 		int theirs = me.team == FootballTeam.Blue ? session.room.RedTeamScore : session.room.BlueTeamScore;
-		if (mine > theirs)
-			GameData.FootballWin();
-		else if (mine < theirs)
-			GameData.FootballLose();
-		else
-			GameData.FootballDraw();
+		GameSession.RecordFootballResult(mine, theirs);
 		GameData.CompleteGame();
 		int place = (me.team == FootballTeam.Blue ? session.blueTeam : session.redTeam).IndexOf(me) + 1;
 		GameData.MultiPlayerSessionFinishedRewards(session.playerList, session.maxTeamCount, place, mine > theirs, 0);

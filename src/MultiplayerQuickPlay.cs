@@ -42,22 +42,8 @@ public class MultiplayerQuickPlay : MonoBehaviour
 		PhotonNetwork.player.customProperties["version"] = NetworkLobby.version;
 		PlayerPrefsWrapper.SetString("gameType", "multiplayer");
 
-		if (!NetworkLobby.UseWebRooms && PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
-		{
-			while (NetworkLobby.FindingBestRegion)
-			{
-				yield return null;
-			}
-			// Connect only drops a name-server connection (the region search's); it is asked again until the lobby is joined.
-			while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
-			{
-				if (NetworkLobby.RequireConnection())
-				{
-					NetworkLobby.Connect();
-				}
-				yield return new WaitForSeconds(0.2f);
-			}
-		}
+		if (!NetworkLobby.UseWebRooms)
+			yield return StartCoroutine(RoomJoiner.WaitForLobby());
 
 		// A room of the player's rank first: the list is read up to FindMatchRangRetryCount times
 		// for a room whose rank1, rank2 or rank3 (the lowest rank in it divided by FindMatchRange1,

@@ -47,6 +47,24 @@ public class RoomJoiner
 		NetworkLobby.Instance.StartCoroutine(join(roomName));
 	}
 
+	/// <summary>
+	/// Waits until the lobby is joined (after the region search, connecting as needed).
+	/// </summary>
+	public static IEnumerator WaitForLobby()
+	{
+		if (PhotonNetwork.connectionStateDetailed == ClientState.JoinedLobby)
+			yield break;
+		while (NetworkLobby.FindingBestRegion)
+			yield return null;
+		// Connect only drops a name-server connection (the region search's); it is asked again until the lobby is joined.
+		while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
+		{
+			if (NetworkLobby.RequireConnection())
+				NetworkLobby.Connect();
+			yield return new WaitForSeconds(0.2f);
+		}
+	}
+
 	static IEnumerator join(string roomName)
 	{
 		if (PhotonNetwork.inRoom)
@@ -55,18 +73,7 @@ public class RoomJoiner
 			while (PhotonNetwork.inRoom)
 				yield return null;
 		}
-		if (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
-		{
-			while (NetworkLobby.FindingBestRegion)
-				yield return null;
-			// Connect only drops a name-server connection (the region search's); it is asked again until the lobby is joined.
-			while (PhotonNetwork.connectionStateDetailed != ClientState.JoinedLobby)
-			{
-				if (NetworkLobby.RequireConnection())
-					NetworkLobby.Connect();
-				yield return new WaitForSeconds(0.2f);
-			}
-		}
+		yield return NetworkLobby.Instance.StartCoroutine(WaitForLobby());
 		// The room's master checks the session token of each player who joins.
 		TokenReply token = null;
 		InAppRecieptManager.GiveMeToken(reply => token = reply, string.Empty);
