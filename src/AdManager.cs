@@ -130,8 +130,8 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// SDK callbacks only set addwatched or adSkiped. Rewards and dialogs are handled here, one
-    /// frame later, on the main thread.
+    /// SDK callbacks only set addwatched or adSkiped (an AdColony ad without reward also resumes
+    /// the music). Rewards and dialogs are handled here, one frame later, on the main thread.
     /// </summary>
     void Update()
     {
@@ -155,6 +155,11 @@ public class AdManager : MonoBehaviour
             nosReward = false;  
             fuelReward = false;
             coinsReward = false;
+            // The ad paused the music, and onVideoAdCompleted, which resumes it, is not called here.
+            if(SoundManager.Instance != null)
+            {
+                SoundManager.Instance.Resume();
+            }
             GameObject dialog = GuiManager.ShowDontSkipVideoAd();
             GuiManager.SetGui(dialog, string.Empty);
             RefreshAds();
@@ -823,6 +828,11 @@ public class AdManager : MonoBehaviour
         // A reward with success false leaves addwatched false, so nothing is granted. _ad is
         // cleared until the new request returns.
         addwatched = success;
+        // Without a reward onVideoAdCompleted does not run, so the music the ad paused resumes here.
+        if (!success && SoundManager.Instance != null)
+        {
+            SoundManager.Instance.Resume();
+        }
         _ad = null;
         RequestAd();
     }

@@ -33,7 +33,8 @@ public class AnimateTexture : CarEffect {
 
     public override void StartEffect()
     {
-        myRenderer = this.renderer;
+        // A renderer assigned in the inspector (e.g. a child's) is kept.
+        if (!myRenderer) myRenderer = this.renderer;
         // -1 keeps Update idle until StartEffect has found a renderer and textures.
         _lastIndex = -1;
 

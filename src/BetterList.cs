@@ -23,7 +23,8 @@ public class BetterList : MonoBehaviour
         float localy = transform.localPosition.y + finalDelta.y;
         if (count > rowsCount)
         {
-            while (Mathf.Abs(localy) > cellSize.y)
+            // A zero cell size (a list added at runtime) moves no row: the loop would never end.
+            while (cellSize.y > 0 && Mathf.Abs(localy) > cellSize.y)
             {
                 index += localy > 0 ? 1 : -1;
                 localy = Mathf.MoveTowards(localy,  0, cellSize.y);

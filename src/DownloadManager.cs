@@ -41,7 +41,7 @@ public class DownloadManager : MonoBehaviour
 	void Awake()
 	{
 		// this one is the only alived object
-		if(DownloadManager.instance != null)
+		if(DownloadManager.instance != null && DownloadManager.instance != this)
 		{
 			GameObject.Destroy(this.gameObject);
 		}
@@ -289,13 +289,14 @@ public class DownloadManager : MonoBehaviour
 		{
 			d.text = www.text;
 			d.error = string.Empty;
+			// Each read of www.texture makes a new texture, so it is read once.
 			d.texture = www.texture;
 
 			DownloadSize += www.bytesDownloaded;
-			if (www.texture != null)
+			if (d.texture != null)
 			{
 				// Estimated as 4 bytes per pixel. For example, 256x256 gives 262144 bytes.
-				TextureSize += www.texture.width * www.texture.height * 4;
+				TextureSize += d.texture.width * d.texture.height * 4;
 			}
 		}
 		else

@@ -2149,10 +2149,14 @@ public class GameData
     /// </summary>
     private void DoWriting()
     {
-        // The type tables are built on first use by a worker thread.
-        if (types == null)
+        // The type tables are built on first use by a worker thread, under a lock, as two profiles'
+        // threads may start at once.
+        lock (profiles)
         {
-            initTypes();
+            if (types == null)
+            {
+                initTypes();
+            }
         }
 
         try
@@ -2756,9 +2760,9 @@ public class GameData
 
         ad_video_watched_max = postReply.ad_video_watched_max;
         ad_video_watched = postReply.achivements.ad_video_watched + postReply.achivements.ad_video_watched_v1;
-        // These maps are the reply's own objects and are null if the reply has none; SaveProfile
-        // writes a null car map as empty.
-        ad_video_watched_cars = postReply.achivements.car_ad_video_watched;
+        // These maps are the reply's own objects; the share map is null if the reply has none. A
+        // reply without the car map gives an empty one, as VideoAdWatched looks cars up in it.
+        ad_video_watched_cars = postReply.achivements.car_ad_video_watched ?? new Dictionary<string, int>();
 
         profile_page_visited = postReply.achivements.profile_page_visited;
 
@@ -2859,16 +2863,15 @@ public class GameData
             bReader = new BinaryReader(stream);
             float _version = bReader.ReadSingle();
 
-            // The version is a float compared with double literals. A file saved with 0.8f widens
-            // to about 0.800000012 and passes; 0.7f widens to about 0.699999988, so a 0.7 file
-            // skips the coin fields.
-            if (_version > 0.7)
+            // The version is a float and is compared with float literals: a double literal would
+            // let a 0.6f file (about 0.600000024) pass "> 0.6" and read fields it lacks.
+            if (_version > 0.7f)
             {
                 Coins = bReader.ReadInt32();
                 Gems = bReader.ReadInt32();
             }
 
-            if (_version > 0.6)
+            if (_version > 0.6f)
             {
                 FootballWinCount = bReader.ReadInt32();
                 FootballLoseCount = bReader.ReadInt32();
@@ -2886,7 +2889,7 @@ public class GameData
                 Score = bReader.ReadInt32();
             }
 
-            if (_version > 0.5)
+            if (_version > 0.5f)
             {
                 done_Goal = bReader.ReadBoolean();
                 GoalCount = bReader.ReadInt32();
@@ -2905,11 +2908,11 @@ public class GameData
             wheelie_v1 = bReader.ReadInt32();
 
             WheeliePeriod = bReader.ReadSingle();
-            if (_version > 0.6)
+            if (_version > 0.6f)
             {
                 WallWalkPeriod = bReader.ReadSingle();
             }
-            if (_version > 0.4)
+            if (_version > 0.4f)
             {
                 AirTimeBest = bReader.ReadSingle();
                 AirTimeTotal = bReader.ReadSingle();

@@ -92,7 +92,7 @@ public static class GameSessionUtil
             return 1 + 1;
         if (value is double)
             return 1 + 8;
-        return 0;
+        return 1;
     }
 
     public static void Write(BinaryWriter w, Vector3 v)

@@ -76,8 +76,8 @@ public static class HashtableExt
     }
 
     /// <summary>
-    /// Tags 1 to 5 stand for string, int, byte, bool and double and must match ReadObject; any
-    /// other type writes neither tag nor value.
+    /// Tags 1 to 5 stand for string, int, byte, bool and double and must match ReadObject; null and
+    /// any other type write tag 0 and no value, which ReadObject reads back as null.
     /// </summary>
     private static void WriteObject(this BinaryWriter w, object obj)
     {
@@ -111,7 +111,9 @@ public static class HashtableExt
             w.Write((double)obj);
             return;
         }
-        Debug.LogError("Unknown type " + obj.GetType());
+        w.Write((byte)0);
+        if (obj != null)
+            Debug.LogError("Unknown type " + obj.GetType());
     }
 
     private static object ReadObject(this BinaryReader r)
@@ -119,6 +121,8 @@ public static class HashtableExt
         byte type = r.ReadByte();
         switch (type)
         {
+            case 0:
+                return null;
             case 1:
                 return r.ReadString();
             case 2:

@@ -127,8 +127,8 @@ public class SoccerBallBouncer : MonoBehaviour
 			return;
 		}
 
-		// The wind stays on until the ball drops below WindTurnOnVelocity.
-		if (rigidbody.velocity.magnitude < WindTurnOnVelocity) {
+		// The wind stays on until the ball drops below WindTurnOffVelocity.
+		if (rigidbody.velocity.magnitude < WindTurnOffVelocity) {
 			enableWind = false;
 			ball.Wind.SetActive(false);
 		} 

@@ -104,7 +104,9 @@ public class SoundManager : MonoBehaviour {
 	
 	void Update () 
 	{
-		if(!audio.isPlaying)
+		// While paused the source is not playing either, but neither the queue nor the loop may
+		// take over.
+		if(playing && !audio.isPlaying)
 		{
 			if(audioQueue.Count> 0)
 			{
@@ -125,11 +127,13 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	public void Pause() {
+		playing = false;
 		audio.Pause();
 	}
 
 	public void Resume()
 	{
+		playing = true;
 		audio.Play();
 	}
 

@@ -29,6 +29,8 @@ public class SpeedoMeter : MonoBehaviour
     void Update()
     {
 		if(car==null)return;
+		// The field may be set without the Car property, which fills car_rigid.
+		if(car_rigid==null)car_rigid=car.rigidbody;
         vel.x = Vector3.Dot(car_rigid.velocity, car.transform.forward);
         vel.y = Vector3.Dot(car_rigid.velocity, car.transform.right);
 

@@ -93,6 +93,31 @@ public class ProfileTests : GameTest
 		Assert.True(fresh.done_Doughnut);
 	}
 
+	// A 0.6 profile has neither coins nor football counts nor wall-walk time: the current layout
+	// without them loads each field it has.
+	[Fact]
+	public void OlderProfileLoadsTheFieldsItHas()
+	{
+		GameData profile = GameData.Current;
+		profile.MYXP = 1234;
+		profile.AirTimeTotal = 9.5f;
+		profile.Fuel = 3.5f;
+		profile.SaveProfile();
+		string file = Path.Combine(DataPath, ConfigFile.UserId + ".profile");
+		byte[] saved = File.ReadAllBytes(file);
+		// Version (4 bytes), coins and gems (8), 14 football counts (56), then up to WheeliePeriod
+		// (45), WallWalkPeriod (4) and the rest.
+		var old = new List<byte>(BitConverter.GetBytes(0.6f));
+		old.AddRange(new ArraySegment<byte>(saved, 68, 45));
+		old.AddRange(new ArraySegment<byte>(saved, 117, saved.Length - 117));
+		File.WriteAllBytes(file, old.ToArray());
+
+		GameData fresh = GameData.Get("another-guid-of-the-same-user");
+		Assert.Equal(1234, fresh.MYXP);
+		Assert.Equal(9.5f, fresh.AirTimeTotal);
+		Assert.Equal(3.5f, fresh.Fuel, 3);
+	}
+
 	[Fact]
 	public void UploadSendsTheLogAndAppliesTheReply()
 	{

@@ -172,4 +172,28 @@ public class ShopTests : GameTest
 		Click("CarIcon DefaultCar");
 		Assert.Null(GameObject.Find("Button(shareCar)"));
 	}
+
+	// An AdMob ad pauses the garage music while it plays; closed before MinAdDuration it counts as
+	// skipped, and the music comes back.
+	[Fact]
+	public void MusicStaysPausedDuringAnAdAndResumesWhenItIsClosedEarly()
+	{
+		Server.Data.Root["AdPriority"] = new List<object> { "AdMob" };
+		float playSeconds = GoogleMobileAds.Api.InterstitialAd.PlaySeconds;
+		GoogleMobileAds.Api.InterstitialAd.PlaySeconds = 1f;
+		try
+		{
+			Garage();
+			AudioSource music = SoundManager.Instance.audio;
+			Assert.True(EngineLoop.RunUntil(() => music.isPlaying, 200));
+			Click("Button(nos)");
+			Click("FreeNos");
+			Click("WatchAd");
+			EngineLoop.RunFrames(10);
+			Assert.False(music.isPlaying);
+			Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return Shown("DontSkipVideoAd"); }, 1000));
+			Assert.True(music.isPlaying);
+		}
+		finally { GoogleMobileAds.Api.InterstitialAd.PlaySeconds = playSeconds; }
+	}
 }
