@@ -89,12 +89,12 @@ public class BoostCamera : MonoBehaviour
         }
 
         // Restarting the timer means repeated shakes extend it; the shake stops 1 second after the
-        // last call.
+        // last call, or at once after a call with false.
         CancelInvoke("StopShake");
-        Invoke("StopShake", 1f);
+        Invoke("StopShake", ff ? 1f : 0f);
 
         // RelayGUIInput.instance must exist when shaking starts and stops; neither call checks it.
-        RelayGUIInput.instance.FFB_StartRumble();
+        if (ff) RelayGUIInput.instance.FFB_StartRumble();
     }
 
 	public void _BoostCamera(bool ff)
@@ -173,7 +173,7 @@ public class BoostCamera : MonoBehaviour
             {
                 thisAnimator.enabled = true;
             }
-            else if (isDashCam() && isFixedCam() && thisAnimator.enabled)
+            else if (!shouldCamShake && (isDashCam() || isFixedCam()) && thisAnimator.enabled)
             {
                 thisAnimator.enabled = false;
             }
@@ -223,7 +223,7 @@ public class BoostCamera : MonoBehaviour
                 {
                     thisAnimator.enabled = true;
                 }
-                else if (isDashCam() && isFixedCam() && thisAnimator.enabled)
+                else if (!shouldCamShake && (isDashCam() || isFixedCam()) && thisAnimator.enabled)
                 {
                     thisAnimator.enabled = false;
                 }

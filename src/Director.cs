@@ -536,10 +536,6 @@ public class Director : MonoBehaviour {
 		}
 
 
-		if(RelayGUIInput.instance == null)
-		{
-			return;
-		}
 		
 		SelfieStickObject.parent = session.playerCar.transform;
 

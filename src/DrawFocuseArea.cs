@@ -134,6 +134,12 @@ public class DrawFocuseArea : MonoBehaviour
             }
         }
 
+        // With no area within maxDistance, the corners and the hint labels are hidden.
+        bool shown = selectedCol != null && selectedCol.Visible;
+        foreach (GameObject corner in corners)
+            if (corner != null) corner.SetActive(shown);
+        if (!shown && textHint != null)
+            foreach (UILabelAnimated hint in textHint) hint.gameObject.SetActive(false);
 	}
 
     /// <summary>

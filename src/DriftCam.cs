@@ -39,8 +39,10 @@ public class DriftCam : MonoBehaviour {
 		if (camCtrl.Target == null )
 			return;
 
-		if (detectDonut == null)
+		if (detectDonut == null || detectDonut.transform != camCtrl.Target)
 			detectDonut = camCtrl.Target.GetComponent<DetectDonut> ();
+		if (detectDonut == null)
+			return;
 		angleAxis.x = 0;
 		angleAxis.z = 0;
 

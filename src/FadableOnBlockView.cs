@@ -80,8 +80,8 @@ public class FadableOnBlockView : MonoBehaviour {
 
 			_ray.origin = _camera.position;
 			_ray.direction = (_playerCar.position - _camera.position).normalized;
-			// Hits count up to viewDistance from the camera.
-			if(_collider.Raycast(_ray, out _hit, viewDistance)){
+			// Hits count up to viewDistance from the camera, and no farther than the car.
+			if(_collider.Raycast(_ray, out _hit, Mathf.Min(viewDistance, Vector3.Distance(_camera.position, _playerCar.position)))){
 				blockView = true;
 			}
 			else{

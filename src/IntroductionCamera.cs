@@ -62,7 +62,7 @@ public class IntroductionCamera : MonoBehaviour {
             else{
                 Debug.LogError("player car is null");
             }
-            lookAtTarget.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            lookAtTarget.transform.localRotation = Quaternion.identity;
             lookAtTarget.enabled = true;
         }
 		

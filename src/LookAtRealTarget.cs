@@ -15,7 +15,7 @@ public class LookAtRealTarget : MonoBehaviour {
 	public float damping = 1f;
 
 	// Use this for initialization
-	void OnAwake () 
+	void Awake () 
 	{
 		lastRealtime = Time.realtimeSinceStartup;
 	}

@@ -159,8 +159,8 @@ public class SpectatorGui : MonoBehaviour {
                 ChangePlayer();
             }
 
-			attachVector = -(session.myBall.transform.position - session.playerCar.transform.position).normalized * 2; //用自己的球到playerCar向量的反向*2作为初始化的攻击向量
-			attachVector.y = session.playerCar.transform.position.y + 2;
+			attachVector = session.myBall == null ? -session.playerCar.transform.forward * 2 : -(session.myBall.transform.position - session.playerCar.transform.position).normalized * 2; //用自己的球到playerCar向量的反向*2作为初始化的攻击向量
+			attachVector.y = 2;
 
 		} else if (cameraView == CameraView.SoftAttach) {
 			cameraView = CameraView.FreeView;
@@ -189,7 +189,7 @@ public class SpectatorGui : MonoBehaviour {
             return;
         }
 
-        if (session.myBall == null) {
+        if (session.cars.Count == 0) {
 
             return;
         }
@@ -428,6 +428,9 @@ public class SpectatorGui : MonoBehaviour {
 				targetCam.position = (hit.point - (dir.normalized * colliderRadius));
 			}
 		}
+		// Update eases the camera toward this pose until updateMovement sets one (never in PlayerView).
+		targetPos = targetCam.position;
+		targetRot = targetCam.rotation;
 
 		gestureEnable = true;
 

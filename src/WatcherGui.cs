@@ -311,13 +311,14 @@ public class WatcherGui : MonoBehaviour
         targetCam = SoccerCamera.Instance.DirectorObj;
         targetCam.position = SoccerCamera.Instance.transform.position;
         targetCam.rotation = SoccerCamera.Instance.transform.rotation;
-        // The guide is created once and reused across Open and Close.
+        // The guide is created once and reused across Open and Close; Close leaves it on the target.
         if (SelfieStickObject == null)
         {
             SelfieStickObject = new GameObject("SelfieStickObject").transform;
             SelfieStickObject.position = targetCam.position;
             SelfieStickObject.rotation = targetCam.rotation;
         }
+        SelfieStickObject.parent = null;
         // If a Rigidbody is already present, the rest of the setup is skipped, including the
         // collider and the link button state.
         Rigidbody _rig = targetCam.GetComponent<Rigidbody>();
@@ -383,7 +384,6 @@ public class WatcherGui : MonoBehaviour
         // camera.
         DestroyObject(rig);
         DestroyObject(sp);
-        TogglePlayPause();
         if (Target != null & SelfieStickObject != null)
         {
             // Parented to the target so the guide travels with it while the panel is closed.
