@@ -52,7 +52,7 @@ public class GameSessionRoom {
         ret.version = version;
         ret.sessionIsBlocked = sessionIsBlocked;
         ret.RoomType = RoomType;
-        ret.PlayersCount = playerCount;
+        ret.PlayersCount = PlayersCount;
         ret.MaxPlayers = MaxPlayers;
         ret.gameTrack = gameTrack;
         ret.goal0_lastCarId = goal0_lastCarId;

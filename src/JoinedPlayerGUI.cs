@@ -81,13 +81,7 @@ public class JoinedPlayerGUI : MonoBehaviour {
 		if (background != null) background.TextureColor = Color.green;
 		if (cickButton != null)
 		{
-			if (!PhotonNetwork.isMasterClient)
-			{
-				cickButton.SetActive(false);
-			}
-			if(player == PhotonNetwork.player){
-				cickButton.SetActive(false);
-			}
+			cickButton.SetActive(PhotonNetwork.isMasterClient && player != PhotonNetwork.player);
 		}
 
 		// Written straight into the local dictionary so the cast below never sees a missing key.

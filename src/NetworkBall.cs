@@ -314,7 +314,7 @@ public class NetworkBall : Photon.MonoBehaviour
                 masterBall = this;
                 // The lastConnectionLostMessageTime check keeps the warning from showing on every
                 // packet.
-                if (Delay >= maxLag && session.CurrentTime - lastConnectionLostMessageTime >= maxLag)
+                if (Delay >= maxLag && session.CurrentTime - lastConnectionLostMessageTime >= maxLag / 1000f)
                 {
                     GuiManager.ShowHighDelay();
                     lastConnectionLostMessageTime = session.CurrentTime;

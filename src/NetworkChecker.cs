@@ -316,11 +316,12 @@ public class NetworkChecker : MonoBehaviour
 
 
                 WWW www = RequestManager.Get(ConfigFile.InformationServer + "get_config.jsp", form);
+                float timeLeft = timeLimit;
                 while (!www.isDone)
                 {
-                    timeLimit--;
+                    timeLeft--;
                     yield return new WaitForSeconds(1);
-                    if (timeLimit <= 0)
+                    if (timeLeft <= 0)
                     {
 						break;
                     }
@@ -741,10 +742,12 @@ public class NetworkChecker : MonoBehaviour
                             PlayerPrefs.SetInt("GetConfigVariables", 1);
                             Debug.Log("Got GetConfigVariables");
 
-                            // When the local version sorts before AndroidVersion, this shows the
-                            // update GUI and ends the coroutine, so SignIn is not reached.
-                            int res = string.Compare(GameConfig.bundleVersion, version);
-                            if (res == -1)
+                            // When the local version is below AndroidVersion (number by number; as text
+                            // when either is no version number), this shows the update GUI and ends the
+                            // coroutine, so SignIn is not reached.
+                            Version local, remote;
+                            int res = Version.TryParse(GameConfig.bundleVersion, out local) && Version.TryParse(version, out remote) ? local.CompareTo(remote) : string.Compare(GameConfig.bundleVersion, version);
+                            if (res < 0)
                             {
                                 AskForUpdate();
                                 yield break;

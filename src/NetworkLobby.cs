@@ -186,8 +186,6 @@ public class NetworkLobby : Photon.MonoBehaviour
 		
 		results.AddRange(minusResults);
 		
-		results.Reverse();
-		
 		return results;
 	}
 	
@@ -1833,11 +1831,11 @@ void OnPlayerCreated() {
 		}
 	}
 	
-	private void onUpdateTrigger()
+	private void onUpdateTrigger(List<Action> callbacks)
 	{
-		for(int E = 0 ; E < onWebRoomsUpdate.Count ; E++)
+		for(int E = 0 ; E < callbacks.Count ; E++)
 		{
-			Action onUpdate = onWebRoomsUpdate[E];
+			Action onUpdate = callbacks[E];
 			try{
 				if(onUpdate == null)
 				{
@@ -1916,7 +1914,7 @@ void OnPlayerCreated() {
 					WebRoomInfo[] rooms = deserializer.webRooms;
 					WebRooms.Clear();
 					WebRooms.AddRange(rooms);
-					onUpdateTrigger();
+					onUpdateTrigger(onWebRoomsUpdate);
 				}else{
 					Debug.LogError("Failed to deserialize rooms "+deserializer.error);
 				}
@@ -1962,7 +1960,7 @@ void OnPlayerCreated() {
 					yield return new WaitForSeconds(1);
 				}
 				
-				onUpdateTrigger();
+				onUpdateTrigger(onRoomsUpdate);
 				
 				yield return new WaitForSeconds(2);
 			}

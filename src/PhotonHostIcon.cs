@@ -417,6 +417,8 @@ public class PhotonHostIcon : MonoBehaviour {
         oldClient.transform.position = transform.position;
         newClient.transform.localScale = transform.localScale;
         oldClient.transform.localScale = transform.localScale;
+        buy.transform.position = transform.position;
+        buy.transform.localScale = transform.localScale;
     }
 
 

@@ -27,12 +27,14 @@ public class PhotonShowAllRoomsButton : MonoBehaviour {
     public void OnPress(bool isPressed) {
         if (isPressed) {
             retriesCount = 0;
+            StopCoroutine("connect");
             StartCoroutine("connect");
         }
     }
 
     public void ForcePress() {
         retriesCount = 0;
+        StopCoroutine("connect");
         StartCoroutine("connect");
     }
 

@@ -80,7 +80,7 @@ public class PhotonStartMultiPlayer : MonoBehaviour {
 
         PlayerPrefsWrapper.SetString("gameType", "multiplayer");
         GuiManager.SetGui("photon_multiplayer_menu",string.Empty);
-        CameraRotate.instance.DisableRotating = 1000f;
+        if (cr != null) cr.DisableRotating = 1000f;
 
         openPage();
 
@@ -127,7 +127,7 @@ public class PhotonStartMultiPlayer : MonoBehaviour {
 
         PlayerPrefsWrapper.SetString("gameType", "multiplayer");
         GuiManager.SetGui("photon_multiplayer_menu",string.Empty);
-        CameraRotate.instance.DisableRotating = 1000f;
+        if (cr != null) cr.DisableRotating = 1000f;
 
         openPage();
 

@@ -180,4 +180,54 @@ public class MultiplayerTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Peer.Current.Kicked && GameObject.Find("Player_2") == null, 100));
 		Assert.Single(PhotonNetwork.playerList);
 	}
+
+	// The peer's room, joined from the room list.
+	void JoinPeersRoom()
+	{
+		ToGarage();
+		Run("peer create R1");
+		Run("click MultiplayerButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Room_R1") != null, 1500));
+		Run("click Room_R1");
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom && GameObject.Find("Player_2") != null, 500));
+	}
+
+	[Fact]
+	public void NewMasterCanKickAPlayerWhoseRowCameWhileTheOtherWasMaster()
+	{
+		JoinPeersRoom();
+		var third = new PhotonTestPeer("Third", NetworkLobby.photonVersion, NetworkLobby.region);
+		Assert.True(third.Join("R1"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Player_3") != null, 100));
+		Run("peer leave");
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.isMasterClient && GameObject.Find("KickButton_3") != null, 100));
+		Run("click KickButton_3");
+		Assert.True(EngineLoop.RunUntil(() => third.Kicked, 100));
+	}
+
+	[Fact]
+	public void MasterBallLateByMoreThanTheLimitShowsTheHighDelayWarning()
+	{
+		JoinPeersRoom();
+		Peer.Current.Rpc(1, "LoadLevel", PhotonTargets.All, Levels.SoccerDrift, (short)1, (float)PhotonNetwork.time);
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
+		EngineLoop.RunFrames(100);
+		Peer.Current.Serialize(1002, 0f, new Vector3(0, 1, 0), Vector3.zero, 0, -1, PhotonNetwork.TimeInMilliSeconds - 1500);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HighDelay") != null, 10));
+	}
+
+	[Fact]
+	public void ExitedMatchKeepsTheRoomsPlayersCount()
+	{
+		HostRoomJoinedByPeer();
+		Run("peer ready");
+		Run("press StartButton");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance != null && GameSession.Instance.cars.Count == 2, 500));
+		Run("click redTeamButton");
+		Run("peer leave");
+		Assert.True(EngineLoop.RunUntil(() => GameSession.Instance.room.PlayersCount == 1, 100));
+		Run("click Pause Button");
+		Run("click Exit");
+		Assert.Equal(1, GameSession.LastMatch.room.PlayersCount);
+	}
 }
