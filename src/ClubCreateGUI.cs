@@ -98,12 +98,14 @@ public class ClubCreateGUI : MonoBehaviour
         string vResult = validate();
         if(string.IsNullOrEmpty(vResult))
         {
-            // This path sends no image or country.
             DriftClub club = new DriftClub {
                 name = nameInput.text,
                 title = titleInput.text,
                 description = descInput.text,
                 password = passwordInput.text,
+                isPublic = passwordInput.text.Length == 0,
+                image = imageToBeUploaded,
+                country = selectedCountry,
             };
             
             DriftClubManager.instance.CreateClub(club, OnCreateClubDone);
@@ -134,6 +136,7 @@ public class ClubCreateGUI : MonoBehaviour
         else
         {
             GuiManager.ShowCreateClubError(error);
+            buyInProgress = false;
             createButton.gameObject.SetActive(true);
             createButtonInProgress.gameObject.SetActive(false);
         }

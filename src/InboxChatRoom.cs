@@ -332,7 +332,7 @@ public class InboxChatRoom : MonoBehaviour
 			}
 		}
 
-		update = updateFlag;
+		update |= updateFlag;
 	}
 
 	void OnReceiveIMFriends(List<IMResponeFriend> iMFriends)
@@ -349,7 +349,7 @@ public class InboxChatRoom : MonoBehaviour
 				statusUpdate = true;
 				// A block confirmed by the server arrives as a friend update with isBlocked set,
 				// and it closes the chat.
-				if(currentChatUser.isBlocked)
+				if(friend.isBlocked)
 				{
                     BlockConfirmed();
 				}

@@ -232,7 +232,7 @@ public class InboxUIHandler : MonoBehaviour
         StartCoroutine(_Show());
     }
 
-    IEnumerator _Show()
+    IEnumerator _Show(GameObject tab = null)
     {
         GuiManager.ShowConnectingSmallIcon(10f);
         yield return new WaitForSeconds(0.2f);//hackish for animation error :/
@@ -264,9 +264,9 @@ public class InboxUIHandler : MonoBehaviour
 
         if (isVisible)
         {
-            // Already open: clear the remembered tab so Refresh picks the tab again from the
-            // unread counts.
-            lastTabSelected = null;
+            // Already open: the asked tab, or none so Refresh picks the tab again from the unread
+            // counts.
+            lastTabSelected = tab;
             Refresh();
         }
         else
@@ -315,6 +315,7 @@ public class InboxUIHandler : MonoBehaviour
 
     void HideAd()
     {
+        CancelInvoke("ShowBannerAd");
         bool isGarage = NetworkChecker.IsGarage(Application.loadedLevelName);
 
         // Mirrors ShowAd, which only places a banner in the garage.
@@ -419,6 +420,6 @@ public class InboxUIHandler : MonoBehaviour
     void ShowTab(GameObject tab)
     {
         lastTabSelected = tab;
-        Show();
+        StartCoroutine(_Show(tab));
     }
 }

@@ -459,7 +459,7 @@ public class MyClub : MonoBehaviour
 
         if (DriftClubManager.instance.joinedClub.club_event == null)
         {
-            if (DriftClubManager.instance.joinedClub.club_info.ownerId.Equals(ConfigFile.UserId))
+            if (utiles.GetFirstPartId(DriftClubManager.instance.joinedClub.club_info.ownerId).Equals(ConfigFile.UserId))
             {
                 DriftClubUIHandler.instance.EnableTab(DriftClubUIHandler.instance.createEvent.gameObject);
                 DriftClubUIHandler.instance.createEvent.Create();
@@ -723,10 +723,11 @@ public class MyClub : MonoBehaviour
 
     void ToggleLock()
     {
-        // Only the owner can toggle the lock. Here the full ownerId must equal the user id.
+        // Only the owner can toggle the lock. As for the owner controls, the first part of ownerId
+        // must equal the user id.
         if (DriftClubManager.instance.joinedClub != null
             && DriftClubManager.instance.joinedClub.club_info != null
-            && DriftClubManager.instance.joinedClub.club_info.ownerId.Equals(ConfigFile.UserId))
+            && utiles.GetFirstPartId(DriftClubManager.instance.joinedClub.club_info.ownerId).Equals(ConfigFile.UserId))
         {
             DriftClubManager.instance.ToggleLockClub();
         }
@@ -764,9 +765,9 @@ public class MyClub : MonoBehaviour
                     string m_room = (string)m.message;
                     if (utiles.NotNullOrEmpty(m_room))
                     {
-                        for (int j = NetworkLobby.UseWebRooms ? ChatView.instance.webRooms.Count : rooms.Count, k = 0; k < j; k++)
+                        for (int j = NetworkLobby.UseWebRooms ? webRooms.Count : rooms.Count, k = 0; k < j; k++)
                         {
-                            string c_room = NetworkLobby.UseWebRooms ? ChatView.instance.webRooms[k].GameId : rooms[k].name;
+                            string c_room = NetworkLobby.UseWebRooms ? webRooms[k].GameId : rooms[k].name;
                             if (c_room != m_room)
                             {
                                 continue;
@@ -781,9 +782,9 @@ public class MyClub : MonoBehaviour
                             {
                                 if (NetworkLobby.UseWebRooms)
                                 {
-                                    if ((bool)ChatView.instance.webRooms[k].CreateOptions.CustomProperties["gameIsPlaying"])
+                                    if ((bool)webRooms[k].CreateOptions.CustomProperties["gameIsPlaying"])
                                     {
-                                        members[i].webRoom = ChatView.instance.webRooms[k];
+                                        members[i].webRoom = webRooms[k];
                                         members[i].room = null;
                                     }
                                 }

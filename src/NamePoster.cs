@@ -56,6 +56,7 @@ public class NamePoster : MonoBehaviour {
 		if (string.IsNullOrEmpty(playerName) || playerName.ToLower().Equals("player"))
 		{
 			Debug.LogError("update name is closed");
+			Destroy(this.gameObject);
 			yield break;
 		}
 		

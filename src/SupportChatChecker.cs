@@ -118,7 +118,7 @@ public class SupportChatChecker : MonoBehaviour
             if (updateTimer > updateInterval)
             {
                 downloadingNews = true;
-                StartCoroutine(checkForNewSupport());
+                StartCoroutine("checkForNewSupport");
             }
         }
     }

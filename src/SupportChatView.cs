@@ -204,7 +204,10 @@ public class SupportChatView : MonoBehaviour
             else
             {
                 DownLoadedText = www.text;
-                var reply = LitJson.JsonMapper.ToObject<SupportRespond>(DownLoadedText);
+                SupportRespond reply;
+                // A reply that is no support JSON is logged, and polling goes on after a full interval.
+                try { reply = LitJson.JsonMapper.ToObject<SupportRespond>(DownLoadedText); }
+                catch (LitJson.JsonException e) { Debug.LogError("news error " + e.Message); downloadingNews = false; updateTimer = 0; yield break; }
                 updateInterval = reply.NextUpdate;
                 // Reset drops every local message before this reply's messages are appended.
                 if (reply.Reset)
@@ -215,13 +218,14 @@ public class SupportChatView : MonoBehaviour
                     Drag(new Vector2(1000, 1000));
                 }
 
-                if (reply.Messages.Length != 0)
+                if (reply.Messages != null && reply.Messages.Length != 0)
                 {
                     for (int s = 0; s < reply.Messages.Length; s++)
                     {
                         // Time is a millisecond count held as text; for example, "1500000" becomes
-                        // 1500 s. Text that is not a number throws.
-                        reply.Messages[s].TimeInSeconds = long.Parse(reply.Messages[s].Time) / 1000L;
+                        // 1500 s. Text that is not a number gives 0.
+                        long.TryParse(reply.Messages[s].Time, out reply.Messages[s].TimeInSeconds);
+                        reply.Messages[s].TimeInSeconds /= 1000L;
                         // The first pooled icon is used to measure line count, so Start must have
                         // built the pool. linesCount stores the lines beyond the first.
                         children[0].setSupportMessage(reply.Messages[s], s, false);
@@ -274,7 +278,7 @@ public class SupportChatView : MonoBehaviour
             if (updateTimer > updateInterval)
             {
                 downloadingNews = true;
-                StartCoroutine(SendUserText());
+                StartCoroutine("SendUserText");
             }
         }
     }

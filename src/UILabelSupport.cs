@@ -193,7 +193,10 @@ public class UILabelSupport : MonoBehaviour
             else if(www.text != DownLoadedText)
                         {
                 DownLoadedText = www.text;
-                SupportRespond reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText);
+                SupportRespond reply;
+                // A reply that is no support JSON is logged, and polling goes on after a full interval.
+                try { reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText); }
+                catch (JsonException e) { Debug.LogError("news error " + e.Message); downloadingNews = false; updateTimer = 0; yield break; }
 
                 // Only the first message is shown; an empty list keeps the current text.
                 if (reply.SupportMessages != null && reply.SupportMessages.Length > 0)

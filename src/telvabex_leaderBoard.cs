@@ -103,8 +103,8 @@ public class telvabex_leaderBoard : MonoBehaviour
             string item = array[i];
             this.selectedTime.Add(item);
         }
-        // Started by name so that DoRequest's StopAllCoroutines can cancel the earlier DoRequest
-        // and Request runs.
+        // Each filter change starts its own DoRequest; a later one stops the Request an earlier one
+        // started.
         base.StartCoroutine("DoRequest");
     }
 
@@ -188,12 +188,12 @@ public class telvabex_leaderBoard : MonoBehaviour
     {
         this.ClearRecords();
         // Two frame ends pass before the request, so rows destroyed by ClearRecords are gone
-        // first. Any newer filter change that arrives meanwhile cancels this one.
+        // first.
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        // This stops every coroutine on the component, including older pending requests, so only
-        // the latest filter change issues a request.
-        base.StopAllCoroutines();
+        // This stops the requests earlier filter changes started, so only the latest filter
+        // change's request goes on; newer DoRequest and changeModeLabels runs are left running.
+        base.StopCoroutine("Request");
         base.StartCoroutine("Request");
         yield break;
     }

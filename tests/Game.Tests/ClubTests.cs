@@ -79,6 +79,46 @@ public class ClubTests : GameTest
 	}
 
 	[Fact]
+	public void AClubCreatedAfterAPurchaseKeepsItsPictureAndCountry()
+	{
+		ToClubs(9000);
+		Click("CreateTab");
+		Click("ImageButton");
+		string picture = Path.Combine(DataPath, "picture.png");
+		File.WriteAllBytes(picture, new Texture2D(300, 200).EncodeToPNG());
+		Assert.True(Prime31.EtceteraAndroid.ChoosePicture(picture));
+		Click("UploadImageMessage/OK");
+		Click("CountryButton");
+		Click("flag_de");
+		Find<UIInput>("ClubName").text = "Drifters";
+		GameObject.Find("ClubCreatePage").SendMessage("OnBuyClubSucceed");
+		Wait(() => GameObject.Find("CreateClubMessage") != null);
+
+		Club club = Server.Users.Clubs.Find(c => c.Name == "Drifters");
+		Assert.NotNull(club.Image);
+		Assert.Equal("de", club.Country);
+		Assert.True(club.IsPublic);
+	}
+
+	[Fact]
+	public void AnOwnerNamedWithTheBundleOpensCreateEvent()
+	{
+		ToClubs(9000);
+		bool read = false;
+		System.Action done = () => read = true;
+		DriftClubManager.OnClubInfoChanged += done;
+		CreateDrifters();
+		Wait(() => read);
+		DriftClubManager.OnClubInfoChanged -= done;
+		// The club's owner named by the id with the bundle: the page still shows the owner's controls.
+		DriftClubManager.instance.joinedClub.club_info.ownerId = ConfigFile.UserIDWithBundle;
+		Click("CreateClubMessage/OK");
+		Assert.Equal("Create Event", Find<UILabelDynamic>("EventMessage").TextKey);
+		Click("EventButton");
+		Assert.NotNull(GameObject.Find("BuyButton"));
+	}
+
+	[Fact]
 	public void APublicClubIsJoinedWithoutPinAndAPrivateOneOnlyWithItsPin()
 	{
 		ToClubs(0);

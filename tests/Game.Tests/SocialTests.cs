@@ -97,6 +97,21 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void LineFromTheOpenFriendShowsWhenAnotherBatchFollowsInTheSameFrame()
+	{
+		Garage();
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
+		ShowInbox();
+		Click("FriendRow1");
+		// The friend's next line and the player's own line to someone else arrive before the next frame.
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"second\"}");
+		InboxManager.instance.SendIMessage("g0000000003", "Third", "elsewhere");
+		System.Threading.Thread.Sleep(300);
+		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == Peer.Name + " : second", 100));
+	}
+
+	[Fact]
 	public void FriendRequestAcceptedThenBlockAsksAndClosesChat()
 	{
 		Garage();
