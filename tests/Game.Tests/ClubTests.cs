@@ -119,6 +119,14 @@ public class ClubTests : GameTest
 	}
 
 	[Fact]
+	public void WithoutAClubTheClubChatSaysSo()
+	{
+		ToClubs(0);
+		Click("MyClubTab");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("YouAreNotInClubMessage") != null, 300));
+	}
+
+	[Fact]
 	public void APublicClubIsJoinedWithoutPinAndAPrivateOneOnlyWithItsPin()
 	{
 		ToClubs(0);

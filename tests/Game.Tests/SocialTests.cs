@@ -104,11 +104,19 @@ public class SocialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
 		ShowInbox();
 		Click("FriendRow1");
-		// The friend's next line and the player's own line to someone else arrive before the next frame.
+		// The friend's next line, then the player's own line to someone else, wait for the same frame.
 		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"second\"}");
+		Queued("second");
 		InboxManager.instance.SendIMessage("g0000000003", "Third", "elsewhere");
-		System.Threading.Thread.Sleep(300);
+		Queued("elsewhere");
 		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == Peer.Name + " : second", 100));
+	}
+
+	// Waits (real time) until the inbox socket has received a line holding text, not yet handled.
+	static void Queued(string text)
+	{
+		var received = (System.Collections.Generic.Queue<string>)typeof(InboxManager).GetField("received", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(InboxManager.instance);
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (received) return new System.Collections.Generic.List<string>(received).Exists(l => l.Contains(text)); }, 3000));
 	}
 
 	[Fact]
