@@ -290,10 +290,10 @@ public class UILabelNews : MonoBehaviour
 				if(www.text != DownLoadedText)
 				{
 					DownLoadedText = www.text;
-					NewsRespond reply;
+					NewsRespond reply = null;
+					try { reply = JsonMapper.ToObject<NewsRespond>(DownLoadedText); } catch (JsonException) { }
 					// A reply that is no news JSON is logged, and polling goes on after a full interval.
-					try { reply = JsonMapper.ToObject<NewsRespond>(DownLoadedText); }
-					catch (JsonException e) { Debug.LogError("news error " + e.Message); downloadingNews = false; updateTimer = 0; yield break; }
+					if (reply == null) { Debug.LogError("news error " + "Unexpected unswer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
 				
 					// One headline per line of News. A missing field leaves the list null, and
 					// LineIndex then clears the text.

@@ -193,10 +193,10 @@ public class UILabelSupport : MonoBehaviour
             else if(www.text != DownLoadedText)
                         {
                 DownLoadedText = www.text;
-                SupportRespond reply;
+                SupportRespond reply = null;
+                try { reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText); } catch (JsonException) { }
                 // A reply that is no support JSON is logged, and polling goes on after a full interval.
-                try { reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText); }
-                catch (JsonException e) { Debug.LogError("news error " + e.Message); downloadingNews = false; updateTimer = 0; yield break; }
+                if (reply == null) { Debug.LogError("news error " + "Unexpected unswer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
 
                 // Only the first message is shown; an empty list keeps the current text.
                 if (reply.SupportMessages != null && reply.SupportMessages.Length > 0)

@@ -52,6 +52,20 @@ public class NewsTests : GameTest
 	}
 
 	[Fact]
+	public void TickerPollsAgainAfterAReplyThatIsNoNews()
+	{
+		Server.Data.Root["NewsNextUpdate"] = 1;
+		Garage();
+		Assert.True(EngineLoop.RunUntil(() => Text("NewsTicker") != "", 100));
+		// For a while the address answers plain text, not news JSON (here the server's clock).
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url + "get_time.jsp?");
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(5); return log.ToString().Contains("news error") || log.ToString().Contains("UILabelNews"); }, 400));
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+		((Dictionary<string, object>)Server.Data.Root["News"])["EN"] = new List<object> { "Fresh" };
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(5); return Text("NewsTicker") == "Fresh"; }, 400));
+	}
+
+	[Fact]
 	public void NoNewsLeavesTheTickerEmpty()
 	{
 		((Dictionary<string, object>)Server.Data.Root["News"])["EN"] = new List<object>();
