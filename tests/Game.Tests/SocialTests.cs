@@ -199,6 +199,19 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void SupportViewPollsAgainAfterAReplyWithoutMessages()
+	{
+		Garage();
+		// The view's first poll is answered with no message list (here by the unread count).
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url + "UnreadSupport?");
+		Click("SupportButton");
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return (SupportChatView.instance.DownLoadedText ?? "").Contains("Unread"); }, 500));
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+		Levels.PeerSupport("Your car is back.");
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return Label("SupportIcon2/messageLabel") == "Your car is back."; }, 600));
+	}
+
+	[Fact]
 	public void SupportAnswerRaisesBadgeUntilTheViewOpens()
 	{
 		Garage();
