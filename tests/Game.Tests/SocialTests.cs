@@ -97,6 +97,29 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void LineFromTheOpenFriendShowsWhenAnotherBatchFollowsInTheSameFrame()
+	{
+		Garage();
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"hi there\"}");
+		Assert.True(EngineLoop.RunUntil(() => InboxManager.instance.totalUnreadMsgsCount == 1, 500));
+		ShowInbox();
+		Click("FriendRow1");
+		// The friend's next line, then the player's own line to someone else, wait for the same frame.
+		Levels.PeerLine("IMSend", "{\"to\":\"g0000000001\",\"text\":\"second\"}");
+		Queued("second");
+		InboxManager.instance.SendIMessage("g0000000003", "Third", "elsewhere");
+		Queued("elsewhere");
+		Assert.True(EngineLoop.RunUntil(() => Label("InboxRow2") == Peer.Name + " : second", 100));
+	}
+
+	// Waits (real time) until the inbox socket has received a line holding text, not yet handled.
+	static void Queued(string text)
+	{
+		var received = (System.Collections.Generic.Queue<string>)typeof(InboxManager).GetField("received", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(InboxManager.instance);
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (received) return new System.Collections.Generic.List<string>(received).Exists(l => l.Contains(text)); }, 3000));
+	}
+
+	[Fact]
 	public void FriendRequestAcceptedThenBlockAsksAndClosesChat()
 	{
 		Garage();
@@ -173,6 +196,19 @@ public class SocialTests : GameTest
 		ShowInbox();
 		Assert.NotNull(GameObject.Find("YouMustSignIn"));
 		Assert.Null(GameObject.Find("InboxCamera"));
+	}
+
+	[Fact]
+	public void SupportViewPollsAgainAfterAReplyWithoutMessages()
+	{
+		Garage();
+		// The view's first poll is answered with no message list (here by the unread count).
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url + "UnreadSupport?");
+		Click("SupportButton");
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return (SupportChatView.instance.DownLoadedText ?? "").Contains("Unread"); }, 500));
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+		Levels.PeerSupport("Your car is back.");
+		Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return Label("SupportIcon2/messageLabel") == "Your car is back."; }, 600));
 	}
 
 	[Fact]
