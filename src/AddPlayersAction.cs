@@ -106,7 +106,7 @@ public class AddPlayersAction : GameAction
 
     /// <summary>
     /// Forward adds each player to playerList and to its team or watcher list; backward removes
-    /// them from playerList and both team lists.
+    /// them from playerList, both team lists and the watcher list.
     /// </summary>
     public static void DoAdd(GameSessionPlayer[] players, GameSession session, bool forward)
     {
@@ -145,6 +145,7 @@ public class AddPlayersAction : GameAction
                 session.playerList.Remove(player);
                 session.blueTeam.Remove(player);
                 session.redTeam.Remove(player);
+                session.watchers.Remove(player);
 
             }
         }
@@ -191,8 +192,8 @@ public class AddPlayersAction : GameAction
 
     internal GameSessionPlayer GetPlayer(int id)
     {
-        // Returns null when no player has the id.
-        var player = Array.Find(players, x => x.id == id);
+        // Returns null when no player has the id, or when there are no players.
+        var player = players == null ? null : Array.Find(players, x => x.id == id);
         return player;
     }
     #endregion //implementation

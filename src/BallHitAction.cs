@@ -145,7 +145,10 @@ public class BallHitAction : GameAction
             else
             {
                 car.owner.lastBallHitTime = TimeStart;
-                car.owner.lastBallHitPos = session.myBall.transform.position;
+                if (session.myBall != null)
+                {
+                    car.owner.lastBallHitPos = session.myBall.transform.position;
+                }
             }
         }
 
@@ -155,7 +158,7 @@ public class BallHitAction : GameAction
             // session.lastBallHitTime.
             if (car != null && TimeStart >= session.lastBallHitTime)
             {
-                if (session.replayCamera != null)
+                if (session.replayCamera != null && session.myBall != null)
                 {
                     session.replayCamera.target = session.myBall.transform;
                 }

@@ -102,7 +102,7 @@ public class CarStateAction : GameAction
     public override IEnumerator Apply(GameSession session, bool invokedByUser = false)
     {
         Start(session, true);
-        if (Next == null)
+        if (Next == null || rigid == null)
         {
         }
         else
@@ -153,6 +153,10 @@ public class CarStateAction : GameAction
             return;
         }
 
+        if (carControl == null)
+        {
+            carControl = rigid.GetComponent<CarControl>();
+        }
         // The first and last snapshots place the car, stop it and apply full brake and handbrake.
         if (Prev == null || Next == null)
         {
@@ -161,16 +165,11 @@ public class CarStateAction : GameAction
             rigid.transform.rotation = Rotation;
             rigid.rigidbody.velocity = Vector3.zero;
             rigid.rigidbody.angularVelocity = Vector3.zero;
-            // setInput does nothing until carControl has been fetched.
             setInput(0f,0f,1f,1f);
 
         }
         else
         {
-            if (carControl == null)
-            {
-                carControl = rigid.GetComponent<CarControl>();
-            }
             if (session.IsReplay)
             {
                 // In replays a hidden car is shown once it receives a state.
@@ -261,7 +260,7 @@ public class CarStateAction : GameAction
         if (rigid == null)
             rigid = session.cars.Find(x => x.sessionId == CarId);
 
-        if (carControl == null)
+        if (carControl == null && rigid != null)
         {
             carControl = rigid.GetComponent<CarControl>();
         }

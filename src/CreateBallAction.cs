@@ -63,10 +63,10 @@ public class CreateBallAction : GameAction
     {
         if (session.IsReplay)
         {
-            // In replays, if the current session already has a ball, it is cloned instead of
-            // loading a prefab.
+            // In replays, if the current session already has a ball, the own ball is cloned from it
+            // instead of loading a prefab.
             var createdBall = GameManager.Instance.CurrentSession.myBall;
-            if (createdBall != null)
+            if (createdBall != null && Mine)
             {
                 session.StartCoroutine(CachedApply(session, createdBall.gameObject));
                 yield break;

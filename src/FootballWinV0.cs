@@ -33,7 +33,7 @@ using UnityEngine;
         public override int GetBytesSize()
         {
             int size = base.GetBytesSize();
-            return size;
+            return size + GameSessionUtil.GetMemSize(myId);
         }
 
         public override void Dump()

@@ -186,7 +186,7 @@ public class GotGoalAction:GameAction
             }
 
 
-            if (GameSession.Instance.mode == GameSession.Mode.MultiplayerCaptureTheField)
+            if (GameSession.Instance.mode == GameSession.Mode.MultiplayerCaptureTheField && car != null && car.owner != null)
             {
                 if (car.owner.team == FootballTeam.Blue)
                 {

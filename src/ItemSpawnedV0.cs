@@ -38,7 +38,7 @@ using UnityEngine;
         public override int GetBytesSize()
         {
             int size = base.GetBytesSize();
-			return size + 4 + 4 + 4;
+			return size + 4 + 4 + 4 + 4;
         }
 
         public override void Dump()

@@ -145,14 +145,19 @@ public class JumpAction:GameAction
                 SoccerCamera.Instance.ShakeCam(true);
                 yield return new WaitForSeconds(0.1f);
                 SoccerCamera.Instance.ShakeCam(false);
+                if (car == null)
+                {
+                    Debug.LogError("car is null");
+                    yield break;
+                }
                 GameData.JumpOn(car.rigidbody.position);
             }
             
         }
 
-        // This loop is polled once per frame and runs even when no impulse was applied. Landing
+        // This loop is polled once per frame while the car exists, and runs even when no impulse was applied. Landing
         // resets jumpCount and lastJumpTime to 0.
-        while (true)
+        while (car != null)
         {
             onGround = car.carControl.wheelFlOnGround && car.carControl.wheelFrOnGround && car.carControl.wheelRlOnGround && car.carControl.wheelRrOnGround;
             if (onGround)

@@ -83,9 +83,8 @@ using UnityEngine;
 			{
 				foreach (string playerId in playersIds)
 				{
-					size += 4; //playersIdLength
-					// Each id counts 4 bytes plus 2 per character, so "abc" adds 10.
-					size += 2 * (playerId == null ? 0 : playerId.Length);//playerId message
+					// Each id counts its 7-bit length prefix plus its UTF-8 bytes, so "abc" adds 4.
+					size += GameSessionUtil.GetMemSize(playerId);//playerId length and message
 				}
 			}
 			

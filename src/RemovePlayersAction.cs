@@ -16,6 +16,8 @@ public class RemovePlayersAction:GameAction
     }
 
     internal int[] players;
+    // The players a forward Start removed, by index in players, for a backward Start to restore.
+    GameSessionPlayer[] removed;
     public override int GetMemSize()
     {
         int size = base.GetMemSize ();
@@ -90,20 +92,25 @@ public class RemovePlayersAction:GameAction
         {
             return;
         }
-        // Ids not found in playerList are logged and skipped.
+        if (removed == null)
+        {
+            removed = new GameSessionPlayer[players.Length];
+        }
+        // Ids not found in playerList (forward) or not removed before (backward) are logged and skipped.
         for (int n = 0; n < players.Length; n++)
         {
-            GameSessionPlayer player = session.playerList.Find(x => x.id == players[n]);
+            GameSessionPlayer player = forward ? session.playerList.Find(x => x.id == players[n]) : removed[n];
             if (player == null)
             {
                 UnityEngine.Debug.LogError("Can not find player " + players[n]);
                 continue;
             }
 
-            // Forward removes the player from every list. Backward adds the player to the team
-            // list that matches player.team.
+            // Forward removes the player from every list. Backward adds the player back to playerList
+            // and to the team list that matches player.team.
             if (forward)
             {
+                removed[n] = player;
                 session.playerList.Remove(player);
                 session.blueTeam.Remove(player);
                 session.redTeam.Remove(player);
@@ -111,6 +118,7 @@ public class RemovePlayersAction:GameAction
             }
             else
             {
+                session.playerList.Add(player);
                 if (player.team == FootballTeam.Blue)
                 {
                     session.blueTeam.Add(player);

@@ -252,6 +252,7 @@ public class ReplayManager : MonoBehaviour
 		if (first == null)
 		{
 			Debug.LogError("Can not find Ball state in this replay");
+			Destroy(sessionObj);
 			yield break;
 		}
 

@@ -40,7 +40,7 @@ public class SessionStartedV1 : ActionV0
     public override int GetBytesSize()
     {
         int size = base.GetBytesSize();
-        return size + 1 + 1;
+        return size + 1 + 1 + GameSessionUtil.GetMemSize(car);
     }
 
     public override void Dump()

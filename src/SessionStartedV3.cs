@@ -45,7 +45,7 @@ public class SessionStartedV3 : ActionV0
     public override int GetBytesSize()
     {
         int size = base.GetBytesSize();
-        return size + 1 + 1;
+        return size + 1 + 1 + GameSessionUtil.GetMemSize(car) + GameSessionUtil.GetMemSize(track);
     }
 
     public override void Dump()

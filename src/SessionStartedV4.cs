@@ -50,7 +50,7 @@ public class SessionStartedV4 : ActionV0
     public override int GetBytesSize()
     {
         int size = base.GetBytesSize();
-        return size + 1 + 1;
+        return size + 1 + 1 + GameSessionUtil.GetMemSize(car) + GameSessionUtil.GetMemSize(track) + 1;
     }
 
     public override void Dump()
