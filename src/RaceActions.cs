@@ -217,7 +217,7 @@ public class DeductFuelV0 : ActionV0{
 	{
 		int size = base.GetBytesSize ();
 		 
-		return size+sizeof(byte)+sizeof(byte);
+		return size;
 	}
 
 	public override void Dump ()
