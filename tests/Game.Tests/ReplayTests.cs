@@ -10,6 +10,8 @@ public class ReplayTests : GameTest
 	public override void Dispose()
 	{
 		GameManager.EndFullReplay();
+		// The last ball hit of the match is kept in NetworkBall's statics: no later test plays with it.
+		NetworkBall.Reset();
 		base.Dispose();
 	}
 
