@@ -155,8 +155,8 @@ public class JumpAction:GameAction
             
         }
 
-        // This loop is polled once per frame while the car exists, and runs even when no impulse was applied. Landing
-        // resets jumpCount and lastJumpTime to 0.
+        // This loop is polled once per frame while the car exists, and runs even when no impulse
+        // was applied. Landing resets jumpCount and lastJumpTime to 0.
         while (car != null)
         {
             onGround = car.carControl.wheelFlOnGround && car.carControl.wheelFrOnGround && car.carControl.wheelRlOnGround && car.carControl.wheelRrOnGround;
