@@ -82,9 +82,21 @@ public class SupportChatChecker : MonoBehaviour
             {
                 DownLoadedText = www.text;
                 UnreadReply reply = null;
-                try { reply = LitJson.JsonMapper.ToObject<UnreadReply>(DownLoadedText); } catch (LitJson.JsonException) { }
+                try
+                {
+                    reply = LitJson.JsonMapper.ToObject<UnreadReply>(DownLoadedText);
+                }
+                catch (LitJson.JsonException)
+                {
+                }
                 // A reply that is no support JSON is logged, and polling goes on after a full interval.
-                if (reply == null) { Debug.LogError("support error Unexpected answer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
+                if (reply == null)
+                {
+                    Debug.LogError("support error Unexpected answer from server!");
+                    downloadingNews = false;
+                    updateTimer = 0;
+                    yield break;
+                }
                 // The server's NextUpdate becomes the poll interval in seconds. A value of 0 polls
                 // again on the next frame.
                 updateInterval = reply.NextUpdate;

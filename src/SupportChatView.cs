@@ -205,9 +205,21 @@ public class SupportChatView : MonoBehaviour
             {
                 DownLoadedText = www.text;
                 SupportRespond reply = null;
-                try { reply = LitJson.JsonMapper.ToObject<SupportRespond>(DownLoadedText); } catch (LitJson.JsonException) { }
+                try
+                {
+                    reply = LitJson.JsonMapper.ToObject<SupportRespond>(DownLoadedText);
+                }
+                catch (LitJson.JsonException)
+                {
+                }
                 // A reply that is no support JSON is logged, and polling goes on after a full interval.
-                if (reply == null) { Debug.LogError("error Unexpected unswer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
+                if (reply == null)
+                {
+                    Debug.LogError("error Unexpected unswer from server!");
+                    downloadingNews = false;
+                    updateTimer = 0;
+                    yield break;
+                }
                 updateInterval = reply.NextUpdate;
                 // Reset drops every local message before this reply's messages are appended.
                 if (reply.Reset)

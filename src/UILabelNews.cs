@@ -291,9 +291,21 @@ public class UILabelNews : MonoBehaviour
 				{
 					DownLoadedText = www.text;
 					NewsRespond reply = null;
-					try { reply = JsonMapper.ToObject<NewsRespond>(DownLoadedText); } catch (JsonException) { }
+					try
+					{
+						reply = JsonMapper.ToObject<NewsRespond>(DownLoadedText);
+					}
+					catch (JsonException)
+					{
+					}
 					// A reply that is no news JSON is logged, and polling goes on after a full interval.
-					if (reply == null) { Debug.LogError("news error " + "Unexpected unswer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
+					if (reply == null)
+					{
+						Debug.LogError("news error " + "Unexpected unswer from server!");
+						downloadingNews = false;
+						updateTimer = 0;
+						yield break;
+					}
 				
 					// One headline per line of News. A missing field leaves the list null, and
 					// LineIndex then clears the text.

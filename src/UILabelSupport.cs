@@ -194,9 +194,21 @@ public class UILabelSupport : MonoBehaviour
                         {
                 DownLoadedText = www.text;
                 SupportRespond reply = null;
-                try { reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText); } catch (JsonException) { }
+                try
+                {
+                    reply = JsonMapper.ToObject<SupportRespond>(DownLoadedText);
+                }
+                catch (JsonException)
+                {
+                }
                 // A reply that is no support JSON is logged, and polling goes on after a full interval.
-                if (reply == null) { Debug.LogError("news error " + "Unexpected unswer from server!"); downloadingNews = false; updateTimer = 0; yield break; }
+                if (reply == null)
+                {
+                    Debug.LogError("news error " + "Unexpected unswer from server!");
+                    downloadingNews = false;
+                    updateTimer = 0;
+                    yield break;
+                }
 
                 // Only the first message is shown; an empty list keeps the current text.
                 if (reply.SupportMessages != null && reply.SupportMessages.Length > 0)
