@@ -20,13 +20,8 @@ public class CameraTests : GameTest
 	[Fact]
 	public void ObjectBeyondThePlayerCarDoesNotFade()
 	{
-		Boot();
-		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
-		Click("Button(single)");
-		Click("SoccerDrift");
-		Click("Play");
-		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
-		EngineLoop.RunFrames(200);
+		StartSession();
+		EngineLoop.RunFrames(198);
 		Vector3 cam = Camera.main.transform.position, car = GameSession.Instance.playerCar.transform.position;
 		GameObject wall = new GameObject("Stand");
 		wall.transform.position = car + (car - cam).normalized * 20f;

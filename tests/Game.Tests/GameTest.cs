@@ -55,6 +55,19 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectOfType<NetworkChecker>();
 	}
 
+	// From the booted garage: single player, the arena and Play, as the player clicks them.
+	protected GameSession StartSession(string arena = "SoccerDrift")
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
+		Click("Button(single)");
+		Click(arena);
+		Click("Play");
+		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == arena, 200));
+		EngineLoop.RunFrames(2);
+		return GameSession.Instance;
+	}
+
 	protected static bool SignedIn()
 	{
 		return ConfigFile.HasProperId && Application.loadedLevelName == "MainmenuGarage";

@@ -142,13 +142,8 @@ public class ReplayTests : GameTest
 	[Fact]
 	public void ReplayWithoutBallStatesIsLetGoAndTheNextReplayPlays()
 	{
-		Boot();
-		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
-		Click("Button(single)");
-		Click("SoccerDrift");
-		Click("Play");
-		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "SoccerDrift", 200));
-		EngineLoop.RunFrames(100);
+		StartSession();
+		EngineLoop.RunFrames(98);
 		GameSessionData saved = new GameSessionData(GameSession.Instance, 0f);
 		GameSessionData noBall = new GameSessionData(GameSession.Instance, 0f);
 		noBall.actions.RemoveAll(a => a is BallStateAction);

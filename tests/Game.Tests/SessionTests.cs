@@ -10,19 +10,6 @@ using Xunit;
 // timed out or left, and its records in the play log and at the server.
 public class SessionTests : GameTest
 {
-	// From the booted garage: single player, the arena and Play, as the player clicks them.
-	GameSession StartSession(string arena = "SoccerDrift")
-	{
-		Boot();
-		Assert.True(EngineLoop.RunUntil(SignedIn, 500));
-		Click("Button(single)");
-		Click(arena);
-		Click("Play");
-		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == arena, 200));
-		EngineLoop.RunFrames(2);
-		return GameSession.Instance;
-	}
-
 	static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
