@@ -195,50 +195,45 @@ public class telvabex_controllerDetector : MonoBehaviour
 		 // Flags are stored as the strings "true"/"false", and any other stored string reads as
 		 // false. Auto-accelerate, flip and stability default to off. Moga, vibration and the
 		 // drift button default to on.
-		 string autoAcc = PlayerPrefsWrapper.GetString("AutoAccelerate", "false");
-		 autoAccelerate.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 string stored = PlayerPrefsWrapper.GetString("AutoAccelerate", "false");
+		 autoAccelerate.updateCheckbox(stored == "true", true);
 		 
-		 autoAcc = PlayerPrefsWrapper.GetString("EnableMoga", "true");
-		 enableMoga.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 stored = PlayerPrefsWrapper.GetString("EnableMoga", "true");
+		 enableMoga.updateCheckbox(stored == "true", true);
 		 
-		 autoAcc = PlayerPrefsWrapper.GetString("Vibration", "true");
-		 autoVibration.isChecked = autoAcc == "true" ? true:false;
-		 autoVibration.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 stored = PlayerPrefsWrapper.GetString("Vibration", "true");
+		 autoVibration.isChecked = stored == "true";
+		 autoVibration.updateCheckbox(stored == "true", true);
 		 
-		 autoAcc = PlayerPrefsWrapper.GetString("showDriftingButton", "true");
-		 showDriftingButton.isChecked = autoAcc == "true" ? true:false;
-		 showDriftingButton.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 stored = PlayerPrefsWrapper.GetString("showDriftingButton", "true");
+		 showDriftingButton.isChecked = stored == "true";
+		 showDriftingButton.updateCheckbox(stored == "true", true);
 
-		 autoAcc = PlayerPrefsWrapper.GetString("ControlFlip", "false");
-		 flipControl.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 stored = PlayerPrefsWrapper.GetString("ControlFlip", "false");
+		 flipControl.updateCheckbox(stored == "true", true);
 
-		 autoAcc = PlayerPrefsWrapper.GetString("CarStability", "false");
-		 stableControl.updateCheckbox(autoAcc == "true" ? true:false, true);
+		 stored = PlayerPrefsWrapper.GetString("CarStability", "false");
+		 stableControl.updateCheckbox(stored == "true", true);
 		 
 		 // Camera flags are stored as ints, where 1 means on and anything else means off.
 		 int camEnabled = PlayerPrefsWrapper.GetInt("FixedCamEnabled", 0);
-		 fixCam.updateCheckbox(camEnabled == 1 ? true:false, true);
+		 fixCam.updateCheckbox(camEnabled == 1, true);
 
 		 camEnabled = PlayerPrefsWrapper.GetInt("DriftCamEnabled", 0);
-		 driftCam.updateCheckbox(camEnabled == 1 ? true:false, true);
+		 driftCam.updateCheckbox(camEnabled == 1, true);
 		 
 		 // This state comes from MobileSettings, not from preferences.
 		 newCamSystem.updateCheckbox(MobileSettings.isNewCameraSystem, true);
 
-			float temp = PlayerPrefsWrapper.GetFloat("SteeringSensitivity", DefaultSteeringSensitivity);
-			steeringSensitivity.sliderValue = temp;
+			steeringSensitivity.sliderValue = PlayerPrefsWrapper.GetFloat("SteeringSensitivity", DefaultSteeringSensitivity);
 
-			temp = PlayerPrefsWrapper.GetFloat("AccelerometerSensitivity", DefaultAccelerometerSensitivity);
-			tiltSensitivity.sliderValue = temp;
+			tiltSensitivity.sliderValue = PlayerPrefsWrapper.GetFloat("AccelerometerSensitivity", DefaultAccelerometerSensitivity);
 
-			temp = PlayerPrefsWrapper.GetFloat("JoypadSensitivity", DefaultJoypadSensitivity);
-			joypadSensitivity.sliderValue = temp;
+			joypadSensitivity.sliderValue = PlayerPrefsWrapper.GetFloat("JoypadSensitivity", DefaultJoypadSensitivity);
 
-			temp = PlayerPrefsWrapper.GetFloat("JoystickSensitivity", DefaultJoystickSensitivity);
-			joystickSensitivity.sliderValue = temp;
+			joystickSensitivity.sliderValue = PlayerPrefsWrapper.GetFloat("JoystickSensitivity", DefaultJoystickSensitivity);
 
-			temp = PlayerPrefsWrapper.GetFloat("StableSensitivity", 1);
-			stableSlider.sliderValue = temp;
+			stableSlider.sliderValue = PlayerPrefsWrapper.GetFloat("StableSensitivity", 1);
 			// Set only after every widget holds its stored value.
 			loadedfromPref = true;
 		 
@@ -411,7 +406,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		Settings.MusicVolume = val;
 		PlayerPrefsWrapper.SetFloat("MusicVolume", val);
 		
-		ChatButton chat = (ChatButton)GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
+		ChatButton chat = GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
 		if(chat)
 		{
 			chat.OnVolumeChanged();
@@ -446,7 +441,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		
 		Settings.MusicVolume = val;
 
-		ChatButton chat = (ChatButton)GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
+		ChatButton chat = GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
 		if(chat)
 		{
 			chat.OnVolumeChanged();
@@ -479,7 +474,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		Settings.SFXVolume = val;
 		PlayerPrefsWrapper.SetFloat("SFXVolume", val);
 		
-		ChatButton chat = (ChatButton)GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
+		ChatButton chat = GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
 		if(chat)
 		{
 			chat.OnVolumeChanged();
@@ -514,7 +509,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		
 		Settings.SFXVolume = val;
 		
-		ChatButton chat = (ChatButton)GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
+		ChatButton chat = GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
 		if(chat)
 		{
 			chat.OnVolumeChanged();
@@ -552,7 +547,7 @@ public class telvabex_controllerDetector : MonoBehaviour
 		Settings.VoiceVolume = val;
 		PlayerPrefsWrapper.SetFloat("VoiceVolume", val);
 		
-		ChatButton chat = (ChatButton)GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
+		ChatButton chat = GameObject.FindObjectOfType(typeof(ChatButton)) as ChatButton;
 		if(chat)
 		{
 			chat.OnVolumeChanged();
