@@ -141,9 +141,8 @@ public class NetworkChecker : MonoBehaviour
         {
             bool PreConfig = UnityEngine.PlayerPrefs.GetInt("GetConfigVariables", 0) == 1;
             bool qualityManager = UnityEngine.PlayerPrefs.GetInt("QualityManager", 0) == 1;
-            bool driftClub = true;
 
-            return PreConfig && qualityManager && driftClub;
+            return PreConfig && qualityManager;
         }
 
     }
@@ -306,8 +305,7 @@ public class NetworkChecker : MonoBehaviour
             {
 
                 WWWForm form = new WWWForm();
-                string platform = "PC";
-				platform = "android";
+                string platform = "android";
 
                 form.AddField("bundle", GameConfig.bundleIdentifier);
                 form.AddField("platform", platform);
@@ -634,11 +632,10 @@ public class NetworkChecker : MonoBehaviour
                             string crashUpload = GVariable.Get("CrashUpload");
                             if (!string.IsNullOrEmpty(crashUpload))
                             {
-                                bool cu = (crashUpload.ToLower() == "true");
-                                int c = cu ? 1 : 0;
+                                int uploadCrashes = (crashUpload.ToLower() == "true") ? 1 : 0;
                                 // Stored as 1 or 0 in plain PlayerPrefs, so it is not tied to the
                                 // selected profile.
-                                PlayerPrefs.SetInt("CrashUpload", c);
+                                PlayerPrefs.SetInt("CrashUpload", uploadCrashes);
                             }
 
                             EveryplayManager.EnableEveryplay = true;
@@ -651,8 +648,7 @@ public class NetworkChecker : MonoBehaviour
                             string useWebRooms = GVariable.Get("UseWebRooms");
                             if (!string.IsNullOrEmpty(useWebRooms))
                             {
-                                bool value = (useWebRooms.ToLower() == "true");
-                                NetworkLobby.UseWebRooms = value;
+                                NetworkLobby.UseWebRooms = (useWebRooms.ToLower() == "true");
 
                             }
 
@@ -815,9 +811,9 @@ public class NetworkChecker : MonoBehaviour
         {
             if (SelectCarGrid.instance != null && SelectCarGrid.instance.carsList != null)
             {
-                CarButton[] temp = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
+                CarButton[] carButtons = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
 
-                foreach (CarButton tc in temp)
+                foreach (CarButton tc in carButtons)
                 {
 
                     tc.gameObject.SetActive(true);
@@ -850,9 +846,9 @@ public class NetworkChecker : MonoBehaviour
 
             if (SelectCarGrid.instance != null && SelectCarGrid.instance.carsList != null)
             {
-                CarButton[] temp = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
+                CarButton[] carButtons = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
 
-                foreach (CarButton tc in temp)
+                foreach (CarButton tc in carButtons)
                 {
                     tc.setInfo();
 
@@ -884,9 +880,9 @@ public class NetworkChecker : MonoBehaviour
     {
         if (SelectCarGrid.instance.carsList != null)
         {
-            CarButton[] temp = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
+            CarButton[] carButtons = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
 
-            foreach (CarButton tc in temp)
+            foreach (CarButton tc in carButtons)
             {
 
                 tc.gameObject.SetActive(true);
@@ -913,9 +909,9 @@ public class NetworkChecker : MonoBehaviour
 
         if (SelectCarGrid.instance.carsList != null)
         {
-            CarButton[] temp = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
+            CarButton[] carButtons = utiles.getAllComponents<CarButton>(SelectCarGrid.instance.carsList);
 
-            foreach (CarButton tc in temp)
+            foreach (CarButton tc in carButtons)
             {
                 tc.setInfo();
 
@@ -1139,7 +1135,6 @@ public class NetworkChecker : MonoBehaviour
     {
         WWW www;
         WWWForm getplayerForm = new WWWForm();
-        getplayerForm = new WWWForm();
         playerId = playerId + "_#$_" + GameConfig.bundleIdentifier;
         getplayerForm.AddField("userID", playerId);
 
@@ -1185,9 +1180,7 @@ public class NetworkChecker : MonoBehaviour
     /// </summary>
     public void SignOut()
     {
-        GameObject go = null;
-
-        go = GuiManager.ShowSignOutConfirmation(gameObject);
+        GameObject go = GuiManager.ShowSignOutConfirmation(gameObject);
 
         GuiManager.SetGui(go, string.Empty);
     }
@@ -1387,22 +1380,22 @@ public class NetworkChecker : MonoBehaviour
     /// </summary>
     public ProductConfiguration GetProductConfigById(string id)
     {
-        string id1 = id;
+        string productId = id;
         if (GameConfig.bundleIdentifier == "com.norvotor.driftwars")
         {
             if (!id.Contains("DWS_"))
             {
-                id1 = "DWS_" + id;
+                productId = "DWS_" + id;
             }
         }
 
         if (productConfigurations != null && productConfigurations.Count > 0)
         {
-            return productConfigurations.Find(x => x.id.Equals(id1));
+            return productConfigurations.Find(x => x.id.Equals(productId));
         }
         else
         {
-            Debug.LogError("GetProductConfigById + id - " + id1 + " is not found bcz productConfiguration value is null");
+            Debug.LogError("GetProductConfigById + id - " + productId + " is not found bcz productConfiguration value is null");
             return null;
         }
     }
