@@ -46,11 +46,11 @@ public static class GVariable
     /// </summary>
     public static string Get(string key)
     {
-        foreach (ConfigVariable vars in reply.Variables)
+        foreach (ConfigVariable variable in reply.Variables)
         {
-            if (vars.key == key)
+            if (variable.key == key)
             {
-                return vars.value;
+                return variable.value;
             }
         }
         return null;

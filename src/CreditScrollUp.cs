@@ -3,7 +3,7 @@ using UnityEngine;
 public class CreditScrollUp : MonoBehaviour {
 
     public float speed;
-    private Vector3 temp = Vector3.zero;
+    private Vector3 position = Vector3.zero;
     private UIDraggableCamera draggable;
 
 	void Start () {
@@ -13,22 +13,22 @@ public class CreditScrollUp : MonoBehaviour {
     }
 	
 	void Update () {
-        temp = transform.localPosition;
-        temp.y += Time.deltaTime * speed;
-        transform.localPosition = temp;
+        position = transform.localPosition;
+        position.y += Time.deltaTime * speed;
+        transform.localPosition = position;
         // When the view leaves its bounds, push it 1000 further in y and clamp once with
         // constraining briefly switched on. The old x is put back, so only y is corrected.
         if (draggable.IsOutOfBounds(ConstraintAxis.ALL, false))
         {
-            float tempX = temp.x;
-            temp.y += 1000;
-            transform.localPosition = temp;
+            float oldX = position.x;
+            position.y += 1000;
+            transform.localPosition = position;
             draggable.constrainToBounds = true;
             draggable.ConstrainToBounds(true);
             draggable.constrainToBounds = false;
-            temp = transform.localPosition;
-            temp.x = tempX;
-            transform.localPosition = temp;
+            position = transform.localPosition;
+            position.x = oldX;
+            transform.localPosition = position;
         }
         else if (draggable.IsOutOfBounds(ConstraintAxis.ALL, true))
         {

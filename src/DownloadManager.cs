@@ -97,11 +97,11 @@ public class DownloadManager : MonoBehaviour
 			return;
 		}
 
-		DownloadTask task2 = new DownloadTask();
-		task2.id = id;
-		task2.url = url;
-		task2.texture = texture;
-		DownloadManager.succeed.Add(task2);
+		DownloadTask newTask = new DownloadTask();
+		newTask.id = id;
+		newTask.url = url;
+		newTask.texture = texture;
+		DownloadManager.succeed.Add(newTask);
 	}
 
 	/// <summary>

@@ -38,10 +38,7 @@ public class DriftOnlineMatch
 		float rank=0;
 		for(int index=0; index<PlayConeCollected.Count; index++) {
 
-			var playConeCollected = PlayConeCollected[index];
-			float coneRank = playConeCollected.GetRank();
-			
-			rank+= coneRank;
+			rank+= PlayConeCollected[index].GetRank();
 		}
 		
 		return rank/PlayConeCollected.Count;
