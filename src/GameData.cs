@@ -831,14 +831,14 @@ public class GameData
         });
         // Elapsed nos time is measured with Time.time from the last NosOn, and only online
         // sessions add it up. GoTurbo needs 300 s in total.
-        float nosUseTme = Time.time - nosOnTime;
+        float nosUseTime = Time.time - nosOnTime;
 
         if (currentSession == null)
             return;
 
         if (currentSession.GameType == GameSession.GameType.Multiplayer)
         {
-            totalOnlineNosTime += nosUseTme;
+            totalOnlineNosTime += nosUseTime;
             Debug.Log(string.Format("<Color=blue>totalOnlineNosTime {0}</color>", totalOnlineNosTime));
 
             if (!GoTurbo && (totalOnlineNosTime / 60) >= 5)
@@ -1935,7 +1935,7 @@ public class GameData
         chargeFuelByWaitingTime();
         // The result stays between 0 and TotalFuelSlots; 4.5 plus 1 with 5 slots gives 5. The
         // event carries the change, not the new total.
-        Fuel = Mathf.Clamp(Fuel + value, 0f, (float)NetworkChecker.TotalFuelSlots);
+        Fuel = Mathf.Clamp(Fuel + value, 0f, NetworkChecker.TotalFuelSlots);
         LastSyncTime = DateTime.Now.ToOADate();
         if (OnFuelChanged != null) OnFuelChanged(this, value);
     }
@@ -2574,8 +2574,8 @@ public class GameData
         var ob = new GameObject();
         Object.DontDestroyOnLoad(ob);
         ob.name = "uploaderEmpty";
-        var uploader = ob.AddComponent<GameDataHelper>();
-        uploader.StartCoroutine(uploadEmptyData(ob));
+        var helper = ob.AddComponent<GameDataHelper>();
+        helper.StartCoroutine(uploadEmptyData(ob));
     }
 
     /// <summary>
@@ -2686,7 +2686,7 @@ public class GameData
         PlayerPrefsWrapper.SetInt("Gems", Gems);
 
         // The server sends fuel and level scaled by 1000, so 2500 becomes 2.5.
-        Fuel = ((float)postReply.fuel) / 1000f;
+        Fuel = postReply.fuel / 1000f;
         // Restarting the sync clock here means the next recharge counts only time after this
         // reply.
         LastSyncTime = DateTime.Now.ToOADate();
@@ -2696,7 +2696,7 @@ public class GameData
 
         if (OnFuelChanged != null) OnFuelChanged(this, Fuel);
 
-        Level = ((float)postReply.level) / 1000f;
+        Level = postReply.level / 1000f;
 
         if (OnLevelChanged != null) OnLevelChanged(this, null);
 
