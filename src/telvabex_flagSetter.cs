@@ -8,12 +8,12 @@ public class telvabex_flagSetter : MonoBehaviour
 
     private void OnSelectItem(GameObject flag)
     {
-        flagInformation component = flag.GetComponent<flagInformation>();
-        if (component)
+        flagInformation flagInfo = flag.GetComponent<flagInformation>();
+        if (flagInfo)
         {
             // Saves the flag's fileName, not its object name, as the driver flag.
-            PlayerPrefsWrapper.SetString("driver_flag_texture", component.fileName);
-            Debug.Log("you select flag " + component.fileName);
+            PlayerPrefsWrapper.SetString("driver_flag_texture", flagInfo.fileName);
+            Debug.Log("you select flag " + flagInfo.fileName);
         }
     }
 }

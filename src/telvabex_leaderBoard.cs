@@ -97,11 +97,9 @@ public class telvabex_leaderBoard : MonoBehaviour
             this.selectedTime = new List<string>();
         }
         this.selectedTime.Clear();
-        string[] array = times;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < times.Length; i++)
         {
-            string item = array[i];
-            this.selectedTime.Add(item);
+            this.selectedTime.Add(times[i]);
         }
         // Each filter change starts its own DoRequest; a later one stops the Request an earlier one
         // started.
@@ -117,11 +115,9 @@ public class telvabex_leaderBoard : MonoBehaviour
             this.selectedArena = new List<string>();
         }
         this.selectedArena.Clear();
-        string[] array = arenas;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < arenas.Length; i++)
         {
-            string item = array[i];
-            this.selectedArena.Add(item);
+            this.selectedArena.Add(arenas[i]);
         }
         base.StartCoroutine("DoRequest");
     }
@@ -138,11 +134,9 @@ public class telvabex_leaderBoard : MonoBehaviour
             this.selectedLevel = new List<string>();
         }
         this.selectedLevel.Clear();
-        string[] array = levels;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < levels.Length; i++)
         {
-            string item = array[i];
-            this.selectedLevel.Add(item);
+            this.selectedLevel.Add(levels[i]);
         }
         base.StartCoroutine("DoRequest");
     }
@@ -175,11 +169,9 @@ public class telvabex_leaderBoard : MonoBehaviour
             this.selectedMode = new List<string>();
         }
         this.selectedMode.Clear();
-        string[] array = modes;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < modes.Length; i++)
         {
-            string item = array[i];
-            this.selectedMode.Add(item);
+            this.selectedMode.Add(modes[i]);
         }
         base.StartCoroutine("changeModeLabels");
     }
@@ -206,10 +198,10 @@ public class telvabex_leaderBoard : MonoBehaviour
     private void ClearRecords()
     {
         // Fixed hierarchy path. If the window layout is renamed, Find returns null.
-        Transform transform = base.transform.Find("Camera/Anchor/Panel/window/playersView/Anchor/players");
-        foreach (Transform transform2 in transform)
+        Transform players = base.transform.Find("Camera/Anchor/Panel/window/playersView/Anchor/players");
+        foreach (Transform row in players)
         {
-            UnityEngine.Object.Destroy(transform2.gameObject);
+            UnityEngine.Object.Destroy(row.gameObject);
         }
         // Destroy is deferred to the frame end, but the count resets at once, so new rows start at
         // row 1.
@@ -222,62 +214,62 @@ public class telvabex_leaderBoard : MonoBehaviour
     /// </summary>
     private void AddRecord(Transform parent, telvabex_leaderBoard.ScoreRecord sr)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Resources.Load("leaderBoardLabel");
+        GameObject labelPrefab = (GameObject)UnityEngine.Resources.Load("leaderBoardLabel");
         this.recordsCount++;
         Vector3 position = this.colomns[0].position;
-        Vector3 localScale = gameObject.transform.localScale;
+        Vector3 localScale = labelPrefab.transform.localScale;
         // Each row sits cellHeight lower than the one before, e.g. row 3 with cellHeight 30 is 60
         // below the column anchor.
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
-        GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-        gameObject2.GetComponent<UILabel>().text = this.recordsCount.ToString();
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
+        GameObject rankLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+        rankLabel.GetComponent<UILabel>().text = this.recordsCount.ToString();
         // Created at a world position, then reparented. The prefab's scale is reapplied because
         // reparenting changes localScale.
-        gameObject2.transform.parent = parent;
-        gameObject2.transform.localScale = localScale;
+        rankLabel.transform.parent = parent;
+        rankLabel.transform.localScale = localScale;
         position = this.colomns[1].position;
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
-        GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-        gameObject3.GetComponent<UILabel>().text = sr.name;
-        gameObject3.transform.parent = parent;
-        gameObject3.transform.localScale = localScale;
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
+        GameObject nameLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+        nameLabel.GetComponent<UILabel>().text = sr.name;
+        nameLabel.transform.parent = parent;
+        nameLabel.transform.localScale = localScale;
         position = this.colomns[2].position;
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
-        GameObject gameObject4 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-        gameObject4.GetComponent<UILabel>().text = sr.score.ToString();
-        gameObject4.transform.parent = parent;
-        gameObject4.transform.localScale = localScale;
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
+        GameObject scoreLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+        scoreLabel.GetComponent<UILabel>().text = sr.score.ToString();
+        scoreLabel.transform.parent = parent;
+        scoreLabel.transform.localScale = localScale;
         position = this.colomns[3].position;
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
-        GameObject gameObject5 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-        gameObject5.GetComponent<UILabel>().text = sr.mode;
-        gameObject5.transform.parent = parent;
-        gameObject5.transform.localScale = localScale;
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
+        GameObject modeLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+        modeLabel.GetComponent<UILabel>().text = sr.mode;
+        modeLabel.transform.parent = parent;
+        modeLabel.transform.localScale = localScale;
         position = this.colomns[4].position;
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
-        GameObject gameObject6 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-        gameObject6.GetComponent<UILabel>().text = sr.arena;
-        gameObject6.transform.parent = parent;
-        gameObject6.transform.localScale = localScale;
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
+        GameObject arenaLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+        arenaLabel.GetComponent<UILabel>().text = sr.arena;
+        arenaLabel.transform.parent = parent;
+        arenaLabel.transform.localScale = localScale;
         position = this.colomns[5].position;
-        position.y -= (float)(this.recordsCount - 1) * this.cellHeight;
+        position.y -= (this.recordsCount - 1) * this.cellHeight;
         // The sixth column shows the level in path mode and the time in time mode. Any other mode
         // leaves it empty.
         if (this.selectedMode[0] == "path")
         {
-            GameObject gameObject7 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-            gameObject7.GetComponent<UILabel>().text = sr.level;
-            gameObject7.transform.parent = parent;
-            gameObject7.transform.localScale = localScale;
+            GameObject levelLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+            levelLabel.GetComponent<UILabel>().text = sr.level;
+            levelLabel.transform.parent = parent;
+            levelLabel.transform.localScale = localScale;
         }
         else
         {
             if (this.selectedMode[0] == "time")
             {
-                GameObject gameObject8 = (GameObject)UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
-                gameObject8.GetComponent<UILabel>().text = sr.time;
-                gameObject8.transform.parent = parent;
-                gameObject8.transform.localScale = localScale;
+                GameObject timeLabel = (GameObject)UnityEngine.Object.Instantiate(labelPrefab, position, Quaternion.identity);
+                timeLabel.GetComponent<UILabel>().text = sr.time;
+                timeLabel.transform.parent = parent;
+                timeLabel.transform.localScale = localScale;
             }
         }
     }
@@ -287,7 +279,6 @@ public class telvabex_leaderBoard : MonoBehaviour
     /// </summary>
     public static int Compare(telvabex_leaderBoard.ScoreRecord x, telvabex_leaderBoard.ScoreRecord y)
     {
-        int result = y.score.CompareTo(x.score);
-        return result;
+        return y.score.CompareTo(x.score);
     }
 }
