@@ -39,14 +39,14 @@ public class InboxPage : InboxHandler
 
 			// Add newly qualifying friends, then drop any whose messages are gone or who are now
 			// blocked.
-			List<IMResponeFriend> temps = iMFriends.FindAll(x=>(InboxManager.instance.GetUserMessages(x.friendID).Count > 0 && !x.isBlocked));
-			bool flag = false;
-			foreach(IMResponeFriend friend in temps)
+			List<IMResponeFriend> qualifying = iMFriends.FindAll(x=>(InboxManager.instance.GetUserMessages(x.friendID).Count > 0 && !x.isBlocked));
+			bool changed = false;
+			foreach(IMResponeFriend friend in qualifying)
 			{
 				if(!friends.Exists(x=>x.friendID.Equals(friend.friendID)))
 				{
 					friends.Add(friend);
-					flag = true;
+					changed = true;
 				}
 			}
 			// Collected first because a List cannot be changed while it is being enumerated.
@@ -61,7 +61,7 @@ public class InboxPage : InboxHandler
 			foreach(IMResponeFriend friend in remove)
 			{
 				friends.Remove(friend);
-				flag = true;
+				changed = true;
 			}
 
             if(defaultMsg)
@@ -69,7 +69,7 @@ public class InboxPage : InboxHandler
                 defaultMsg.SetActive(friends.Count == 0);
             }
 
-			update = flag;
+			update = changed;
 		}
 	}
 

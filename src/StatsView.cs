@@ -76,28 +76,28 @@ public class StatsView : MonoBehaviour
 			var stat = allStats[count];
 			stat.value = GameData.Current.GetFieldValue(stat.key);			
 			
-			GameObject lbii = stat.statObject;
-			UILabel lb = lbii.findChildByName<UILabel>("nameLabel");
-			if(lb != null)
+			GameObject statObject = stat.statObject;
+			UILabel nameLabel = statObject.findChildByName<UILabel>("nameLabel");
+			if(nameLabel != null)
 			{		
-				lb.text = stat.name;
+				nameLabel.text = stat.name;
 			}
 			
-			UILabelDynamic dl = lbii.findChildByName<UILabelDynamic>("valueLabel");
-			if(dl != null)
+			UILabelDynamic valueLabel = statObject.findChildByName<UILabelDynamic>("valueLabel");
+			if(valueLabel != null)
 			{
 				if(stat.roundToDecimal){
-					dl.TextKey = float.Parse(parseStringFromValue(stat.value, stat.type)).ToString("0.00");
+					valueLabel.TextKey = float.Parse(parseStringFromValue(stat.value, stat.type)).ToString("0.00");
 					// WallWalkPeriod replaces the two-decimal text with a scaled time, so its
 					// value must be a boxed float for this cast.
-					if(stat.key == "WallWalkPeriod") dl.TextKey = formatTime((float)stat.value);
+					if(stat.key == "WallWalkPeriod") valueLabel.TextKey = formatTime((float)stat.value);
 				}else{
-					dl.TextKey = parseStringFromValue(stat.value, stat.type);
+					valueLabel.TextKey = parseStringFromValue(stat.value, stat.type);
 				}
-				dl.color = stat.col;
+				valueLabel.color = stat.col;
 			}
 			
-			lbii.transform.enableChildrenByName(false, "flag");
+			statObject.transform.enableChildrenByName(false, "flag");
 			
 			count++;
 		}
@@ -120,20 +120,17 @@ public class StatsView : MonoBehaviour
 			
 			if(dType == PlayerPrefsWrapper.DataType.StringType)
 			{
-				string sString = (string)vValue;
-				return sString;
+				return (string)vValue;
 			}
 			
 			if(dType == PlayerPrefsWrapper.DataType.FloatType)
 			{
-				float fFloat = (float)vValue;
-				return fFloat.ToString("0.00");
+				return ((float)vValue).ToString("0.00");
 			}		
 			
 			if(dType == PlayerPrefsWrapper.DataType.IntType)
 			{
-				int iInt = (int)vValue;
-				return iInt.ToString();
+				return ((int)vValue).ToString();
 			}
 		}catch(Exception e){
 			Debug.LogException(e);

@@ -65,26 +65,26 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 		uilabel = utiles.findChildByName<UILabel>(base.gameObject, "playerlabel", false);
 		uilabel.text = PlayerPrefsWrapper.GetString("playerName", string.Empty);
 		uilabel = utiles.findChildByName<UILabel>(base.gameObject, "idLabel", false);
-		string text = "-";
+		string rank = "-";
 		if (type == LeaderBoardView2.LeaderboardType.WeeklyFriends)
 		{
-			text = GetTimeEvent.last_friend_rank.ToString();
+			rank = GetTimeEvent.last_friend_rank.ToString();
 		}
 		else if (type == LeaderBoardView2.LeaderboardType.WeeklyCountry)
 		{
-			text = GetTimeEvent.last_country_rank.ToString();
+			rank = GetTimeEvent.last_country_rank.ToString();
 		}
 		else if (type == LeaderBoardView2.LeaderboardType.WeeklyOverall)
 		{
-			text = GetTimeEvent.last_overall_rank.ToString();
+			rank = GetTimeEvent.last_overall_rank.ToString();
 		}
-		uilabel.text = text.ToString();
+		uilabel.text = rank;
 		this.fillFlag();
 		// An empty stored country falls back to the default flag.
-		string @string = EncryptedPlayerPrefs.GetString("Country", ConfigFile.defaultFlag);
-		if (!string.IsNullOrEmpty(@string))
+		string country = EncryptedPlayerPrefs.GetString("Country", ConfigFile.defaultFlag);
+		if (!string.IsNullOrEmpty(country))
 		{
-			this.flag.material.mainTexture = Resources.Load<Texture2D>("theme1/HD/flags/flag_" + @string);
+			this.flag.material.mainTexture = Resources.Load<Texture2D>("theme1/HD/flags/flag_" + country);
 		}
 		else
 		{
@@ -215,7 +215,7 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 			this.imgsize = 32;
 			// The size parameter in the image URL is rewritten, e.g. "sz=50" becomes "sz=32".
 			googleImage.image.url = googleImage.image.url.Replace("sz=50", "sz=" + this.imgsize);
-			DownloadManager.Download(googleImage.image.url, firstPartId, new Action<DownloadTask>(this.onDownloadDone));
+			DownloadManager.Download(googleImage.image.url, firstPartId, this.onDownloadDone);
 		}
 		else
 		{
@@ -228,10 +228,10 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 		{
 			if (d.texture != null)
 			{
-				string text = (string)d.userData;
+				string requestedId = (string)d.userData;
 				// A row may be set up for another player before the download finishes. The texture
 				// is applied only if the id it was requested for still matches.
-				if (this.CurrentProfileId == text)
+				if (this.CurrentProfileId == requestedId)
 				{
 					this.SetAvatar(d.texture);
 				}
@@ -260,7 +260,7 @@ public class WeeklyBoardItemIcon : MonoBehaviour
 		else if (!string.IsNullOrEmpty(image_url))
 		{
 			string firstPartId = utiles.GetFirstPartId(profileId);
-			DownloadManager.Download(image_url, firstPartId, new Action<DownloadTask>(this.onDownloadDone));
+			DownloadManager.Download(image_url, firstPartId, this.onDownloadDone);
 		}
 	}
 
