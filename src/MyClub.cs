@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon.Chat;
 using UnityEngine;
 
 /// <summary>
@@ -153,7 +154,7 @@ public class MyClub : MonoBehaviour
 
     void OnReportImage()
     {
-        GameObject go = GuiManager.ShowReportImageConfirmation(gameObject);
+        GuiManager.ShowReportImageConfirmation(gameObject);
     }
 
     void OnReportImageOk()
@@ -163,7 +164,7 @@ public class MyClub : MonoBehaviour
 
     void OnReportName()
     {
-        GameObject go = GuiManager.ShowReportNameConfirmation(gameObject);
+        GuiManager.ShowReportNameConfirmation(gameObject);
     }
 
     void OnReportNameOk()
@@ -632,7 +633,7 @@ public class MyClub : MonoBehaviour
         for (int i = 0; i < members.Count; ++i)
         {
             int stat = ChatManager.Instance.GetUserStatus(members[i].profileID);
-            if (stat == 2 || stat == 6)
+            if (stat == ChatUserStatus.Online || stat == ChatUserStatus.Playing)
             {
                 onlineCount++;
             }
@@ -754,18 +755,18 @@ public class MyClub : MonoBehaviour
                 members[i].room = null;
                 members[i].webRoom = null;
 
-                MemberStatus m = ChatManager.Instance.GetMemberStatus(members[i].profileID);
-                if (m == null)
+                MemberStatus memberStatus = ChatManager.Instance.GetMemberStatus(members[i].profileID);
+                if (memberStatus == null)
                     continue;
 
                 // For status 6 the chat message holds the room name. It is matched against the
                 // fetched rooms.
-                if (m.status == 6)
+                if (memberStatus.status == ChatUserStatus.Playing)
                 {
-                    string m_room = (string)m.message;
+                    string m_room = (string)memberStatus.message;
                     if (utiles.NotNullOrEmpty(m_room))
                     {
-                        for (int j = NetworkLobby.UseWebRooms ? webRooms.Count : rooms.Count, k = 0; k < j; k++)
+                        for (int roomCount = NetworkLobby.UseWebRooms ? webRooms.Count : rooms.Count, k = 0; k < roomCount; k++)
                         {
                             string c_room = NetworkLobby.UseWebRooms ? webRooms[k].GameId : rooms[k].name;
                             if (c_room != m_room)
