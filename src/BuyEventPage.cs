@@ -38,7 +38,7 @@ public class BuyEventPage : MonoBehaviour
         {
             type = (int)DriftClubManager.instance.joinedClub.club_event.type;
 
-            if ((int)DriftClubManager.instance.joinedClub.club_event.type == 0)
+            if (DriftClubManager.instance.joinedClub.club_event.type == DriftClubEventType.Free)
             {
                 OnPremium();
             }
@@ -167,7 +167,7 @@ public class BuyEventPage : MonoBehaviour
             // The label is set only when the club has no event. Otherwise it keeps whatever text
             // it had.
             buyButton.GetComponentInChildren<UILabelDynamic>().TextKey = "BUY";
-            if ((int)type == 0)
+            if (type == DriftClubEventType.Free)
             {
                 buyButton.GetComponentInChildren<UILabelDynamic>().TextKey = "Start";
             }
@@ -175,7 +175,7 @@ public class BuyEventPage : MonoBehaviour
 
         string fileName = string.Empty;
 
-        if ((int)type == 0)
+        if (type == DriftClubEventType.Free)
         {
             fileName = "free_event_info";
         }

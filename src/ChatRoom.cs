@@ -117,7 +117,7 @@ public class ChatRoom : MonoBehaviour
 
 		// A client that exists but cannot chat is restarted and input stays off until
 		// OnChatConnected runs Init; otherwise Init runs at once.
-		if (true && ChatManager.Instance != null && ChatManager.Instance.chatClient != null && !ChatManager.Instance.chatClient.CanChat)
+		if (ChatManager.Instance != null && ChatManager.Instance.chatClient != null && !ChatManager.Instance.chatClient.CanChat)
 		{
 			ChatManager.Instance.Init();
 			SetState(false);

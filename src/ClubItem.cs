@@ -100,8 +100,7 @@ public class ClubItem : BetterListItem
 		{
 			// Public clubs, and the owner's own club on other bundles, join with the club's own
 			// password, which the list gives to the club's owner only.
-			var password = "";
-			password = string.IsNullOrEmpty(club.password)? string.Empty: club.password;
+			var password = string.IsNullOrEmpty(club.password)? string.Empty: club.password;
 			OnPasswordSubmit(password);			
 		}
 	}

@@ -17,7 +17,7 @@ public class CreateClub : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				_instance = (CreateClub)FindObjectOfType<CreateClub>();
+				_instance = FindObjectOfType<CreateClub>();
 			}
 			return _instance;
 		}

@@ -15,7 +15,7 @@ public class CreateEvent : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				_instance = (CreateEvent)FindObjectOfType<CreateEvent>();
+				_instance = FindObjectOfType<CreateEvent>();
 			}
 			return _instance;
 		}

@@ -149,7 +149,7 @@ public class UILabelNews : MonoBehaviour
 
 				// World units per screen pixel, e.g. 2 world units across 1000 px gives 0.002.
 				// Drags, swipes and ScrollSpeed are converted with this.
-				pixelSize = (GuiCamera.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - GuiCamera.ScreenToWorldPoint(Vector3.zero).x) / (float)Screen.width;
+				pixelSize = (GuiCamera.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - GuiCamera.ScreenToWorldPoint(Vector3.zero).x) / Screen.width;
 
 				if(Direction)
 				{

@@ -109,8 +109,7 @@ public class WeeklyLeaderboard : MonoBehaviour
 
     void OnClick()
     {
-        string weeklyCompetitionGUi = string.Empty;
-        weeklyCompetitionGUi = "weekly_competition";
+        string weeklyCompetitionGUi = "weekly_competition";
         // An existing competition GUI is not opened a second time.
         if (GameObject.Find(weeklyCompetitionGUi) != null)
         {
