@@ -581,7 +581,7 @@ public class MyClub : MonoBehaviour
 
         // Rows exist only after DoFilling, so they are cached here for UpdateMemberItems and
         // UpdateMemberStatus.
-        phisMembers = membersList.transform.GetComponentsInChildren<MemberItem>();
+        memberItems = membersList.transform.GetComponentsInChildren<MemberItem>();
 
         totalMemberCount.text = members.Count.ToString();
     }
@@ -602,12 +602,12 @@ public class MyClub : MonoBehaviour
     {
         List<string> membersUpdate = new List<string>();
 
-        if (phisMembers == null)
+        if (memberItems == null)
         {
-            phisMembers = membersList.transform.GetComponentsInChildren<MemberItem>();
+            memberItems = membersList.transform.GetComponentsInChildren<MemberItem>();
         }
 
-        for (int i = 0; i < phisMembers.Length; ++i)
+        for (int i = 0; i < memberItems.Length; ++i)
         {
             // index is 1-based. With index 5, row 0 shows members[4]. Rows past the end of the
             // list are cleared with Setup(null, -1).
@@ -616,12 +616,12 @@ public class MyClub : MonoBehaviour
             if (members.Count > j && j >= 0)
             {
                 DriftClubMember member = members[j];
-                phisMembers[i].Setup(member, j);
+                memberItems[i].Setup(member, j);
                 membersUpdate.Add(member.profileID);
             }
             else
             {
-                phisMembers[i].Setup(null, -1);
+                memberItems[i].Setup(null, -1);
             }
         }
 
@@ -670,19 +670,19 @@ public class MyClub : MonoBehaviour
     }
 
     [NonSerializedAttribute]
-    MemberItem[] phisMembers;
+    MemberItem[] memberItems;
 
     public void UpdateMemberStatus()
     {
         if (showEventResults)
             return;
 
-        if (phisMembers == null)
-            phisMembers = membersList.transform.GetComponentsInChildren<MemberItem>();
+        if (memberItems == null)
+            memberItems = membersList.transform.GetComponentsInChildren<MemberItem>();
 
-        foreach (MemberItem phisMember in phisMembers)
+        foreach (MemberItem memberItem in memberItems)
         {
-            phisMember.UpdateStatus();
+            memberItem.UpdateStatus();
         }
     }
 

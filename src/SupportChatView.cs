@@ -301,8 +301,8 @@ public class SupportChatView : MonoBehaviour
     /// </summary>
     public void Drag(Vector2 delta)
     {
-        Vector2 vector = Vector2.Scale(delta, uiScale);
-        float y = base.transform.localPosition.y + vector.y;
+        Vector2 scaled = Vector2.Scale(delta, uiScale);
+        float y = base.transform.localPosition.y + scaled.y;
 
         if (count > rowsCount)
         {
