@@ -19,12 +19,8 @@ public class SessionStartedV0 : ActionV0
         base.Write(writer);
 		// Mode and difficulty are one byte each after the base fields; enum values above 255 would
 		// be cut by the cast.
-		byte mode = (byte) this.mode;
-		byte difficulty = (byte) this.difficulty;
-	
-	
-        writer.Write(mode);
-		writer.Write(difficulty);
+        writer.Write((byte)mode);
+		writer.Write((byte)difficulty);
     }
 
     public override void Read(BinaryReader reader)

@@ -18,10 +18,8 @@ public class SessionStartedV1 : ActionV0
     public override void Write(BinaryWriter writer)
     {
         base.Write(writer);
-		byte mode = (byte) this.mode;
-		byte difficulty = (byte) this.difficulty;
-        writer.Write(mode);
-		writer.Write(difficulty);
+        writer.Write((byte)mode);
+		writer.Write((byte)difficulty);
 		// Car follows mode and difficulty as a length-prefixed string. It must not be null, since
 		// BinaryWriter rejects a null string.
 		writer.Write(car);

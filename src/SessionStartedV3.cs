@@ -19,12 +19,8 @@ public class SessionStartedV3 : ActionV0
     public override void Write(BinaryWriter writer)
     {
         base.Write(writer);
-		byte mode = (byte) this.mode;
-		byte difficulty = (byte) this.difficulty;
-	
-	
-        writer.Write(mode);
-		writer.Write(difficulty);
+        writer.Write((byte)mode);
+		writer.Write((byte)difficulty);
 		writer.Write(car);
 		// Order is mode, difficulty, car, track; car and track must be non-null, as BinaryWriter
 		// rejects null strings.

@@ -20,18 +20,13 @@ public class SessionStartedV4 : ActionV0
     public override void Write(BinaryWriter writer)
     {
         base.Write(writer);
-		byte gameType = (byte) this.gameType;
-		byte mode = (byte) this.mode;
-		byte difficulty = (byte) this.difficulty;
-	
-	
 		// gameType is written last though declared first, so the first fields keep V3's layout and
 		// one byte is appended.
-		writer.Write(mode);
-		writer.Write(difficulty);
+		writer.Write((byte)mode);
+		writer.Write((byte)difficulty);
 		writer.Write(car);
 		writer.Write(track);
-		writer.Write(gameType);
+		writer.Write((byte)gameType);
 
 }
 
