@@ -44,10 +44,10 @@ public class AddPlayersAction : GameAction
         // Null and empty arrays both serialize as a count of 0, and Read then leaves players null.
         if (players == null || players.Length == 0)
         {
-            w.Write((int)0);
+            w.Write(0);
             return;
         }
-        w.Write((int)players.Length);
+        w.Write(players.Length);
         for (int i = 0; i < players.Length; i++)
         {
             GameSessionPlayer player = players[i];
@@ -193,8 +193,7 @@ public class AddPlayersAction : GameAction
     internal GameSessionPlayer GetPlayer(int id)
     {
         // Returns null when no player has the id, or when there are no players.
-        var player = players == null ? null : Array.Find(players, x => x.id == id);
-        return player;
+        return players == null ? null : Array.Find(players, x => x.id == id);
     }
     #endregion //implementation
 }

@@ -123,7 +123,6 @@ public class BallStateAction : GameAction
         }
         else
         {
-            Rigidbody rigid = session.myBall.rigidbody;
             Vector3 vel = Vector3.zero;
 
             // The gap is clamped to 0.1–1 s for the speed label; 3 units over 0.05 s uses 0.1 and
@@ -179,7 +178,7 @@ public class BallStateAction : GameAction
         }
 
         session.myBall.transform.position = Vector3.Lerp(Position, Next.Position, t);
-        session.myBall.transform.transform.rotation = Quaternion.Lerp(Rotation, Next.Rotation, t);
+        session.myBall.transform.rotation = Quaternion.Lerp(Rotation, Next.Rotation, t);
 
     }
 

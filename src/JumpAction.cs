@@ -78,7 +78,6 @@ public class JumpAction:GameAction
         
         Jumper jumper=null;
         bool onGround = car.carControl.wheelFlOnGround && car.carControl.wheelFrOnGround && car.carControl.wheelRlOnGround && car.carControl.wheelRrOnGround;
-        float elapsedJumpTime = Time.time - car.lastJumpTime;
         // allowSecondJump is always false here, so the impulse fires only when all four wheels
         // touch the ground.
         bool allowSecondJump = false;

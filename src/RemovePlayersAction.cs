@@ -57,8 +57,7 @@ public class RemovePlayersAction:GameAction
         players = incomingPlayersCount > 0 ? new int[incomingPlayersCount] : null;
         for (int n = 0; n < incomingPlayersCount; n++)
         {
-            int pid = r.ReadInt32();
-            players[n] = pid;
+            players[n] = r.ReadInt32();
         }
     }
 
