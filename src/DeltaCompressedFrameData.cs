@@ -46,13 +46,13 @@ public class DeltaCompressedFrameData {
                 int _index = s.frameIndexes[i * s.vertLength + j] * 3;
                 int _x = _index, _y = _index + 1, _z = _index + 2;
                 if(_useUShort) {
-                    _pos.x = (float)s.positionsUShort[_x] / s.accuracy;
-                    _pos.y = (float)s.positionsUShort[_y] / s.accuracy;
-                    _pos.z = (float)s.positionsUShort[_z] / s.accuracy;
+                    _pos.x = s.positionsUShort[_x] / s.accuracy;
+                    _pos.y = s.positionsUShort[_y] / s.accuracy;
+                    _pos.z = s.positionsUShort[_z] / s.accuracy;
                 } else {
-                    _pos.x = (float)s.positions[_x] / s.accuracy;
-                    _pos.y = (float)s.positions[_y] / s.accuracy;
-                    _pos.z = (float)s.positions[_z] / s.accuracy;
+                    _pos.x = s.positions[_x] / s.accuracy;
+                    _pos.y = s.positions[_y] / s.accuracy;
+                    _pos.z = s.positions[_z] / s.accuracy;
                 }
                 // This undoes the encoding. With a stored 3500, accuracy 1000 and sizeOffset 10,
                 // the result is 3.5 - 10 = -6.5.
