@@ -192,14 +192,14 @@ public class CarStateAction : GameAction
 
     }
 
-    void setInput(float MotorInput, float SteerInput, float BrakeInput, float HandbrakeInput)
+    void setInput(float motor, float steer, float brake, float handbrake)
     {
         if (carControl != null)
         {
-            carControl.motorInput = MotorInput;
-            carControl.steerInput = SteerInput;
-            carControl.brakeInput = BrakeInput;
-            carControl.handbrakeInput = HandbrakeInput;
+            carControl.motorInput = motor;
+            carControl.steerInput = steer;
+            carControl.brakeInput = brake;
+            carControl.handbrakeInput = handbrake;
         }
     }
 

@@ -218,10 +218,10 @@ public class CreateBallAction : GameAction
         session.myBall.rigidbody.useGravity = false;
         session.myBall.rigidbody.constraints = RigidbodyConstraints.None;
 
-        var orginalBall = createdBall.GetComponent<NetworkBall>();
-        if (orginalBall != null)
+        var originalBall = createdBall.GetComponent<NetworkBall>();
+        if (originalBall != null)
         {
-            ball.Owner = orginalBall.Owner;
+            ball.Owner = originalBall.Owner;
         }
         
         // The owner copied from the original is replaced by the lookup of PlayerId in this
