@@ -159,9 +159,9 @@ public class FullReplayGUI : MonoBehaviour
         }
         // The slider value from 0 to 1 is scaled by the replay's end time. Example: 0.5 with an
         // end at 120 seeks to 60.
-        float ff = val * GameManager.lastTime;
+        float seekTime = val * GameManager.lastTime;
 
-        GameManager.Seek(ff);
+        GameManager.Seek(seekTime);
     }
 
     internal void open()

@@ -81,16 +81,15 @@ public class ReplayGUI : MonoBehaviour
     void Update()
     {
         period -= Time.deltaTime;
-        int per = (int)period;
+        int seconds = (int)period;
        
         // The label changes only when the whole second changes, and it stops at 0. It is padded to
         // two digits, so 7 shows as "07".
-        if (per != lastPeriod && per >= 0)
+        if (seconds != lastPeriod && seconds >= 0)
         {
-            lastPeriod = per;
+            lastPeriod = seconds;
 
-            string txt = per < 10 ? "0" + per : per.ToString();
-            timerLable.text = txt;
+            timerLable.text = seconds < 10 ? "0" + seconds : seconds.ToString();
         }
     }
 

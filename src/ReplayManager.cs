@@ -159,10 +159,10 @@ public class ReplayManager : MonoBehaviour
 					if (replay.replayCamera.target == null || replay.replayCamera.target == replay.myBall.transform)
 					{
 						if (goalAction != null){
-							NetworkRigidbody c = replay.cars.Find(x => x.sessionId == goalAction.CarId);
-							if (c != null)
+							NetworkRigidbody scorer = replay.cars.Find(x => x.sessionId == goalAction.CarId);
+							if (scorer != null)
 							{
-								replay.replayCamera.target = c.transform;
+								replay.replayCamera.target = scorer.transform;
 							}
 						}
 					}
@@ -216,7 +216,7 @@ public class ReplayManager : MonoBehaviour
 		}
 		
 		GameObject prefab = Resources.Load<GameObject>("ReplaySession");
-		GameObject sessionObj = (GameObject) Instantiate(prefab);
+		GameObject sessionObj = Instantiate(prefab);
 		GameSession replaySession = sessionObj.GetComponent<GameSession>();
 		replaySession.IsReplay = true;
 		
@@ -315,9 +315,9 @@ public class ReplayManager : MonoBehaviour
 		
 		for (int i = 0; i < count; i++)
 		{
-			GameSessionData gsd = new GameSessionData();
-			gsd.Read(br);
-			replaies.Add(gsd);
+			GameSessionData sessionData = new GameSessionData();
+			sessionData.Read(br);
+			replaies.Add(sessionData);
 		}
 
 		return replaies;
