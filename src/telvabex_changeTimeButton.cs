@@ -18,29 +18,27 @@ public class telvabex_changeTimeButton : MonoBehaviour
     {
         if (this.times.Length > 0)
         {
-            bool flag = false;
-            int num = PlayerPrefsWrapper.GetInt("gameTime", -1);
-            if (num == -1)
+            bool found = false;
+            int seconds = PlayerPrefsWrapper.GetInt("gameTime", -1);
+            if (seconds == -1)
             {
                 // With no saved value the default is 300 seconds, i.e. 5 minutes.
-                num = 300;
+                seconds = 300;
                 PlayerPrefsWrapper.SetInt("gameTime", 300);
             }
             // Integer division turns seconds into minutes, e.g. 300 gives 5 and 330 also gives 5.
-            int num2 = num / 60;
-            int[] array = this.times;
-            for (int i = 0; i < array.Length; i++)
+            int minutes = seconds / 60;
+            for (int i = 0; i < this.times.Length; i++)
             {
-                int num3 = array[i];
-                if (num3 == num2)
+                if (this.times[i] == minutes)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (flag)
+            if (found)
             {
-                this.timeLabel.text = (num / 60).ToString();
+                this.timeLabel.text = (seconds / 60).ToString();
             }
             else
             {
@@ -59,13 +57,13 @@ public class telvabex_changeTimeButton : MonoBehaviour
             // wraps to the first.
             if (this.times[i].ToString() == this.timeLabel.text)
             {
-                int num = i + 1;
-                if (num >= this.times.Length)
+                int next = i + 1;
+                if (next >= this.times.Length)
                 {
-                    num = 0;
+                    next = 0;
                 }
-                this.timeLabel.text = this.times[num].ToString();
-                PlayerPrefsWrapper.SetInt("gameTime", this.times[num] * 60);
+                this.timeLabel.text = this.times[next].ToString();
+                PlayerPrefsWrapper.SetInt("gameTime", this.times[next] * 60);
                 break;
             }
         }

@@ -30,43 +30,41 @@ public class telvabex_selectFromList : MonoBehaviour
         // An empty list leaves the label and pref untouched.
         if (this.list.Length > 0)
         {
-            bool flag = false;
-            string @string = PlayerPrefsWrapper.GetString(this.prefKey, string.Empty);
-            string[] array = this.list;
-            for (int i = 0; i < array.Length; i++)
+            bool found = false;
+            string saved = PlayerPrefsWrapper.GetString(this.prefKey, string.Empty);
+            for (int i = 0; i < this.list.Length; i++)
             {
-                string text = array[i];
-                if (text == @string)
+                if (this.list[i] == saved)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
             // A saved value found in the list is restored. Otherwise the first entry is shown and
             // saved.
-            if (flag)
+            if (found)
             {
-                this.label.text = @string;
+                this.label.text = saved;
                 if (this.forwardTo && this.function != string.Empty)
                 {
                     // "all", in any case, forwards every entry except the last, so "all" must be
                     // the last entry. E.g. {"a","b","all"} sends {"a","b"}.
                     if (this.label.text.ToLower() == "all")
                     {
-                        string[] array2 = new string[this.list.Length - 1];
-                        for (int j = 0; j < array2.Length; j++)
+                        string[] allButLast = new string[this.list.Length - 1];
+                        for (int j = 0; j < allButLast.Length; j++)
                         {
-                            array2[j] = this.list[j];
+                            allButLast[j] = this.list[j];
                         }
-                        this.forwardTo.SendMessage(this.function, array2);
+                        this.forwardTo.SendMessage(this.function, allButLast);
                     }
                     else
                     {
-                        string[] array3 = new string[]
+                        string[] selected = new string[]
                         {
                             this.label.text
                         };
-                        this.forwardTo.SendMessage(this.function, array3);
+                        this.forwardTo.SendMessage(this.function, selected);
                     }
                 }
             }
@@ -78,20 +76,20 @@ public class telvabex_selectFromList : MonoBehaviour
                 {
                     if (this.label.text.ToLower() == "all")
                     {
-                        string[] array4 = new string[this.list.Length - 1];
-                        for (int k = 0; k < array4.Length; k++)
+                        string[] allButLast = new string[this.list.Length - 1];
+                        for (int k = 0; k < allButLast.Length; k++)
                         {
-                            array4[k] = this.list[k];
+                            allButLast[k] = this.list[k];
                         }
-                        this.forwardTo.SendMessage(this.function, array4);
+                        this.forwardTo.SendMessage(this.function, allButLast);
                     }
                     else
                     {
-                        string[] array5 = new string[]
+                        string[] selected = new string[]
                         {
                             this.label.text
                         };
-                        this.forwardTo.SendMessage(this.function, array5);
+                        this.forwardTo.SendMessage(this.function, selected);
                     }
                 }
             }
@@ -106,31 +104,31 @@ public class telvabex_selectFromList : MonoBehaviour
             if (this.list[i] == this.label.text)
             {
                 // After the last entry it wraps back to the first.
-                int num = i + 1;
-                if (num >= this.list.Length)
+                int next = i + 1;
+                if (next >= this.list.Length)
                 {
-                    num = 0;
+                    next = 0;
                 }
-                this.label.text = this.list[num];
-                PlayerPrefsWrapper.SetString(this.prefKey, this.list[num]);
+                this.label.text = this.list[next];
+                PlayerPrefsWrapper.SetString(this.prefKey, this.list[next]);
                 if (this.forwardTo && this.function != string.Empty)
                 {
                     if (this.label.text.ToLower() == "all")
                     {
-                        string[] array = new string[this.list.Length - 1];
-                        for (int j = 0; j < array.Length; j++)
+                        string[] allButLast = new string[this.list.Length - 1];
+                        for (int j = 0; j < allButLast.Length; j++)
                         {
-                            array[j] = this.list[j];
+                            allButLast[j] = this.list[j];
                         }
-                        this.forwardTo.SendMessage(this.function, array);
+                        this.forwardTo.SendMessage(this.function, allButLast);
                     }
                     else
                     {
-                        string[] array2 = new string[]
+                        string[] selected = new string[]
                         {
                             this.label.text
                         };
-                        this.forwardTo.SendMessage(this.function, array2);
+                        this.forwardTo.SendMessage(this.function, selected);
                     }
                 }
                 break;
