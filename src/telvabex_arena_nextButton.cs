@@ -33,10 +33,10 @@ public class telvabex_arena_nextButton : MonoBehaviour
     {
         if (this.arenaGrids)
         {
-            UIGridSelected component = this.arenaGrids.GetComponent<UIGridSelected>();
-            if (component)
+            UIGridSelected grid = this.arenaGrids.GetComponent<UIGridSelected>();
+            if (grid)
             {
-                GameObject selected = component.Selected;
+                GameObject selected = grid.Selected;
                 // The loop compares against the selection captured before it started, so moving
                 // the selection inside the loop does not cause a second step.
                 for (int i = 0; i < this.arenaGrids.transform.childCount; i++)
@@ -48,11 +48,11 @@ public class telvabex_arena_nextButton : MonoBehaviour
                             // The index is clamped to the last child, e.g. 5 children and i = 4
                             // gives 4. At the end the same child comes back, and the grid is
                             // shifted left by boarderShift instead.
-                            int num = Mathf.Min(i + 1, this.arenaGrids.transform.childCount - 1);
-                            GameObject gameObject = this.arenaGrids.transform.GetChild(num).gameObject;
-                            if (gameObject != component.Selected)
+                            int nextIndex = Mathf.Min(i + 1, this.arenaGrids.transform.childCount - 1);
+                            GameObject next = this.arenaGrids.transform.GetChild(nextIndex).gameObject;
+                            if (next != grid.Selected)
                             {
-                                component.Selected = gameObject;
+                                grid.Selected = next;
                             }
                             else
                             {
@@ -63,13 +63,12 @@ public class telvabex_arena_nextButton : MonoBehaviour
                         }
                         else
                         {
-                            int num2 = Mathf.Min(i + 1, this.arenaGrids.transform.childCount - 1);
                             // The index is clamped at 0. On the first child the grid shifts right
                             // by boarderShift instead of changing the selection.
-                            GameObject gameObject2 = this.arenaGrids.transform.GetChild(Mathf.Max(i - 1, 0)).gameObject;
-                            if (gameObject2 != component.Selected)
+                            GameObject previous = this.arenaGrids.transform.GetChild(Mathf.Max(i - 1, 0)).gameObject;
+                            if (previous != grid.Selected)
                             {
-                                component.Selected = gameObject2;
+                                grid.Selected = previous;
                             }
                             else
                             {

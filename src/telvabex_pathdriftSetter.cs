@@ -23,25 +23,25 @@ public class telvabex_pathdriftSetter : MonoBehaviour
     {
         for (int i = 0; i < this.root.transform.childCount; i++)
         {
-            GameObject gameObject = this.root.transform.GetChild(i).gameObject;
-            UISprite component = gameObject.transform.FindChild("lock").GetComponent<UISprite>();
-            LevelInformation component2 = gameObject.GetComponent<LevelInformation>();
+            GameObject path = this.root.transform.GetChild(i).gameObject;
+            UISprite lockSprite = path.transform.FindChild("lock").GetComponent<UISprite>();
+            LevelInformation pathInfo = path.GetComponent<LevelInformation>();
             // Each child needs a "lock" child and a LevelInformation. Example key: scene "city"
             // with path "A" gives "City_A Path_Status".
-            string key = this.UppercaseFirst(PlayerPrefsWrapper.GetString("scene")) + "_" + component2.name + " Path_Status";
-            component.enabled = !PlayerProgress.IsUnlocked(key);
-            component2.isLocked = component.enabled;
-            Debug.Log(key + " is lock == " + component.enabled);
+            string key = this.UppercaseFirst(PlayerPrefsWrapper.GetString("scene")) + "_" + pathInfo.name + " Path_Status";
+            lockSprite.enabled = !PlayerProgress.IsUnlocked(key);
+            pathInfo.isLocked = lockSprite.enabled;
+            Debug.Log(key + " is lock == " + lockSprite.enabled);
         }
     }
 
     private void OnSelectItem(GameObject level)
     {
-        LevelInformation component = level.GetComponent<LevelInformation>();
-        if (component)
+        LevelInformation levelInfo = level.GetComponent<LevelInformation>();
+        if (levelInfo)
         {
-            PlayerPrefsWrapper.SetString("PathToLoad", component.name);
-            Debug.Log("you select path " + component.name);
+            PlayerPrefsWrapper.SetString("PathToLoad", levelInfo.name);
+            Debug.Log("you select path " + levelInfo.name);
         }
     }
 
@@ -50,12 +50,12 @@ public class telvabex_pathdriftSetter : MonoBehaviour
     /// </summary>
     public string UppercaseFirst(string s)
     {
-        char[] array = s.ToCharArray();
-        if (array.Length == 0)
+        char[] chars = s.ToCharArray();
+        if (chars.Length == 0)
         {
             return string.Empty;
         }
-        array[0] = char.ToUpper(array[0]);
-        return new string(array);
+        chars[0] = char.ToUpper(chars[0]);
+        return new string(chars);
     }
 }
