@@ -11,26 +11,26 @@ public class gameTypeSetter : MonoBehaviour
 
     private void OnSelectItem(GameObject level)
     {
-        LevelInformation component = level.GetComponent<LevelInformation>();
-        if (component)
+        LevelInformation levelInfo = level.GetComponent<LevelInformation>();
+        if (levelInfo)
         {
-            string value = string.Empty;
+            string gameType = string.Empty;
             // Maps the three mode names to "path", "time" and "free". Any other name saves an
             // empty gameType.
-            if (component.name == "Path Mode")
+            if (levelInfo.name == "Path Mode")
             {
-                value = "path";
+                gameType = "path";
             }
-            else if (component.name == "Time Mode")
+            else if (levelInfo.name == "Time Mode")
             {
-                value = "time";
+                gameType = "time";
             }
-            else if (component.name == "Free Mode")
+            else if (levelInfo.name == "Free Mode")
             {
-                value = "free";
+                gameType = "free";
             }
-            PlayerPrefsWrapper.SetString("gameType", value);
-            Debug.Log("you select game type " + component.name);
+            PlayerPrefsWrapper.SetString("gameType", gameType);
+            Debug.Log("you select game type " + levelInfo.name);
         }
     }
 }

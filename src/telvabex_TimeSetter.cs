@@ -11,11 +11,11 @@ public class telvabex_TimeSetter : MonoBehaviour
     private void OnSelectItem(GameObject level)
     {
         // Saves the selected level's name as the time trial difficulty.
-        LevelInformation component = level.GetComponent<LevelInformation>();
-        if (component)
+        LevelInformation levelInfo = level.GetComponent<LevelInformation>();
+        if (levelInfo)
         {
-            PlayerPrefsWrapper.SetString("TimeTrialDifficult", component.name);
-            Debug.Log("you select TimeTrialDifficult " + component.name);
+            PlayerPrefsWrapper.SetString("TimeTrialDifficult", levelInfo.name);
+            Debug.Log("you select TimeTrialDifficult " + levelInfo.name);
         }
     }
 }

@@ -10,13 +10,13 @@ public class telvabex_arenaSetter : MonoBehaviour
 
     private void OnSelectItem(GameObject level)
     {
-        LevelInformation component = level.GetComponent<LevelInformation>();
+        LevelInformation levelInfo = level.GetComponent<LevelInformation>();
         // Locked arenas are ignored, so a selection only saves an arena that was unlocked when
         // chosen.
-        if (component && !component.isLocked)
+        if (levelInfo && !levelInfo.isLocked)
         {
-            PlayerPrefsWrapper.SetString("scene", component.name);
-            Debug.Log("you select scene " + component.name);
+            PlayerPrefsWrapper.SetString("scene", levelInfo.name);
+            Debug.Log("you select scene " + levelInfo.name);
         }
     }
 }

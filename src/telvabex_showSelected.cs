@@ -8,7 +8,7 @@ public class telvabex_showSelected : MonoBehaviour
     {
     }
 
-    private void OnSelectItem(GameObject obj)
+    private void OnSelectItem(GameObject item)
     {
         // Only logs an error on selection. selectedLabel is never changed.
         Debug.LogError("THIS IS USED");
