@@ -65,19 +65,19 @@ public class BuyCoin : MonoBehaviour {
 		if (nosSubsObj != null)
 			nosSubsObj.SetActive(false);
 		nosObj.SetActive(true);
-		int nosAmount = PlayerPrefsWrapper.GetInt("Coins", 0);
+		int coinAmount = PlayerPrefsWrapper.GetInt("Coins", 0);
 		int consumedAmount = PlayerPrefsWrapper.GetInt("ConsumedCoins");
 	
 		// Balance is bought minus consumed, floored at zero: 120 bought and 150 consumed shows 0.
-		int remaining = nosAmount - consumedAmount;
+		int remaining = coinAmount - consumedAmount;
 		if ( remaining < 0)
 			remaining = 0;
 			
 		// Also writes to the scene object named "CoinCount" when it exists.
-		GameObject obj = GameObject.Find("CoinCount");
+		GameObject coinCount = GameObject.Find("CoinCount");
 		
-		if( obj != null  ) 
-			obj.GetComponent<UILabel>().text = remaining.ToString();
+		if( coinCount != null  ) 
+			coinCount.GetComponent<UILabel>().text = remaining.ToString();
 		
 		if( nosLabel ) nosLabel.text = remaining.ToString();
 	}

@@ -65,19 +65,19 @@ public class BuyGem : MonoBehaviour {
 			if (nosSubsObj != null)
 				nosSubsObj.SetActive(false);
 			nosObj.SetActive(true);
-			int nosAmount = PlayerPrefsWrapper.GetInt("Gems", 0);
+			int gemAmount = PlayerPrefsWrapper.GetInt("Gems", 0);
 			int consumedAmount = PlayerPrefsWrapper.GetInt("ConsumedGems");
 		
 			// Gems bought minus consumed, floored at zero.
-			int remaining = nosAmount - consumedAmount;
+			int remaining = gemAmount - consumedAmount;
 			if ( remaining < 0)
 				remaining = 0;
 				
 			// Also writes to the scene object named "GemCount" when it exists.
-			GameObject obj = GameObject.Find("GemCount");
+			GameObject gemCount = GameObject.Find("GemCount");
 			
-			if( obj != null  ) 
-				obj.GetComponent<UILabel>().text = remaining.ToString();
+			if( gemCount != null  ) 
+				gemCount.GetComponent<UILabel>().text = remaining.ToString();
 			
 			if( nosLabel ) nosLabel.text = remaining.ToString();
 		}

@@ -70,10 +70,10 @@ public class BuyNos : MonoBehaviour {
 			remaining = 0;
 			
 		// Also writes to the scene object named "NosCount" when it exists.
-		GameObject obj = GameObject.Find("NosCount");
+		GameObject nosCount = GameObject.Find("NosCount");
 		
-		if( obj != null  ) 
-			obj.GetComponent<UILabel>().text = remaining.ToString();
+		if( nosCount != null  ) 
+			nosCount.GetComponent<UILabel>().text = remaining.ToString();
 		
 		if( nosLabel ) nosLabel.text = remaining.ToString();
 	}
