@@ -96,7 +96,7 @@ public class AttachSpeedo : MonoBehaviour
 			speedoMeter.speedValue = (int)speed;
 			if(carSound != null){
 				// RPM is shown in hundreds, e.g. 6500 shows as 65.
-				speedoMeter.rpmValue = (int)(((carSound.engineRPM/100))*1);
+				speedoMeter.rpmValue = (int)(carSound.engineRPM/100);
 			}
 		}
 

@@ -94,8 +94,7 @@ public class CarControls : MonoBehaviour
         for (int i = 0; i < anchors.Length; i++ )
         {
             
-            UIAnchor a = anchors[i];
-            a.uiCamera = cam;
+            anchors[i].uiCamera = cam;
         }
     }
 

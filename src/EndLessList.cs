@@ -43,7 +43,7 @@ public class EndLessList : MonoBehaviour
         {
             center += child.position;
         }
-        center /= (float)allChildren.Count;
+        center /= allChildren.Count;
 
         foreach (var child in allChildren)
         {
@@ -84,7 +84,7 @@ public class EndLessList : MonoBehaviour
         {
             center += child.position;
         }
-        center /= (float)allChildren.Count;
+        center /= allChildren.Count;
 
 
         Vector3 maxPos = new Vector3(float.MinValue, float.MinValue, float.MinValue);

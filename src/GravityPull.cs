@@ -22,7 +22,7 @@ public class GravityPull : MonoBehaviour
 		{
 			if(_rigidbody == null)
 			{
-				_rigidbody = GetComponent<Rigidbody>() as Rigidbody;
+				_rigidbody = GetComponent<Rigidbody>();
 			}
 			return _rigidbody;
 		}

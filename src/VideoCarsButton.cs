@@ -79,7 +79,7 @@ private static VideoCarsButton _instance = null;
 			    {
 				    GameObject child = grid.SortedChilds[i].gameObject;
     
-				    CarInformations carInformations = (CarInformations)child.GetComponent<CarInformations>();
+				    CarInformations carInformations = child.GetComponent<CarInformations>();
 				    
 				    
 				   
