@@ -111,22 +111,22 @@ public class CarSound_p : MonoBehaviour
 
 	public AudioSource CreateAudioSource( AudioClip clip, bool loop, bool PlayOnAwake )
 	{
-		GameObject gameObject = new GameObject( "audio" );
-		gameObject.transform.parent = transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localRotation = Quaternion.identity;
+		GameObject audioObject = new GameObject( "audio" );
+		audioObject.transform.parent = transform;
+		audioObject.transform.localPosition = Vector3.zero;
+		audioObject.transform.localRotation = Quaternion.identity;
 
-		AudioSource decoupler = gameObject.AddComponent< AudioSource >();
-		decoupler.clip = clip;
-		decoupler.playOnAwake = PlayOnAwake;
+		AudioSource source = audioObject.AddComponent< AudioSource >();
+		source.clip = clip;
+		source.playOnAwake = PlayOnAwake;
 		// Looped sources start muted but playing, so callers only raise volume.
 		if( loop ) {
-			decoupler.volume = 0;
-			decoupler.loop = true;
-			decoupler.Play();
+			source.volume = 0;
+			source.loop = true;
+			source.Play();
 		} else {
-			decoupler.loop = false;
+			source.loop = false;
 		}
-		return decoupler;
+		return source;
 	}
 }

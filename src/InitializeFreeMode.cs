@@ -76,11 +76,11 @@ public class InitializeFreeMode : MonoBehaviour
 
         session.CreateBall(0, 0, true);
 
-        string b = PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar);
-        string local = TextureProjector.GetLocalTexture(b);
+        string bodyModel = PlayerPrefsWrapper.GetString("car_body_model", CreateCarAction.defaultCar);
+        string localTexture = TextureProjector.GetLocalTexture(bodyModel);
         // Decremented before use, so this car's id is one below the last created id.
         session.LastCreatedCarId--;
-        session.CreateCar(0, session.LastCreatedCarId, true, carBodyModel, position, rotation, false, local);
+        session.CreateCar(0, session.LastCreatedCarId, true, carBodyModel, position, rotation, false, localTexture);
     }
 
     public GameObject[] freemodeTutorials;

@@ -8,10 +8,10 @@ public class NumberPlateClass : MonoBehaviour
     {
         // The number label defaults to "DRIFT" and the code label to empty when nothing is stored.
         UILabel code = utiles.findChildByName<UILabel>(transform, "label(code)", false);
-        UILabel num = utiles.findChildByName<UILabel>(transform, "label(number)", false);
+        UILabel number = utiles.findChildByName<UILabel>(transform, "label(number)", false);
 
-        if (num != null)
-            num.text = PlayerPrefsWrapper.GetString("car_numberplate", "DRIFT");
+        if (number != null)
+            number.text = PlayerPrefsWrapper.GetString("car_numberplate", "DRIFT");
 
         if (code != null)
             code.text = PlayerPrefsWrapper.GetString("car_codeplate", string.Empty);

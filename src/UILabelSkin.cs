@@ -176,11 +176,11 @@ public class UILabelSkin : ScriptableObject
 
         // The path is theme/resolution/font, e.g. "theme1/HD/<font>" with the stored defaults. If
         // the font is not found, nothing below is applied.
-        UIFont obj = (UIFont)Resources.Load(theme+"/"+res+"/"+font,typeof(UIFont));
+        UIFont uiFont = (UIFont)Resources.Load(theme+"/"+res+"/"+font,typeof(UIFont));
         
-        if(obj != null)
+        if(uiFont != null)
         {
-            label.font = obj;
+            label.font = uiFont;
             
 	        // For Localization, textKey is a translation key, and an empty key keeps the current
 	        // text. GameSettings assigns no text here.
@@ -204,14 +204,14 @@ public class UILabelSkin : ScriptableObject
 	        {
 		        // -1 marks a missing value, so a stored -1 also counts as missing. defaultValue
 		        // must parse as an int or int.Parse throws.
-		        int v = PlayerPrefsWrapper.GetInt(textKey,-1);
-		        if(v == -1 && defaultValue != string.Empty)
+		        int stored = PlayerPrefsWrapper.GetInt(textKey,-1);
+		        if(stored == -1 && defaultValue != string.Empty)
 		        {
 			        label.text = int.Parse(defaultValue).ToString();
 		        }
-		        else if(v != -1)
+		        else if(stored != -1)
 		        {
-			        label.text = v.ToString();
+			        label.text = stored.ToString();
 		        }
 		        else
 		        {

@@ -63,8 +63,8 @@ public class UIRadioButton3 : MonoBehaviour
 		List<UIRadioButton3> group = groups[Group];	// получаем список "членов" группы
 		for(int i=0;i < group.Count;++i)
 		{
-			UIRadioButton3 behaviourItem = group[i];
-			behaviourItem.Select(behaviourItem == button);							// если кнопка выбрана, то возвр.True, иначе False
+			UIRadioButton3 member = group[i];
+			member.Select(member == button);							// если кнопка выбрана, то возвр.True, иначе False
 		}
 	}
 		
