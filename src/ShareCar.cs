@@ -60,10 +60,10 @@ public class ShareCar : MonoBehaviour {
 			car_id = livery.uniqueId;
 		}
 	
-		ProductConfiguration product_configurations = NetworkChecker.Instance.productConfigurations.Find(x => x.id.Equals(car_id));
-		if(product_configurations != null){
+		ProductConfiguration productConfiguration = NetworkChecker.Instance.productConfigurations.Find(x => x.id.Equals(car_id));
+		if(productConfiguration != null){
 			// Cars that can be unlocked through ads never offer the share route.
-			if(product_configurations.maxAdCount > 0) {
+			if(productConfiguration.maxAdCount > 0) {
 				SetState(false);
 				return;
 			}
@@ -105,17 +105,17 @@ public class ShareCar : MonoBehaviour {
 		if (GameData.Current.share_clicked != null && GameData.Current.share_clicked.ContainsKey (car_id)) {
 			clicked = GameData.Current.share_clicked [car_id];
 		}
-		if(product_configurations != null && clicked < product_configurations.maxShareCount) {
-			buttonLabel.text = clicked + "/" + product_configurations.maxShareCount;
+		if(productConfiguration != null && clicked < productConfiguration.maxShareCount) {
+			buttonLabel.text = clicked + "/" + productConfiguration.maxShareCount;
 			if(progressBar) {
 				// Example: 2 of 5 shares gives a progress of 40.
-				progressBar.progress = (int)((((float)clicked)/(((float)product_configurations.maxShareCount)))*100.0f);
+				progressBar.progress = (int)(((float)clicked/productConfiguration.maxShareCount)*100.0f);
 			}
 			SetState(true);
 		} else {
 			// Shares reaching maxShareCount unlock the car, as ads reaching maxAdCount do (a car
 			// without the share route, maxShareCount 0, stays locked).
-			if(product_configurations != null && product_configurations.maxShareCount > 0)
+			if(productConfiguration != null && productConfiguration.maxShareCount > 0)
 				toggleUnlock.UnlockCar(car_id);
 			SetState(false);
 		}
@@ -132,17 +132,17 @@ public class ShareCar : MonoBehaviour {
 			}
 
 
-			string invitatationText = "Help me get a FREE CAR, Download Now";
+			string invitationText = "Help me get a FREE CAR, Download Now";
 			// The payload is user id, car id and bundle id joined by semicolons, then
 			// Base64-encoded into the link's data query parameter.
-			string invtationDescription = ConfigFile.UserId + "" + ";" + car_id + ";" + GameConfig.bundleIdentifier;
-			string invitationdata = invtationDescription.ToBase64();
+			string invitationPayload = ConfigFile.UserId + ";" + car_id + ";" + GameConfig.bundleIdentifier;
+			string invitationData = invitationPayload.ToBase64();
 
-			string invitationURL = ConfigFile.invitationPage + "?data="+invitationdata;
+			string invitationURL = ConfigFile.invitationPage + "?data="+invitationData;
 
 			Debug.Log("Share button clicked ...");
 			ShareSheet shareSheet = new ShareSheet();
-			shareSheet.Text = invitatationText;
+			shareSheet.Text = invitationText;
 			shareSheet.URL = invitationURL;
 			NPBinding.Sharing.ShowView(shareSheet, finishedSharing);
 
