@@ -20,7 +20,7 @@ public class BetterListItem : MonoBehaviour
         if (inited) return;
         inited = true;
         targetScale = transform.localScale;
-        if ((bool)backImage)
+        if (backImage)
         {
             imageScale = backImage.transform.localScale;
         }

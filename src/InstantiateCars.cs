@@ -38,7 +38,7 @@ public class InstantiateCars : MonoBehaviour
 	void Start () 
 	{
 		// simply instantiate our prefab
-		theCars = Instantiate(Prefab) as GameObject;
+		theCars = Instantiate(Prefab);
 		
 		// turn it into its PROPER FORM
 		theCars.transform.parent = this.transform;
