@@ -40,8 +40,7 @@ public class Director : MonoBehaviour {
 		{
 			// The instance is looked up lazily on first use and cached.
 			if(_instance == null) {
-				 Object obj = FindObjectOfType(typeof(Director));
-					_instance = obj as Director;
+				 _instance = FindObjectOfType(typeof(Director)) as Director;
 				
 			}
 			return _instance;
@@ -111,9 +110,9 @@ public class Director : MonoBehaviour {
 		set{
 			_shouldFollow = value;
 			if (_shouldFollow) {
-				var tmp = SelfieStickObject.position;
+				var savedPos = SelfieStickObject.position;
 				SelfieStickObject.parent = session.playerCar.transform;
-				SelfieStickObject.position = tmp;
+				SelfieStickObject.position = savedPos;
 				followHeight = SelfieStickObject.position.y - session.playerCar.transform.position.y;
 				utiles.enableChildrenByName(followButton.transform, true, "icon_d");
 				utiles.enableChildrenByName(followButton.transform, false, "icon");
@@ -206,8 +205,8 @@ public class Director : MonoBehaviour {
 	float zoomFadeTime = 0.2f;
 	public DepthOfFieldScatter dof;
 	void Awake () {
-		var tmp = GameObject.Find("MainCamera");
-		dof = tmp.GetComponent<DepthOfFieldScatter>();
+		var mainCamera = GameObject.Find("MainCamera");
+		dof = mainCamera.GetComponent<DepthOfFieldScatter>();
 		// Camera raycasts collide only with the wall and ground layers.
 		mask = (1 << LayerMask.NameToLayer("wall")) | (1 << LayerMask.NameToLayer("ground"));
 		realdt = Time.realtimeSinceStartup;
@@ -234,7 +233,7 @@ public class Director : MonoBehaviour {
 	bool focusToggled = false;
 	void FocusClicked(){
 		focusToggled = !focusToggled;
-		EffectsManager.instance.ToggleFilter(3,focusToggled);
+		EffectsManager.instance.ToggleFilter(EffectType.Dof,focusToggled);
 		// defaultEffects is used in the order focus [0], blur [1], depth of field [2].
 		utiles.findChildByName(defaultEffects[0],"icon_d",false).SetActive(focusToggled);
 		utiles.findChildByName(defaultEffects[0],"icon",false).SetActive(!focusToggled);
@@ -243,7 +242,7 @@ public class Director : MonoBehaviour {
 	bool blurToggled = false;
 	void BlurClicked(){
 		blurToggled = !blurToggled;
-		EffectsManager.instance.ToggleFilter(8,blurToggled);
+		EffectsManager.instance.ToggleFilter(EffectType.Blur,blurToggled);
 		utiles.findChildByName(defaultEffects[1],"icon_d",false).SetActive(blurToggled);
 		utiles.findChildByName(defaultEffects[1],"icon",false).SetActive(!blurToggled);
 	}
@@ -797,9 +796,8 @@ public class Director : MonoBehaviour {
 		// At full input this moves 5 units per real second on each axis. It moves the
 		// SelfieStickObject goal, not the camera itself.
 		Vector3 move = (((camUp * (moveVector.y)) + (camRight * (moveVector.x)) + (targetCam.forward * (moveVector.z))) * deltaTime * 5);
-		Vector3 rev = -0.1f * rig.velocity;
-		Vector3 res = -1.0f * rig.angularVelocity;
-		Vector3 tmp = (2f)*(move);
+		Vector3 vDamp = -0.1f * rig.velocity;
+		Vector3 vSpeed = (2f)*(move);
 		if(move != Vector3.zero){
 			moveWithCollision(SelfieStickObject,move);
 		}
@@ -834,15 +832,14 @@ public class Director : MonoBehaviour {
 			targetCam.rotation = Quaternion.Slerp(targetCam.rotation,SelfieStickObject.rotation,deltaTime * 3f);
 
 		}else if(!link){
-			Vector3 f1 = Vector3.zero;
 			var lookAtPos = getLookAtPos();
 
-			var u1 = 10 * Vector3.Cross(targetCam.forward,SelfieStickObject.forward);
-			var u2 = 10 * Vector3.Cross(targetCam.right,SelfieStickObject.right);
-			rig.angularVelocity = u1+u2;
+			var angularUp = 10 * Vector3.Cross(targetCam.forward,SelfieStickObject.forward);
+			var angularRight = 10 * Vector3.Cross(targetCam.right,SelfieStickObject.right);
+			rig.angularVelocity = angularUp+angularRight;
 
-			tmp = (3 * (SelfieStickObject.position - targetCam.position));
-			rig.AddForce(tmp + rev,ForceMode.VelocityChange);
+			vSpeed = (3 * (SelfieStickObject.position - targetCam.position));
+			rig.AddForce(vSpeed + vDamp,ForceMode.VelocityChange);
 		}
 		
 		if(autoRotateCamera && GameSession.timeScale >0){
@@ -855,8 +852,8 @@ public class Director : MonoBehaviour {
 			// so the orbit keeps its radius while the car moves.
 			autoRotateCameraPos = prevPos+((autoRotateCameraPos-prevPos).normalized * autoRotateDistance);
 			
-			tmp = (2f)*(autoRotateCameraPos - targetCam.position);
-			rig.AddForce(tmp + rev,ForceMode.VelocityChange);
+			vSpeed = (2f)*(autoRotateCameraPos - targetCam.position);
+			rig.AddForce(vSpeed + vDamp,ForceMode.VelocityChange);
 		}
 
 	}
