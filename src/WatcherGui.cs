@@ -100,9 +100,9 @@ public class WatcherGui : MonoBehaviour
     /// </summary>
     float getRealDeltaTime()
     {
-        float rv = UnityEngine.Time.realtimeSinceStartup - lastRealtime;
-        lastRealtime = UnityEngine.Time.realtimeSinceStartup;
-        return rv;
+        float dt = Time.realtimeSinceStartup - lastRealtime;
+        lastRealtime = Time.realtimeSinceStartup;
+        return dt;
     }
     
     public float movementSpeed = 10;
@@ -131,7 +131,7 @@ public class WatcherGui : MonoBehaviour
         // Only the wall and ground layers block the camera, so raycasts with this mask pass
         // through the ball and cars.
         mask = 1 << LayerMask.NameToLayer("wall") | 1 << LayerMask.NameToLayer("ground");
-        lastRealtime = UnityEngine.Time.realtimeSinceStartup;
+        lastRealtime = Time.realtimeSinceStartup;
         instance = this;
     }
 
@@ -147,7 +147,7 @@ public class WatcherGui : MonoBehaviour
     void FocusClicked()
     {
         focusToggled = !focusToggled;
-        EffectsManager.instance.ToggleFilter(3, focusToggled);
+        EffectsManager.instance.ToggleFilter(EffectType.Dof, focusToggled);
 
         utiles.findChildByName(defaultEffects[0], "icon_d", false).SetActive(focusToggled);
         utiles.findChildByName(defaultEffects[0], "icon", false).SetActive(!focusToggled);
@@ -166,7 +166,7 @@ public class WatcherGui : MonoBehaviour
     void BlurClicked()
     {
         blurToggled = !blurToggled;
-        EffectsManager.instance.ToggleFilter(8, blurToggled);
+        EffectsManager.instance.ToggleFilter(EffectType.Blur, blurToggled);
 
         utiles.findChildByName(defaultEffects[1], "icon_d", false).SetActive(blurToggled);
         utiles.findChildByName(defaultEffects[1], "icon", false).SetActive(!blurToggled);
@@ -174,32 +174,32 @@ public class WatcherGui : MonoBehaviour
 
     public void TogglePlayPause()
     {
-        GameSession gs = GameSession.Instance;
-        if (gs == null) return;
-        if (gs.myBall == null) return;
+        GameSession session = GameSession.Instance;
+        if (session == null) return;
+        if (session.myBall == null) return;
 
         // Cycle order is own ball first, then cars in GameSession order, wrapping to the ball.
         // With a ball and two cars: ball, car0, car1, ball.
-        List<GameObject> l = new List<GameObject>();
-        l.Add(gs.myBall.gameObject);
-        for (int i = 0; i < gs.cars.Count; i++)
+        List<GameObject> targets = new List<GameObject>();
+        targets.Add(session.myBall.gameObject);
+        for (int i = 0; i < session.cars.Count; i++)
         {
-            l.Add(gs.cars[i].gameObject);
+            targets.Add(session.cars[i].gameObject);
         }
 
-        if (Target == l[l.Count - 1])
+        if (Target == targets[targets.Count - 1])
         {
-            Target = l[0];
+            Target = targets[0];
             TargetCar = Target.GetComponent<NetworkRigidbody>();
         }
         else
         {
             // If the current target is not in the list, the error is logged and the target stays
             // as it is.
-            int index = l.FindIndex(x => x == Target);
+            int index = targets.FindIndex(x => x == Target);
             if (index != -1)
             {
-                Target = l[index + 1];
+                Target = targets[index + 1];
                 TargetCar = Target.GetComponent<NetworkRigidbody>();
             }
             else Debug.LogError("Can not find target in list");
@@ -300,7 +300,7 @@ public class WatcherGui : MonoBehaviour
         }
         // Resets the real-time reference so the first step after opening does not count the time
         // spent closed.
-        lastRealtime = UnityEngine.Time.realtimeSinceStartup;
+        lastRealtime = Time.realtimeSinceStartup;
 
         if (targetHelmet == null)
         {
@@ -321,8 +321,8 @@ public class WatcherGui : MonoBehaviour
         SelfieStickObject.parent = null;
         // If a Rigidbody is already present, the rest of the setup is skipped, including the
         // collider and the link button state.
-        Rigidbody _rig = targetCam.GetComponent<Rigidbody>();
-        if (_rig != null)
+        Rigidbody existingRig = targetCam.GetComponent<Rigidbody>();
+        if (existingRig != null)
         {
             Debug.LogError("targetCam already has rigidbody");
             return;
@@ -357,11 +357,11 @@ public class WatcherGui : MonoBehaviour
         if (Target != null)
         {
         Vector3 center = Target.transform.position;
-            Vector3 _startCam = targetCam.position - center;
+            Vector3 toCam = targetCam.position - center;
             RaycastHit hitInfo;
-            if (Physics.Raycast(center, _startCam, out hitInfo, _startCam.magnitude, mask))
+            if (Physics.Raycast(center, toCam, out hitInfo, toCam.magnitude, mask))
             {
-                targetCam.position = hitInfo.point - _startCam.normalized * colliderRadius; ;
+                targetCam.position = hitInfo.point - toCam.normalized * colliderRadius;
             }
         }
 
@@ -708,7 +708,6 @@ public class WatcherGui : MonoBehaviour
         // Example: deltaTime 0.02 with one axis held gives 0.02 × 5 = 0.1 units per step.
         Vector3 move = (camUp * moveVector.y + camRight * moveVector.x + targetCam.forward * moveVector.z) * deltaTime * 5f;
         Vector3 vDamp = -0.1f * rig.velocity;
-        Vector3 angularDamp = -1.0f * rig.angularVelocity;
         Vector3 vSpeed = 2.0f * move;
 
         // The guide moves first, and the camera is pulled toward it afterwards.
@@ -749,7 +748,6 @@ public class WatcherGui : MonoBehaviour
             }
             else
             {
-                Vector3 camDamp = Vector3.zero;
                 Vector3 lookAtPos = getLookAtPos();
 
                 // The cross products give the turn axis from the camera's orientation to the
@@ -769,12 +767,12 @@ public class WatcherGui : MonoBehaviour
         {
             if (GameSession.timeScale > 0)
             {
-                Vector3 ballPos = Target.transform.position;
+                Vector3 targetPos = Target.transform.position;
                 move = (targetCam.up * rotateVector.y + targetCam.right * rotateVector.x) * deltaTime * 5f;
                 autoRotateCameraPos += move;
-                // Projecting back onto a sphere of the stored radius around the ball keeps the
+                // Projecting back onto a sphere of the stored radius around the target keeps the
                 // orbit distance fixed.
-                autoRotateCameraPos = ballPos + (autoRotateCameraPos - ballPos).normalized * autoRotateDistance;
+                autoRotateCameraPos = targetPos + (autoRotateCameraPos - targetPos).normalized * autoRotateDistance;
                 vSpeed = 2.0f * (autoRotateCameraPos - targetCam.position);
                 rig.AddForce(vSpeed + vDamp, ForceMode.VelocityChange);
             }
