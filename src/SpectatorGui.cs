@@ -297,9 +297,9 @@ public class SpectatorGui : MonoBehaviour {
             }
 
 			if (GameSession.Instance.gamePaused) {
-				GameObject temp = GameObject.Find("Pause Button");
-				temp.SendMessage("OnClick");
-				temp.SendMessage("OnPress",true);
+				GameObject pauseBtn = GameObject.Find("Pause Button");
+				pauseBtn.SendMessage("OnClick");
+				pauseBtn.SendMessage("OnPress",true);
 			}
 
 
@@ -794,17 +794,17 @@ public class SpectatorGui : MonoBehaviour {
                 firstDelta = finger.DeltaPosition;
 			}
 
-			Vector2 temp = firstDelta*0.02f;
+			Vector2 rotateDelta = firstDelta*0.02f;
 
-            rotateVector.x = temp.x;
-            rotateVector.y = temp.y;
+            rotateVector.x = rotateDelta.x;
+            rotateVector.y = rotateDelta.y;
 
 			if (rotateDone == 0) {
 				PlayerPrefsWrapper.SetInt("Spectator_RotateTip",1);
 				rotateDone = 1;
-				FadeOutTexture temp2 = rotateTip.GetComponent<FadeOutTexture>();
-				if (temp2) {
-					temp2.StartFading();
+				FadeOutTexture fader = rotateTip.GetComponent<FadeOutTexture>();
+				if (fader) {
+					fader.StartFading();
 				}
 			}
         }
@@ -814,27 +814,25 @@ public class SpectatorGui : MonoBehaviour {
 			if (finger.Phase == FingerGestures.FingerPhase.Move){
 				firstDelta = finger.DeltaPosition;
 			}
-			Vector2 moveDelta = firstDelta*0.1f;
 
 			if (secondFinger.Phase == FingerGestures.FingerPhase.Move){
 				secondDelta = secondFinger.DeltaPosition;
 			}
-			Vector2 moveDelta2 = secondDelta*0.1f;
 
 			// Two fingers moving together pan by the sum of their deltas. A sum above 50 pixels
 			// marks the pan tip learned.
-			Vector2 moveDelta3 = (secondDelta + firstDelta);
+			Vector2 panDelta = (secondDelta + firstDelta);
 
-            moveVector.x = moveDelta3.x;
-            moveVector.y = moveDelta3.y;
+            moveVector.x = panDelta.x;
+            moveVector.y = panDelta.y;
 
 			if (panDone == 0) {
 				if ((secondDelta + firstDelta).magnitude>50) {
 					PlayerPrefsWrapper.SetInt("Spectator_PanTip",1);
 					panDone = 1;
-					FadeOutTexture temp2 = panTip.GetComponent<FadeOutTexture>();
-					if (temp2) {
-						temp2.StartFading();
+					FadeOutTexture fader = panTip.GetComponent<FadeOutTexture>();
+					if (fader) {
+						fader.StartFading();
 					}
 				}
 			}
@@ -854,12 +852,12 @@ public class SpectatorGui : MonoBehaviour {
 
             // When the fingers' gap is smaller than the one stored last frame, zoom turns
             // backward. twoFingerDrag keeps this gap for the next comparison.
-            Vector2 dt = (secondFinger.PreviousPosition - finger.PreviousPosition);
-            if (dt.magnitude < twoFingerDrag.magnitude) {
+            Vector2 fingerGap = (secondFinger.PreviousPosition - finger.PreviousPosition);
+            if (fingerGap.magnitude < twoFingerDrag.magnitude) {
             	moveVector.z = -moveVector.z;
             }
 
-            twoFingerDrag = dt;
+            twoFingerDrag = fingerGap;
         }
     }
 
@@ -868,9 +866,9 @@ public class SpectatorGui : MonoBehaviour {
 		if (pinchDone == 0) {
 			PlayerPrefsWrapper.SetInt("Spectator_PinchTip",1);
 			pinchDone = 1;
-			FadeOutTexture temp2 = pinchTip.GetComponent<FadeOutTexture>();
-			if (temp2) {
-				temp2.StartFading();
+			FadeOutTexture fader = pinchTip.GetComponent<FadeOutTexture>();
+			if (fader) {
+				fader.StartFading();
 			}
 		}
 	}
