@@ -245,7 +245,6 @@ public class ProjectorNGUI : MonoBehaviour
         }
 
         projector = TextureProjector.Instance;
-        bool bodyPaintOpenned = BodyPaintPanel.activeSelf;
         LastToggleClicked = EditBodyColorButton;
         EditDecalButton.State = false;
         EditBodyColorButton.State = true;
@@ -309,7 +308,6 @@ public class ProjectorNGUI : MonoBehaviour
             return;
         }
 
-        bool decalPanelOpenned = DecalPanel.activeSelf;
         LastToggleClicked = EditDecalButton;
         EditDecalButton.State = true;
         EditBodyColorButton.State = false;
@@ -332,7 +330,6 @@ public class ProjectorNGUI : MonoBehaviour
             return;
         }
 
-        bool rimPanelOpenned = RimPanel.activeSelf;
         LastToggleClicked = EditRimButton;
         EditDecalButton.State = false;
         EditBodyColorButton.State = false;
@@ -357,7 +354,6 @@ public class ProjectorNGUI : MonoBehaviour
             return;
         }
 
-        bool propsPanelOpenned = PropsPanel.activeSelf;
         LastToggleClicked = EditPropsButton;
         EditDecalButton.State = false;
         EditBodyColorButton.State = false;
@@ -515,10 +511,10 @@ public class ProjectorNGUI : MonoBehaviour
         {
             // Turning the table off and on and setting repositionNow makes NGUI lay out the button
             // list again.
-            UITable ddd = createdDecalCam.GetComponent<UITable>();
-            ddd.gameObject.SetActive(false);
-            ddd.gameObject.SetActive(true);
-            ddd.repositionNow = true;
+            UITable table = createdDecalCam.GetComponent<UITable>();
+            table.gameObject.SetActive(false);
+            table.gameObject.SetActive(true);
+            table.repositionNow = true;
 
             decalAnim["ProjectorDecal"].speed = 1;
             decalAnim["ProjectorDecal"].normalizedTime = 0;
@@ -989,8 +985,8 @@ public class ProjectorNGUI : MonoBehaviour
             return;
 
         // The clone goes in at the index Clone gave it, and its button goes to that same index.
-        TextureDecal ne = projector.Active.Clone();
-        AddDecal(ne, ne.index);
+        TextureDecal clone = projector.Active.Clone();
+        AddDecal(clone, clone.index);
         GuiManager.ShowLabelMesasge("CloneDecal");
         repaint(true);
     }
@@ -1007,8 +1003,8 @@ public class ProjectorNGUI : MonoBehaviour
 
         projector.Decals.Remove(projector.Active);
         disableSelection();
-        UITable ddd = createdDecalCam.GetComponent<UITable>();
-        ddd.repositionNow = true;
+        UITable table = createdDecalCam.GetComponent<UITable>();
+        table.repositionNow = true;
         refreshCount();
         repaint(true);
 
@@ -1601,9 +1597,6 @@ public class ProjectorNGUI : MonoBehaviour
         float speed = Mathf.Min(1, Time.deltaTime);
         CameraRotate.instance.transform.rotation = Quaternion.Lerp(camRot, cameraTargetRot, speed);
 
-        Vector3 currentCamPos = mainCam.transform.position;
-        Vector3 newPos = currentCamPos;
-        newPos.y = height;
         speed = Mathf.Min(0.5f, Time.deltaTime * 40);
         float desireHeight = mainCam.transform.position.y + (height - mainCam.transform.position.y) * speed;
         CameraRotate.instance.MoveHeightTo(desireHeight);
@@ -1623,15 +1616,15 @@ public class ProjectorNGUI : MonoBehaviour
     {
         // Compares the horizontal facing with the target heading. When the camera looks straight
         // down, its up vector stands in for forward.
-        Vector3 camUp = mainCam.transform.forward;
+        Vector3 camForward = mainCam.transform.forward;
+        camForward.y = 0;
+        Vector3 camUp = mainCam.transform.up;
         camUp.y = 0;
-        Vector3 camUp2 = mainCam.transform.up;
-        camUp2.y = 0;
-        if (camUp.magnitude < 0.1f)
-            camUp = camUp2;
-        Vector3 desiredUp = cameraTargetRot * Vector3.forward;
-        desiredUp.y = 0;
-        float angle = Vector3.Angle(camUp, desiredUp);
+        if (camForward.magnitude < 0.1f)
+            camForward = camUp;
+        Vector3 desiredForward = cameraTargetRot * Vector3.forward;
+        desiredForward.y = 0;
+        float angle = Vector3.Angle(camForward, desiredForward);
         if (angle < 2)
             return true;
         // Turns the main camera's grandparent, so this depends on that exact hierarchy.
