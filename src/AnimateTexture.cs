@@ -64,7 +64,6 @@ public class AnimateTexture : CarEffect {
 
     void OnEnable ()
     {
-        float t = 0.0f;
     }
 
     int _lastIndex = -1;

@@ -69,7 +69,7 @@ public class BoostCamera : MonoBehaviour
             return false;
     }
 
-    public void _ShakeCam(bool ff)
+    public void _ShakeCam(bool on)
     {
         if (_theCamera == null)
         {
@@ -81,7 +81,7 @@ public class BoostCamera : MonoBehaviour
             cameraControl = gameObject.GetComponent<SoccerCamera>();
         }
 
-        shouldCamShake = ff;
+        shouldCamShake = on;
 
         if (thisAnimator != null)
         {
@@ -91,13 +91,13 @@ public class BoostCamera : MonoBehaviour
         // Restarting the timer means repeated shakes extend it; the shake stops 1 second after the
         // last call, or at once after a call with false.
         CancelInvoke("StopShake");
-        Invoke("StopShake", ff ? 1f : 0f);
+        Invoke("StopShake", on ? 1f : 0f);
 
         // RelayGUIInput.instance must exist when shaking starts and stops; neither call checks it.
-        if (ff) RelayGUIInput.instance.FFB_StartRumble();
+        if (on) RelayGUIInput.instance.FFB_StartRumble();
     }
 
-	public void _BoostCamera(bool ff)
+	public void _BoostCamera(bool on)
 	{
         if (_theCamera == null)
         {
@@ -109,7 +109,7 @@ public class BoostCamera : MonoBehaviour
             cameraControl = gameObject.GetComponent<SoccerCamera>();
         }
         // Boost and shake share the "shaky" Animator bool, so the latest call decides its value.
-        shouldCamBoost = ff;
+        shouldCamBoost = on;
 
         if (thisAnimator != null)
         {

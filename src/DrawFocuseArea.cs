@@ -173,20 +173,20 @@ public class DrawFocuseArea : MonoBehaviour
     {
         if (textHint != null && textHint.Length>0)
         {
-            var g = col.transform.position;
+            var hintPos = col.transform.position;
             switch (col.hintAlign)
             {
                 case FocusAreaClass.HintAlign.Top:
-                    g.y = col.maxObject.position.y + col.hintOffset;
+                    hintPos.y = col.maxObject.position.y + col.hintOffset;
                     break;
                 case FocusAreaClass.HintAlign.bottom:
-                    g.y = col.minObject.position.y - col.hintOffset;
+                    hintPos.y = col.minObject.position.y - col.hintOffset;
                     break;
             }
             
             // Projects with cam, then unprojects with targetCam, so the hint sits on the marker
             // camera over the area.
-            var s1 = cam.WorldToScreenPoint(g);
+            var s1 = cam.WorldToScreenPoint(hintPos);
             var p1 = targetCam.ScreenToWorldPoint(new Vector2(s1.x, s1.y));
 
             for (int i = 0; i < textHint.Length; i++)

@@ -68,14 +68,14 @@ public class FadableOnBlockView : MonoBehaviour {
 	IEnumerator _CheckBlockViewLoop(){
 		while(true){
 			if(!_playerCar){
-				GameObject obj = GameSession.Instance.playerCar;
-				if(!obj){
+				GameObject car = GameSession.Instance.playerCar;
+				if(!car){
 					// While there is no player car, the object counts as not blocking.
 					blockView = false;
 					yield return new WaitForSeconds(0.1f);
 					continue;
 				}
-				_playerCar = obj.transform;
+				_playerCar = car.transform;
 			}
 
 			_ray.origin = _camera.position;

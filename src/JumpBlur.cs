@@ -16,8 +16,8 @@ public class JumpBlur : MonoBehaviour {
 			blur = (CC_RadialBlur)EffectsManager.instance.fects[9];
 	}
 	
-	public void Blur(bool ff){
-		shouldCamBoost = ff;
+	public void Blur(bool on){
+		shouldCamBoost = on;
 	}
     void Update()
     {

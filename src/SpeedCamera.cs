@@ -61,9 +61,9 @@ public class SpeedCamera : MonoBehaviour {
 		spFines.lastFineTime = Time.time;
 		
 		// Only forward and sideways velocity count. Motion along transform.up is left out.
-		float k = Vector3.Dot(obj.rigidbody.velocity, obj.transform.forward);
-		float v = Vector3.Dot(obj.rigidbody.velocity, obj.transform.right);
-		Vector2 vel = new Vector2(k, v);
+		float forwardSpeed = Vector3.Dot(obj.rigidbody.velocity, obj.transform.forward);
+		float sideSpeed = Vector3.Dot(obj.rigidbody.velocity, obj.transform.right);
+		Vector2 vel = new Vector2(forwardSpeed, sideSpeed);
 		float velocity = vel.magnitude;
 
 		// This converts m/s to km/h, so speed is in km/h: 25 m/s gives 90 km/h.
