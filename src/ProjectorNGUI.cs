@@ -237,10 +237,10 @@ public class ProjectorNGUI : MonoBehaviour
         if (EditBodyColorButton.State)
         {
             EditBodyColorButton.State = false;
-            float anima =hideTab();
+            float tabHideTime =hideTab();
 
             // Waits for the tab's close animation before showing the tools.
-            Invoke("showTools", anima);
+            Invoke("showTools", tabHideTime);
             return;
         }
 
@@ -250,10 +250,10 @@ public class ProjectorNGUI : MonoBehaviour
         EditBodyColorButton.State = true;
         EditRimButton.State = false;
         EditPropsButton.State = false;
-        float theAnim = hideTools();
+        float toolsHideTime = hideTools();
 
         // Waits for the tools' close animation before opening the tab.
-        Invoke("showTab", theAnim);
+        Invoke("showTab", toolsHideTime);
     }
 
     public static bool EditMode
@@ -302,9 +302,9 @@ public class ProjectorNGUI : MonoBehaviour
         if (EditDecalButton.State)
         {
             EditDecalButton.State = false;
-            float anima = hideTab();
+            float tabHideTime = hideTab();
 
-            Invoke("showTools", anima);
+            Invoke("showTools", tabHideTime);
             return;
         }
 
@@ -313,9 +313,9 @@ public class ProjectorNGUI : MonoBehaviour
         EditBodyColorButton.State = false;
         EditRimButton.State = false;
         EditPropsButton.State = false;
-        float theAnim = hideTools();
+        float toolsHideTime = hideTools();
 
-        Invoke("showTab", theAnim);
+        Invoke("showTab", toolsHideTime);
     }
 
     public void ToggleRimPaint()
@@ -324,9 +324,9 @@ public class ProjectorNGUI : MonoBehaviour
         if (EditRimButton.State)
         {
             EditRimButton.State = false;
-            float anima = hideTab();
+            float tabHideTime = hideTab();
 
-            Invoke("showTools", anima);
+            Invoke("showTools", tabHideTime);
             return;
         }
 
@@ -335,9 +335,9 @@ public class ProjectorNGUI : MonoBehaviour
         EditBodyColorButton.State = false;
         EditPropsButton.State = false;
         EditRimButton.State = true;
-        float theAnim = hideTools();
+        float toolsHideTime = hideTools();
 
-        Invoke("showTab", theAnim);
+        Invoke("showTab", toolsHideTime);
 
     }
 
@@ -348,9 +348,9 @@ public class ProjectorNGUI : MonoBehaviour
         if (EditPropsButton.State)
         {
             EditPropsButton.State = false;
-            float anima = hideTab();
+            float tabHideTime = hideTab();
 
-            Invoke("showTools", anima);
+            Invoke("showTools", tabHideTime);
             return;
         }
 
@@ -359,16 +359,16 @@ public class ProjectorNGUI : MonoBehaviour
         EditBodyColorButton.State = false;
         EditRimButton.State = false;
         EditPropsButton.State = true;
-        float theAnim = hideTools();
+        float toolsHideTime = hideTools();
 
-        Invoke("showTab", theAnim);
+        Invoke("showTab", toolsHideTime);
     }
 
     void changeTab()
     {
-        float anima = hideTab();
+        float tabHideTime = hideTab();
 
-        Invoke("showTab", anima);
+        Invoke("showTab", tabHideTime);
 
     }
 
@@ -752,8 +752,8 @@ public class ProjectorNGUI : MonoBehaviour
 
     void stopEditAfterMessage()
     {
-        float anim = hideTools();
-        Invoke("stopEditDelay", anim);
+        float toolsHideTime = hideTools();
+        Invoke("stopEditDelay", toolsHideTime);
     }
 
     /// <summary>
