@@ -164,10 +164,10 @@ public class NetworkBall : Photon.MonoBehaviour
 
     public void ChangeWindColor(Color newColor)
     {
-        TrailRenderer[] windsComponent = Wind.GetComponentsInChildren<TrailRenderer>(true);
-        foreach (TrailRenderer component in windsComponent)
+        TrailRenderer[] trails = Wind.GetComponentsInChildren<TrailRenderer>(true);
+        foreach (TrailRenderer trail in trails)
         {
-            component.material.color = newColor;
+            trail.material.color = newColor;
         }
     }
 
@@ -366,8 +366,8 @@ public class NetworkBall : Photon.MonoBehaviour
             return;
         }
         // Positive on the side CenterSpawn faces, negative on the other side.
-        float side = System.Convert.ToSingle(Vector3.Dot(transform.position - session.CenterSpawn.position,
-            session.CenterSpawn.forward));
+        float side = Vector3.Dot(transform.position - session.CenterSpawn.position,
+            session.CenterSpawn.forward);
 
         // A lastSide of 0 forces a repaint. FixedUpdate zeroes it when the speed display ends, so
         // the side faces replace the speed text.
@@ -557,7 +557,6 @@ public class NetworkBall : Photon.MonoBehaviour
         }
 
         dampFor -= Time.deltaTime;
-        float damp = ((dampFor <= 0) ? 1 : 100);
 
         Vector3 curPos;
         float serverTimeDiff;
@@ -673,13 +672,13 @@ public class NetworkBall : Photon.MonoBehaviour
     /// </summary>
     void checkSaveGoalState(Vector3 col_normal)
     {
-        Vector3 curVecVelNormalized = lastVel;
-        if (curVecVelNormalized.magnitude < 5)
+        Vector3 lastVelNormalized = lastVel;
+        if (lastVelNormalized.magnitude < 5)
         {
             return;
         }
 
-        curVecVelNormalized = curVecVelNormalized.normalized;
+        lastVelNormalized = lastVelNormalized.normalized;
         Vector3 curBallVelNormalized = rigidbody.velocity;
         if (curBallVelNormalized.magnitude < 5)
         {
@@ -690,23 +689,23 @@ public class NetworkBall : Photon.MonoBehaviour
         GameSession session = GameSession.Instance;
 
         Debug.DrawLine(transform.position, transform.position + Vector3.up, Color.red, 5);
-        Debug.DrawLine(transform.position, transform.position + curVecVelNormalized * 50, Color.red, 5);
+        Debug.DrawLine(transform.position, transform.position + lastVelNormalized * 50, Color.red, 5);
 
-        RaycastHit hit_vec;
-        bool hit_a = Physics.Raycast(transform.position,
-            curVecVelNormalized, out hit_vec, 50, 1 << goalLayer);
-        RaycastHit hit_ball;
-        bool hit_b = Physics.Raycast(transform.position,
-            curBallVelNormalized, out hit_ball, 50, 1 << goalLayer);
+        RaycastHit hitBefore;
+        bool goalBefore = Physics.Raycast(transform.position,
+            lastVelNormalized, out hitBefore, 50, 1 << goalLayer);
+        RaycastHit hitAfter;
+        bool goalAfter = Physics.Raycast(transform.position,
+            curBallVelNormalized, out hitAfter, 50, 1 << goalLayer);
 
-        if (hit_a && !hit_b)
+        if (goalBefore && !goalAfter)
         {
-            GameObject objee = hit_vec.collider.gameObject;
+            GameObject goalObject = hitBefore.collider.gameObject;
 
             CarControl carControl = session.carControl;
             FootballGoal teamGoal = (session.player.team == FootballTeam.Red
                 ? FootballGoal.RedGoal : FootballGoal.BlueGoal);
-            if (teamGoal != null && objee == teamGoal.gameObject)
+            if (teamGoal != null && goalObject == teamGoal.gameObject)
             {
                 bool grounded = true;
                 if (carControl != null)
@@ -716,7 +715,7 @@ public class NetworkBall : Photon.MonoBehaviour
                 // SaveGoalCount are updated either way.
                 if (session != null && session.shouldAddToLeaderboard)
                 {
-                    GameData.SaveGoal(transform.position, curVecVelNormalized,
+                    GameData.SaveGoal(transform.position, lastVelNormalized,
                         (int)teamGoal.Team, grounded);
                 }
 
@@ -741,7 +740,6 @@ public class NetworkBall : Photon.MonoBehaviour
         {
             if (RelayGUIInput.instance.CarObject == col.gameObject.transform.root.gameObject)
             {
-                float velMag = col.relativeVelocity.magnitude;
                 float impact = Vector3.Dot(col.rigidbody.velocity, col.relativeVelocity);
 
                 // A touch counts as a hit only when the car's velocity points along the relative
@@ -771,7 +769,6 @@ public class NetworkBall : Photon.MonoBehaviour
         {
             if (col.gameObject.transform.root.gameObject.layer == carBodyLayer)
             {
-                float velMag = col.relativeVelocity.magnitude;
                 float impact = Vector3.Dot(col.rigidbody.velocity, col.relativeVelocity);
 
                 if (impact > 0f)
