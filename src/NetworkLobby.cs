@@ -270,7 +270,7 @@ public class NetworkLobby : Photon.MonoBehaviour
 	private void EnableMultiCast(bool enable   ) {
 	}
 	
-	Socket s;
+	Socket broadcastSocket;
 	
 	private IEnumerator BroadcastRoomName()
 	{
@@ -287,23 +287,22 @@ public class NetworkLobby : Photon.MonoBehaviour
 			
 			IPEndPoint ipep = new IPEndPoint(IPAddress.Any, BROADCASTPORT);        
 
-		    s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            s.EnableBroadcast = true;
+		    broadcastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            broadcastSocket.EnableBroadcast = true;
 		    
 		    try
 		    {
-		        s.Bind(ipep); 
+		        broadcastSocket.Bind(ipep); 
 		    } 
 		    catch (System.Exception exc)
 		    {
 		        Debug.LogError(exc.Message);
-		        s.Close();
-		        s = null;
+		        broadcastSocket.Close();
+		        broadcastSocket = null;
 		        yield break;    
 		    }
 
 		    IPEndPoint  brep = new IPEndPoint(IPAddress.Parse (brAddr), BROADCASTPORT);
-            EndPoint brep2  = brep;
 
             var listeningSockets = new List<Socket>();
 
@@ -312,13 +311,13 @@ public class NetworkLobby : Photon.MonoBehaviour
 
             while (true)
             {
-                listeningSockets.Add(s);
+                listeningSockets.Add(broadcastSocket);
 
                 Socket.Select(listeningSockets, null, null, 0);
 
-                if (listeningSockets.Contains(s))
+                if (listeningSockets.Contains(broadcastSocket))
                 {
-                    int len = s.Receive(rvdata);
+                    int len = broadcastSocket.Receive(rvdata);
 
                     try
                     {
@@ -352,7 +351,7 @@ public class NetworkLobby : Photon.MonoBehaviour
                     {
 						UpdateMyRoom();
                         byte[] data = System.Text.Encoding.UTF8.GetBytes(JsonMapper.ToJson(MyRoom));
-                        s.SendTo(data, brep2);
+                        broadcastSocket.SendTo(data, brep);
                     }
                 }
                 listeningSockets.Clear();
@@ -756,16 +755,16 @@ public class NetworkLobby : Photon.MonoBehaviour
 	private void StopBroadcastRoomName()
 	{
 		this.StopCoroutine("BroadcastRoomName");
-		if (s != null) s.Close();
-		s = null;
+		if (broadcastSocket != null) broadcastSocket.Close();
+		broadcastSocket = null;
 		MyRoom = null;
 	}
 	
 	void OnDisconnectedFromPhoton2()
 	{
 		this.StopCoroutine("BroadcastRoomName");
-		if (s != null) s.Close();
-		s = null;
+		if (broadcastSocket != null) broadcastSocket.Close();
+		broadcastSocket = null;
 		MyRoom = null;		
 	}
 
@@ -1054,7 +1053,7 @@ public class NetworkLobby : Photon.MonoBehaviour
         if (ChatManager.Instance != null)
         {
             if (ChatManager.Instance.chatClient != null && PhotonNetwork.room != null) {
-                ChatManager.Instance.chatClient.SetOnlineStatus(6, (object)PhotonNetwork.room.name);
+                ChatManager.Instance.chatClient.SetOnlineStatus(ExitGames.Client.Photon.Chat.ChatUserStatus.Playing, PhotonNetwork.room.name);
             }
         }
 		
@@ -1070,13 +1069,13 @@ public class NetworkLobby : Photon.MonoBehaviour
 	
 	public void OnMasterClientSwitched(PhotonPlayer player) {
 		if (player == PhotonNetwork.player) {
-			ExitGames.Client.Photon.Hashtable leavingState = new ExitGames.Client.Photon.Hashtable();
-			leavingState["playerName"] = PlayerPrefsWrapper.GetString("playerName");
-			leavingState["Country"] = EncryptedPlayerPrefs.GetString ("Country" , ConfigFile.defaultFlag);
-			leavingState["version"] = version;
-			leavingState["platform"] = DevicePlatform;
-			leavingState["bundle"] = GameConfig.bundleIdentifier;
-			PhotonNetwork.room.SetCustomProperties(leavingState,null,UseWebRooms);
+			ExitGames.Client.Photon.Hashtable hostProperties = new ExitGames.Client.Photon.Hashtable();
+			hostProperties["playerName"] = PlayerPrefsWrapper.GetString("playerName");
+			hostProperties["Country"] = EncryptedPlayerPrefs.GetString ("Country" , ConfigFile.defaultFlag);
+			hostProperties["version"] = version;
+			hostProperties["platform"] = DevicePlatform;
+			hostProperties["bundle"] = GameConfig.bundleIdentifier;
+			PhotonNetwork.room.SetCustomProperties(hostProperties,null,UseWebRooms);
 		}
 	}
 	
@@ -1095,7 +1094,7 @@ public class NetworkLobby : Photon.MonoBehaviour
 			IgnoreRooms.Add(MyRoom.Name);
 		}
 
-        (PhotonNetwork.player.customProperties as Dictionary<object, object>).Clear();
+        PhotonNetwork.player.customProperties.Clear();
 		OnDisconnectedFromPhoton2();
 		
 		if (GameManager.IsFullReplay) {
@@ -1120,7 +1119,7 @@ public class NetworkLobby : Photon.MonoBehaviour
 		}
 		Debug.Log("OnDisconnectedFromPhoton");
 		
-		(PhotonNetwork.player.customProperties as Dictionary<object, object>).Clear();
+		PhotonNetwork.player.customProperties.Clear();
 		
 		OnDisconnectedFromPhoton2();
 		
@@ -1184,8 +1183,7 @@ public class NetworkLobby : Photon.MonoBehaviour
                     if (!PhotonNetwork.playerList[i].customProperties.ContainsKey("ping")) {
                         PhotonNetwork.playerList[i].customProperties["ping"] = 0;
                     }
-                    int res = (int)PhotonNetwork.playerList[i].customProperties["ping"];
-                    return res;
+                    return (int)PhotonNetwork.playerList[i].customProperties["ping"];
                 }
             }
         }
@@ -1539,45 +1537,45 @@ void OnPlayerCreated() {
 	
 	public static void SortRooms(ref List<RoomInfo> rooms)
   	{
-    		RoomInfo tempai = null;
+    		RoomInfo swap = null;
    		 for (int E=0; E<rooms.Count/2;E++)
    		 {
-        	tempai = rooms[E];
+        	swap = rooms[E];
         	rooms[E] = rooms[rooms.Count - E - 1];
-        	rooms[rooms.Count - E - 1] = tempai;
+        	rooms[rooms.Count - E - 1] = swap;
     }
     rooms.Sort(
     		
-			(go1, go2) => 
+			(room1, room2) => 
 			{
 						
-				if(!go1.customProperties.ContainsKey("version"))
+				if(!room1.customProperties.ContainsKey("version"))
 				{
-					go1.customProperties["version"] = 0.01;					
+					room1.customProperties["version"] = 0.01;					
 				}
 
-				if(!go2.customProperties.ContainsKey("version"))
+				if(!room2.customProperties.ContainsKey("version"))
 				{
-					go2.customProperties["version"] = 0.01;					
+					room2.customProperties["version"] = 0.01;					
 				}
 				
-				double version1 = (double) go1.customProperties["version"] ; 
-				double version2 = (double) go2.customProperties["version"] ;
+				double version1 = (double) room1.customProperties["version"] ; 
+				double version2 = (double) room2.customProperties["version"] ;
 				
 				if(version1 == version2)
 				{
-					if(!go1.customProperties.ContainsKey("sessionTime"))
+					if(!room1.customProperties.ContainsKey("sessionTime"))
 					{
-						go1.customProperties["sessionTime"] = 0.1;					
+						room1.customProperties["sessionTime"] = 0.1;					
 					}
 					
-					if(!go2.customProperties.ContainsKey("sessionTime"))
+					if(!room2.customProperties.ContainsKey("sessionTime"))
 					{
-						go2.customProperties["sessionTime"] = 0.1;					
+						room2.customProperties["sessionTime"] = 0.1;					
 					}
 					
-					double TS = (double) go1.customProperties["sessionTime"];
-					return ((double) go2.customProperties["sessionTime"]).CompareTo(TS);
+					double sessionTime1 = (double) room1.customProperties["sessionTime"];
+					return ((double) room2.customProperties["sessionTime"]).CompareTo(sessionTime1);
 				}
 						
 				return version2.CompareTo(version1);
@@ -1606,45 +1604,45 @@ void OnPlayerCreated() {
   
   public static void SortRooms(ref List<WebRoomInfo> rooms)
   	{
-    		WebRoomInfo tempai = null;
+    		WebRoomInfo swap = null;
    		 for (int E=0; E<rooms.Count/2;E++)
    		 {
-        	tempai = rooms[E];
+        	swap = rooms[E];
         	rooms[E] = rooms[rooms.Count - E - 1];
-        	rooms[rooms.Count - E - 1] = tempai;
+        	rooms[rooms.Count - E - 1] = swap;
     }
     rooms.Sort(
     		
-			(go1, go2) => 
+			(room1, room2) => 
 			{
 						
-				if(!go1.CreateOptions.CustomProperties.ContainsKey("version"))
+				if(!room1.CreateOptions.CustomProperties.ContainsKey("version"))
 				{
-					go1.CreateOptions.CustomProperties["version"] = 0.01;					
+					room1.CreateOptions.CustomProperties["version"] = 0.01;					
 				}
 
-				if(!go2.CreateOptions.CustomProperties.ContainsKey("version"))
+				if(!room2.CreateOptions.CustomProperties.ContainsKey("version"))
 				{
-					go2.CreateOptions.CustomProperties["version"] = 0.01;					
+					room2.CreateOptions.CustomProperties["version"] = 0.01;					
 				}
 				
-				double version1 = (double) go1.CreateOptions.CustomProperties["version"] ; 
-				double version2 = (double) go2.CreateOptions.CustomProperties["version"] ;
+				double version1 = (double) room1.CreateOptions.CustomProperties["version"] ; 
+				double version2 = (double) room2.CreateOptions.CustomProperties["version"] ;
 				
 				if(version1 == version2)
 				{
-					if(!go1.CreateOptions.CustomProperties.ContainsKey("sessionTime"))
+					if(!room1.CreateOptions.CustomProperties.ContainsKey("sessionTime"))
 					{
-						go1.CreateOptions.CustomProperties["sessionTime"] = 0.1;					
+						room1.CreateOptions.CustomProperties["sessionTime"] = 0.1;					
 					}
 					
-					if(!go2.CreateOptions.CustomProperties.ContainsKey("sessionTime"))
+					if(!room2.CreateOptions.CustomProperties.ContainsKey("sessionTime"))
 					{
-						go2.CreateOptions.CustomProperties["sessionTime"] = 0.1;					
+						room2.CreateOptions.CustomProperties["sessionTime"] = 0.1;					
 					}
 					
-					double TS = (double) go1.CreateOptions.CustomProperties["sessionTime"];
-					return ((double) go2.CreateOptions.CustomProperties["sessionTime"]).CompareTo(TS);
+					double sessionTime1 = (double) room1.CreateOptions.CustomProperties["sessionTime"];
+					return ((double) room2.CreateOptions.CustomProperties["sessionTime"]).CompareTo(sessionTime1);
 				}
 						
 				return version2.CompareTo(version1);
@@ -1718,7 +1716,7 @@ void OnPlayerCreated() {
 			if(!hostsFilter.IsNullOrEmpty() ) {
 				if( !rooms[i].name.Contains(hostsFilter))
 				{
-					string serverPlayerName = ((object) rooms[i].customProperties["playerName"]).ToString().ToLower();
+					string serverPlayerName = rooms[i].customProperties["playerName"].ToString().ToLower();
 					if(!serverPlayerName.Contains(hostsFilter) )
 					{
 						continue;
@@ -1781,7 +1779,7 @@ void OnPlayerCreated() {
 			if(!hostsFilter.IsNullOrEmpty() ) {
 				if( !rooms[i].GameId.Contains(hostsFilter))
 				{
-					string serverPlayerName = ((object) rooms[i].CreateOptions.CustomProperties["playerName"]).ToString().ToLower();
+					string serverPlayerName = rooms[i].CreateOptions.CustomProperties["playerName"].ToString().ToLower();
 					if(!serverPlayerName.Contains(hostsFilter) )
 					{
 						continue;
@@ -2345,8 +2343,6 @@ void OnPlayerCreated() {
 
         ExitGames.Client.Photon.Hashtable setTeam = new ExitGames.Client.Photon.Hashtable();
 
-        int count12 = PhotonNetwork.playerList.Length;
-
         setTeam["FootballTeam"] = team;
 
         player.SetCustomProperties(setTeam, null, false);
@@ -2374,11 +2370,11 @@ void OnPlayerCreated() {
                 }
             }
 
-            ExitGames.Client.Photon.Hashtable originalCustomProperties = new ExitGames.Client.Photon.Hashtable();
-            originalCustomProperties["RedPlayersCount"] = team1Count;
-            originalCustomProperties["BluePlayersCount"] = team2Count;
+            ExitGames.Client.Photon.Hashtable teamCounts = new ExitGames.Client.Photon.Hashtable();
+            teamCounts["RedPlayersCount"] = team1Count;
+            teamCounts["BluePlayersCount"] = team2Count;
 
-            PhotonNetwork.room.SetCustomProperties(originalCustomProperties,null,UseWebRooms);
+            PhotonNetwork.room.SetCustomProperties(teamCounts,null,UseWebRooms);
         }
     }
     #endregion
