@@ -29,8 +29,7 @@ public class JoinedPlayerGUI : MonoBehaviour {
 
 	void InitAvatar(){
 		if(player == null){
-			Material mat = image.material;
-			mat.mainTexture = AvatarManager.Instance.defaultAvatar;
+			image.material.mainTexture = AvatarManager.Instance.defaultAvatar;
 			return;
 		}
 
@@ -42,8 +41,7 @@ public class JoinedPlayerGUI : MonoBehaviour {
 		AvatarManager.GetAvatar(id, (pid, reply, tex)=>{
 			// The reply may arrive after the row is destroyed, so Unity's null test guards it.
 			if(tex && image){
-				Material mat = image.material;
-				mat.mainTexture = tex;
+				image.material.mainTexture = tex;
 			}
 		});
 	}

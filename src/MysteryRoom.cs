@@ -17,15 +17,15 @@ public class MysteryRoom : MonoBehaviour {
 	// Use this for initialization
     private List<RoomTrigger> activeRooms = new List<RoomTrigger>();
 	void Start () {
-        MeshRenderer[] _t = top.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer m in _t)
+        MeshRenderer[] topMeshes = top.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer m in topMeshes)
         {
             // The starting enabled state is recorded. Only renderers enabled at start are toggled
             // later, and the rest stay off.
             topRenderers.Add(m, m.enabled);
         }
-        MeshRenderer[] _b = bottom.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer m in _b)
+        MeshRenderer[] bottomMeshes = bottom.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer m in bottomMeshes)
         {
             bottomRenderers.Add(m, m.enabled);
         }

@@ -74,9 +74,9 @@ public class PhotonHostIcon : MonoBehaviour {
         }
         newClient.transform.parent = utiles.findChildByName<Transform>(transform.root, "ServersHints");
         oldClient.SetActive(true);
-        UIPanel oldPanle = oldClient.GetComponent<UIPanel>();
-        if (oldPanle) {
-            DestroyImmediate(oldPanle, true);
+        UIPanel oldPanel = oldClient.GetComponent<UIPanel>();
+        if (oldPanel) {
+            DestroyImmediate(oldPanel, true);
         }
         oldClient.transform.parent = newClient.transform.parent;
         buy.transform.parent = newClient.transform.parent;

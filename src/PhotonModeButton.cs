@@ -20,16 +20,16 @@ public class PhotonModeButton : MonoBehaviour {
         pageInfo.Title = data.readableName;
 
 
-        UIDragCamera mdc = GetComponent<UIDragCamera>();
-        uiGridSelected = mdc.draggableCamera.GetComponent<UIGridSelected>();
+        UIDragCamera dragCamera = GetComponent<UIDragCamera>();
+        uiGridSelected = dragCamera.draggableCamera.GetComponent<UIGridSelected>();
 
         //Multiplayer page
         if (index == 0) {
             string gameType = PlayerPrefsWrapper.GetString("gameType", string.Empty);
             if (gameType == "multiplayer"){
                 OnClick();
-                Camera[] gs =gameObject.transform.root.gameObject.GetComponentsInChildren<Camera>();
-                foreach (Camera c in gs) {
+                Camera[] cameras =gameObject.transform.root.gameObject.GetComponentsInChildren<Camera>();
+                foreach (Camera c in cameras) {
                     c.enabled = false;
                 }
             }
@@ -56,10 +56,10 @@ public class PhotonModeButton : MonoBehaviour {
                 GuiManager.SetGui("photon_select_track_gui", "photon_multiplayer_menu");
                 CameraRotate.instance.DisableRotating = 1000f;
 
-                GameObject go = GameObject.Find("photon_select_track_gui");
+                GameObject trackGui = GameObject.Find("photon_select_track_gui");
 
-                UIGridPaging perentTrackPage = go.GetComponentInChildren<UIGridPaging>();
-                perentTrackPage.createIcons = false;
+                UIGridPaging trackPaging = trackGui.GetComponentInChildren<UIGridPaging>();
+                trackPaging.createIcons = false;
 
             } else if (gameType=="single player") {
                 GameManager.SetMode(data.name);
