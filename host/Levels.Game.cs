@@ -48,8 +48,14 @@ public static partial class Levels
 		EffectsManager effects = camGo.AddComponent<EffectsManager>();
 		effects.fects = new Behaviour[10];
 		effects.fects[(int)EffectType.Dof] = camGo.AddComponent<DepthOfFieldScatter>();
+		// The radial blurs, each at the index its reader takes: 4 BoostCamera, Blur the director's
+		// Blur button, 9 JumpBlur and the director's DOF button.
 		effects.fects[4] = camGo.AddComponent<CC_RadialBlur>();
 		effects.fects[4].enabled = false;
+		effects.fects[(int)EffectType.Blur] = camGo.AddComponent<CC_RadialBlur>();
+		effects.fects[(int)EffectType.Blur].enabled = false;
+		effects.fects[9] = camGo.AddComponent<CC_RadialBlur>();
+		effects.fects[9].enabled = false;
 		camGo.AddComponent<BoostCamera>();
 		GameObject drift = Child(camGo.transform, "DriftCam");
 		drift.AddComponent<DriftCam>().camCtrl = control;

@@ -190,6 +190,10 @@ public class SoccerTests : GameTest
 		Assert.NotNull(GameObject.Find("Director"));
 		Assert.Null(GameObject.Find("DirectorButton"));
 		Assert.Equal(0f, Time.timeScale);
+		Click("Blur");
+		Click("DOF");
+		Assert.True(EffectsManager.instance.fects[(int)EffectType.Blur].enabled);
+		Assert.True(EffectsManager.instance.fects[9].enabled);
 		Click("Follow");
 		Assert.Equal(1, PlayerPrefsWrapper.GetInt("DirectorShouldFollow", 0));
 		Click("TimeX");
